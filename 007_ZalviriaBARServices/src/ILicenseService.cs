@@ -1,0 +1,7 @@
+namespace Zalviria.BAR.Services
+{
+    internal interface ILicenseService
+    {
+        void Update();
+    }
+}

@@ -1,0 +1,103 @@
+using System;
+using System.Collections.Generic;
+using Zalviria.Data.Store.Enumerations;
+
+namespace Zalviria.Data.Store.Entities
+{
+	/// <summary>
+	/// Credit note: party, total and a list of amount lines, with transport details like the sale
+	/// return.
+	/// </summary>
+	public class EDSCreditNoteVoucher : EDSAccountingVoucher 
+	{
+		#region Member Variables
+
+        private long _PartyCode;
+        /// <summary>
+        /// Not recalculated from CreditNotes when the list changes.
+        /// </summary>
+        private double _Amount;
+        /// <summary>
+        /// Null until assigned, as are the other lists here.
+        /// </summary>
+        private IList<EDSAmount> _CreditNotes;
+        private IList<EDSAccountReference> _AccountReferences;
+        private IList<EDSCostCentre> _CostCentre;
+        private string _Transport;
+        private string _GrNo;
+        private string _VechileNo;
+        private string _Station;
+
+		#endregion
+
+		#region Constructor
+
+        public EDSCreditNoteVoucher()
+            : base()
+        {
+            // Runs after base(), so every new credit note starts with Type 18; keep this in step
+            // with what readers of Type expect.
+            Type = 18;
+        }
+
+		#endregion
+
+		#region Public Properties
+
+        public long PartyCode
+        {
+            get { return _PartyCode; }
+            set { _PartyCode = value; }
+        }
+
+        public double Amount
+        {
+            get { return _Amount; }
+            set { _Amount = value; }
+        }
+
+        public IList<EDSAmount> CreditNotes
+        {
+            get { return _CreditNotes; }
+            set { _CreditNotes = value; }
+        }
+
+        public IList<EDSAccountReference> AccountReferences
+        {
+            get { return _AccountReferences; }
+            set { _AccountReferences = value; }
+        }
+
+        public IList<EDSCostCentre> CostCentre
+        {
+            get { return _CostCentre; }
+            set { _CostCentre = value; }
+        }
+
+        public string Transport
+        {
+            get { return _Transport; }
+            set { _Transport = value; }
+        }
+
+        public string GrNo
+        {
+            get { return _GrNo; }
+            set { _GrNo = value; }
+        }
+
+        public string VechileNo
+        {
+            get { return _VechileNo; }
+            set { _VechileNo = value; }
+        }
+
+        public string Station
+        {
+            get { return _Station; }
+            set { _Station = value; }
+        }
+
+		#endregion
+	}
+}

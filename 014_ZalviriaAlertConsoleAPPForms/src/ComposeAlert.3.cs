@@ -1,0 +1,262 @@
+using Zalviria.Alert.Common;
+using Zalviria.Alert.Common.Enumerations;
+using Zalviria.Alert.Console.BAL;
+using Zalviria.Win.Core.Controls;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using computurn = Zalviria.Alert.Common.Entites;
+
+namespace Zalviria.Alert.Console.APP.Forms
+{
+    internal partial class ComposeAlert : FormBase
+    {
+        #region "Methods"
+        #region "Private Methods"
+        private void LoadAccountOrItem() {
+            using (DataStoreExplorer dSR = new DataStoreExplorer()) {
+                string code = string.Empty;
+                long currentConfig = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ID;
+                ApplicationType applicationType = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
+                AlertSubType alertType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
+                // The company key follows the application type, Code for COMPUTURN and Name for
+                // the rest. The same rule decides which field is stored as the selected master
+                // code.
+                if (applicationType == ApplicationType.COMPUTURN) code = ((computurn.ECompany)cmbCompany.SelectedItem).Code;
+                else code = ((computurn.ECompany)cmbCompany.SelectedItem).Name;
+                // Negative stock, batch expiry and the first analysis option of profitability work
+                // on stock items, and every other alert kind works on ledger accounts. The same
+                // test appears in GetSeltectedMasterCode and SelectAccount, so they must stay in
+                // step.
+                if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
+                    (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                    List<computurn.EItem> items = null;
+                    // The data store is queried only while the Tag is empty. Otherwise the cached
+                    // list, with its current ticks, is reused, so the Tag has to be cleared to
+                    // reload for another company or data configuration.
+                    if (rbtnAllAccount.Tag == null) items = dSR.ListItems(code, currentConfig).ToList();
+                    else items = (List<computurn.EItem>)rbtnAllAccount.Tag;
+                    // MasterCode holds codes that were saved earlier. A first entry of "0" ticks
+                    // every record, and any other value ticks only the records whose key is in the
+                    // list.
+                    if (MasterCode != null) {
+                        if (MasterCode[0] == "0") items.ForEach(t => t.IsSelected = true);
+                        else {
+                            // COMPUTURN sources match by numeric Code and other sources by Name,
+                            // which is the same key that GetSeltectedMasterCode writes out.
+                            if (applicationType == ApplicationType.COMPUTURN) items.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
+                            else items.ForEach(t => t.IsSelected = MasterCode.Contains(t.Name.ToString()));
+                        }
+                    }
+                    // The full, unfiltered list is cached in the radio button's Tag before the
+                    // search filter runs, so later selection changes and code collection work on
+                    // every record, not only the visible ones.
+                    rbtnAllAccount.Tag = items;
+                    // Search is a case-insensitive substring match on Name only, and the trimmed
+                    // text is applied to the cached list on each load.
+                    if (!string.IsNullOrEmpty(txtSearch.Text.Trim()))
+                        items = items.Where(t => t.Name.ToLower().Contains(txtSearch.Text.ToLower().Trim())).ToList();
+
+                    // The source is reset to null before the new list is bound, so the grid
+                    // rebuilds instead of keeping the old binding.
+                    dgvData.DataSource = null;
+                    dgvData.DataSource = new GridViewSortableBindingList<computurn.EItem>(items);
+                }
+                else {
+                    List<computurn.EAccount> accounts = null;
+                    if (rbtnAllAccount.Tag == null) accounts = dSR.ListAccounts(code, currentConfig).ToList();
+                    else accounts = (List<computurn.EAccount>)rbtnAllAccount.Tag;
+                    if (MasterCode != null) {
+                        if (MasterCode[0] == "0") accounts.ForEach(t => t.IsSelected = true);
+                        else {
+                            if (applicationType == ApplicationType.COMPUTURN) accounts.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
+                            else accounts.ForEach(t => t.IsSelected = MasterCode.Contains(t.Name.ToString()));
+                        }
+                    }
+                    rbtnAllAccount.Tag = accounts;
+                    if (!string.IsNullOrEmpty(txtSearch.Text.Trim()))
+                        accounts = accounts.Where(t => t.Name.ToLower().Contains(txtSearch.Text.ToLower().Trim())).ToList();
+
+                    dgvData.DataSource = null;
+                    dgvData.DataSource = new GridViewSortableBindingList<computurn.EAccount>(accounts);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns "0" when every grid row is ticked, a comma-joined list of codes or names
+        /// otherwise, and an empty string when the active radio button has no cached list. For
+        /// example, ticked codes 12 and 40 out of 50 rows give "12,40".
+        /// </summary>
+        private string GetSeltectedMasterCode() {
+            AlertSubType alertType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
+            ApplicationType applicationType = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
+            List<string> masterCode = null;
+            // The cached list comes from whichever radio button is checked, either single records
+            // or groups.
+            if (rbtnAllAccount.Checked) {
+                if (rbtnAllAccount.Tag != null) {
+                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
+                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EItem>)rbtnAllAccount.Tag)
+                            .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
+                        else masterCode = ((List<computurn.EItem>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+                    }
+                    else {
+                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EAccount>)rbtnAllAccount.Tag)
+                            .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
+                        else masterCode = ((List<computurn.EAccount>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+                    }
+                }
+            }
+            else {
+                if (rbtnGrpAccount.Tag != null) {
+                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
+                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EItemGroup>)rbtnGrpAccount.Tag)
+                            .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
+                        else masterCode = ((List<computurn.EItemGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+
+                    }
+                    else {
+                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EAccountGroup>)rbtnGrpAccount.Tag)
+                            .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
+                        else masterCode = ((List<computurn.EAccountGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+                    }
+                }
+            }
+            if (masterCode != null) {
+                // "0" stands for every row being ticked, and LoadAccountOrItem reads a leading "0"
+                // back as select-all. The count is compared against the visible grid rows, which
+                // may be a search-filtered subset of the cached list.
+                if (masterCode.Count == dgvData.Rows.Count) return "0";
+                return string.Join(",", masterCode.ToArray());
+            }
+            else return string.Empty;
+        }
+
+        /// <summary>
+        /// Sets or clears the tick on every cached entry whose Code equals the given code. Entries
+        /// are matched by Code even for sources that are keyed by Name.
+        /// </summary>
+        private void SelectAccount(long code, bool isSelected) {
+            AlertSubType alertType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
+            if (rbtnAllAccount.Checked) {
+                if (rbtnAllAccount.Tag != null) {
+                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
+                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                        List<computurn.EItem> items = (List<computurn.EItem>)rbtnAllAccount.Tag;
+                        if (isSelected) items.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
+                        else items.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
+                        rbtnAllAccount.Tag = items;
+                    }
+                    else {
+                        List<computurn.EAccount> accounts = (List<computurn.EAccount>)rbtnAllAccount.Tag;
+                        if (isSelected) accounts.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
+                        else accounts.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
+                        rbtnAllAccount.Tag = accounts;
+                    }
+                }
+            }
+            else {
+                if (rbtnGrpAccount.Tag != null) {
+                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
+                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                        List<computurn.EItemGroup> grpItems = (List<computurn.EItemGroup>)rbtnGrpAccount.Tag;
+                        if (isSelected) grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
+                        else grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
+                        rbtnGrpAccount.Tag = grpItems;
+                    }
+                    else {
+                        List<computurn.EAccountGroup> grpItems = (List<computurn.EAccountGroup>)rbtnGrpAccount.Tag;
+                        if (isSelected) grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
+                        else grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
+                        rbtnGrpAccount.Tag = grpItems;
+                    }
+                }
+            }
+        }
+
+        private void AddAttachment(string[] files) {
+            System.Drawing.Image img = null;
+            // Image index 0 is the fallback icon, so an item's image index is its position plus
+            // one. This only holds while the image list gains exactly one image per list item.
+            int val = lvAttachment.Items.Count + 1;
+            foreach (string file in files) {
+                System.IO.FileInfo fInfo = new System.IO.FileInfo(file);
+                ListViewItem lstItem = new ListViewItem();
+                lstItem.Tag = fInfo.FullName;
+                lstItem.Text = fInfo.Name;
+                // If the associated icon cannot be read, the fallback image is added again so the
+                // image index still lines up with the item.
+                try { img = System.Drawing.Icon.ExtractAssociatedIcon(fInfo.FullName).ToBitmap(); }
+                catch { img = imgListAttachment.Images[0]; }
+                imgListAttachment.Images.Add(img);
+                lstItem.ImageIndex = val;
+                lvAttachment.Items.Add(lstItem);
+
+                val++;
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds Weekly with one entry for each DayOfWeek, from Sunday to Saturday. Saved
+        /// entries are matched by day name, and days with no saved entry stay unticked with no
+        /// times. A null input leaves Weekly unchanged.
+        /// </summary>
+        private void SetWeekDays(List<computurn.ESchedule> schedules) {
+            if (schedules == null)
+                return;
+            Weekly = new List<computurn.ESchedule>();
+            computurn.ESchedule schedule;
+            foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek))) {
+                schedule = schedules.Where(t => t.WeekDay == day.ToString()).FirstOrDefault();
+                Weekly.Add(new computurn.ESchedule() {
+                    IsSelected = schedule != null && schedule.IsSelected,
+                    Time1 = schedule == null ? null : schedule.Time1,
+                    Time2 = schedule == null ? null : schedule.Time2,
+                    WeekDay = day.ToString()
+                }
+                );
+            }
+        }
+
+        private void SetMonthDates(List<computurn.ESchedule> schedules) {
+            if (schedules == null)
+                return;
+            Monthly = new List<computurn.ESchedule>();
+            // The number of dates comes from the current month, so saved dates beyond it are
+            // dropped. For example, date 31 is lost when the form is opened in April, which has 30
+            // days.
+            int days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+            computurn.ESchedule schedule;
+            for (int date = 1; date <= days; date++) {
+                // Convert.ToInt32 throws on a MonthDate that is not numeric. A null MonthDate
+                // converts to 0, so it never matches.
+                schedule = schedules.Where(t => Convert.ToInt32(t.MonthDate) == date).FirstOrDefault();
+                Monthly.Add(new computurn.ESchedule() {
+                    IsSelected = schedule != null && schedule.IsSelected,
+                    Time1 = schedule == null ? null : schedule.Time1,
+                    Time2 = schedule == null ? null : schedule.Time2,
+                    MonthDate = date.ToString(),
+                }
+                );
+            }
+        }
+
+        /// <summary>
+        /// Yearly takes the given list as it is, with no filling or reordering. A null input leaves
+        /// Yearly unchanged.
+        /// </summary>
+        private void SetMonthAndDates(List<computurn.ESchedule> schedules) {
+            if (schedules == null)
+                return;
+            Yearly = new List<computurn.ESchedule>();
+            Yearly = schedules;
+        }
+        #endregion
+
+        #endregion
+    }
+}

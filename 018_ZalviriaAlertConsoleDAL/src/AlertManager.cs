@@ -1,0 +1,557 @@
+using System;
+using System.Collections.Generic;
+using System.ServiceModel;
+using System.Windows.Forms;
+using System.Xml.Serialization;
+
+using Zalviria.Alert.Console.Common.Caching;
+using Zalviria.Logging;
+using Zalviria.Win.Core.Exceptions;
+using Zalviria.Win.Core.Services;
+using Zalviria.Win.Core.Utilities;
+using Zalviria.Alert.Common.Entites;
+using Zalviria.Alert.Common.Enumerations;
+using Zalviria.Alert.Common.Services;
+
+
+namespace Zalviria.Alert.Console.DAL
+{
+    /// <summary>
+    /// Client side of the local data service. Every remote call follows one pattern: build the URL,
+    /// run a single service operation through ServiceHelper, and turn any failure into one of the
+    /// console's own exception types after logging it.
+    /// </summary>
+    public class AlertManager : DALBase, IDisposable
+    {
+        #region Constructors
+        /// <summary>
+        /// Create an instance of AlertManager.
+        /// </summary>
+        public AlertManager()
+            : base()
+        {
+        }
+        #endregion
+        #region IDisposable Members
+
+        /// <summary>
+        /// This class holds no channels or other resources between calls, so there is nothing to
+        /// release here.
+        /// </summary>
+        public void Dispose()
+        {
+        }
+
+        #endregion
+        #region Properties
+
+        /// <summary>
+        /// Each selection-list getter builds a new list on every read, so a caller can sort or edit
+        /// what it gets without changing what the next caller sees.
+        /// </summary>
+        [XmlIgnore]
+        public List<KeyValuePair<AlertSubType, string>> AlertSubTypes
+        {
+            get
+            {
+                return ListAlertSubType();
+            }
+        }
+
+        [XmlIgnore]
+        public List<KeyValuePair<AlertType, string>> AlertTypes
+        {
+            get
+            {
+                return ListAlertype();
+            }
+        }
+
+        [XmlIgnore]
+        public List<KeyValuePair<bool, string>> TimePeriodStatus
+        {
+            get
+            {
+                return ListTimePeriodStatus();
+            }
+        }
+
+        [XmlIgnore]
+        public List<KeyValuePair<StockQuantity, string>> StockQuantities
+        {
+            get
+            {
+                return ListStockQuantity();
+            }
+        }
+
+        [XmlIgnore]
+        public List<KeyValuePair<SalesAnalysis, string>> SaleAnalysis
+        {
+            get
+            {
+                return ListSalesAnalysis();
+            }
+        }
+
+        [XmlIgnore]
+        public List<KeyValuePair<AnalysisRange, string>> AnalysisRanges
+        {
+            get
+            {
+                return ListAnalysisRange();
+            }
+        }
+        /// <summary>
+        /// List all the alert sub types
+        /// </summary>
+        private List<KeyValuePair<AlertSubType, string>> ListAlertSubType()
+        {
+            // The list order is the order shown to the user. Underscores become spaces for display
+            // only, while the key stays the enum value; for example ONLINE_SIM_SWAP is shown as
+            // "ONLINE SIM SWAP".
+            return new List<KeyValuePair<AlertSubType, string>>()
+            {
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_DEPLOYMENT, AlertSubType.ONLINE_DEPLOYMENT.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_OUTLET_STATUS, AlertSubType.ONLINE_OUTLET_STATUS.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_SCORE, AlertSubType.ONLINE_SCORE.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_SIM_SWAP, AlertSubType.ONLINE_SIM_SWAP.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_SNAPSHOT, AlertSubType.ONLINE_SNAPSHOT.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STATISTICS, AlertSubType.ONLINE_STATISTICS.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK, AlertSubType.ONLINE_STOCK.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK_INTERFACE, AlertSubType.ONLINE_STOCK_INTERFACE.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK_TOP_UP, AlertSubType.ONLINE_STOCK_TOP_UP.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK_TRANSFER, AlertSubType.ONLINE_STOCK_TRANSFER.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_VAS, AlertSubType.ONLINE_VAS.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_VAS_MNP, AlertSubType.ONLINE_VAS_MNP.ToString().Replace("_"," "))
+            };
+        }
+        /// <summary>
+        /// List all the alert types
+        /// </summary>
+        private List<KeyValuePair<AlertType, string>> ListAlertype()
+        {
+            // Only these two alert types are offered, even if the enum defines more values.
+            return new List<KeyValuePair<AlertType, string>>()
+            {
+                new KeyValuePair<AlertType, string>(AlertType.INSTALLATION,AlertType.INSTALLATION.ToString()),
+                new KeyValuePair<AlertType, string>(AlertType.ONLINE,AlertType.ONLINE.ToString()),
+            };
+        }
+        /// <summary>
+        /// List the time period of status.
+        /// </summary>
+        private List<KeyValuePair<bool, string>> ListTimePeriodStatus()
+        {
+            // The bool key is what gets stored and the text is only the label, so "Yes" maps to
+            // true.
+            return new List<KeyValuePair<bool, string>>()
+            {
+                new KeyValuePair<bool, string>(true,"Yes"),
+                new KeyValuePair<bool, string>(false,"No")
+            };
+        }
+        /// <summary>
+        /// List the stock quantities.
+        /// </summary>
+        private List<KeyValuePair<StockQuantity, string>> ListStockQuantity()
+        {
+            // The three percentage entries lose their underscores, so BELOW_25_PERCENT is shown as
+            // "BELOW 25 PERCENT". CURRENT_STOCK is passed through unchanged and keeps its
+            // underscore.
+            return new List<KeyValuePair<StockQuantity, string>>()
+            {
+                new KeyValuePair<StockQuantity, string>(StockQuantity.BELOW_25_PERCENT, StockQuantity.BELOW_25_PERCENT.ToString().Replace('_', ' ')),
+                new KeyValuePair<StockQuantity, string>(StockQuantity.BELOW_50_PERCENT, StockQuantity.BELOW_50_PERCENT.ToString().Replace('_', ' ')),
+                new KeyValuePair<StockQuantity, string>(StockQuantity.BELOW_75_PERCENT, StockQuantity.BELOW_75_PERCENT.ToString().Replace('_', ' ')),
+                new KeyValuePair<StockQuantity, string>(StockQuantity.CURRENT_STOCK,StockQuantity.CURRENT_STOCK.ToString())
+            };
+        }
+        /// <summary>
+        /// List the sales analysis options.
+        /// </summary>
+        private List<KeyValuePair<SalesAnalysis, string>> ListSalesAnalysis()
+        {
+            return new List<KeyValuePair<SalesAnalysis, string>>()
+            {
+                new KeyValuePair<SalesAnalysis, string>(SalesAnalysis.COMPARISON,SalesAnalysis.COMPARISON.ToString()),
+                new KeyValuePair<SalesAnalysis, string>(SalesAnalysis.RAW,SalesAnalysis.RAW.ToString())
+            };
+        }
+        /// <summary>
+        /// List the analysis range lists
+        /// </summary>
+        private List<KeyValuePair<AnalysisRange, string>> ListAnalysisRange()
+        {
+            return new List<KeyValuePair<AnalysisRange, string>>()
+            {
+                new KeyValuePair<AnalysisRange, string>(AnalysisRange.LIFETIME,AnalysisRange.LIFETIME.ToString()),
+                new KeyValuePair<AnalysisRange, string>(AnalysisRange.TODAY,AnalysisRange.TODAY.ToString()),
+                new KeyValuePair<AnalysisRange, string>(AnalysisRange.YESTERDAY,AnalysisRange.YESTERDAY.ToString())
+            };
+        }
+        #endregion
+
+        #region Methods
+        /// <summary>
+        /// Save new alert by sending new to alert service.
+        /// </summary>
+        /// <returns>Saved item id.</returns>
+        public Int64 Save(EEmailAlert alert)
+        {
+            // A new alert has no id until the service returns one, so 0 is returned only if the
+            // call finishes without setting ID. Any failure throws instead.
+            Int64 ID = 0;
+            try
+            {
+                // The cached URL is a format template, and the local machine name fills its first
+                // placeholder. The service is therefore always reached on this machine.
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                // The result is written to a captured local inside the callback, because the
+                // callback itself cannot return a value through Call.
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    ID = service.Save(alert);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                // The fault's message is passed on unchanged, so the user sees the text the
+                // service reported.
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SAVE, "Error while saving alert through service.");
+            }
+            return ID;
+        }
+        /// <summary>
+        /// Get a new description
+        /// </summary>
+        public String GetNewDescription(Int64 id)
+        {
+            // The result starts as an empty string and is replaced only when the service call
+            // completes.
+            string newDescription = string.Empty;
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                // The same URL building and exception mapping as Save applies here. The error code
+                // and message in the last clause are the same ones Save uses.
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    newDescription = service.GetNewDescription(id);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SAVE, "Error while saving alert through service.");
+            }
+            return newDescription;
+        }
+        /// <summary>
+        /// Get an Alert info
+        /// </summary>
+        /// <param name="id">Id of the alert</param>
+        /// <returns>EEmailAlert</returns>
+        public EEmailAlert Get(Int64 id, bool isDraft)
+        {
+            // The result stays null unless the service returns an alert. isDraft is passed through
+            // so the service can choose which copy to read.
+            EEmailAlert data = null;
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    data = service.Get(id, isDraft);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105,"Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SELECT, "Error while loading alert through service.");
+            }
+            return data;
+        }
+        /// <summary>
+        /// List the alerts
+        /// </summary>
+        /// <param name="filerValue">Filter value</param>
+        /// <returns>List of alerts</returns>
+        public List<EEmailAlert> List(Int32 filerValue)
+        {
+            // The service's list is returned as it was received, and the result stays null if no
+            // value is assigned. filerValue is forwarded to the service unchanged.
+            List<EEmailAlert> alerts = null;
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    alerts = service.List(filerValue);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SELECT, "Error while loading alert through service.");
+            }
+            return alerts;
+        }
+        /// <summary>
+        /// Delete existing Alert
+        /// </summary>
+        /// <param name="id">Id of the Alert</param>
+        public void Delete(Int64 id, bool isDraft)
+        {
+            // Nothing is returned, so success is known only by the absence of an exception. Every
+            // failure is logged before it is rethrown.
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    service.Delete(id, isDraft);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_DELETE, "Error while deleting alert through service.");
+            }
+        }
+
+        /// <summary>
+        /// Send the alert mail instantly.
+        /// </summary>
+        /// <param name="id">Id of the Alert</param>
+        public void SendAlert(Int64 id)
+        {
+            // The mail is sent by the service, not by the console. This method only asks for it to
+            // be sent now, for the given id.
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    service.SendInstantMail(id);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SEND_MAIL, "Error while sending mail through service.");
+            }
+        }
+        /// <summary>
+        /// Updates Status of existing Alert
+        /// </summary>
+        /// <param name="id">Id of the Alert</param>
+        public void UpdateStatus(Int64 id, bool isDraft, bool enabled)
+        {
+            // The enabled flag is sent together with isDraft, so the service can tell which copy
+            // of the alert to change.
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    service.UpdateStatus(id, isDraft, enabled);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_UPDATE_STATUS, "Error while updating status through service.");
+            }
+        }
+        /// <summary>
+        /// Serialize alert object.
+        /// </summary>
+        public string Serialize(EEmailAlert alert)
+        {
+            // Serialization runs locally and never contacts the service. Any failure, including
+            // one caused by the input, becomes a DatabaseException with the serialization error
+            // code.
+            string serializedString = string.Empty;
+            try
+            {
+                serializedString = WinUtility.Serialize<EEmailAlert>(alert);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SERIALIZATION, "Error while serialize data.");
+            }
+            return serializedString;
+        }
+
+        /// <summary>
+        /// This is the list counterpart of Serialize(EEmailAlert). It follows the same rule: the
+        /// error is logged and then wrapped as a serialization error.
+        /// </summary>
+        public string Serialize<T>(List<T> data)
+        {
+            string serializedString = string.Empty;
+            try
+            {
+                serializedString = WinUtility.SerializeList<T>(data);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SERIALIZATION, "Error while serialize data.");
+            }
+            return serializedString;
+        }
+
+        /// <summary>
+        /// Check if the desc already exists in the database.
+        /// </summary>
+        public bool IsDescriptionExist(string desc)
+        {
+            // The result stays false unless the service answers, and every failure throws, so a
+            // false result always comes from a completed call.
+            bool isDescExists=false;
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    isDescExists = service.IsAlertDescriptionExist(desc);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_SAVE, "Error while saving alert through service.");
+            }
+            return isDescExists;
+        }
+
+        /// <summary>
+        /// Updates document file of existing Alert
+        /// </summary>
+        /// <param name="id">Id of the Alert</param>
+        public void UpdateDocumentFile(Int64 id, bool isDraft,string documentFile)
+        {
+            // The document file string is forwarded as given. Failures use the document-update
+            // error code, while the connection and fault handling match the other service calls.
+            try
+            {
+                string url = string.Format(Zalviria.Alert.Console.Common.Caching.Cache.Instance.DataServiceUrl, Environment.MachineName);
+                ServiceHelper<IDataService>.Call(service =>
+                {
+                    service.UpdateDocumentFile(id, isDraft, documentFile);
+
+                }, url);
+            }
+            catch (FaultException fex)
+            {
+                LogHelper.WriteLog(fex);
+                throw new CommunicationException(fex.Message);
+            }
+            catch (SystemException SEx)
+            {
+                LogHelper.WriteLog(SEx);
+                throw new CommunicationException(105, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new DatabaseException((int)ErrorCodes.ERROR_STOCK_DOC_UPDATE, "Error while updating document file through service.");
+            }
+
+        }
+        #endregion
+
+    }
+}
