@@ -375,11 +375,11 @@ namespace Zalviria.BAR.Console.DAL
             // here.
             List<KeyValuePair<SubjectFormat, string>> subjectFormats = new List<KeyValuePair<SubjectFormat, string>>
             {
-                new KeyValuePair<SubjectFormat, string>(SubjectFormat.Default, string.Empty),
+                new KeyValuePair<SubjectFormat, string>(SubjectFormat.None, string.Empty),
                 new KeyValuePair<SubjectFormat, string>(SubjectFormat.SetName, "Set Name"),
                 new KeyValuePair<SubjectFormat, string>(SubjectFormat.MachineName, "Machine Name"),
-                new KeyValuePair<SubjectFormat, string>(SubjectFormat.SetName_MachineName, "Set Name - Machine Name"),
-                new KeyValuePair<SubjectFormat, string>(SubjectFormat.MachineName_SetName, "Machine Name - Set Name")
+                new KeyValuePair<SubjectFormat, string>(SubjectFormat.SetNameMachineName, "Set Name - Machine Name"),
+                new KeyValuePair<SubjectFormat, string>(SubjectFormat.MachineNameSetName, "Machine Name - Set Name")
             };
 
             return subjectFormats;
@@ -387,13 +387,13 @@ namespace Zalviria.BAR.Console.DAL
 
         private List<KeyValuePair<FileExtension, string>> ListBackupExtensionType()
         {
-            // The display text is the enum member name, so FileExtension.conf shows as "conf".
+            // The display text is the enum member name, so FileExtension.Zip shows as "Zip".
             List<KeyValuePair<FileExtension, string>> listFileExtension = new List<KeyValuePair<FileExtension, string>>
             {
-                new KeyValuePair<FileExtension, string>(FileExtension.conf, FileExtension.conf.ToString()),
-                new KeyValuePair<FileExtension, string>(FileExtension.config, FileExtension.config.ToString()),
-                new KeyValuePair<FileExtension, string>(FileExtension.ini, FileExtension.ini.ToString()),
-                new KeyValuePair<FileExtension, string>(FileExtension.txt, FileExtension.txt.ToString())
+                new KeyValuePair<FileExtension, string>(FileExtension.Bar, FileExtension.Bar.ToString()),
+                new KeyValuePair<FileExtension, string>(FileExtension.Zip, FileExtension.Zip.ToString()),
+                new KeyValuePair<FileExtension, string>(FileExtension.Rar, FileExtension.Rar.ToString()),
+                new KeyValuePair<FileExtension, string>(FileExtension.Gzip, FileExtension.Gzip.ToString())
             };
             return listFileExtension;
         }

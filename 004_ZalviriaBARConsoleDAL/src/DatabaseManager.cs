@@ -101,7 +101,7 @@ namespace Zalviria.BAR.Console.DAL
             {
                 // The service is stopped before the path is written. The finally block restarts it
                 // whether the stop, the write or the cache removal failed.
-                WinUtility.StopService(Cache.Instance.DataServiceName, 60);
+                ServiceUtility.StopService(Cache.Instance.DataServiceName, 60);
                 WinUtility.WriteRegistry(Registry.LocalMachine, REG_PATH_ZALVIRIA_BAR, REG_KEY_DATABASE_PATH, database.Path, RegistryValueKind.String);
                 // This runs only after the registry write succeeded, so the cached DatabasePath is
                 // dropped only once the new value is stored.
@@ -121,7 +121,7 @@ namespace Zalviria.BAR.Console.DAL
             {
                 // If starting the service throws, that exception replaces any DatabaseException
                 // thrown above. The same 60 is passed here as to the stop.
-                WinUtility.StartService(Cache.Instance.DataServiceName, 60);
+                ServiceUtility.StartService(Cache.Instance.DataServiceName, 60);
             }
         }
 

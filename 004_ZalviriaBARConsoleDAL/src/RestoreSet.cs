@@ -8,6 +8,7 @@ using Zalviria.Win.Core.Services;
 using System;
 using System.Collections.Generic;
 using System.ServiceModel;
+using CommunicationException = Zalviria.Win.Core.Exceptions.CommunicationException;
 using System.Xml.Serialization;
 
 namespace Zalviria.BAR.Console.DAL
@@ -81,8 +82,8 @@ namespace Zalviria.BAR.Console.DAL
                 new KeyValuePair<SubjectFormat, string>(SubjectFormat.None, String.Empty),
                 new KeyValuePair<SubjectFormat, string>(SubjectFormat.SetName, "Set Name"),
                 new KeyValuePair<SubjectFormat, string>(SubjectFormat.MachineName, "Machine Name"),
-                new KeyValuePair<SubjectFormat, string>(SubjectFormat.SetMachineName, "Set Name - Machine Name"),
-                new KeyValuePair<SubjectFormat, string>(SubjectFormat.MachineSetName, "Machine Name - Set Name")
+                new KeyValuePair<SubjectFormat, string>(SubjectFormat.SetNameMachineName, "Set Name - Machine Name"),
+                new KeyValuePair<SubjectFormat, string>(SubjectFormat.MachineNameSetName, "Machine Name - Set Name")
             };
         }
         #endregion
@@ -106,10 +107,10 @@ namespace Zalviria.BAR.Console.DAL
             // changes what users see.
             return new List<KeyValuePair<FileExtension, string>>
             {
-                new KeyValuePair<FileExtension, string>(FileExtension.DSF, FileExtension.DSF.ToString()),
-                new KeyValuePair<FileExtension, string>(FileExtension.INCR, FileExtension.INCR.ToString()),
-                new KeyValuePair<FileExtension, string>(FileExtension.SYNC, FileExtension.SYNC.ToString()),
-                new KeyValuePair<FileExtension, string>(FileExtension.BAK, FileExtension.BAK.ToString())
+                new KeyValuePair<FileExtension, string>(FileExtension.Bar, FileExtension.Bar.ToString()),
+                new KeyValuePair<FileExtension, string>(FileExtension.Zip, FileExtension.Zip.ToString()),
+                new KeyValuePair<FileExtension, string>(FileExtension.Rar, FileExtension.Rar.ToString()),
+                new KeyValuePair<FileExtension, string>(FileExtension.Gzip, FileExtension.Gzip.ToString())
             };
         }
         #endregion

@@ -5,6 +5,7 @@ using Zalviria.Win.Core.Exceptions;
 using Zalviria.Win.Core.Services;
 using System;
 using System.ServiceModel;
+using CommunicationException = Zalviria.Win.Core.Exceptions.CommunicationException;
 using Zalviria.BAR.Common.Services;
 
 namespace Zalviria.BAR.Console.DAL

@@ -54,6 +54,11 @@ namespace Zalviria.Logging
 
         #endregion
 
+        public static void WriteLog(string message)
+        {
+            WriteLog(message, LogType.Information);
+        }
+
         public static void WriteLog(string message, LogType type)
         {
             WriteMessage(message, type);

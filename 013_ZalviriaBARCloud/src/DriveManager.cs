@@ -1,4 +1,3 @@
-using Zalviria.BAR.Common.Base;
 using Zalviria.BAR.Common.Entities;
 using Google.Apis.Authentication;
 using Google.Apis.Authentication.OAuth2;
@@ -320,7 +319,7 @@ namespace Zalviria.BAR.Cloud
                 System.IO.Directory.CreateDirectory(finalPath);
             }
 
-            tempBarFilePath = finalPath + "\\" + filesToDownload.OriginalFilename;
+            tempBarFilePath = System.IO.Path.Combine(finalPath, filesToDownload.OriginalFilename);
             // The file name also comes from the service and is checked against the target folder
             // before anything is written.
             EnsurePathWithin(finalPath, tempBarFilePath);
@@ -389,7 +388,7 @@ namespace Zalviria.BAR.Cloud
             foreach (var item in filesToDownload)
             {
                 // tempBarFilePath ends as the path of the last file written, not the folder.
-                tempBarFilePath = finalPath + "\\" + item.OriginalFilename;
+                tempBarFilePath = System.IO.Path.Combine(finalPath, item.OriginalFilename);
                 EnsurePathWithin(finalPath, tempBarFilePath);
 
                 HttpWebRequest req1 = (HttpWebRequest)HttpWebRequest.Create(new Uri(item.DownloadUrl));
@@ -497,7 +496,7 @@ namespace Zalviria.BAR.Cloud
                     {
                         // Year layout: date-named subfolders under the named folder, each of which
                         // may hold further subfolders chosen by pattern.
-                        if (restoreSet.Source.FileStructure == Zalviria.BAR.Common.Enumerations.FileStructure.Year)
+                        if (restoreSet.Source.FileStructure == Zalviria.BAR.Common.Enumerations.FileStructure.Date_Wise_Folder)
                         {
                             var files = new List<global::Google.Apis.Drive.v2.Data.File>();
 
@@ -634,7 +633,7 @@ namespace Zalviria.BAR.Cloud
                 else
                 {
                     //Do file download in case file structure is yearly
-                    if (restoreSet.Source.FileStructure == Zalviria.BAR.Common.Enumerations.FileStructure.Year)
+                    if (restoreSet.Source.FileStructure == Zalviria.BAR.Common.Enumerations.FileStructure.Date_Wise_Folder)
                     {
                         var files = new List<global::Google.Apis.Drive.v2.Data.File>();
 

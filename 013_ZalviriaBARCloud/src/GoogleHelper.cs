@@ -5,14 +5,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Zalviria.BAR.Common.Entities;
-using Zalviria.BAR.Common.Exceptions;
 using Zalviria.BAR.Common.Utilities;
 using Zalviria.BAR.Common.Enumerations;
 using Google.Apis.Authentication.OAuth2;
 using Google.Apis.Authentication.OAuth2.DotNetOpenAuth;
 using Google.Apis.Drive.v2;
-using Google.Apis.Requests;
-using Google.Apis.Upload;
 using Google.Apis.Drive.v2.Data;
 using Microsoft.Win32;
 using DotNetOpenAuth.OAuth2;
@@ -224,7 +221,7 @@ namespace Zalviria.BAR.Cloud
 
 			#region Upload
 			#region Create Folder If Not Exist
-			if (backupSet.Destination.FileStructure == FileStructure.Date)
+			if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
 			{
 				string folderName = Path.GetFileNameWithoutExtension(zipFile);
 				// The date folder name is the text after the first '-' up to the last '-'. For
@@ -319,7 +316,7 @@ namespace Zalviria.BAR.Cloud
 			// this overload does afterwards.
 			if (string.IsNullOrWhiteSpace(FolderID))
 			{
-				if (backupSet.Destination.FileStructure == FileStructure.Date)
+				if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
 				{
 					string currentDT = CurrentDateTime.ToString("yyyy-MM-dd-HH-mm-ss");
 					dateWisefolderFile = CreateDateWiseDirectory(service, currentDT, DestinationFolder);
@@ -328,7 +325,7 @@ namespace Zalviria.BAR.Cloud
 						string sourceFolder = string.Empty;
 						string zipFolder = Path.GetFileNameWithoutExtension(zipFile);
 
-						if (backupSet.Source.SourceType == BackupSource.VisualData)
+						if (backupSet.Source.SourceType != BackupSource.File && backupSet.Source.SourceType != BackupSource.Folder)
 						{
 							// Names with this prefix are cut at '_' and all others at '-', so
 							// "Src-2014-..." gives a subfolder named "Src".
@@ -341,7 +338,7 @@ namespace Zalviria.BAR.Cloud
 								sourceFolder = zipFolder.Substring(0, zipFolder.IndexOf('-'));
 							}
 						}
-						else if (backupSet.Source.SourceType == BackupSource.FileAndFolder)
+						else if (backupSet.Source.SourceType == BackupSource.File || backupSet.Source.SourceType == BackupSource.Folder)
 						{
 							sourceFolder = zipFolder.Substring(0, zipFolder.IndexOf('-'));
 						}
@@ -376,7 +373,7 @@ namespace Zalviria.BAR.Cloud
 			string currentFile = Path.GetFileNameWithoutExtension(zipFile);
 			string preFileName = string.Empty;
 			string crntFileName = string.Empty;
-			if (backupSet.Source.SourceType == BackupSource.VisualData)
+			if (backupSet.Source.SourceType != BackupSource.File && backupSet.Source.SourceType != BackupSource.Folder)
 			{
 				if (preZipfile.StartsWith(BusyDatabasePrefix))
 				{
@@ -389,7 +386,7 @@ namespace Zalviria.BAR.Cloud
 					crntFileName = currentFile.Substring(0, currentFile.IndexOf('-'));
 				}
 			}
-			else if (backupSet.Source.SourceType == BackupSource.FileAndFolder)
+			else if (backupSet.Source.SourceType == BackupSource.File || backupSet.Source.SourceType == BackupSource.Folder)
 			{
 				preFileName = preZipfile.Substring(0, preZipfile.IndexOf('-'));
 				crntFileName = currentFile.Substring(0, currentFile.IndexOf('-'));
@@ -405,7 +402,7 @@ namespace Zalviria.BAR.Cloud
 				{
 					string zipFolder = Path.GetFileNameWithoutExtension(zipFile);
 					string sourceFolder = string.Empty;
-					if (backupSet.Source.SourceType == BackupSource.VisualData)
+					if (backupSet.Source.SourceType != BackupSource.File && backupSet.Source.SourceType != BackupSource.Folder)
 					{
 						if (zipFolder.StartsWith(BusyDatabasePrefix))
 						{
@@ -416,7 +413,7 @@ namespace Zalviria.BAR.Cloud
 							sourceFolder = zipFolder.Substring(0, zipFolder.IndexOf('-'));
 						}
 					}
-					else if (backupSet.Source.SourceType == BackupSource.FileAndFolder)
+					else if (backupSet.Source.SourceType == BackupSource.File || backupSet.Source.SourceType == BackupSource.Folder)
 					{
 						sourceFolder = zipFolder.Substring(0, zipFolder.IndexOf('-'));
 					}
@@ -557,6 +554,14 @@ namespace Zalviria.BAR.Cloud
 		#endregion
 
 		#region Delete File
+		/// <summary>
+		/// Removes the uploaded files named in the history entries; the same as DeleteFiles.
+		/// </summary>
+		public void Delete(string googleKey, List<EHistoryFiles> filesToDelete)
+		{
+			DeleteFiles(googleKey, filesToDelete);
+		}
+
 		public void DeleteFiles(string googleKey, List<EHistoryFiles> filesToDelete)
 		{
 			Google.Apis.Drive.v2.DriveService service = new Google.Apis.Drive.v2.DriveService();

@@ -456,6 +456,7 @@ namespace Zalviria.Alert.Services.DAL
             {
                 result = new List<EEmailAlert>();
                 cmd = CreateCommand(QueryHelper.ListAlerts(filterValue));
+                AddInParameter(cmd, "@FilterValue", DbType.Int32, filterValue);
                 using (SQLiteDataReader reader = ExecuteReader(cmd))
                 {
                     while (reader.Read())

@@ -96,6 +96,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 // Create command and fire query
                 cmd = CreateCommand(QueryHelper.ListContact(fieldName, fieldValue));
+                AddInParameter(cmd, "@FieldValue", DbType.String, fieldValue);
 
                 // Execute query
                 using (SQLiteDataReader dataReader = ExecuteReader(cmd))
@@ -401,6 +402,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 // Create command and fire query
                 cmd = CreateCommand(QueryHelper.ListContactToWish(date.Split(',')[0], isbirthDay));
+                AddInParameter(cmd, "@Date", DbType.String, date.Split(',')[0]);
 
                 // Execute query
                 using (SQLiteDataReader dataReader = ExecuteReader(cmd))
@@ -565,14 +567,18 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.Get(recipient, isSMS));
+                AddInParameter(cmd, "@Recipient", DbType.String, recipient);
 
                 using (SQLiteDataReader dataReader = ExecuteReader(cmd))
                 {
                     contact = new EContact();
-                    contact.Name = GetValue<string>(dataReader, "Name");
-                    contact.Company = GetValue<string>(dataReader, "Company");
-                    contact.Email = GetValue<string>(dataReader, "Email");
-                    contact.Mobile = GetValue<string>(dataReader, "Mobile");
+                    if (dataReader.Read())
+                    {
+                        contact.Name = GetValue<string>(dataReader, "Name");
+                        contact.Company = GetValue<string>(dataReader, "Company");
+                        contact.Email = GetValue<string>(dataReader, "Email");
+                        contact.Mobile = GetValue<string>(dataReader, "Mobile");
+                    }
                 }
             }
             catch (Exception exception)
@@ -599,6 +605,8 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.DeleteContact(id));
+                for (int i = 0; i < id.Count; i++)
+                    AddInParameter(cmd, "@ID" + i, DbType.Int64, id[i]);
                 ExecuteQuery(cmd);
             }
             catch (Exception exception)
@@ -625,9 +633,9 @@ namespace Zalviria.Alert.Services.DAL
 
             try
             {
-                cmd = CreateCommand(QueryHelper.IsEmailExist());
+                cmd = CreateCommand(QueryHelper.IsMailExists());
 
-                AddInParameter(cmd, "@Email", DbType.String, email.ToLower());
+                AddInParameter(cmd, "@mail", DbType.String, email.ToLower());
 
                 using (SQLiteDataReader dataReader = ExecuteReader(cmd))
                 {

@@ -134,6 +134,7 @@ namespace Zalviria.Alert.Services.DAL
                 groups = new List<EContactGroup>();
                 contacts = new Contact();
                 cmd = CreateCommand(QueryHelper.ListContactGroup(fieldName,fieldValue));
+                AddInParameter(cmd, "@FieldValue", DbType.String, fieldValue);
                 using (SQLiteDataReader dataReader = ExecuteReader(cmd))
                 {
                     while (dataReader.Read())

@@ -212,6 +212,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 }
                 cmd = CreateCommand(QueryHelper.ListDataConfiguration(fieldName, fieldValue));
+                AddInParameter(cmd, "@FieldValue", System.Data.DbType.String, fieldValue);
                 using (var reader = ExecuteReader(cmd))
                 {
                     while (reader.Read())

@@ -358,6 +358,7 @@ namespace Zalviria.Alert.Services.DAL
             {
                 // The ID is passed to the query builder directly, not as a command parameter.
                 cmd = this.CreateCommand(QueryHelper.IsQueueEmailToEmpty(id));
+                this.AddInParameter(cmd, "@QueueDetailID", DbType.Int64, id);
                 using (SQLiteDataReader dr = this.ExecuteReader(cmd))
                 {
                     if (dr.HasRows)
@@ -386,6 +387,7 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = this.CreateCommand(QueryHelper.DeleteQueueDetail(id));
+                this.AddInParameter(cmd, "@QueueDetailID", DbType.Int64, id);
                 this.ExecuteQuery(cmd);
             }
             catch (Exception ex)
@@ -412,6 +414,7 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = this.CreateCommand(QueryHelper.IsStatusCopySent(id));
+                this.AddInParameter(cmd, "@QueueDetailID", DbType.Int64, id);
                 using (SQLiteDataReader dr = this.ExecuteReader(cmd))
                 {
                     if (dr.HasRows)

@@ -229,6 +229,8 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.DeleteEmailQueue(ids, isCc));
+                for (int i = 0; i < ids.Count; i++)
+                    AddInParameter(cmd, "@ID" + i, System.Data.DbType.Int64, ids[i]);
                 ExecuteQuery(cmd);
             }
             catch (Exception ex)
@@ -252,6 +254,7 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.DeleteEmailCcFromQueue(queueDetailId));
+                AddInParameter(cmd, "@QueueDetailID", System.Data.DbType.Int64, queueDetailId);
                 ExecuteQuery(cmd);
             }
             catch (Exception ex)
@@ -280,16 +283,20 @@ namespace Zalviria.Alert.Services.DAL
                 if (type == AlertType.Email)
                 {
                     cmd = CreateCommand(QueryHelper.DeleteEmailCcFromQueue(queueDetailId), trans);
+                    AddInParameter(cmd, "@QueueDetailID", System.Data.DbType.Int64, queueDetailId);
                     ExecuteQuery(cmd);
                     cmd = CreateCommand(QueryHelper.DeleteEmailToFromQueue(queueDetailId), trans);
+                    AddInParameter(cmd, "@QueueDetailID", System.Data.DbType.Int64, queueDetailId);
                     ExecuteQuery(cmd);
                 }
                 else
                 {
                     cmd = CreateCommand(QueryHelper.DeleteSMSFromQueue(queueDetailId), trans);
+                    AddInParameter(cmd, "@QueueDetailID", System.Data.DbType.Int64, queueDetailId);
                     ExecuteQuery(cmd);
                 }
                 cmd = CreateCommand(QueryHelper.DeleteQueueDetail(queueDetailId), trans);
+                AddInParameter(cmd, "@QueueDetailID", System.Data.DbType.Int64, queueDetailId);
                 ExecuteQuery(cmd);
                 transactionStatus = true;
             }

@@ -113,6 +113,7 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.DeleteSmsQueue(id));
+                AddInParameter(cmd, "@ID", DbType.Int64, id);
                 ExecuteQuery(cmd);
             }
             catch (Exception ex)
@@ -139,6 +140,7 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.IsQueuedSMSSent(id));
+                AddInParameter(cmd, "@QueueDetailID", DbType.Int64, id);
                 using (SQLiteDataReader dr = ExecuteReader(cmd))
                 {
                     if (dr.HasRows)

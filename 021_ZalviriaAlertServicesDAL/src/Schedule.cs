@@ -63,6 +63,8 @@ namespace Zalviria.Alert.Services.DAL
             {
                 schedules = new List<ESchedule>();
                 cmd = CreateCommand(QueryHelper.ListSchedule(alertId, isDraft));
+                AddInParameter(cmd, "@AlertID", System.Data.DbType.Int64, alertId);
+                AddInParameter(cmd, "@IsDraft", System.Data.DbType.Boolean, isDraft ? 1 : 0);
                 using (var reader = ExecuteReader(cmd))
                 {
                     while (reader.Read())
@@ -106,6 +108,8 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.DeleteSchedule(alertId, isDraft));
+                AddInParameter(cmd, "@AlertID", System.Data.DbType.Int64, alertId);
+                AddInParameter(cmd, "@IsDraft", System.Data.DbType.Boolean, isDraft ? 1 : 0);
                 ExecuteQuery(cmd);
             }
             catch (Exception ex)

@@ -234,6 +234,7 @@ namespace Zalviria.Alert.Services.DAL
             {
                 configrations = new List<ESmsConfiguration>();
                 cmd = CreateCommand(QueryHelper.ListSMSConfiguration(fieldName, fieldValue));
+                AddInParameter(cmd, "@FieldValue", DbType.String, fieldValue);
                 using (SQLiteDataReader reader = ExecuteReader(cmd))
                 {
                     while (reader.Read())

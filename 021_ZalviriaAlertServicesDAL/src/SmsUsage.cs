@@ -64,6 +64,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 smsUsages = new List<ESmsUsages>();
                 cmd = CreateCommand(QueryHelper.ListSMSUsage(smsConfigurationID));
+                AddInParameter(cmd, "@SmsConfigurationID", DbType.Int64, smsConfigurationID);
                 AddInParameter(cmd, "@fromDate", DbType.Date, fromDate);
                 AddInParameter(cmd, "@toDate", DbType.Date, toDate);
                 using (SQLiteDataReader dr = ExecuteReader(cmd))

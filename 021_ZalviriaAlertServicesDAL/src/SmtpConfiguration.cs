@@ -193,6 +193,7 @@ namespace Zalviria.Alert.Services.DAL
             {
                 smtpList = new List<ESmtpConfiguration>();
                 cmd = base.CreateCommand(QueryHelper.ListSMTPConfiguration(fieldName,fieldValue));
+                base.AddInParameter(cmd, "@FieldValue", DbType.String, fieldValue);
                 using (SQLiteDataReader reader = base.ExecuteReader(cmd))
                 {
                     while (reader.Read())
@@ -235,6 +236,7 @@ namespace Zalviria.Alert.Services.DAL
             {
                 smtpList = new List<ESmtpConfiguration>();
                 cmd = base.CreateCommand(QueryHelper.ListSMTPConfiguration(groupID));
+                base.AddInParameter(cmd, "@GroupID", DbType.Int64, groupID);
                 using (SQLiteDataReader reader = base.ExecuteReader(cmd))
                 {
                     while (reader.Read())

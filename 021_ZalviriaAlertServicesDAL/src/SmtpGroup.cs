@@ -197,6 +197,7 @@ namespace Zalviria.Alert.Services.DAL
                 groups = new List<ESmtpGroup>();
                 configuration = new SmtpConfiguration();
                 cmd = CreateCommand(QueryHelper.ListSmtpGroup(fieldName, fieldValue));
+                AddInParameter(cmd, "@FieldValue", DbType.String, fieldValue);
                 using (SQLiteDataReader reader = ExecuteReader(cmd))
                 {
                     while (reader.Read())

@@ -97,6 +97,7 @@ namespace Zalviria.Alert.Services.DAL
             {
                 usages = new List<ESmtpUsages>();
                 cmd = CreateCommand(QueryHelper.ListSmtpUsage(smtpID));
+                AddInParameter(cmd, "@SmtpID", DbType.Int64, smtpID);
                 AddInParameter(cmd, "@fromDate", DbType.Date, fromDate);
                 AddInParameter(cmd, "@toDate", DbType.Date, toDate);
                 using (SQLiteDataReader dataReader = ExecuteReader(cmd))
@@ -143,6 +144,7 @@ namespace Zalviria.Alert.Services.DAL
                 AddInParameter(cmd, "@SmtpID", DbType.Int64, smtpID);
                 AddInParameter(cmd, "@Date", DbType.Date, DateTime.Now);
                 AddInParameter(cmd, "@Count", DbType.Int64, dailyCount == 0 ? 1 : dailyCount + 1);
+                AddInParameter(cmd, "@HourlyCount", DbType.Int64, hourlyCount + 1);
                 ExecuteQuery(cmd);
             }
             catch (Exception ex)

@@ -110,7 +110,7 @@ namespace Zalviria.Alert.Services.DAL
             long ID = 0;
             try
             {
-                cmd = CreateCommand(QueryHelper.IsTemplateExists());
+                cmd = CreateCommand(QueryHelper.GetTemplate());
                 if (IsTemplateExist(cmd, template.ID))
                 {
                     cmd = CreateCommand(QueryHelper.EditTemplate());

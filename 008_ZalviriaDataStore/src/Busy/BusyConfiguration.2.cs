@@ -9,13 +9,8 @@ using IDTCenterCatg = System.UInt32;
 using IDTCenterMast = System.UInt32;
 using IDTVoucher = System.UInt64;
 using IDTItemBilling = System.UInt64;
-using Zalviria.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.SqlServer;
-using Zalviria.Data.Tally.Entities;
-using Zalviria.Core.Forms;
-using Zalviria.Core.Entities;
-using Zalviria.Core.Forms.Upgrade;
 
 namespace Zalviria.Data.Store.Busy
 {
@@ -24,7 +19,7 @@ namespace Zalviria.Data.Store.Busy
     /// checks its value, so whatever the reader stores is handed back unchanged. Unset fields keep
     /// the language defaults: false for flags, null for strings, 0 for the numbers.
     /// </summary>
-    internal class BusyConfiguration
+    internal partial class BusyConfiguration
     {
         #region "Private Variables And New Fields Of Configuration Entity"
 

@@ -9,7 +9,7 @@ namespace Zalviria.Data.Store.Busy
     /// instance shared across threads needs outside synchronisation. The class is internal, so only
     /// code in this assembly can create or read it.
     /// </summary>
-    internal class BusyConfiguration
+    internal partial class BusyConfiguration
     {
         #region "Boolean"
 

@@ -1,9 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using Zalviria.IO;
-using Zalviria.Core;
-using Zalviria.Core.Forms;
 using Zalviria.Data.Access;
 using Zalviria.Data.SqlServer;
 
@@ -14,7 +11,7 @@ namespace Zalviria.Data.Store.Busy
     /// into every caller at compile time. Changing one needs every referencing assembly rebuilt, or
     /// old and new values will disagree.
     /// </summary>
-    internal class BusyConstants
+    internal partial class BusyConstants
     {
         #region Version
         /// <summary>

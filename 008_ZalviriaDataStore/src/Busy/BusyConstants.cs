@@ -6,7 +6,7 @@ namespace Zalviria.Data.Store.Busy
     /// There is no access modifier, so the class is internal and its constants are visible only
     /// inside this assembly.
     /// </summary>
-    class BusyConstants
+    partial class BusyConstants
     {
         // Database Types
         public const string BUSY_14 = "14";

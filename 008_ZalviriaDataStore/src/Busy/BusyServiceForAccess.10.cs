@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.IO;
 using System.Linq;
-using Zalviria.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.Store.Entities;
-using Zalviria.Util;
 
 namespace Zalviria.Data.Store.Busy
 {

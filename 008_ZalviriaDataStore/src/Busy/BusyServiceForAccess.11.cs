@@ -4,7 +4,6 @@ namespace Zalviria.Data.Store.Busy
     using Zalviria.Data.Access;
     using Zalviria.Data.Store.Entities;
     using Zalviria.Data.Store.Enumerations;
-    using Zalviria.Data.Tally.Engines;
     using System;
     using System.Collections.Generic;
     using System.Data.OleDb;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.OleDb;
 using System.IO;
 using System.Linq;
-using Zalviria.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;

@@ -2,8 +2,6 @@ namespace Zalviria.Data.Store.Busy
 {
     using Zalviria.Data.Access;
     using Zalviria.Data.Store.Entities;
-    using Zalviria.Data.Store.Geocode;
-    using Zalviria.Data.Store.Models;
     using Zalviria.Data.Store.Resources;
     using Zalviria.Win.Core;
     using Zalviria.Win.Core.Extensions;

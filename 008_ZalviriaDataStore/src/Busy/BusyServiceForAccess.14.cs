@@ -1,11 +1,9 @@
 using Zalviria.Data.Access;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Resources;
-using Zalviria.Win.Core.IO;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;
-using System.Ext;
 using System.IO;
 using System.Linq;
 

@@ -3,7 +3,6 @@ namespace Zalviria.Data.Store.Busy
     #region Using Directives
 
     using Zalviria.Data.Access;
-    using Zalviria.Data.Store.Busy.DataSetTableAdapters;
     using Zalviria.Data.Store.Entities;
     using Zalviria.Data.Store.Resources;
     using System;
@@ -18,7 +17,7 @@ namespace Zalviria.Data.Store.Busy
     /// <summary>
     /// Writes synced vouchers into the per-fiscal-year Access databases of one company.
     /// </summary>
-    internal class BusyServiceForAccess : AccessBase, IDisposable
+    internal partial class BusyServiceForAccess : AccessBase, IDisposable
     {
         #region Private Properties
 

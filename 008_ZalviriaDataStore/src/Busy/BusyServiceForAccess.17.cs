@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Win.Services;
 
 #endregion
 

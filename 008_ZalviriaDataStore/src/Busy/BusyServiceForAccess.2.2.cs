@@ -5,10 +5,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using Zalviria.Data.Store.Common;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Modules;
 
 namespace Zalviria.Data.Store.Busy
 {

@@ -8,7 +8,6 @@ using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.Store.Resources;
 using Zalviria.Data.Tally;
 using Zalviria.Win.Core;
-using Zalviria.Win.Exceptions;
 
 namespace Zalviria.Data.Store.Busy
 {

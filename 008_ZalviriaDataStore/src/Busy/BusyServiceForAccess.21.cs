@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Zalviria.Core;
-using Zalviria.Core.Extensions;
-using Zalviria.Core.Practices;
 using Zalviria.Data.Access;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;

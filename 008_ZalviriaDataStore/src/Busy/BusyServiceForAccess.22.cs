@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.OleDb;
 using System.IO;
 using System.Linq;
-using Zalviria.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.Store.Entities;
 

@@ -1,27 +1,17 @@
 using System.Collections.Generic;
 using System;
 using System.IO;
-using Zalviria.Utility;
 using Zalviria.Data.Access;
-using Zalviria.Data.Sql;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Data;
 using System.Data.Odbc;
-using Common.Core;
-using Zalviria.Information;
-using Zalviria.Extension;
 using Zalviria.Data.SqlServer;
-using Zalviria.Management;
 using Zalviria.Data.Tally;
-using Common.Utilities;
 using System.Collections;
 using Zalviria.Data.Store.Entities;
-using Zalviria.Data.Store.Attributes;
 using Zalviria.Data.Store.Enumerations;
 using System.Linq;
-using Zalviria.Utility.Extension;
-using Company;
 
 namespace Zalviria.Data.Store.Busy
 {

@@ -1,7 +1,5 @@
 using Zalviria.Data.Access;
-using Zalviria.Data.Store.Classes;
 using Zalviria.Data.Store.Entities;
-using Zalviria.Data.Store.Enumerators;
 using Zalviria.Win.Core;
 using System;
 using System.Collections.Generic;
@@ -16,10 +14,8 @@ using System.Drawing.Imaging;
 using Zalviria.Data.SqlServer;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using Zalviria.Data.Tally.Enumerators;
 using System.Collections.Concurrent;
 using Zalviria.Data.Tally;
-using Zalviria.Data.Tally.Entities;
 
 
 namespace Zalviria.Data.Store.Busy

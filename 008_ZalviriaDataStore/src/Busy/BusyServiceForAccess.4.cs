@@ -1,4 +1,3 @@
-using Zalviria.Core;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
 using System;

@@ -1,3 +1,4 @@
+using Zalviria.Data.Access;
 using Zalviria.Data.Store.Entities;
 using System;
 using System.Collections.Generic;

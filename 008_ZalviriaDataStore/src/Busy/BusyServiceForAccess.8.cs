@@ -1,9 +1,7 @@
-using Zalviria.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.Tally;
-using Zalviria.Data.Tally.Busy;
 using System;
 using System.Collections.Generic;
 using System.Data.OleDb;

@@ -4,16 +4,9 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Data.OleDb;
-using Zalviria.Core;
-using Zalviria.Core.IO;
-using Zalviria.Data.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.Tally;
-using Zalviria.Data.Store.Sms;
-using Zalviria.Data.Store.Email;
-using Zalviria.Data.Store.Drawing;
 using Zalviria.Data.Store.Entities;
-using Zalviria.Data.Store.Serialization;
 
 #endregion
 

@@ -1,8 +1,6 @@
-using Zalviria.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Internal;
 using Zalviria.Data.Tally;
 using Zalviria.Win.Core;
 using System;
@@ -15,7 +13,7 @@ using System.Security.Principal;
 
 namespace Zalviria.Data.Store.Busy
 {
-    internal class BusyServiceForAccess : AccessBase, IDisposable
+    internal partial class BusyServiceForAccess : AccessBase, IDisposable
     {
         #region Internal Members
 

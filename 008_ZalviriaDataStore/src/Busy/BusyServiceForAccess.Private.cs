@@ -5,16 +5,9 @@ using System.IO;
 using System.Data;
 using System.Data.OleDb;
 using Zalviria.Data.Access;
-using Zalviria.Data.Store.Miscellaneous;
-using Zalviria.Data.Store.Business;
-using Zalviria.Data.Store.Dependencies;
-using Zalviria.Data.Store.Databases;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.Store.Resources;
-using Zalviria.Data.Store.Services;
-using Zalviria.Security;
-using Zalviria.Win.Core.Miscellaneous;
 
 namespace Zalviria.Data.Store.Busy
 {

@@ -9,18 +9,13 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 
-using Zalviria.Core;
 using Zalviria.Data;
-using Zalviria.Data.Model;
-using Zalviria.Data.Upload;
 
 using Zalviria.Data.Access;
 
 using Zalviria.Data.Tally;
 
-using Zalviria.Data.Store.Logging;
 using Zalviria.Data.Store.Entities;
-using Zalviria.Data.Store.Interfaces;
 using Zalviria.Data.Store.Enumerations;
 
 #endregion

@@ -5,13 +5,11 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 
-using Zalviria.Core;
 using Zalviria.Data.Access;
 using Zalviria.Data.SqlServer;
 using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Resources;
-using Zalviria.Data.Store.Services;
 
 namespace Zalviria.Data.Store.Busy
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Zalviria.Data.SqlServer;
 using Zalviria.Data.Store.Entities;
-using Zalviria.Data.Store.Responses;
 using Zalviria.Data.Store.Resources;
 
 namespace Zalviria.Data.Store.Busy

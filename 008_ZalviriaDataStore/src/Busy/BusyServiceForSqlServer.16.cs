@@ -6,8 +6,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 
-using Zalviria.Core;
-using Zalviria.Core.Data;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.SqlServer;

@@ -11,10 +11,7 @@ namespace Zalviria.Data.Store.Busy
     using Zalviria.Data.SqlServer;
     using Zalviria.Data.Store.Entities;
     using Zalviria.Data.Store.Enumerations;
-    using Zalviria.Data.Store.Exceptions;
     using System.Data.SqlClient;
-    using Zalviria.Configuration;
-    using Zalviria.Data.Store.Configuration;
 
     internal partial class BusyServiceForSqlServer : SqlServerBase, IDisposable
     {

@@ -5,10 +5,8 @@ using System.Data;
 using System.Data.SqlClient;
 
 using Zalviria.Data.Access;
-using Zalviria.Data.Tally.Entities;
 using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.Store.Entities;
-using Zalviria.Data.Tally.Configuration;
 using Zalviria.Data.SqlServer;
 
 namespace Zalviria.Data.Store.Busy

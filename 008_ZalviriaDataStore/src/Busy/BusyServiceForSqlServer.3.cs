@@ -1,5 +1,3 @@
-using Zalviria.Core;
-using Zalviria.Data.Enumerations;
 using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Collections.Generic;

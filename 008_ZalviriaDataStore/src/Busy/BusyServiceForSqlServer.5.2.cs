@@ -3,19 +3,15 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using Zalviria.Core;
 using Zalviria.Data.Access;
-using Zalviria.Data.Store.Busy.Properties;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Models;
-using Zalviria.Data.Store.Models.Exchange;
 using Zalviria.Data.Tally;
 using Zalviria.Data.SqlServer;
 
 namespace Zalviria.Data.Store.Busy
 {
-    internal class BusyServiceForSqlServer : SqlServerBase, IDisposable
+    internal partial class BusyServiceForSqlServer : SqlServerBase, IDisposable
     {
         #region Sale Voucher
         public void SaveSaleVoucher(EDSSaleVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)

@@ -1,10 +1,7 @@
-using Zalviria.Core;
-using Zalviria.Core.Extensions;
 using Zalviria.Data.SqlServer;
 using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Tally;
-using Zalviria.IO;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -8,7 +8,6 @@ using Zalviria.Data.Access;
 using Zalviria.Data.SqlServer;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Interfaces;
 using Zalviria.Data.Tally;
 
 namespace Zalviria.Data.Store.Busy

@@ -1,20 +1,14 @@
 namespace Zalviria.Data.Store.Busy {
-    using Zalviria.Core;
     using Zalviria.Data.Access;
-    using Zalviria.Data.Access.Enumerations;
-    using Zalviria.Data.Access.Interfaces;
     using Zalviria.Data.Store.Entities;
     using Zalviria.Data.Store.Enumerations;
-    using Zalviria.Data.Store.ValueObjects;
     using Zalviria.Data.SqlServer;
     using System;
     using System.Data.SqlClient;
-    using Zalviria.Win.Core.UserControls;
     using System.Data;
     using System.Collections.Generic;
     using System.Linq;
 
-    using Zalviria.Data.SqlServer.Interfaces;
 
     internal partial class BusyServiceForSqlServer : SqlServerBase, IDisposable { 
         #region Methods

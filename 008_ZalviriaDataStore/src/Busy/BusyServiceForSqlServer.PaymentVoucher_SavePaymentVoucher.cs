@@ -2,16 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using Zalviria.Core;
-using Zalviria.Core.Extensions;
 using Zalviria.Data.Access;
 using Zalviria.Data.SqlServer;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Resources;
-using Zalviria.Data.Store.Extensions;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Global;
-using Zalviria.Data.Store.Helpers;
 using Zalviria.Win.Core;
 
 

@@ -1,11 +1,8 @@
 using Zalviria.Data.SqlServer;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Logic;
 using Zalviria.Data.Store.Resources;
 using Zalviria.Data.Tally;
-using Zalviria.Data.Tally.Services.Basic;
-using Zalviria.Data.Tally.Services.Collection;
 using Zalviria.Win.Core;
 using System;
 using System.Collections.Generic;

@@ -8,7 +8,7 @@ namespace Zalviria.Data.Store.Busy
     /// <summary>
     /// Helper functions for dates, voucher numbers and voucher names.
     /// </summary>
-    internal static class BusyUtility
+    internal static partial class BusyUtility
     {
         /// <summary>
         /// To validate financial year.

@@ -1,14 +1,12 @@
 using System;
 using Zalviria.Data.Tally;
 using Zalviria.Win.Core;
-using Zalviria.Data.Store.Busy.Master;
-using Zalviria.Data.Store.Busy.VoucherAdapter;
 
 namespace Zalviria.Data.Store.Busy {
     /// <summary>
     /// This class encapsulates common utility functions needs to handle busy data
     /// </summary>
-    internal static class BusyUtility {
+    internal static partial class BusyUtility {
         /// <summary>
         /// Get wheather the transaction date falls in a financial year
         /// </summary>

@@ -7,7 +7,7 @@ namespace Zalviria.Data.Store.Busy
     /// Message templates with placeholders. {0} is the first argument and {1}, where present, is
     /// the value that failed, for string.Format.
     /// </summary>
-    internal class BusyValidationCodes
+    internal partial class BusyValidationCodes
     {
         public const string FINANCIAL_YEAR_IS_NOT_VALID = "{0}: Financial year \"{1}\" is not valid.";
         public const string GROUP_MASTER_DOES_NOT_EXISTS = "{0}: Group master \"{1}\" does not exists.";

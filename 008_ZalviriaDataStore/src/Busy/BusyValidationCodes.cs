@@ -7,7 +7,7 @@ namespace Zalviria.Data.Store.Busy
     /// format string for string.Format, so literal braces added to any text must be doubled as {{
     /// or }} or formatting throws FormatException.
     /// </summary>
-    class BusyValidationCodes
+    partial class BusyValidationCodes
     {
 
         /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Information;
 #endregion
 namespace Zalviria.Data.Store.Busy{
     internal partial class QueryHelperForSqlServer{

@@ -10,7 +10,7 @@ namespace Zalviria.Data.Store.Busy
     /// constants are formatted in, so each call returns the same string and the caller supplies
     /// every @ parameter.
     /// </summary>
-    internal class QueryHelperForAccess
+    internal partial class QueryHelperForAccess
     {
         #region List Of Call Allocations
 

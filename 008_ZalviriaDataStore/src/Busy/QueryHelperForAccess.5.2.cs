@@ -5,7 +5,7 @@ using Zalviria.Data.Store.Enumerations;
 
 namespace Zalviria.Data.Store.Busy
 {
-    internal class QueryHelperForAccess
+    internal partial class QueryHelperForAccess
     {
         #region Reports
 

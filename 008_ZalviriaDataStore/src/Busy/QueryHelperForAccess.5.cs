@@ -10,7 +10,7 @@ namespace Zalviria.Data.Store.Busy
 	/// are formatted into the text. Dates, and some codes, stay as named parameters that the caller
 	/// must supply.
 	/// </summary>
-	internal class QueryHelperForAccess
+	internal partial class QueryHelperForAccess
 	{
 		public static string StockAnalysisReport(
 			IList<long> itemCode,

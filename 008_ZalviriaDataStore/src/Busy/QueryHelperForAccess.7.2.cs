@@ -7,7 +7,7 @@ using System.Text;
 
 namespace Zalviria.Data.Store.Busy
 {
-    class QueryHelperForAccess
+    partial class QueryHelperForAccess
     {
         public static string BillsReceivableReport()
         {

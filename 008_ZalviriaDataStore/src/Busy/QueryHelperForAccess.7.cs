@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Zalviria.Data.Store.Busy
 {
-    internal class QueryHelperForAccess
+    internal partial class QueryHelperForAccess
     {
         #region Pivot Voucher
 

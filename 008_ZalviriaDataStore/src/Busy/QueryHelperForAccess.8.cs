@@ -7,7 +7,7 @@ namespace Zalviria.Data.Store.Busy
 {
     #region SQL for MS Access
 
-    internal class QueryHelperForAccess
+    internal partial class QueryHelperForAccess
     {
         public static String SaleOrders()
         {

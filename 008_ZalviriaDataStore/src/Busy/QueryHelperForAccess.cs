@@ -7,7 +7,7 @@ namespace Zalviria.Data.Store.Busy
     /// database. Names are bracketed, and types use Access spelling: TEXT(n), DOUBLE, BYTE,
     /// AUTOINCREMENT.
     /// </summary>
-    internal class QueryHelperForAccess
+    internal partial class QueryHelperForAccess
     {
         /// <summary>
         /// The check runs without error when the table exists, even with zero rows, and fails when

@@ -7,7 +7,7 @@ namespace Zalviria.Data.Store.Busy
     /// Static builders of SQL Server query texts. Callers bind the @-named parameters and run the
     /// text against a company database, or against the server for the catalog queries.
     /// </summary>
-    internal class QueryHelperForSqlServer
+    internal partial class QueryHelperForSqlServer
     {
         public static string GetSmsFormatValue()
         {

@@ -3,7 +3,7 @@ using System.Text;
 
 namespace Zalviria.Data.Store.Busy
 {
-    internal class QueryHelperForSqlServer
+    internal partial class QueryHelperForSqlServer
     {
         /// <summary>
         /// Lists the masters of several MasterTypes (groups, units, voucher classes, vehicles,

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Zalviria.Data.Store.Busy
 {
-    class QueryHelperForSqlServer
+    partial class QueryHelperForSqlServer
     {
         #region Master1
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 
-using Zalviria.Core;
 using Zalviria.Data.Store.Enumerations;
 
 namespace Zalviria.Data.Store.Busy

@@ -10,7 +10,7 @@ namespace Zalviria.Data.Store.Busy
     /// Builds SQL Server query text only and never runs it. Callers must bind the @-parameters each
     /// method names. Codes passed as numbers and enum values are written straight into the text.
     /// </summary>
-    internal class QueryHelperForSqlServer
+    internal partial class QueryHelperForSqlServer
     {
         #region Amount Payable
 

@@ -6,7 +6,7 @@ namespace Zalviria.Data.Store.Busy
     using System.Text;
     using BDbe = Tally.DataBasicEnum;
 
-    internal class QueryHelperForSqlServer
+    internal partial class QueryHelperForSqlServer
     {
 
 

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace Zalviria.Data.Store.Busy
 {
-    internal class QueryHelperForSqlServer
+    internal partial class QueryHelperForSqlServer
     {
         public static string StockStatusReport(string codes, long materialCenterCode, byte stockQuantity, double? limit, bool byGroup)
         {

@@ -7,7 +7,7 @@ namespace Zalviria.Data.Store.Busy {
     /// Each method returns SQL Server text only. Names starting with @ must be bound by the caller,
     /// and numeric codes and limits are written into the text as literals.
     /// </summary>
-    internal class QueryHelperForSqlServer {
+    internal partial class QueryHelperForSqlServer {
         /// <summary>
         /// Return sql query as string.
         /// Generates a list of items, matching specified itemcodes,

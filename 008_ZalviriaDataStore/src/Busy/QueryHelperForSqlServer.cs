@@ -9,7 +9,7 @@ namespace Zalviria.Data.Store.Busy
     /// joined with no separator, so the leading spaces inside each piece keep keywords and names
     /// apart. Each method returns a new string on every call.
     /// </summary>
-    class QueryHelperForSqlServer
+    partial class QueryHelperForSqlServer
     {
         /// <summary>
         /// Whether the table exists has to be judged by whether this statement runs, not by its row

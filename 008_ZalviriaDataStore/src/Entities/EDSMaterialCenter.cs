@@ -1,4 +1,3 @@
-using Zalviria.Data.Access.Collections;
 
 namespace Zalviria.Data.Store.Entities
 {

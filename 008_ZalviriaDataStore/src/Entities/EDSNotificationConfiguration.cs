@@ -1,11 +1,5 @@
 using System;
-using Zalviria.Data.Access.Collections;
-using Zalviria.Data.Access.Attributes;
-using Zalviria.Data.Access.Services;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Services;
-using Zalviria.Data.Store.Enumerations.Localizers;
-using Zalviria.Data.Store.Enumerations.Converters;
 
 namespace Zalviria.Data.Store.Entities
 {

@@ -1,9 +1,4 @@
-using Zalviria.Data.Access.Collections;
-using Zalviria.Data.Access.Attributes;
-using Zalviria.Data.Access.Services;
 using Zalviria.Data.Store.Enumerations;
-using Zalviria.Data.Store.Services;
-using Zalviria.Data.Store.Enumerations.Localizers;
 
 namespace Zalviria.Data.Store.Entities
 {

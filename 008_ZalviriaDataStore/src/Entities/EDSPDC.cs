@@ -1,5 +1,4 @@
 using System;
-using Zalviria.Data.Access.Collections;
 
 namespace Zalviria.Data.Store.Entities
 {

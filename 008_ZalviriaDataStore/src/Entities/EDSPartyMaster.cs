@@ -1,5 +1,3 @@
-using Zalviria.Data.Access.Collections;
-using Zalviria.Data.Access.Attributes;
 
 namespace Zalviria.Data.Store.Entities
 {

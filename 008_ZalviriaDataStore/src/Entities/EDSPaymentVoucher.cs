@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Zalviria.Data.Access.Collections;
 using Zalviria.Data.Store.Enumerations;
 
 namespace Zalviria.Data.Store.Entities

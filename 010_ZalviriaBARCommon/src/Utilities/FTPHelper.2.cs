@@ -72,9 +72,9 @@ namespace Zalviria.BAR.Common.Utilities
                 request.UseBinary = true;
                 request.KeepAlive = true;
                 request.ContentLength = fileInfo.Length;
-                // FTPFileChunkSize is in kilobytes, so a setting of 64 gives a 65,536 byte buffer;
+                // FtpFileChunkSize is in kilobytes, so a setting of 64 gives a 65,536 byte buffer;
                 // a setting of zero gives an empty buffer.
-                byte[] bytes = new byte[1024 * setting.FTPFileChunkSize];
+                byte[] bytes = new byte[1024 * setting.FtpFileChunkSize];
                 int bytesRead;
                 // The cast to int limits the loop count to files under 2 GB; a larger length
                 // wraps, and a negative count skips the loop entirely.

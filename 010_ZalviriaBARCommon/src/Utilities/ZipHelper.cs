@@ -141,9 +141,9 @@ namespace Zalviria.BAR.Common.Utilities
                 Name = Name + "." + type;
                 // For example, source C:\B\Set1 with extension Bar gives tempDir
                 // C:\B\Set1\Set1.Bar, and removing the characters from the separator up to the
-                // last three leaves C:\B\Set1.Bar.
+                // extension leaves C:\B\Set1.Bar.
                 string tempDir = source + @"\" + Name;
-                tempZipDestBarFile = tempDir.Remove(tempDir.IndexOf(@"\" + Name), Name.Length - 3);
+                tempZipDestBarFile = tempDir.Remove(tempDir.IndexOf(@"\" + Name), Name.Length - type.Length);
                 // Compression is skipped when a folder already exists at the inner path, yet the
                 // result is still reported as true.
                 if (!Directory.Exists(tempDir))

@@ -1,4 +1,3 @@
-using Zalviria.Win.Core.EventArgument;
 using Zalviria.Alert.Common.Enumerations;
 using Zalviria.Alert.Common.Entities;
 using System;

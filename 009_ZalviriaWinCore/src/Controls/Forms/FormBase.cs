@@ -172,6 +172,17 @@ namespace Zalviria.Win.Core.Controls.Forms
         }
 
 
+        /// <summary>
+        /// Runs the action on the form's UI thread, waiting for it when called from another thread.
+        /// </summary>
+        protected void InvokeMethod(Action action)
+        {
+            if (InvokeRequired)
+                Invoke(action);
+            else
+                action();
+        }
+
         protected override void OnShown(EventArgs e)
         {
 			// Lets pending messages run so the form is fully drawn before Shown handlers start.
