@@ -509,11 +509,11 @@ namespace Zalviria.BAR.Console.APP.Forms
                 // Any tab other than backup sets opens the restore history.
                 if (tcApplicationManager.SelectedTab == tpBackupSets)
                 {
-                    ShowForm(new History(ActionType.BACKUP), true, false);
+                    ShowForm(new History(ActionType.Backup), true, false);
                 }
                 else
                 {
-                    ShowForm(new History(ActionType.RESTORE), true, false);
+                    ShowForm(new History(ActionType.Restore), true, false);
                 }
             }
             catch (BusinessException businessException)

@@ -2,6 +2,7 @@ namespace Zalviria.BAR.Console.APP.Forms
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
     using System.ComponentModel;
     using System.Windows.Forms;
     using System.IO;
@@ -13,8 +14,6 @@ namespace Zalviria.BAR.Console.APP.Forms
     using Zalviria.BAR.Common.Enumerations;
     using Zalviria.BAR.Console.Common;
     using Zalviria.BAR.Console.BAL;
-    using Zalviria.BAR.Console.Common.Controls.Extensions;
-    using Zalviria.BAR.Console.BAL.Controls;
     using Zalviria.BAR.Console.APP.Properties;
 
     internal partial class ApplicationManager : FormBase
@@ -384,7 +383,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                         // alongside the source instead of replacing it.
                         eBackupSet.ID = 0;
                         eBackupSet.CreationDate = DateTime.Now;
-                        eBackupSet.Name = service.GetNewDescription(eBackupSet.Name);
+                        eBackupSet.Name = service.GetNewDescription(iBackupSet);
                         var iNewId = service.Save(eBackupSet);
                     }
                     ListBackupSet();
@@ -508,7 +507,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                             }
                             else
                             {
-                                eBackupSet.Name = service.GetNewDescription(eBackupSet.Name);
+                                eBackupSet.Name = service.GetNewDescription(service.ListBackupSet().First(t => t.Name.Equals(description, StringComparison.OrdinalIgnoreCase)).ID);
                                 eBackupSet.CreationDate = DateTime.Now;
                                 eBackupSet.ID = 0;
                                 var iNewId = service.Save(eBackupSet);
@@ -668,7 +667,7 @@ namespace Zalviria.BAR.Console.APP.Forms
         {
             try
             {
-                RefreshHistory(null, HistoryRefresh.Now);
+                RefreshHistory(null, HistoryRefresh.BackupSet);
             }
             catch (BusinessException exc)
             {

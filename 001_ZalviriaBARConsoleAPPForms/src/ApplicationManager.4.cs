@@ -2,7 +2,6 @@ using Zalviria.BAR.Cloud;
 using Zalviria.BAR.Common.Enumerations;
 using Zalviria.BAR.Console.BAL;
 using Zalviria.BAR.Console.Common.Entities;
-using Zalviria.BAR.Console.Common.Settings;
 using Zalviria.Logging;
 using Zalviria.Win.Core;
 using Zalviria.Win.Core.Controls.Forms;

@@ -25,7 +25,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             // A filter value of 1 keeps only enabled sets and 2 keeps only disabled ones; any
             // other value lists every set.
             var SelectedValue = GetFilterValue();
-            var RestoreSet = new RestoreSet();
+            var RestoreSet = new BAL.RestoreSet();
             var Entities = new List<ERestoreSet>();
 
             Entities = RestoreSet.ListRestoreSet();
@@ -76,15 +76,15 @@ namespace Zalviria.BAR.Console.APP.Forms
             // status counts change.
             System.Windows.Forms.Application.DoEvents();
             // Counts come from the filtered list, so they follow the current filter; a trigger
-            // type that is neither Schedule nor Manual falls in neither count.
-            sslbScheduledRestore.Text = string.Format(Resources.AutomaticRestoreCount, Entities.Count(t => t.TriggerType == TriggerType.Schedule));
+            // type that is neither Automatic nor Manual falls in neither count.
+            sslbScheduledRestore.Text = string.Format(Resources.AutomaticRestoreCount, Entities.Count(t => t.TriggerType == TriggerType.Automatic));
             sslblInstantRestore.Text = string.Format(Resources.ManualRestoreCount, Entities.Count(t => t.TriggerType == TriggerType.Manual));
         }
 
         private void ListBackupSet()
         {
             var SelectedValue = GetFilterValue();
-            var BackupSet = new BackupSet();
+            var BackupSet = new BAL.BackupSet();
             var Entities = new List<EBackupSet>();
 
             Entities = BackupSet.ListBackupSet();
@@ -126,7 +126,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             }
 
             System.Windows.Forms.Application.DoEvents();
-            sslbScheduledBackup.Text = string.Format(Resources.AutomaticBackupCount, Entities.Count(t => t.TriggerType == TriggerType.Schedule));
+            sslbScheduledBackup.Text = string.Format(Resources.AutomaticBackupCount, Entities.Count(t => t.TriggerType == TriggerType.Automatic));
             sslblInstantBackup.Text = string.Format(Resources.ManualBackupCount, Entities.Count(t => t.TriggerType == TriggerType.Manual));
         }
 
@@ -139,7 +139,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                 // Declining the prompt returns false and leaves the set untouched.
                 if (ShowQuestion(Message) != DialogResult.Yes) return false;
 
-                BackupSet bs = new BackupSet();
+                BAL.BackupSet bs = new BAL.BackupSet();
                 // Only the first selected item is deleted, even when several are selected.
                 ListViewItem item = lvBackupSet.SelectedItems[0];
                 EBackupSet backupSetEntity = ((EBackupSet)item.Tag);
@@ -158,7 +158,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                 string Message = string.Format(Resources.RestoreSetDeleteWarning, lvRestoreSet.SelectedItem.Text, Environment.NewLine);
                 if (ShowQuestion(Message) != DialogResult.Yes) return false;
 
-                RestoreSet rs = new RestoreSet();
+                BAL.RestoreSet rs = new BAL.RestoreSet();
                 ListViewItem item = lvRestoreSet.SelectedItems[0];
                 ERestoreSet restoreSetEntity = ((ERestoreSet)item.Tag);
 
@@ -213,7 +213,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             ListRestoreSet();
             System.Windows.Forms.Application.DoEvents();
             RefreshQueue(null);
-            RefreshHistory(null, HistoryRefresh.NONE);
+            RefreshHistory(null, HistoryRefresh.All);
         }
         #endregion
     }

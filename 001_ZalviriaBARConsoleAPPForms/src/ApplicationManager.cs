@@ -5,20 +5,14 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
-using Zalviria.BAR.Common.ClientModel.Request;
-using Zalviria.BAR.Common.ClientModel.Response;
 using Zalviria.BAR.Common.Entities;
 using Zalviria.BAR.Common.Enumerations;
-using Zalviria.BAR.Common.Globals;
 using Zalviria.BAR.Console.APP.Properties;
 using Zalviria.BAR.Console.BAL;
-using Zalviria.BAR.Console.Common.Globals;
 using Zalviria.Logging;
 
 using Zalviria.Win.Core;
-using Zalviria.Win.Core.Controls.Dialogs;
 using Zalviria.Win.Core.Controls.Forms;
-using Zalviria.Win.Core.Controls.Layouts;
 using Zalviria.Win.Core.Utilities;
 
 namespace Zalviria.BAR.Console.APP.Forms
@@ -245,8 +239,8 @@ namespace Zalviria.BAR.Console.APP.Forms
                 }
             }
 
-            var backupQueues = listQueue.Where(x => x.ActionType == ScheduleAction.Backup).ToList();
-            var restoreQueues = listQueue.Where(x => x.ActionType == ScheduleAction.Restore).ToList();
+            var backupQueues = listQueue.Where(x => x.ActionType == (byte)ActionType.Backup).ToList();
+            var restoreQueues = listQueue.Where(x => x.ActionType == (byte)ActionType.Restore).ToList();
 
             //Backup queue
             if (backupQueues != null && backupQueues.Count > 0)
@@ -332,7 +326,7 @@ namespace Zalviria.BAR.Console.APP.Forms
         /// </summary>
         private void LoadPrefrences()
         {
-            switch (Settings.Default.ShowBackupSets)
+            switch (Properties.Settings.Default.ShowBackupSets)
             {
                 case 2: //Disabled
                     tsItemAllBackupSets.Checked = false;
@@ -363,7 +357,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     break;
             }
 
-            if (Settings.Default.ArrangeByName)
+            if (Properties.Settings.Default.ArrangeByName)
             {
                 tsItemByNameBackupSets.Checked = true;
                 tsItemByDateBackupSets.Checked = false;
@@ -391,36 +385,36 @@ namespace Zalviria.BAR.Console.APP.Forms
             //For Backup Sets
             if (tsItemEnabledBackupSets.Checked)
             {
-                Settings.Default.ShowBackupSets = 1;
+                Properties.Settings.Default.ShowBackupSets = 1;
             }
             else if (tsItemDisabledBackupSets.Checked)
             {
-                Settings.Default.ShowBackupSets = 2;
+                Properties.Settings.Default.ShowBackupSets = 2;
             }
             else if (tsItemAllBackupSets.Checked)
             {
-                Settings.Default.ShowBackupSets = 0;
+                Properties.Settings.Default.ShowBackupSets = 0;
             }
 
             //For Restore Sets
             if (tsItemEnabledRestoreSets.Checked)
             {
-                Settings.Default.ShowRestoreSets = 1;
+                Properties.Settings.Default.ShowRestoreSets = 1;
             }
             else if (tsItemDisabledRestoreSets.Checked)
             {
-                Settings.Default.ShowRestoreSets = 2;
+                Properties.Settings.Default.ShowRestoreSets = 2;
             }
             else
             {
-                Settings.Default.ShowRestoreSets = 0;
+                Properties.Settings.Default.ShowRestoreSets = 0;
             }
 
-            Settings.Default.ArrangeByName = tsItemByNameBackupSets.Checked ? true : false;
-            Settings.Default.ArrangeByName = tsItemByNameRestoreSets.Checked ? true : false;
+            Properties.Settings.Default.ArrangeByName = tsItemByNameBackupSets.Checked ? true : false;
+            Properties.Settings.Default.ArrangeByName = tsItemByNameRestoreSets.Checked ? true : false;
 
             // Without Save the values live only for this session.
-            Settings.Default.Save();
+            Properties.Settings.Default.Save();
         }
 
         #endregion

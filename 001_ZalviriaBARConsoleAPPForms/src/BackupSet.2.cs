@@ -21,11 +21,6 @@ namespace Zalviria.BAR.Console.APP.Forms
     public partial class BackupSet
         : FormBase
     {
-        private long ID
-        {
-            get;
-            set;
-        }
         #region << Validation Methods >>
         /// <summary>
         /// Returns false at the first problem found, after its warning has been shown. Daily,
@@ -317,7 +312,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             // defaults.
             switch (_set.Source.SourceType)
             {
-                case BackupSource.SAGE:
+                case BackupSource.Busy:
                     // Company Code
                     var _cmpCode = string.Empty;
                     foreach (DataGridViewRow dr in dgvBusyCompanies.Rows)
@@ -337,13 +332,13 @@ namespace Zalviria.BAR.Console.APP.Forms
                         // string itself must contain no commas.
                         var _tagSplitup = _tagValue.Split(',');
 
-                        var _dataSourceType = DataSourceType.MSAccess;
+                        var _dataSourceType = DataSourceType.Access;
                         // If the first part of the tag is not an enum name, TryParse overwrites
                         // the variable with the enum's zero value, so the MSAccess set just above
                         // does not survive a failed parse.
                         Enum.TryParse(_tagSplitup[0], out _dataSourceType);
                         _set.Source.DataSourceType = _dataSourceType;
-                        if (_dataSourceType == DataSourceType.MSAccess)
+                        if (_dataSourceType == DataSourceType.Access)
                         {
                             _set.Source.AccessDataDirectory = _tagSplitup[1];
                         }
@@ -354,13 +349,13 @@ namespace Zalviria.BAR.Console.APP.Forms
                     }
                     _set.Source.CompanyNames = (string)linkCompanyBrowse.Tag;
                     break;
-                case BackupSource.FILE:
+                case BackupSource.File:
                     _set.Source.SourcePath = txtFilePath.Text.Trim();
                     break;
-                case BackupSource.FOLDER:
+                case BackupSource.Folder:
                     _set.Source.SourcePath = txtFolderPath.Text.Trim();
                     break;
-                case BackupSource.SQLSERVER:
+                case BackupSource.SqlServer:
                     _set.Source.SQLDataBases = txtDatabases.Text.Trim();
                     _set.Source.ConnectionString = (string)txtDatabases.Tag;
                     _set.Source.IncrementalBackup = chkIncremental.Checked;
@@ -373,24 +368,24 @@ namespace Zalviria.BAR.Console.APP.Forms
             // Likewise, only the selected destination's fields are set.
             switch (_set.Destination.DestinationType)
             {
-                case BackupDestination.LOCALDRIVE:
+                case BackupDestination.Local:
                     _set.Destination.DestinationPath = txtLocalDriveDestinationPath.Text.Trim();
                     _set.Destination.FileStructure = WinUtility.ParseEnum<FileStructure>(cmbLocalDriveFileStructure.SelectedValue);
                     break;
-                case BackupDestination.SHAREDDRIVE:
+                case BackupDestination.Shared:
                     _set.Destination.DestinationPath = txtSharedDriveDestinationPath.Text.Trim();
                     _set.Destination.SharedDriveServer = txtSharedServer.Text.Trim();
                     _set.Destination.SharedDriveUsername = txtSharedUsername.Text.Trim();
                     _set.Destination.SharedDrivePassword = txtSharedPassword.Text.Trim();
                     _set.Destination.FileStructure = WinUtility.ParseEnum<FileStructure>(cmbSharedDriveFileStructure.SelectedValue);
                     break;
-                case BackupDestination.GOOGLEDRIVE:
+                case BackupDestination.Google:
                     _set.Destination.GoogleDriveSecurityKey = txtGoogleDriveSecurityKey.Text.Trim();
                     _set.Destination.GoogleDriveEmailAddress = txtGoogleDriveEmail.Text.Trim();
                     _set.Destination.GoogleDriveFolder = txtGoogleDriveFolder.Text.Trim();
                     _set.Destination.FileStructure = WinUtility.ParseEnum<FileStructure>(cmbGoogleDriveFileStructure.SelectedValue);
                     break;
-                case BackupDestination.FTPDRIVE:
+                case BackupDestination.FTP:
                     _set.Destination.FTPServer = txtFtpDriveServer.Text.Trim();
                     _set.Destination.FTPUsername = txtFtpDriveUsername.Text.Trim();
                     _set.Destination.FTPPassword = txtFtpDrivePassword.Text.Trim();
@@ -398,7 +393,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     _set.Destination.FTPPort = txtFtpDrivePort.Text.Trim();
                     _set.Destination.FileStructure = WinUtility.ParseEnum<FileStructure>(cmbFtpDriveFileStructure.SelectedValue);
                     break;
-                case BackupDestination.EMAIL:
+                case BackupDestination.Email:
                     // The same sender box also feeds the notification sender below.
                     _set.Destination.EmailFrom = cmbEmailSender.Text.Trim();
                     _set.Destination.EmailID = txtEmailDestination.Text.Trim();
@@ -406,7 +401,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             }
 
             // Scheduling
-            _set.TriggerType = rbtnAutomatic.Checked ? TriggerType.RECURRING : TriggerType.IMMEDIATE;
+            _set.TriggerType = rbtnAutomatic.Checked ? TriggerType.Automatic : TriggerType.Manual;
             _set.ScheduleType = GetScheduleType();
             _set.ScheduledTimes = new List<string>();
             _set.Schedules = GetBackupScheduling();
@@ -429,70 +424,70 @@ namespace Zalviria.BAR.Console.APP.Forms
         private BackupSource GetBackupSource()
         {
             // Falls back to FILE when none of the four tabs is selected.
-            var _source = BackupSource.FILE;
+            var _source = BackupSource.File;
             if (tcSource.SelectedTab == tpFinance)
             {
-                _source = BackupSource.SAGE;
+                _source = BackupSource.Busy;
             }
             else if (tcSource.SelectedTab == tpFile)
             {
-                _source = BackupSource.FILE;
+                _source = BackupSource.File;
             }
             else if (tcSource.SelectedTab == tpFolder)
             {
-                _source = BackupSource.FOLDER;
+                _source = BackupSource.Folder;
             }
             else if (tcSource.SelectedTab == tpSqlServer)
             {
-                _source = BackupSource.SQLSERVER;
+                _source = BackupSource.SqlServer;
             }
             return _source;
         }
         private BackupDestination GetBackupDestination()
         {
             // Falls back to LOCALDRIVE when none of the known tabs is selected.
-            BackupDestination _destination = BackupDestination.LOCALDRIVE;
+            BackupDestination _destination = BackupDestination.Local;
             if (tcDestination.SelectedTab == tpLocalDrive)
             {
-                _destination = BackupDestination.LOCALDRIVE;
+                _destination = BackupDestination.Local;
             }
             else if (tcDestination.SelectedTab == tpSharedDrive)
             {
-                _destination = BackupDestination.SHAREDDRIVE;
+                _destination = BackupDestination.Shared;
             }
             else if (tcDestination.SelectedTab == tpGoogleDrive)
             {
-                _destination = BackupDestination.GOOGLEDRIVE;
+                _destination = BackupDestination.Google;
             }
             else if (tcDestination.SelectedTab == tpFtpDrive)
             {
-                _destination = BackupDestination.FTPDRIVE;
+                _destination = BackupDestination.FTP;
             }
             else if (tcDestination.SelectedTab == tpEmail)
             {
-                _destination = BackupDestination.EMAIL;
+                _destination = BackupDestination.Email;
             }
             return _destination;
         }
         private ScheduleType GetScheduleType()
         {
             // Falls back to DAILY when no option is checked.
-            ScheduleType _schedule = ScheduleType.DAILY;
+            ScheduleType _schedule = ScheduleType.Daily;
             if (rbtnDaily.Checked)
             {
-                _schedule = ScheduleType.DAILY;
+                _schedule = ScheduleType.Daily;
             }
             else if (rbtnWeekly.Checked)
             {
-                _schedule = ScheduleType.WEEKLY;
+                _schedule = ScheduleType.Weekly;
             }
             else if (rbtnMonthly.Checked)
             {
-                _schedule = ScheduleType.MONTHLY;
+                _schedule = ScheduleType.Monthly;
             }
             else if (rbtnYearly.Checked)
             {
-                _schedule = ScheduleType.YEARLY;
+                _schedule = ScheduleType.Yearly;
             }
             return _schedule;
         }

@@ -258,7 +258,7 @@ namespace Zalviria.BAR.Console.APP.Forms
         {
             switch (backupSet.Source.SourceType)
             {
-                case BackupSource.BusyErpSoftware:
+                case BackupSource.Busy:
                     tcSource.SelectedTab = tpFinance;
                     if (!string.IsNullOrWhiteSpace(backupSet.Source.CompanyCodes) && !string.IsNullOrWhiteSpace(backupSet.Source.CompanyNames))
                     {
@@ -288,7 +288,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                         linkCompanyBrowse.Tag = backupSet.Source.CompanyNames;
 
                         // Assign grid tag
-                        if (backupSet.Source.DataSourceType == DataSourceType.AccessDatabase)
+                        if (backupSet.Source.DataSourceType == DataSourceType.Access)
                         {
                             // The grid tag is "type,value". The value is the Access folder for
                             // Access data and the connection string otherwise.
@@ -326,12 +326,12 @@ namespace Zalviria.BAR.Console.APP.Forms
             // A destination type with no matching case leaves the tabs and fields unchanged.
             switch (backupSet.Destination.DestinationType)
             {
-                case BackupDestination.LocalDrive:
+                case BackupDestination.Local:
                     tcDestination.SelectedTab = tpLocalDrive;
                     txtLocalDriveDestinationPath.Text = backupSet.Destination.DestinationPath;
                     cmbLocalDriveFileStructure.SelectedValue = backupSet.Destination.FileStructure;
                     break;
-                case BackupDestination.SharedDrive:
+                case BackupDestination.Shared:
                     tcDestination.SelectedTab = tpSharedDrive;
                     txtSharedDriveDestinationPath.Text = backupSet.Destination.DestinationPath;
                     txtSharedServer.Text = backupSet.Destination.SharedDriveServer;
@@ -339,7 +339,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     txtSharedPassword.Text = backupSet.Destination.SharedDrivePassword;
                     cmbSharedDriveFileStructure.SelectedValue = backupSet.Destination.FileStructure;
                     break;
-                case BackupDestination.GoogleDrive:
+                case BackupDestination.Google:
                     tcDestination.SelectedTab = tpGoogleDrive;
                     // The key box is opened only while it is filled and always ends up read-only.
                     txtGoogleDriveSecurityKey.ReadOnly = false;
@@ -349,7 +349,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     txtGoogleDriveFolder.Text = backupSet.Destination.GoogleDriveFolder;
                     cmbGoogleDriveFileStructure.SelectedValue = backupSet.Destination.FileStructure;
                     break;
-                case BackupDestination.FTPDrive:
+                case BackupDestination.FTP:
                     tcDestination.SelectedTab = tpFtpDrive;
                     txtFtpDriveServer.Text = backupSet.Destination.FTPServer;
                     txtFtpDriveUsername.Text = backupSet.Destination.FTPUsername;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using Zalviria.BAR.Common.Entities;
 using Zalviria.BAR.Common.Enumerations;
 using Zalviria.BAR.Common.Utilities;
 using Zalviria.BAR.Console.APP.Properties;
@@ -499,7 +500,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     connectionString = txtDatabases.Tag.ToString();
                 }
 
-                using (var frm = new SqlServerBrowser(ActionType.View, connectionString, databases))
+                using (var frm = new SqlServerBrowser(FormMode.View, connectionString, databases))
                 {
                     frm.DataChanged += SqlServerBrowser_DataChanged;
                     frm.ShowDialog(this);
@@ -559,7 +560,7 @@ namespace Zalviria.BAR.Console.APP.Forms
 
                 // With no earlier selection, the browser opens with the Busy source and an empty
                 // connection string.
-                var dataSource = DataSourceType.Busy;
+                var dataSource = DataSourceType.Access;
                 string connectionString = string.Empty;
 
                 if (dgvBusyCompanies.Tag != null)
@@ -573,7 +574,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     connectionString = parts[1];
                 }
 
-                using (var frm = new CompanyBrowser(ActionType.View, dataSource, connectionString, companies))
+                using (var frm = new CompanyBrowser(FormMode.View, dataSource, connectionString, companies))
                 {
                     frm.DataChanged += CompanyBrowser_DataChanged;
                     frm.ShowDialog(this);
@@ -814,6 +815,275 @@ namespace Zalviria.BAR.Console.APP.Forms
             finally
             {
                 Cursor = Cursors.Default;
+            }
+        }
+
+
+        /// <summary>
+        /// Checks the Google Drive destination fields in page order and stops at the first gap.
+        /// The folder is optional; when one is entered it must exist on the drive.
+        /// </summary>
+        private void linkTestGoogleFolder_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                Cursor = Cursors.WaitCursor;
+
+                if (string.IsNullOrWhiteSpace(txtGoogleDriveSecurityKey.Text))
+                {
+                    ShowWarning(Resources.ValidationGoogleDriveKeyIsNotSpecified);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpGoogleDrive;
+                    txtGoogleDriveSecurityKey.Focus();
+                    return;
+                }
+
+                var emailAddress = txtGoogleDriveEmail.Text.Trim();
+
+                if (string.IsNullOrWhiteSpace(emailAddress))
+                {
+                    ShowWarning(Resources.ValidationEmailIsNotSpecified);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpGoogleDrive;
+                    txtGoogleDriveEmail.Focus();
+                    return;
+                }
+
+                if (!RegexUtility.IsValidEmail(emailAddress))
+                {
+                    ShowWarning(Resources.ValidationEmailNotValid);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpGoogleDrive;
+                    txtGoogleDriveEmail.Focus();
+                    return;
+                }
+
+                if (!string.IsNullOrWhiteSpace(txtGoogleDriveFolder.Text))
+                {
+                    if (!GoogleHelper.IsDirectoryExist(txtGoogleDriveSecurityKey.Text, txtGoogleDriveFolder.Text))
+                    {
+                        ShowWarning(Resources.ValidationDestinationPathNotExist);
+                        tcBackupSet.SelectedTab = tpDestination;
+                        tcDestination.SelectedTab = tpGoogleDrive;
+                        txtGoogleDriveFolder.Focus();
+                        return;
+                    }
+                }
+
+                ShowInformation(Resources.SuccessfulTestConnection);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+        }
+
+        /// <summary>
+        /// Checks only that the FTP destination fields are filled in, as the restore-set editor
+        /// does. No connection is made.
+        /// </summary>
+        private void linkTestFtpFolder_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                Cursor = Cursors.WaitCursor;
+
+                if (string.IsNullOrWhiteSpace(txtFtpDriveServer.Text.Trim()))
+                {
+                    ShowWarning(Resources.ValidationServerIsNotSpecified);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpFtpDrive;
+                    txtFtpDriveServer.Focus();
+                    return;
+                }
+
+                int port;
+                if (string.IsNullOrWhiteSpace(txtFtpDrivePort.Text.Trim()))
+                {
+                    ShowWarning(Resources.ValidationPortIsNotSpecified);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpFtpDrive;
+                    txtFtpDrivePort.Focus();
+                    return;
+                }
+
+                if (!int.TryParse(txtFtpDrivePort.Text, out port))
+                {
+                    ShowWarning(Resources.ValidationPortIsNotValid);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpFtpDrive;
+                    txtFtpDrivePort.Focus();
+                    return;
+                }
+
+                if (string.IsNullOrWhiteSpace(txtFtpDriveUsername.Text.Trim()))
+                {
+                    ShowWarning(Resources.ValidationUsernameIsNotSpecified);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpFtpDrive;
+                    txtFtpDriveUsername.Focus();
+                    return;
+                }
+
+                if (string.IsNullOrWhiteSpace(txtFtpDrivePassword.Text.Trim()))
+                {
+                    ShowWarning(Resources.ValidationPasswordIsNotSpecified);
+                    tcBackupSet.SelectedTab = tpDestination;
+                    tcDestination.SelectedTab = tpFtpDrive;
+                    txtFtpDrivePassword.Focus();
+                    return;
+                }
+
+                ShowInformation(Resources.SuccessfulTestConnection);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+        }
+
+        private void linkAddEditSenderEmail_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                using (SmtpConfigurationManager form = new SmtpConfigurationManager())
+                {
+                    form.DataChanged += new DataChangedEventHandler(ConfigurationManager_DataChanged);
+                    // Modal, so any SMTP changes are saved before the sender list reloads in
+                    // ConfigurationManager_DataChanged.
+                    form.ShowDialog(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        private void ConfigurationManager_DataChanged(object sender, DataChangedEventArgs e)
+        {
+            try
+            {
+                this.Cursor = Cursors.WaitCursor;
+
+                using (SmtpConfiguration config = new SmtpConfiguration())
+                {
+                    // Reloads every saved SMTP configuration so that senders added or edited in
+                    // the manager appear. Each one is shown by its Email.
+                    cmbEmailSender.DataSource = config.List();
+                    cmbEmailSender.DisplayMember = "Email";
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+            finally
+            {
+                this.Cursor = Cursors.Default;
+            }
+        }
+
+        #endregion
+
+        #region Trigger Events
+
+        /// <summary>
+        /// Wired to both trigger buttons: the pattern panel stays hidden for manual runs.
+        /// </summary>
+        private void rbtnAutomatic_CheckedChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                pnlSchedulePattern.Visible = !rbtnManual.Checked;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        private void rbtnManual_CheckedChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                pnlSchedulePattern.Visible = !rbtnManual.Checked;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Wired to the four frequency buttons. The checked one binds the grid to its own list
+        /// (Daily, Weekly, Monthly or Yearly) and shows the columns that list uses, so entries
+        /// survive switching between frequencies; SetBackupScheduling fills a list before it
+        /// checks the button. Weekly and monthly rows start from every day of the week or month,
+        /// yearly rows are added by the user on the grid's new row.
+        /// </summary>
+        private void rbtnSchedule_CheckedChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!((RadioButton)sender).Checked)
+                {
+                    dgvScheduler.EndEdit();
+                    return;
+                }
+
+                dgvScheduler.DataSource = null;
+                clmnDayCheckBox.Visible = rbtnWeekly.Checked || rbtnMonthly.Checked;
+                clmnDay.Visible = rbtnWeekly.Checked;
+                clmnMonthDate.Visible = rbtnMonthly.Checked;
+                comboBoxclmnMonth.Visible = rbtnYearly.Checked;
+                comboBoxclmnDay.Visible = rbtnYearly.Checked;
+                dgvScheduler.AllowUserToAddRows = rbtnYearly.Checked;
+
+                if (rbtnDaily.Checked)
+                {
+                    if (Daily == null || Daily.Count == 0) Daily = new List<ESchedule>() { new ESchedule() };
+                    dgvScheduler.DataSource = Daily;
+                }
+                else if (rbtnWeekly.Checked)
+                {
+                    if (Weekly == null || Weekly.Count == 0) SetWeekDays(new List<ESchedule>());
+                    dgvScheduler.DataSource = Weekly;
+                    CheckReadOnlyColumn();
+                }
+                else if (rbtnMonthly.Checked)
+                {
+                    if (Monthly == null || Monthly.Count == 0) SetMonthDates(new List<ESchedule>());
+                    dgvScheduler.DataSource = Monthly;
+                    CheckReadOnlyColumn();
+                }
+                else
+                {
+                    // Month names as the service matches them (current culture); days 1 to 31.
+                    comboBoxclmnMonth.DataSource = System.Globalization.DateTimeFormatInfo.CurrentInfo.MonthNames.Take(12).ToList();
+                    comboBoxclmnDay.DataSource = Enumerable.Range(1, 31).Select(day => day.ToString()).ToList();
+                    if (Yearly == null) Yearly = new List<ESchedule>();
+                    dgvScheduler.DataSource = new BindingSource(Yearly, null);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
             }
         }
 

@@ -458,7 +458,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             // are dropped.
             switch (restoreSet.Source.SourceType)
             {
-                case RestoreSource.LocalDrive:
+                case RestoreSource.Local:
                     restoreSet.Source.SourcePath = this.txtSourceFilePathLocal.Text.Trim();
                     restoreSet.Source.SourceFilePattern = this.txtSourceFilePatternLocal.Text.Trim();
                     // The file structure is parsed from SelectedValue on the combo box that
@@ -466,7 +466,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     restoreSet.Source.FileStructure = WinUtility.ParseEnum<FileStructure>(this.cmbFileStructureLocalDrive.SelectedValue);
                     break;
 
-                case RestoreSource.SharedDrive:
+                case RestoreSource.Shared:
                     restoreSet.Source.SourcePath = this.txtSourceFilePathShared.Text.Trim();
                     restoreSet.Source.SourceFilePattern = this.txtSourceFilePatternShared.Text.Trim();
                     restoreSet.Source.SharedDriveServer = this.txtServerSource.Text.Trim();
@@ -475,7 +475,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     restoreSet.Source.FileStructure = WinUtility.ParseEnum<FileStructure>(this.cmbFileStructureSharedDrive.SelectedValue);
                     break;
                 
-                case RestoreSource.GoogleDrive:
+                case RestoreSource.Google:
                     restoreSet.Source.GoogleDriveSecurityKey = this.txtGoogleDriveKey.Text.Trim();
                     restoreSet.Source.GoogleDriveEmailAddress = this.txtGoogleDriveEmail.Text.Trim();
                     restoreSet.Source.GoogleDriveFolder = this.txtGoogleDriveFolder.Text.Trim();
@@ -483,7 +483,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     restoreSet.Source.FileStructure = WinUtility.ParseEnum<FileStructure>(this.cmbFileStructureGoogleDrive.SelectedValue);
                     break;
                 
-                case RestoreSource.FTPDrive:
+                case RestoreSource.FTP:
                     restoreSet.Source.FTPServer = this.txtFTPServerSource.Text.Trim();
                     restoreSet.Source.FTPUsername = this.txtFTPUserNameSource.Text.Trim();
                     restoreSet.Source.FTPPassword = this.txtFTPPasswordSource.Text.Trim();
@@ -515,7 +515,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     restoreSet.Destination.ConnectionString = this.txtDestinationSqlServer.Text.Trim();
                     break;
                 
-                case RestoreDestination.BusinessData:
+                case RestoreDestination.Busy:
                     if (this.txtDestinationBusy.Tag != null)
                     {
                         // The Tag is read as "<DataSourceType name>,<value>". For MicrosoftAccess
@@ -529,7 +529,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                         // DataSourceType name, type keeps default(DataSourceType).
                         Enum.TryParse<DataSourceType>(dataSplit[0], out type);
                         restoreSet.Destination.DataSourceType = type;
-                        if (type == DataSourceType.MicrosoftAccess)
+                        if (type == DataSourceType.Access)
                         {
                             restoreSet.Destination.AccessDataDirectory = dataSplit[1];
                         }
@@ -543,7 +543,7 @@ namespace Zalviria.BAR.Console.APP.Forms
 
             // The trigger is Manual whenever rbtnAutomatic is unchecked. The schedule type and
             // schedules are collected either way.
-            restoreSet.TriggerType = this.rbtnAutomatic.Checked ? TriggerType.Auto : TriggerType.Manual;
+            restoreSet.TriggerType = this.rbtnAutomatic.Checked ? TriggerType.Automatic : TriggerType.Manual;
             restoreSet.ScheduleType = this.GetScheduleType();
             // ScheduledTimes is always a new, empty list. The times entered in the grid reach the
             // record through Schedules instead.
@@ -579,22 +579,22 @@ namespace Zalviria.BAR.Console.APP.Forms
             // GoogleDrive is the fallback when the selected tab matches none of the four source
             // pages. The match is by tab page reference, so the four tab pages must stay in
             // tcSource.
-            RestoreSource sourceType = RestoreSource.GoogleDrive;
+            RestoreSource sourceType = RestoreSource.Google;
             if (this.tcSource.SelectedTab == this.tpLocalDrive)
             {
-                sourceType = RestoreSource.LocalDrive;
+                sourceType = RestoreSource.Local;
             }
             else if (this.tcSource.SelectedTab == this.tpSharedDrive)
             {
-                sourceType = RestoreSource.SharedDrive;
+                sourceType = RestoreSource.Shared;
             }
             else if (this.tcSource.SelectedTab == this.tpGoogleDrive)
             {
-                sourceType = RestoreSource.GoogleDrive;
+                sourceType = RestoreSource.Google;
             }
             else if (this.tcSource.SelectedTab == this.tpFtpDrive)
             {
-                sourceType = RestoreSource.FTPDrive;
+                sourceType = RestoreSource.FTP;
             }
 
             return sourceType;
@@ -623,7 +623,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             }
             else if (this.tcDestination.SelectedTab == this.tpBusyDestination)
             {
-                destinationType = RestoreDestination.BusinessData;
+                destinationType = RestoreDestination.Busy;
             }
 
             return destinationType;

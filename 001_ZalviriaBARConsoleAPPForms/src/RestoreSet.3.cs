@@ -257,13 +257,13 @@ namespace Zalviria.BAR.Console.APP.Forms
             // A source type not listed here leaves the tab and fields untouched.
             switch (restoreSet.Source.SourceType)
             {
-                case RestoreSource.LocalDrive:
+                case RestoreSource.Local:
                     tcSource.SelectedTab = tpLocalDrive;
                     txtSourceFilePathLocal.Text = restoreSet.Source.SourcePath;
                     txtSourceFilePatternLocal.Text = restoreSet.Source.SourceFilePattern;
                     cmbFileStructureLocalDrive.SelectedValue = restoreSet.Source.FileStructure;
                     break;
-                case RestoreSource.SharedDrive:
+                case RestoreSource.Shared:
                     tcSource.SelectedTab = tpSharedDrive;
                     txtSourceFilePathShared.Text = restoreSet.Source.SourcePath;
                     txtSourceFilePatternShared.Text = restoreSet.Source.SourceFilePattern;
@@ -272,7 +272,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     txtPasswordSource.Text = restoreSet.Source.SharedDrivePassword;
                     cmbFileStructureSharedDrive.SelectedValue = restoreSet.Source.FileStructure;
                     break;
-                case RestoreSource.GoogleDrive:
+                case RestoreSource.Google:
                     tcSource.SelectedTab = tpGoogleDrive;
                     txtGoogleDriveKey.ReadOnly = false;
                     txtGoogleDriveKey.Text = restoreSet.Source.GoogleDriveSecurityKey;
@@ -286,7 +286,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                         txtGoogleDriveEmail.ReadOnly = true;
                     cmbFileStructureGoogleDrive.SelectedValue = restoreSet.Source.FileStructure;
                     break;
-                case RestoreSource.FtpDrive:
+                case RestoreSource.FTP:
                     tcSource.SelectedTab = tpFtpDrive;
                     txtFTPServerSource.Text = restoreSet.Source.FTPServer;
                     txtFTPUserNameSource.Text = restoreSet.Source.FTPUsername;
@@ -324,7 +324,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     txtDestinationSqlServer.Tag = restoreSet.Destination.ConnectionString;
                     txtDestinationSqlServer.ReadOnly = true;
                     break;
-                case RestoreDestination.BusyNXT:
+                case RestoreDestination.Busy:
                     tcDestination.SelectedTab = tpBusyDestination;
                     if (restoreSet.Destination.DataSourceType == DataSourceType.Access)
                     {

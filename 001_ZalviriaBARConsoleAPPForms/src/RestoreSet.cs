@@ -193,26 +193,26 @@ namespace Zalviria.BAR.Console.APP.Forms
         {
             InitializeComponent();
 
-            this.Id = id;
+            this.ID = id;
         }
 
         #endregion
 
         #region Properties
 
-        private long Id
+        private long ID
         {
             get { return this.mBackupSetId; }
             set { this.mBackupSetId = value; }
         }
 
         /// <summary>
-        /// Any Id of zero or below counts as a new set, so the duplicate-description check in
+        /// Any ID of zero or below counts as a new set, so the duplicate-description check in
         /// ValidateData applies to it.
         /// </summary>
         private bool EditMode
         {
-            get { return this.Id > 0; }
+            get { return this.ID > 0; }
         }
 
         private bool IsDirty

@@ -10,6 +10,7 @@ namespace Zalviria.BAR.Console.APP.Forms
 
     using Zalviria.BAR.Common;
     using Zalviria.BAR.Common.Entities;
+    using Zalviria.BAR.Common.Enumerations;
     using Zalviria.BAR.Common.Utilities;
     using Zalviria.BAR.Cloud;
     using Zalviria.BAR.Console.APP.Properties;
@@ -827,6 +828,271 @@ namespace Zalviria.BAR.Console.APP.Forms
                 if (!string.IsNullOrWhiteSpace(path))
                 {
                     txtDestinationPathShared.Text = path;
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        /// <summary>
+        /// One delegate instance, so that EditingControlShowing removes and re-adds the same
+        /// handler each time instead of stacking new ones.
+        /// </summary>
+        private static KeyPressEventHandler NumericCheckHandler = new KeyPressEventHandler(NumericCheck);
+
+        /// <summary>
+        /// Same order as the source test: the fields are checked only on the shared tab, then the
+        /// login is tried against the destination folder, which must exist as a directory.
+        /// </summary>
+        private void linkTestSharedDestination_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                Cursor = Cursors.WaitCursor;
+
+                if (tcDestination.SelectedTab == tpSharedDriveDestination)
+                {
+                    if (string.IsNullOrWhiteSpace(txtDestinationPathShared.Text.Trim()))
+                    {
+                        ShowWarning(Resources.ValidationDestinationPathIsNotSpecified);
+                        tcRestoreSet.SelectedTab = tpDestination;
+                        tcDestination.SelectedTab = tpSharedDriveDestination;
+                        txtDestinationPathShared.Focus();
+                        return;
+                    }
+
+                    if (string.IsNullOrWhiteSpace(txtServerDestination.Text.Trim()))
+                    {
+                        ShowWarning(Resources.ValidationServerIsNotSpecified);
+                        tcRestoreSet.SelectedTab = tpDestination;
+                        tcDestination.SelectedTab = tpSharedDriveDestination;
+                        txtServerDestination.Focus();
+                        return;
+                    }
+
+                    if (string.IsNullOrWhiteSpace(txtUsernameDestination.Text.Trim()))
+                    {
+                        ShowWarning(Resources.ValidationUsernameIsNotSpecified);
+                        tcRestoreSet.SelectedTab = tpDestination;
+                        tcDestination.SelectedTab = tpSharedDriveDestination;
+                        txtUsernameDestination.Focus();
+                        return;
+                    }
+
+                    if (string.IsNullOrWhiteSpace(txtPasswordDestination.Text.Trim()))
+                    {
+                        ShowWarning(Resources.ValidationPasswordIsNotSpecified);
+                        tcRestoreSet.SelectedTab = tpDestination;
+                        tcDestination.SelectedTab = tpSharedDriveDestination;
+                        txtPasswordDestination.Focus();
+                        return;
+                    }
+                }
+
+                if (SharedNetworkHelper.IsUserLoggedOn(txtServerDestination.Text.Trim(), txtUsernameDestination.Text.Trim(), txtPasswordDestination.Text.Trim(), txtDestinationPathShared.Text.Trim()))
+                {
+                    if (System.IO.Directory.Exists(txtDestinationPathShared.Text.Trim()))
+                    {
+                        ShowInformation(Resources.SuccessfulTestConnection);
+                    }
+                    else
+                    {
+                        ShowError(Resources.ValidationSharedNetworkPathNotExist);
+                    }
+                }
+                else
+                {
+                    ShowError(Resources.ValidationUnableToLoginOnSharedNetwork);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+        }
+
+        private void linkSqlServerBrowse_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                // The Tag holds the last connection string chosen, so reopening the browser starts
+                // from it. The result arrives through SqlServerBrowser_DataChanged.
+                using (var frm = new SqlServerBrowser(FormMode.ADD, txtDestinationSqlServer.Tag == null ? string.Empty : txtDestinationSqlServer.Tag.ToString(), string.Empty))
+                {
+                    frm.DataChanged += SqlServerBrowser_DataChanged;
+                    frm.ShowDialog(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        private void SqlServerBrowser_DataChanged(object sender, DataChangedEventArgs e)
+        {
+            try
+            {
+                Cursor = Cursors.WaitCursor;
+                DataUpdated = true;
+                var data = (Dictionary<string, object>)e.Data;
+
+                // Text and Tag get the same string; Tag is read back when the link is clicked again.
+                txtDestinationSqlServer.Text = data["ConnectionString"].ToString();
+                txtDestinationSqlServer.Tag = data["ConnectionString"].ToString();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+        }
+
+        private void linkBusyRestoreLocation_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            try
+            {
+                // With no earlier choice the browser starts at an Access data folder left empty.
+                DataSourceType dataSource = DataSourceType.Access;
+                string dataStore = string.Empty;
+                if (txtDestinationBusy.Tag != null)
+                {
+                    // The Tag is "Type,value", the shape companyBrowser_DataChanged writes: the
+                    // data folder for Access, the connection string otherwise.
+                    string[] profile = ((string)txtDestinationBusy.Tag).Split(new[] { ',' }, 2);
+                    dataSource = WinUtility.ParseEnum<DataSourceType>(profile[0]);
+                    dataStore = profile[1];
+                }
+
+                using (var frm = new CompanyBrowser(FormMode.ADD, dataSource, dataStore, string.Empty))
+                {
+                    frm.DataChanged += companyBrowser_DataChanged;
+                    frm.ShowDialog(this);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        private void companyBrowser_DataChanged(object sender, DataChangedEventArgs e)
+        {
+            try
+            {
+                Cursor = Cursors.WaitCursor;
+                DataUpdated = true;
+                var data = (Dictionary<string, object>)e.Data;
+
+                // Only one of the two paths is kept, depending on the type.
+                var dataSource = (DataSourceType)data["DataSource"];
+                string value = dataSource == DataSourceType.Access ? data["DataDirectory"].ToString() : data["ConnectionString"].ToString();
+                txtDestinationBusy.Tag = dataSource.ToString() + "," + value;
+                txtDestinationBusy.Text = dataSource.ToString() + "," + value;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+            finally
+            {
+                Cursor = Cursors.Default;
+            }
+        }
+
+        /// <summary>
+        /// Wired to both trigger buttons: the schedule panel shows only when Manual is not checked.
+        /// </summary>
+        private void rbtnAutomatic_CheckedChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                pnlSchedulePattern.Visible = !rbtnManual.Checked;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        private void rbtnManual_CheckedChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                pnlSchedulePattern.Visible = !rbtnManual.Checked;
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                ShowError(ex);
+            }
+        }
+
+        /// <summary>
+        /// Wired to the four frequency buttons. The checked one binds the grid to its own list
+        /// (Daily, Weekly, Monthly or Yearly) and shows the columns that list uses, so entries
+        /// survive switching between frequencies; SetRestoreScheduling fills a list before it
+        /// checks the button. Weekly and monthly rows start from every day of the week or month,
+        /// yearly rows are added by the user on the grid's new row.
+        /// </summary>
+        private void rbtnSchedule_CheckedChanged(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!((RadioButton)sender).Checked)
+                {
+                    dgvScheduler.EndEdit();
+                    return;
+                }
+
+                dgvScheduler.DataSource = null;
+                clmnDayCheckBox.Visible = rbtnWeekly.Checked || rbtnMonthly.Checked;
+                clmnDay.Visible = rbtnWeekly.Checked;
+                clmnMonthDate.Visible = rbtnMonthly.Checked;
+                comboBoxclmnMonth.Visible = rbtnYearly.Checked;
+                comboBoxclmnDay.Visible = rbtnYearly.Checked;
+                dgvScheduler.AllowUserToAddRows = rbtnYearly.Checked;
+
+                if (rbtnDaily.Checked)
+                {
+                    if (Daily == null || Daily.Count == 0) Daily = new List<ESchedule>() { new ESchedule() };
+                    dgvScheduler.DataSource = Daily;
+                }
+                else if (rbtnWeekly.Checked)
+                {
+                    if (Weekly == null || Weekly.Count == 0) SetWeekDays(new List<ESchedule>());
+                    dgvScheduler.DataSource = Weekly;
+                    CheckReadOnlyColumn();
+                }
+                else if (rbtnMonthly.Checked)
+                {
+                    if (Monthly == null || Monthly.Count == 0) SetMonthDates(new List<ESchedule>());
+                    dgvScheduler.DataSource = Monthly;
+                    CheckReadOnlyColumn();
+                }
+                else
+                {
+                    // Month names as the service matches them (current culture); days 1 to 31.
+                    comboBoxclmnMonth.DataSource = System.Globalization.DateTimeFormatInfo.CurrentInfo.MonthNames.Take(12).ToList();
+                    comboBoxclmnDay.DataSource = Enumerable.Range(1, 31).Select(day => day.ToString()).ToList();
+                    if (Yearly == null) Yearly = new List<ESchedule>();
+                    dgvScheduler.DataSource = new BindingSource(Yearly, null);
                 }
             }
             catch (Exception ex)

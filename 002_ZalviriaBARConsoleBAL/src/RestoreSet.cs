@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
+using Zalviria.Win.Core.Utilities;
 using Zalviria.BAR.Common.Entities;
 using Zalviria.BAR.Common.Enumerations;
 using Zalviria.BAR.License;
@@ -70,6 +71,21 @@ namespace Zalviria.BAR.Console.BAL
                     backupExtensionType = dalBackupSet.BackupExtensionType;
                 }
                 return backupExtensionType;
+            }
+        }
+
+        /// <summary>
+        /// The same file structure choices as backup sets.
+        /// </summary>
+        [XmlIgnore]
+        public List<KeyValuePair<FileStructure, string>> ListBackupFileStructureType
+        {
+            get
+            {
+                using (BackupSet backupSet = new BackupSet())
+                {
+                    return backupSet.ListBackupFileStructureType;
+                }
             }
         }
 
@@ -334,6 +350,44 @@ namespace Zalviria.BAR.Console.BAL
             }
 
             return isTriggered;
+        }
+
+        /// <summary>
+        /// Reads a restore set file written by ExportRestoreSet.
+        /// </summary>
+        public ERestoreSet ImportRestoreSet(string filePath)
+        {
+            ERestoreSet restoreSet = null;
+
+            try
+            {
+                restoreSet = WinUtility.Deserialize<ERestoreSet>(WinUtility.Read(filePath));
+                if (restoreSet == null)
+                    throw new BusinessException(705, "Error importing restore set.");
+            }
+            catch (System.Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new BusinessException(705, "Error importing restore set.");
+            }
+
+            return restoreSet;
+        }
+
+        /// <summary>
+        /// Writes the set to a restore set file, replacing the file if it exists.
+        /// </summary>
+        public void ExportRestoreSet(ERestoreSet restoreSet, string filePath)
+        {
+            try
+            {
+                WinUtility.Write(filePath, WinUtility.Serialize<ERestoreSet>(restoreSet));
+            }
+            catch (System.Exception ex)
+            {
+                LogHelper.WriteLog(ex);
+                throw new BusinessException(706, "Error exporting restore set.");
+            }
         }
     }
 }

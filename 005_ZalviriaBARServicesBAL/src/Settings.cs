@@ -20,6 +20,25 @@ namespace Zalviria.BAR.Services.BAL
         /// each time.
         /// </summary>
         bool disposed = false;
+
+        private static readonly Settings instance = new Settings();
+
+        /// <summary>
+        /// The shared instance the senders read the saved settings through.
+        /// </summary>
+        public static Settings Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>
+        /// The saved settings, loaded afresh on each read.
+        /// </summary>
+        public ESettings Data
+        {
+            get { return Load(); }
+        }
+
         public Settings()
             : base()
         {

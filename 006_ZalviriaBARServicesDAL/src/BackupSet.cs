@@ -6,7 +6,6 @@ using System.Data.SQLite;
 using Zalviria.Win.Core.Exceptions;
 
 using Zalviria.BAR.Common;
-using Zalviria.BAR.Common.Helpers;
 using Zalviria.BAR.Common.Entities;
 using Zalviria.BAR.Common.Enumerations;
 

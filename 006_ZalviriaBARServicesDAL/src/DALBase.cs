@@ -6,7 +6,6 @@ using System.Reflection;
 using Microsoft.Win32;
 using Zalviria.Win.Core.Utilities;
 using Zalviria.Data.SqlLite;
-using Zalviria.BAR.Common.Constants;
 using Zalviria.BAR.Services.Common.Caching;
 using System.Data.SQLite;
 using Zalviria.BAR.Common.Caching;

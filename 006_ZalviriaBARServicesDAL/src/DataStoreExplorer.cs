@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using A = Zalviria.BAR.Common;
 using A1 = Zalviria.BAR.Common.Entities;
 using A2 = Zalviria.BAR.Common.Enumerations;
-using A3 = Zalviria.BAR.Common.Exceptions;
 
 using D = Zalviria.Data.Store;
 using D1 = Zalviria.Data.Store.Entities;

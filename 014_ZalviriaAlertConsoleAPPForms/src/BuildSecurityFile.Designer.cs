@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
+using Zalviria.Win.Core.Controls.Forms;
 namespace Zalviria.Alert.Console.APP.Forms
 {
     class BuildSecurityFile : FormBase

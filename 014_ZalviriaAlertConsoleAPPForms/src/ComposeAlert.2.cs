@@ -9,8 +9,8 @@ using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Enumerations;
 using Zalviria.Alert.Console.APP.Properties;
 using Zalviria.Win.Core.Controls;
-using Zalviria.Win.Core.Controls.ZalviriaForm;
 using Zalviria.Win.Core.Exceptions;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -11,8 +11,7 @@ using Zalviria.Alert.Console.BAL;
 using Zalviria.Logging;
 using Zalviria.Win.Core;
 using Zalviria.Win.Core.Exceptions;
-using Zalviria.Win.Core.Utility;
-using Zalviria.Win.Core.Validation;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using Zalviria.Alert.Common.Delegates;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Entities;
 using Zalviria.Alert.Common.Enumerations;
@@ -16,6 +15,7 @@ using Zalviria.Alert.Console.Common.Caching;
 using Zalviria.Alert.Console.Common.Entities;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Logging;
+using Zalviria.Win.Core.Controls.Forms;
 
 #endregion
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Zalviria.Alert.Console.APP.Wrapper;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Enumerations;
 using Zalviria.Alert.Console.BAL;
@@ -11,8 +10,8 @@ using System.Drawing;
 using System.Diagnostics;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Logging;
-using Zalviria.Alert.Console.APP.Utility;
 using Zalviria.Alert.Common.Entities;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

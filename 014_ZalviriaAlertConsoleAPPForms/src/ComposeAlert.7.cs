@@ -14,6 +14,7 @@ using Zalviria.Alert.Console.BAL;
 using Zalviria.Alert.Console.APP.Properties;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Controls;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -1,11 +1,11 @@
 using Zalviria.Alert.Common;
 using Zalviria.Alert.Common.Entites;
-using Zalviria.Alert.Console.APP.Alert.DataProvider;
 using Zalviria.Alert.Console.APP.Properties;
 using Zalviria.Alert.Console.BAL;
 using Zalviria.Win.Core;
 using System;
 using System.Windows.Forms;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -8,13 +8,13 @@ using Zalviria.Win.Core;
 using Zalviria.Win.Core.Utilities;
 using Zalviria.Win.Core.Controls;
 using Zalviria.Win.Core.Exceptions;
-using Zalviria.Win.Core.Entities;
 
 using Zalviria.Logging;
 
 using Zalviria.Alert.Console.BAL;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Enumerations;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -12,6 +12,7 @@ using Zalviria.Logging;
 using Zalviria.Alert.Console.Common.Entities;
 using Zalviria.Alert.Common.Enumerations;
 using Zalviria.Alert.Console.APP.Properties;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

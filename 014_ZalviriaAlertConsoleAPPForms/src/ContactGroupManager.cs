@@ -9,6 +9,7 @@ using Zalviria.Win.Core.Exceptions;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Console.BAL;
 using Zalviria.Alert.Console.APP.Properties;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -11,6 +11,7 @@ using System.Data;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Zalviria.Alert.Console.APP.Properties;
 using Zalviria.Win.Core.Controls;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

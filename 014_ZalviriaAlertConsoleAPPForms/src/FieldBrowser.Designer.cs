@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Alert.Common.Enumerations;
+using Zalviria.Win.Core.Controls.Forms;
 namespace Zalviria.Alert.Console.APP.Forms
 {
     class FieldBrowser : FormBase

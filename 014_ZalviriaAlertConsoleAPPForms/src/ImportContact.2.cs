@@ -1,10 +1,8 @@
-using ZALVIRIA.Alert.Console.Common;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Console.APP.Properties;
 using Zalviria.Alert.Console.BAL;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Controls;
-using Zalviria.Win.Core.Entites;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,6 +10,7 @@ using System.Drawing;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

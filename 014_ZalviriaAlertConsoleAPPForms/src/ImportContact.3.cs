@@ -11,6 +11,7 @@ using System.Data.OleDb;
 using Zalviria.Alert.Console.APP.Properties;
 using System.Drawing;
 using Zalviria.Logging;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

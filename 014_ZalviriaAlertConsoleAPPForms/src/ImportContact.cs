@@ -14,6 +14,7 @@ using Zalviria.Win.Core.Exceptions;
 using Zalviria.Alert.Common.Entites;
 
 using BALContact = Zalviria.Alert.Console.BAL.Contact;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

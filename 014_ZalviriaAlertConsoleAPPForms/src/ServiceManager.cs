@@ -5,11 +5,11 @@ using Zalviria.Alert.Common;
 using Zalviria.Alert.Common.Caching;
 using Zalviria.Alert.Console.BAL;
 using Zalviria.Alert.Console.Common.Caching;
-using Zalviria.Alert.Console.Common.Security;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Win.Core.Extensions;
 using Zalviria.Win.Core.Utilities;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

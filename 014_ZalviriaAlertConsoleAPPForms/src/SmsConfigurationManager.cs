@@ -6,6 +6,7 @@ using Zalviria.Alert.Common.Entities;
 using Zalviria.Alert.Console.BAL;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms {
     internal partial class SmsConfigurationManager : FormBase, IDisposable {

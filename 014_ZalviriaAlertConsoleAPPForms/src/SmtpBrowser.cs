@@ -8,6 +8,7 @@ using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Console.APP.Properties;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

@@ -8,6 +8,7 @@ using Zalviria.Alert.Common.Entities;
 using Zalviria.Alert.Console.BAL;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Logging;
+using Zalviria.Win.Core.Controls.Forms;
 
 
 namespace Zalviria.Alert.Console.APP.Forms

@@ -2,7 +2,6 @@ using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Entities;
 using Zalviria.Alert.Console.APP.Properties;
 using Zalviria.Alert.Console.BAL;
-using Zalviria.Alert.Console.Common.Interface;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Win.Core.Controls;
@@ -12,6 +11,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

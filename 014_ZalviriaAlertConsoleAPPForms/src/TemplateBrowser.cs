@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Core = Zalviria.Win.Core;
-using Zalviria.Win.BAL.Core;
 using Zalviria.Logging;
 
 using AEAlert = Zalviria.Alert.Common.Enumerations;
@@ -11,6 +10,7 @@ using AEA = Zalviria.Alert.Common.Entites;
 using AA = Zalviria.Alert.Console.APP;
 using AP = Zalviria.Alert.Console.APP.Properties;
 using ABMA = Zalviria.Alert.Console.BAL;
+using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
 {

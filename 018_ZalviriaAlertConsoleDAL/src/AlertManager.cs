@@ -12,6 +12,8 @@ using Zalviria.Win.Core.Utilities;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Enumerations;
 using Zalviria.Alert.Common.Services;
+using Zalviria.Alert.Console.Common.Exceptions;
+using CommunicationException = Zalviria.Win.Core.Exceptions.CommunicationException;
 
 
 namespace Zalviria.Alert.Console.DAL
@@ -108,22 +110,22 @@ namespace Zalviria.Alert.Console.DAL
         private List<KeyValuePair<AlertSubType, string>> ListAlertSubType()
         {
             // The list order is the order shown to the user. Underscores become spaces for display
-            // only, while the key stays the enum value; for example ONLINE_SIM_SWAP is shown as
-            // "ONLINE SIM SWAP".
+            // only, while the key stays the enum value; for example Payment_Reminder is shown as
+            // "Payment Reminder".
             return new List<KeyValuePair<AlertSubType, string>>()
             {
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_DEPLOYMENT, AlertSubType.ONLINE_DEPLOYMENT.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_OUTLET_STATUS, AlertSubType.ONLINE_OUTLET_STATUS.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_SCORE, AlertSubType.ONLINE_SCORE.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_SIM_SWAP, AlertSubType.ONLINE_SIM_SWAP.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_SNAPSHOT, AlertSubType.ONLINE_SNAPSHOT.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STATISTICS, AlertSubType.ONLINE_STATISTICS.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK, AlertSubType.ONLINE_STOCK.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK_INTERFACE, AlertSubType.ONLINE_STOCK_INTERFACE.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK_TOP_UP, AlertSubType.ONLINE_STOCK_TOP_UP.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_STOCK_TRANSFER, AlertSubType.ONLINE_STOCK_TRANSFER.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_VAS, AlertSubType.ONLINE_VAS.ToString().Replace("_"," ")),
-                new KeyValuePair<AlertSubType, string>(AlertSubType.ONLINE_VAS_MNP, AlertSubType.ONLINE_VAS_MNP.ToString().Replace("_"," "))
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Regular, AlertSubType.Regular.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Payment_Reminder, AlertSubType.Payment_Reminder.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Payment_Reminder_Group_Wise, AlertSubType.Payment_Reminder_Group_Wise.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.PDC_Reminder, AlertSubType.PDC_Reminder.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.PDC_Reminder_Group_Wise, AlertSubType.PDC_Reminder_Group_Wise.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Stock_Status, AlertSubType.Stock_Status.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Pending_Sale_Order, AlertSubType.Pending_Sale_Order.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Pending_Purchase_Order, AlertSubType.Pending_Purchase_Order.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Account_Ledger, AlertSubType.Account_Ledger.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Sales_Analysis, AlertSubType.Sales_Analysis.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Service_Reminder, AlertSubType.Service_Reminder.ToString().Replace("_"," ")),
+                new KeyValuePair<AlertSubType, string>(AlertSubType.Amount_Receivable, AlertSubType.Amount_Receivable.ToString().Replace("_"," "))
             };
         }
         /// <summary>
@@ -134,8 +136,8 @@ namespace Zalviria.Alert.Console.DAL
             // Only these two alert types are offered, even if the enum defines more values.
             return new List<KeyValuePair<AlertType, string>>()
             {
-                new KeyValuePair<AlertType, string>(AlertType.INSTALLATION,AlertType.INSTALLATION.ToString()),
-                new KeyValuePair<AlertType, string>(AlertType.ONLINE,AlertType.ONLINE.ToString()),
+                new KeyValuePair<AlertType, string>(AlertType.Email,AlertType.Email.ToString()),
+                new KeyValuePair<AlertType, string>(AlertType.SMS,AlertType.SMS.ToString()),
             };
         }
         /// <summary>
@@ -156,15 +158,14 @@ namespace Zalviria.Alert.Console.DAL
         /// </summary>
         private List<KeyValuePair<StockQuantity, string>> ListStockQuantity()
         {
-            // The three percentage entries lose their underscores, so BELOW_25_PERCENT is shown as
-            // "BELOW 25 PERCENT". CURRENT_STOCK is passed through unchanged and keeps its
-            // underscore.
+            // The three comparison entries lose their underscores, so Greater_Than is shown as
+            // "Greater Than".
             return new List<KeyValuePair<StockQuantity, string>>()
             {
-                new KeyValuePair<StockQuantity, string>(StockQuantity.BELOW_25_PERCENT, StockQuantity.BELOW_25_PERCENT.ToString().Replace('_', ' ')),
-                new KeyValuePair<StockQuantity, string>(StockQuantity.BELOW_50_PERCENT, StockQuantity.BELOW_50_PERCENT.ToString().Replace('_', ' ')),
-                new KeyValuePair<StockQuantity, string>(StockQuantity.BELOW_75_PERCENT, StockQuantity.BELOW_75_PERCENT.ToString().Replace('_', ' ')),
-                new KeyValuePair<StockQuantity, string>(StockQuantity.CURRENT_STOCK,StockQuantity.CURRENT_STOCK.ToString())
+                new KeyValuePair<StockQuantity, string>(StockQuantity.Greater_Than, StockQuantity.Greater_Than.ToString().Replace('_', ' ')),
+                new KeyValuePair<StockQuantity, string>(StockQuantity.Equals_To, StockQuantity.Equals_To.ToString().Replace('_', ' ')),
+                new KeyValuePair<StockQuantity, string>(StockQuantity.Less_Than, StockQuantity.Less_Than.ToString().Replace('_', ' ')),
+                new KeyValuePair<StockQuantity, string>(StockQuantity.All,StockQuantity.All.ToString())
             };
         }
         /// <summary>
@@ -174,8 +175,8 @@ namespace Zalviria.Alert.Console.DAL
         {
             return new List<KeyValuePair<SalesAnalysis, string>>()
             {
-                new KeyValuePair<SalesAnalysis, string>(SalesAnalysis.COMPARISON,SalesAnalysis.COMPARISON.ToString()),
-                new KeyValuePair<SalesAnalysis, string>(SalesAnalysis.RAW,SalesAnalysis.RAW.ToString())
+                new KeyValuePair<SalesAnalysis, string>(SalesAnalysis.Itemwise,SalesAnalysis.Itemwise.ToString()),
+                new KeyValuePair<SalesAnalysis, string>(SalesAnalysis.Partywise,SalesAnalysis.Partywise.ToString())
             };
         }
         /// <summary>
@@ -185,9 +186,9 @@ namespace Zalviria.Alert.Console.DAL
         {
             return new List<KeyValuePair<AnalysisRange, string>>()
             {
-                new KeyValuePair<AnalysisRange, string>(AnalysisRange.LIFETIME,AnalysisRange.LIFETIME.ToString()),
-                new KeyValuePair<AnalysisRange, string>(AnalysisRange.TODAY,AnalysisRange.TODAY.ToString()),
-                new KeyValuePair<AnalysisRange, string>(AnalysisRange.YESTERDAY,AnalysisRange.YESTERDAY.ToString())
+                new KeyValuePair<AnalysisRange, string>(AnalysisRange.Days,AnalysisRange.Days.ToString()),
+                new KeyValuePair<AnalysisRange, string>(AnalysisRange.MTD,AnalysisRange.MTD.ToString()),
+                new KeyValuePair<AnalysisRange, string>(AnalysisRange.YTD,AnalysisRange.YTD.ToString())
             };
         }
         #endregion
@@ -230,7 +231,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SAVE, "Error while saving alert through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SAVE_ALERT_EXCEPTION_CODE, "Error while saving alert through service.");
             }
             return ID;
         }
@@ -266,7 +267,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SAVE, "Error while saving alert through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SAVE_ALERT_EXCEPTION_CODE, "Error while saving alert through service.");
             }
             return newDescription;
         }
@@ -302,7 +303,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SELECT, "Error while loading alert through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_LOAD_ALERT_EXCEPTION_CODE, "Error while loading alert through service.");
             }
             return data;
         }
@@ -338,7 +339,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SELECT, "Error while loading alert through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_LOAD_ALERT_EXCEPTION_CODE, "Error while loading alert through service.");
             }
             return alerts;
         }
@@ -372,7 +373,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_DELETE, "Error while deleting alert through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_DELETE_ALERT_EXCEPTION_CODE, "Error while deleting alert through service.");
             }
         }
 
@@ -406,7 +407,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SEND_MAIL, "Error while sending mail through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SENDING_ALERT_EXCEPTION_CODE, "Error while sending mail through service.");
             }
         }
         /// <summary>
@@ -439,7 +440,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_UPDATE_STATUS, "Error while updating status through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_UPDATE_STATUS_EXCEPTION_CODE, "Error while updating status through service.");
             }
         }
         /// <summary>
@@ -458,7 +459,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SERIALIZATION, "Error while serialize data.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SERIALIZE_DATA_EXCEPTION_CODE, "Error while serialize data.");
             }
             return serializedString;
         }
@@ -477,7 +478,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SERIALIZATION, "Error while serialize data.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SERIALIZE_DATA_EXCEPTION_CODE, "Error while serialize data.");
             }
             return serializedString;
         }
@@ -512,7 +513,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_SAVE, "Error while saving alert through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SAVE_ALERT_EXCEPTION_CODE, "Error while saving alert through service.");
             }
             return isDescExists;
         }
@@ -547,7 +548,7 @@ namespace Zalviria.Alert.Console.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ErrorCodes.ERROR_STOCK_DOC_UPDATE, "Error while updating document file through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_UPDATE_DOCUMENT_FILE_EXCEPTION_CODE, "Error while updating document file through service.");
             }
 
         }

@@ -77,7 +77,7 @@ namespace Zalviria.Alert.Console.DAL
                 string registryValue;
                 bool isRegistryConfigured;
 
-                isRegistryConfigured = WinUtility.IsRegistryExists(Registry.LocalMachine, REG_PATH_ZALVIRIA_ALERT, REG_KEY_DATABASE_PATH);
+                isRegistryConfigured = WinUtility.CheckRegistry(Registry.LocalMachine, REG_PATH_ZALVIRIA_ALERT, REG_KEY_DATABASE_PATH);
                 if (isRegistryConfigured)
                 {
                     registryValue = WinUtility.ReadRegistry(Registry.LocalMachine, REG_PATH_ZALVIRIA_ALERT, REG_KEY_DATABASE_PATH);

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using Zalviria.Alert.Common.Constants;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Enumerations;
 using Zalviria.Alert.Common.Services;
 using Zalviria.Alert.Console.Common.Caching;
+using Zalviria.Alert.Console.Common.Exceptions;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Win.Core.Services;
@@ -56,8 +56,8 @@ namespace Zalviria.Alert.Console.DAL
             // the enum defines.
             var applicationTypes = new List<KeyValuePair<ApplicationType, string>>
             {
-                new KeyValuePair<ApplicationType, string>(ApplicationType.Xbap, ApplicationType.Xbap.ToString()),
-                new KeyValuePair<ApplicationType, string>(ApplicationType.WebService, ApplicationType.WebService.ToString())
+                new KeyValuePair<ApplicationType, string>(ApplicationType.Busy, ApplicationType.Busy.ToString()),
+                new KeyValuePair<ApplicationType, string>(ApplicationType.Tally, ApplicationType.Tally.ToString())
             };
             return applicationTypes;
         }
@@ -67,10 +67,10 @@ namespace Zalviria.Alert.Console.DAL
             // This list fixes which database types the console offers and their display order.
             var databaseTypes = new List<KeyValuePair<DatabaseType, string>>
             {
-                new KeyValuePair<DatabaseType, string>(DatabaseType.File, DatabaseType.File.ToString()),
-                new KeyValuePair<DatabaseType, string>(DatabaseType.XML, DatabaseType.XML.ToString()),
-                new KeyValuePair<DatabaseType, string>(DatabaseType.SecurtyFile, DatabaseType.SecurtyFile.ToString().Split('_')[0] + " (SecurtyFile)"),
-                new KeyValuePair<DatabaseType, string>(DatabaseType.SQLSERVER, DatabaseType.SQLSERVER.ToString())
+                new KeyValuePair<DatabaseType, string>(DatabaseType.Access, DatabaseType.Access.ToString()),
+                new KeyValuePair<DatabaseType, string>(DatabaseType.FileSystem, DatabaseType.FileSystem.ToString()),
+                new KeyValuePair<DatabaseType, string>(DatabaseType.SqlServer_SecurityFile, DatabaseType.SqlServer_SecurityFile.ToString().Split('_')[0] + " (SecurtyFile)"),
+                new KeyValuePair<DatabaseType, string>(DatabaseType.SqlServer, DatabaseType.SqlServer.ToString())
             };
             return databaseTypes;
         }
@@ -105,14 +105,14 @@ namespace Zalviria.Alert.Console.DAL
                 // This catches connection failures, timeouts and any other SystemException, all
                 // reported as the CheckService code with the same connect-and-retry text.
                 LogHelper.WriteLog(ex);
-                throw new CommunicationException((int)ExceptionCodes.CheckService, CommunicationError);
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, CommunicationError);
             }
             catch (Exception ex)
             {
                 // Anything else gets a per-operation code. The original exception is only in the
                 // log, not in the thrown exception.
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ExceptionCodes.ApplyConfigurationFields, "Error while loading data configuration fields through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_LOAD_DATA_CONFIGURATION_FIELD_EXCEPTION_CODE, "Error while loading data configuration fields through service.");
             }
             // This is null if the service returned null. Callers must check before enumerating.
             return fields;
@@ -138,12 +138,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new CommunicationException((int)ExceptionCodes.CheckService, CommunicationError);
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, CommunicationError);
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ExceptionCodes.ListConfigurations, "Error while loading data Configuration through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_LOAD_DATA_CONFIGURATION_EXCEPTION_CODE, "Error while loading data Configuration through service.");
             }
             return configurations;
         }
@@ -169,12 +169,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new CommunicationException((int)ExceptionCodes.CheckService, CommunicationError);
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, CommunicationError);
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ExceptionCodes.SaveConfiguration, "Error while saving data configuration through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SAVE_DATA_CONFIGURATION_EXCEPTION_CODE, "Error while saving data configuration through service.");
             }
             return ID;
         }
@@ -198,14 +198,14 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new CommunicationException((int)ExceptionCodes.CheckService, CommunicationError);
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, CommunicationError);
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
                 // Get shares the ListConfigurations code and message with List, so a logged
                 // failure alone does not tell the two apart.
-                throw new DatabaseException((int)ExceptionCodes.ListConfigurations, "Error while loading data Configuration through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_LOAD_DATA_CONFIGURATION_EXCEPTION_CODE, "Error while loading data Configuration through service.");
             }
 
             return configuration;
@@ -229,12 +229,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new CommunicationException((int)ExceptionCodes.CheckService, CommunicationError);
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, CommunicationError);
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)ExceptionCodes.DeleteConfiguration, "Error while deleting data Configuration through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_DELETE_DATA_CONFIGURATION_EXCEPTION_CODE, "Error while deleting data Configuration through service.");
             }
         }
 
@@ -261,14 +261,14 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new CommunicationException((int)ExceptionCodes.CheckService, CommunicationError);
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, CommunicationError);
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
                 // A failed duplicate check reports the SaveConfiguration code and the save
                 // message.
-                throw new DatabaseException((int)ExceptionCodes.SaveConfiguration, "Error while saving data configuration through service.");
+                throw new DatabaseException((int)ExceptionCodes.DAL_SAVE_DATA_CONFIGURATION_EXCEPTION_CODE, "Error while saving data configuration through service.");
             }
 
             return isDescExists;

@@ -122,7 +122,8 @@ namespace Zalviria.Alert.Console.DAL
                 WinUtility.WriteRegistry(Registry.LocalMachine,
                                          REG_PATH_ZALVIRIA_ALERT,
                                          REG_KEY_DATABASE_PATH,
-                                         database.Path);
+                                         database.Path,
+                                         RegistryValueKind.String);
 
                 /* Remove from cache. */
                 Cache.Instance.RemoveItem(() => Cache.Instance.DatabasePath);

@@ -8,6 +8,7 @@ using Zalviria.Win.Core.Services;
 using Zalviria.Win.Core.Exceptions;
 using Zalviria.Logging;
 using Zalviria.Alert.Common.Services;
+using CommunicationException = Zalviria.Win.Core.Exceptions.CommunicationException;
 
 namespace Zalviria.Alert.Console.DAL
 {

@@ -1,8 +1,7 @@
 using Zalviria.Alert.Common.Entites;
-using Zalviria.Alert.Common.Enums;
-using Zalviria.Alert.Common.Exceptions;
 using Zalviria.Alert.Common.Services;
 using Zalviria.Alert.Console.Common.Caching;
+using Zalviria.Alert.Console.Common.Exceptions;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Services;
 using System;
@@ -60,12 +59,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.LOADING_SMTP_CONFIGURATION_FIELDS_FAILED, "Error while loading SMTP configuration fields through service.");
+                throw new DBException((int)ExceptionCodes.DAL_LOAD_SMTP_CONFIGURATION_FIELD_EXCEPTION_CODE, "Error while loading SMTP configuration fields through service.");
             }
 
             return fields;
@@ -96,12 +95,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.LOADING_SMTP_CONFIGURATIONS_FAILED, "Error while loading SMTP Configuration through service.");
+                throw new DBException((int)ExceptionCodes.DAL_LOAD_SMTP_CONFIGURATION_EXCEPTION_CODE, "Error while loading SMTP Configuration through service.");
             }
 
             return configurations;
@@ -132,12 +131,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.SAVING_SMTP_CONFIGURATION_FAILED, "Error while saving SMTP configuration through service.");
+                throw new DBException((int)ExceptionCodes.DAL_SAVE_SMTP_CONFIGURATION_EXCEPTION_CODE, "Error while saving SMTP configuration through service.");
             }
 
             return ID;
@@ -165,12 +164,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.SENDING_TEST_MAIL_FAILED, "Error while sending test mail through service.");
+                throw new DBException((int)ExceptionCodes.DAL_SEND_TEST_EMAIL_EXCEPTION_CODE, "Error while sending test mail through service.");
             }
         }
 
@@ -199,12 +198,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.LOADING_SMTP_CONFIGURATIONS_FAILED, "Error while loading SMTP Configuration through service.");
+                throw new DBException((int)ExceptionCodes.DAL_LOAD_SMTP_CONFIGURATION_EXCEPTION_CODE, "Error while loading SMTP Configuration through service.");
             }
 
             return configuration;
@@ -233,12 +232,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.DELETING_SMTP_CONFIGURATIONS_FAILED, "Error while deleting SMTP Configuration through service.");
+                throw new DBException((int)ExceptionCodes.DAL_DELETE_SMTP_CONFIGURATION_EXCEPTION_CODE, "Error while deleting SMTP Configuration through service.");
             }
         }
 
@@ -265,12 +264,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.SAVING_SMTP_CONFIGURATION_FAILED, "Error while saving SMTP configuration through service.");
+                throw new DBException((int)ExceptionCodes.DAL_SAVE_SMTP_CONFIGURATION_EXCEPTION_CODE, "Error while saving SMTP configuration through service.");
             }
             return exist;
         }
@@ -299,12 +298,12 @@ namespace Zalviria.Alert.Console.DAL
             catch (SystemException sex)
             {
                 LogHelper.WriteLog(sex);
-                throw new CommunicationException((int)ErrorCode.COULD_NOT_CONNECT_TO_SERVICE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
+                throw new CommunicationException((int)ExceptionCodes.SERVICE_CONNECTION_EXCEPTION_CODE, "Could not connect to service.\r\n\r\nPlease make sure service is running and try again.");
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DBException((int)ErrorCode.SAVING_SMTP_UPDATED_USAGE_FAILED, "Error while updating SMTP usage through service.");
+                throw new DBException((int)ExceptionCodes.DAL_LOAD_SMTP_USAGE_EXCEPTION_CODE, "Error while updating SMTP usage through service.");
             }
             return listUsages;
         }

@@ -49,9 +49,9 @@ namespace Zalviria.Alert.Services.BAL
         /// <summary>
         /// fieldName and fieldValue reach the data layer unchanged. Failures become code 152.
         /// </summary>
-        public List<Common.Entites.EDataConfiguration> List(string fieldName, string fieldValue)
+        public List<Alert.Common.Entites.EDataConfiguration> List(string fieldName, string fieldValue)
         {
-            List<Common.Entites.EDataConfiguration> configurations = null;
+            List<Alert.Common.Entites.EDataConfiguration> configurations = null;
             try
             {
                 using (DAL.DataConfiguration dataConfigurationDAL = new DAL.DataConfiguration())
@@ -77,7 +77,7 @@ namespace Zalviria.Alert.Services.BAL
         /// The returned value is the id of the saved data configuration, despite the local
         /// variable's name. Failures become code 151.
         /// </summary>
-        public long Save(Common.Entites.EDataConfiguration configuration)
+        public long Save(Alert.Common.Entites.EDataConfiguration configuration)
          {
              long contactID = 0;
              try
@@ -104,9 +104,9 @@ namespace Zalviria.Alert.Services.BAL
         /// Loads one data configuration by id. The data layer's result for a missing id is returned
         /// as is.
         /// </summary>
-        public Common.Entites.EDataConfiguration Get(long id)
+        public Alert.Common.Entites.EDataConfiguration Get(long id)
         {
-            Common.Entites.EDataConfiguration configuration = null;
+            Alert.Common.Entites.EDataConfiguration configuration = null;
             try
             {
                 // Disposed before the method returns, so the returned entity must not depend on an

@@ -31,7 +31,7 @@ namespace Zalviria.Alert.Services.BAL
         /// they are saved. A failed test that throws becomes error 410. Any false result from the
         /// data layer is returned without an error.
         /// </summary>
-        public bool TestDatabaseConnection(Common.Entites.EDataConfiguration dataConfiguration)
+        public bool TestDatabaseConnection(Alert.Common.Entites.EDataConfiguration dataConfiguration)
         {
             bool isConnected = false;
             try
@@ -59,9 +59,9 @@ namespace Zalviria.Alert.Services.BAL
         /// <summary>
         /// dataConfigurationID selects which accounting source to read. Failures become code 400.
         /// </summary>
-        public IList<Common.Entites.ECompany> ListCompanies(long dataConfigurationID)
+        public IList<Alert.Common.Entites.ECompany> ListCompanies(long dataConfigurationID)
         {
-            System.Collections.Generic.IList<Common.Entites.ECompany> companies = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.ECompany> companies = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -88,9 +88,9 @@ namespace Zalviria.Alert.Services.BAL
         /// companyCode and dataConfigurationID together identify the company within a source.
         /// Failures become code 409.
         /// </summary>
-        public IList<Common.Entites.EMaterialCenter> ListMaterialCenter(string companyCode, long dataConfigurationID)
+        public IList<Alert.Common.Entites.EMaterialCenter> ListMaterialCenter(string companyCode, long dataConfigurationID)
         {
-            System.Collections.Generic.IList<Common.Entites.EMaterialCenter> materialCenters = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EMaterialCenter> materialCenters = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -114,9 +114,9 @@ namespace Zalviria.Alert.Services.BAL
         /// Unfiltered account list for one company. This overload and the two filtered overloads
         /// all report code 401.
         /// </summary>
-        public IList<Common.Entites.EAccount> ListAccounts(string companyCode, long dataConfigurationID)
+        public IList<Alert.Common.Entites.EAccount> ListAccounts(string companyCode, long dataConfigurationID)
         {
-            System.Collections.Generic.IList<Common.Entites.EAccount> accounts = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EAccount> accounts = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -142,9 +142,9 @@ namespace Zalviria.Alert.Services.BAL
         /// filterQueryOptionalField are forwarded unchanged, so their format is set by the data
         /// layer. Failures become code 401.
         /// </summary>
-        public IList<Common.Entites.EAccount> ListAccounts(string companyCode, long dataConfigurationID, List<long> codes, string filterQueryField, string relationOperator, string filterQueryOptionalField)
+        public IList<Alert.Common.Entites.EAccount> ListAccounts(string companyCode, long dataConfigurationID, List<long> codes, string filterQueryField, string relationOperator, string filterQueryOptionalField)
         {
-            System.Collections.Generic.IList<Common.Entites.EAccount> accounts = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EAccount> accounts = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -169,9 +169,9 @@ namespace Zalviria.Alert.Services.BAL
         /// All account groups of a company. The overloads that take a code or a name share code
         /// 402.
         /// </summary>
-        public IList<Common.Entites.EAccountGroup> ListAccountGroup(string companyCode, long dataConfigurationID)
+        public IList<Alert.Common.Entites.EAccountGroup> ListAccountGroup(string companyCode, long dataConfigurationID)
         {
-            System.Collections.Generic.IList<Common.Entites.EAccountGroup> accountGroups = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EAccountGroup> accountGroups = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -195,9 +195,9 @@ namespace Zalviria.Alert.Services.BAL
         /// Narrows the groups by a numeric code. How the code is matched is decided by the data
         /// layer.
         /// </summary>
-        public IList<Common.Entites.EAccountGroup> ListAccountGroup(string companyCode, long dataConfigurationID, long code)
+        public IList<Alert.Common.Entites.EAccountGroup> ListAccountGroup(string companyCode, long dataConfigurationID, long code)
         {
-            System.Collections.Generic.IList<Common.Entites.EAccountGroup> accountGroups = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EAccountGroup> accountGroups = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -248,9 +248,9 @@ namespace Zalviria.Alert.Services.BAL
         /// <summary>
         /// Item groups for one company. Failures become code 405, while ListItems uses 404.
         /// </summary>
-        public IList<Common.Entites.EItemGroup> ListItemGroups(string companyCode, long dataConfigurationID)
+        public IList<Alert.Common.Entites.EItemGroup> ListItemGroups(string companyCode, long dataConfigurationID)
         {
-            System.Collections.Generic.IList<Common.Entites.EItemGroup> itemGroups = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EItemGroup> itemGroups = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -274,9 +274,9 @@ namespace Zalviria.Alert.Services.BAL
         /// <summary>
         /// Items for one company. Failures become code 404.
         /// </summary>
-        public IList<Common.Entites.EItem> ListItems(string companyCode, long dataConfigurationID)
+        public IList<Alert.Common.Entites.EItem> ListItems(string companyCode, long dataConfigurationID)
         {
-            System.Collections.Generic.IList<Common.Entites.EItem> items = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EItem> items = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -302,9 +302,9 @@ namespace Zalviria.Alert.Services.BAL
         /// layer, which decides how they are applied. Failures are reported with code 401, like the
         /// other account lists.
         /// </summary>
-        public IList<Common.Entites.EAccount> ListAccounts(string companyCode, long dataConfigurationID, List<string> names, string filter, bool isOptionalField)
+        public IList<Alert.Common.Entites.EAccount> ListAccounts(string companyCode, long dataConfigurationID, List<string> names, string filter, bool isOptionalField)
         {
-            System.Collections.Generic.IList<Common.Entites.EAccount> accounts = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EAccount> accounts = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())
@@ -327,9 +327,9 @@ namespace Zalviria.Alert.Services.BAL
         /// <summary>
         /// Groups filtered by name rather than by code. Failures are reported with code 402.
         /// </summary>
-        public IList<Common.Entites.EAccountGroup> ListAccountGroup(string companyCode, long dataConfigurationID, string groupName)
+        public IList<Alert.Common.Entites.EAccountGroup> ListAccountGroup(string companyCode, long dataConfigurationID, string groupName)
         {
-            System.Collections.Generic.IList<Common.Entites.EAccountGroup> accountGroups = null;
+            System.Collections.Generic.IList<Alert.Common.Entites.EAccountGroup> accountGroups = null;
             try
             {
                 using (DAL.DataStoreExplorer dataStoreExplorerDAL = new DAL.DataStoreExplorer())

@@ -59,7 +59,7 @@ namespace Zalviria.Alert.Services.BAL
         /// Persists a configuration and returns the id that the data layer reports. The zero
         /// initial value is never returned, because a failure throws error 552 instead.
         /// </summary>
-        public long Save(Common.Entites.ESmsConfiguration configuration)
+        public long Save(Alert.Common.Entites.ESmsConfiguration configuration)
         {
             long smsConfigurationID = 0;
             try
@@ -86,9 +86,9 @@ namespace Zalviria.Alert.Services.BAL
         /// Filters configurations by a field name and value, which are passed to the data layer
         /// unchanged. Failures become error 553.
         /// </summary>
-        public List<Common.Entites.ESmsConfiguration> List(string fieldName, string fieldValue)
+        public List<Alert.Common.Entites.ESmsConfiguration> List(string fieldName, string fieldValue)
         {
-            List<Common.Entites.ESmsConfiguration> configurations = null;
+            List<Alert.Common.Entites.ESmsConfiguration> configurations = null;
             try
             {
                 using (DAL.SmsConfiguration smsConfigurationDAL = new DAL.SmsConfiguration())
@@ -114,9 +114,9 @@ namespace Zalviria.Alert.Services.BAL
         /// Lists every configuration by passing empty strings as the filter. The result depends on
         /// how the data layer treats an empty field name and value.
         /// </summary>
-        public List<Common.Entites.ESmsConfiguration> List()
+        public List<Alert.Common.Entites.ESmsConfiguration> List()
         {
-            List<Common.Entites.ESmsConfiguration> configurations = null;
+            List<Alert.Common.Entites.ESmsConfiguration> configurations = null;
             try
             {
                 // A failure in the overload is already a BusinessException. The catch below logs
@@ -141,9 +141,9 @@ namespace Zalviria.Alert.Services.BAL
         /// Loads one configuration by id. Whatever the data layer returns for an unknown id,
         /// including null, is passed through unchanged.
         /// </summary>
-        public Common.Entites.ESmsConfiguration Get(long id)
+        public Alert.Common.Entites.ESmsConfiguration Get(long id)
         {
-            Common.Entites.ESmsConfiguration configurations = null;
+            Alert.Common.Entites.ESmsConfiguration configurations = null;
             try
             {
                 using (DAL.SmsConfiguration smsConfigurationDAL = new DAL.SmsConfiguration())

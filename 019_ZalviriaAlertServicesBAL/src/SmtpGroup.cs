@@ -52,9 +52,9 @@ namespace Zalviria.Alert.Services.BAL
         /// listConfiguration is passed through to the data layer, which decides whether related
         /// configuration is loaded with each group. Failures map to 252.
         /// </summary>
-        public List<Common.Entites.ESmtpGroup> List(string fieldName, string fieldValue, bool listConfiguration)
+        public List<Alert.Common.Entites.ESmtpGroup> List(string fieldName, string fieldValue, bool listConfiguration)
         {
-            System.Collections.Generic.List<Common.Entites.ESmtpGroup> groups = null;
+            System.Collections.Generic.List<Alert.Common.Entites.ESmtpGroup> groups = null;
             try
             {
                 using (DAL.SmtpGroup smtpConfigurationDAL = new DAL.SmtpGroup())
@@ -82,9 +82,9 @@ namespace Zalviria.Alert.Services.BAL
         /// Shares code 252 with List, so a single-group load failure looks the same to callers as a
         /// list failure.
         /// </summary>
-        public Common.Entites.ESmtpGroup Get(long id)
+        public Alert.Common.Entites.ESmtpGroup Get(long id)
         {
-            Common.Entites.ESmtpGroup group = null;
+            Alert.Common.Entites.ESmtpGroup group = null;
             try
             {
                 using (DAL.SmtpGroup dal = new DAL.SmtpGroup())
@@ -110,7 +110,7 @@ namespace Zalviria.Alert.Services.BAL
         /// Returns the id reported by the data layer. On failure, error 251 is thrown and the zero
         /// initial value is never returned.
         /// </summary>
-        public long Save(Common.Entites.ESmtpGroup group)
+        public long Save(Alert.Common.Entites.ESmtpGroup group)
         {
             long groupID = 0;
             try

@@ -1,6 +1,5 @@
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Enumerations;
-using Zalviria.Alert.Common.Utilities;
 using Zalviria.Alert.Services.Common.Utilities;
 using Zalviria.Data.SqlLite;
 using Zalviria.Data.Store;

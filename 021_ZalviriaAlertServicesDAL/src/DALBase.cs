@@ -357,14 +357,14 @@ namespace Zalviria.Alert.Services.DAL
                     listValueOne = new List<string>();
                     listValueTwo = new List<string>();
 
-                    // A Date schedule gives one row with its Time and empty day fields.
-                    if (temp.ScheduleType == ScheduleType.Date)
+                    // A Daily schedule gives one row with its Time and empty day fields.
+                    if (temp.ScheduleType == ScheduleType.Daily)
                     {
                         listValueTwo.Add(temp.Time);
                     }
-                    else if (temp.ScheduleType == ScheduleType.Weekday)
+                    else if (temp.ScheduleType == ScheduleType.Weekly)
                     {
-                        // A Weekday schedule gives one row per listed day, all using the first
+                        // A Weekly schedule gives one row per listed day, all using the first
                         // ExecutionTime entry, e.g. WeekDay "Mon,Wed" with ExecutionTime
                         // "09:00,10:00" gives two rows at "09:00".
                         foreach (string day in temp.Weekday.Split(','))
@@ -384,7 +384,7 @@ namespace Zalviria.Alert.Services.DAL
                         }
                     }
 
-                    if (temp.ScheduleType == ScheduleType.Date)
+                    if (temp.ScheduleType == ScheduleType.Daily)
                     {
                         this.AddInParameter(cmd, "@WeekDay", DbType.String, string.Empty);
                         this.AddInParameter(cmd, "@MonthDate", DbType.String, string.Empty);
@@ -397,12 +397,12 @@ namespace Zalviria.Alert.Services.DAL
                     }
                     else
                     {
-                        // Every row in a Weekday or MonthDate schedule reuses the same prepared
+                        // Every row in a Weekly or Monthly schedule reuses the same prepared
                         // command; only the day value differs between rows.
                         for (int i = 0; i < listValueOne.Count; i++)
                         {
-                            this.AddInParameter(cmd, "@WeekDay", DbType.String, temp.ScheduleType == ScheduleType.Weekday ? listValueOne[i] : string.Empty);
-                            this.AddInParameter(cmd, "@MonthDate", DbType.String, temp.ScheduleType == ScheduleType.MonthDate ? listValueOne[i] : string.Empty);
+                            this.AddInParameter(cmd, "@WeekDay", DbType.String, temp.ScheduleType == ScheduleType.Weekly ? listValueOne[i] : string.Empty);
+                            this.AddInParameter(cmd, "@MonthDate", DbType.String, temp.ScheduleType == ScheduleType.Monthly ? listValueOne[i] : string.Empty);
                             this.AddInParameter(cmd, "@Time1", DbType.String, listValueTwo[i]);
                             this.AddInParameter(cmd, "@Time2", DbType.String, string.Empty);
                             this.AddInParameter(cmd, "@IsDraft", DbType.Boolean, temp.IsDraft ? 1 : 0);
@@ -527,8 +527,8 @@ namespace Zalviria.Alert.Services.DAL
             dataStore.ApplicationType = WinUtility.ParseEnum<DSApplicationType>(dataConfiguration.ApplicationType);
             dataStore.DatabaseType = WinUtility.ParseEnum<DSDatabaseType>(dataConfiguration.DatabaseType);
 
-            // A data configuration of type Sqlite is always handed on as SqlServer.
-            if (dataStore.DatabaseType == DSDatabaseType.Sqlite)
+            // A data configuration of type SqlServer_SecurityFile is always handed on as SqlServer.
+            if (dataStore.DatabaseType == DSDatabaseType.SqlServer_SecurityFile)
             {
                 dataStore.DatabaseType = DSDatabaseType.SqlServer;
             }
@@ -555,8 +555,8 @@ namespace Zalviria.Alert.Services.DAL
             dataStore.ApplicationType = WinUtility.ParseEnum<DSApplicationType>(dataConfiguration.ApplicationType);
             dataStore.DatabaseType = WinUtility.ParseEnum<DSDatabaseType>(dataConfiguration.DatabaseType);
 
-            // A data configuration of type Sqlite is always handed on as SqlServer.
-            if (dataStore.DatabaseType == DSDatabaseType.Sqlite)
+            // A data configuration of type SqlServer_SecurityFile is always handed on as SqlServer.
+            if (dataStore.DatabaseType == DSDatabaseType.SqlServer_SecurityFile)
             {
                 dataStore.DatabaseType = DSDatabaseType.SqlServer;
             }
@@ -584,8 +584,8 @@ namespace Zalviria.Alert.Services.DAL
             dataStore.ApplicationType = WinUtility.ParseEnum<DSApplicationType>(dataConfiguration.ApplicationType);
             dataStore.DatabaseType = WinUtility.ParseEnum<DSDatabaseType>(dataConfiguration.DatabaseType);
 
-            // A data configuration of type Sqlite is always handed on as SqlServer.
-            if (dataStore.DatabaseType == DSDatabaseType.Sqlite)
+            // A data configuration of type SqlServer_SecurityFile is always handed on as SqlServer.
+            if (dataStore.DatabaseType == DSDatabaseType.SqlServer_SecurityFile)
             {
                 dataStore.DatabaseType = DSDatabaseType.SqlServer;
             }

@@ -51,7 +51,7 @@ namespace Zalviria.Alert.Services.DAL
         /// <summary>
         /// ParentGroupName is copied as the store provides it and is not looked up here.
         /// </summary>
-        EAccount Parse(EDSAccountLite dataStoreObject)
+        EAccount Parse(EDSAccountLite1 dataStoreObject)
         {
             EAccount account = new EAccount();
             account.Code = dataStoreObject.Code;
@@ -74,7 +74,7 @@ namespace Zalviria.Alert.Services.DAL
             return accountGroup;
         }
 
-        EItem Parse(EDSItemLite dataStoreObject)
+        EItem Parse(EDSItemLite1 dataStoreObject)
         {
             EItem item = new EItem();
             item.Code = dataStoreObject.Code;
@@ -236,7 +236,7 @@ namespace Zalviria.Alert.Services.DAL
         public IList<EAccount> ListAccounts(string companyCode, long dataConfigurationID)
         {
             IList<EAccount> eList = null;
-            IList<EDSAccountLite> dsList = null;
+            IList<EDSAccountLite1> dsList = null;
 
             Data.Store.DataStoreManager _obj = null;
             try
@@ -249,7 +249,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 eList = new List<EAccount>();
                 EAccount e;
-                foreach (EDSAccountLite ds in dsList)
+                foreach (EDSAccountLite1 ds in dsList)
                 {
                     e = Parse(ds);
                     eList.Add(e);
@@ -279,7 +279,7 @@ namespace Zalviria.Alert.Services.DAL
         public IList<EAccount> ListAccounts(string companyCode, long dataConfigurationID, List<long> codes, string filterQueryField, string relationOperator, string filterQueryOptionalField)
         {
             IList<EAccount> eList = null;
-            IList<EDSAccountLite> dsList = null;
+            IList<EDSAccountLite1> dsList = null;
 
             Data.Store.DataStoreManager _obj = null;
             try
@@ -292,7 +292,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 eList = new List<EAccount>();
                 EAccount e;
-                foreach (EDSAccountLite ds in dsList)
+                foreach (EDSAccountLite1 ds in dsList)
                 {
                     e = Parse(ds);
                     eList.Add(e);
@@ -439,7 +439,7 @@ namespace Zalviria.Alert.Services.DAL
         public IList<EItem> ListItems(string companyCode, long dataConfigurationID)
         {
             IList<EItem> eList = null;
-            IList<EDSItemLite> dsList = null;
+            IList<EDSItemLite1> dsList = null;
 
             Data.Store.DataStoreManager _obj = null;
             try
@@ -452,7 +452,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 eList = new List<EItem>();
                 EItem e;
-                foreach (EDSItemLite ds in dsList)
+                foreach (EDSItemLite1 ds in dsList)
                 {
                     e = Parse(ds);
                     eList.Add(e);
@@ -524,7 +524,7 @@ namespace Zalviria.Alert.Services.DAL
         public IList<EAccount> ListAccounts(string companyCode, long dataConfigurationID, List<string> names, string filter, bool isOptionalField)
         {
             IList<EAccount> eList = null;
-            IList<EDSAccountLite> dsList = null;
+            IList<EDSAccountLite1> dsList = null;
 
             Data.Store.DataStoreManager _obj = null;
             try
@@ -537,7 +537,7 @@ namespace Zalviria.Alert.Services.DAL
 
                 eList = new List<EAccount>();
                 EAccount e;
-                foreach (EDSAccountLite ds in dsList)
+                foreach (EDSAccountLite1 ds in dsList)
                 {
                     e = Parse(ds);
                     eList.Add(e);

@@ -356,7 +356,7 @@ namespace Zalviria.Alert.Services.DAL
             bool isExists = true;
             try
             {
-                // The ID is passed to the query builder directly, not as a command parameter.
+                // The ID is bound as @QueueDetailID.
                 cmd = this.CreateCommand(QueryHelper.IsQueueEmailToEmpty(id));
                 this.AddInParameter(cmd, "@QueueDetailID", DbType.Int64, id);
                 using (SQLiteDataReader dr = this.ExecuteReader(cmd))

@@ -2,7 +2,6 @@ using Zalviria.Alert.Common;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
-using Zalviria.WinUI.Data;
 using System;
 using System.Collections.Generic;
 using System.Data;

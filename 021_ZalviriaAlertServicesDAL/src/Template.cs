@@ -2,7 +2,6 @@ using Zalviria.Alert.Common;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
-using Zalviria.WinUI.Data;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -150,8 +149,8 @@ namespace Zalviria.Alert.Services.DAL
                         template.ID = GetValue<long>(dataReader, "ID");
                         template.Name = GetValue<string>(dataReader, "Name");
                         template.Format = GetValue<string>(dataReader, "Format");
-                        template.Alerttype = GetValue<Common.Enumerations.AlertType>(dataReader, "Alerttype");
-                        template.AlertSubtype = GetValue<Common.Enumerations.AlertSubType>(dataReader, "AlertSubtype");
+                        template.Alerttype = GetValue<Alert.Common.Enumerations.AlertType>(dataReader, "Alerttype");
+                        template.AlertSubtype = GetValue<Alert.Common.Enumerations.AlertSubType>(dataReader, "AlertSubtype");
                         template.BeingUsed = IsTemplateBeingUsed(template.ID);
 
                     }
@@ -187,8 +186,8 @@ namespace Zalviria.Alert.Services.DAL
                         template.ID = GetValue<long>(dataReader, "ID");
                         template.Name = GetValue<string>(dataReader, "Name");
                         template.Format = GetValue<string>(dataReader, "Format");
-                        template.Alerttype = GetValue<Common.Enumerations.AlertType>(dataReader, "Alerttype");
-                        template.AlertSubtype = GetValue<Common.Enumerations.AlertSubType>(dataReader, "AlertSubtype");
+                        template.Alerttype = GetValue<Alert.Common.Enumerations.AlertType>(dataReader, "Alerttype");
+                        template.AlertSubtype = GetValue<Alert.Common.Enumerations.AlertSubType>(dataReader, "AlertSubtype");
                         template.BeingUsed = IsTemplateBeingUsed(template.ID);
                         templates.Add(template);
                     }

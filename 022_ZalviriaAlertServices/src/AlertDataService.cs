@@ -1042,7 +1042,7 @@ namespace Zalviria.Alert.Services
         }
 
         /// <summary>
-        /// Lists the companies found in the data source. For BusyTally sources the list can then be
+        /// Lists the companies found in the data source. For SqlServer_SecurityFile sources the list can then be
         /// narrowed to a configured subset.
         /// </summary>
         public IList<ECompany> ListCompanies(long dataConfigurationID)
@@ -1060,7 +1060,7 @@ namespace Zalviria.Alert.Services
                 EDataConfiguration config = GetDataConfiguration(dataConfigurationID);
                 // Config.Companies holds a semicolon-separated list of company codes. An empty or
                 // null list leaves every company in place.
-                if (config.DatabaseType == DatabaseType.BusyTally && !string.IsNullOrEmpty(config.Companies)) // If companies are specified only list them
+                if (config.DatabaseType == DatabaseType.SqlServer_SecurityFile && !string.IsNullOrEmpty(config.Companies)) // If companies are specified only list them
                 {
                     // Both sides are upper-cased, so the match ignores case. For example, "ab;Cd"
                     // keeps companies with the codes "AB" and "cd" and drops all others.

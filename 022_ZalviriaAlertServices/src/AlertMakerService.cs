@@ -175,9 +175,9 @@ namespace Zalviria.Alert.Services
             dm.DatabaseStore = alert.DatabaseStore;
             dm.CompanyCode = alert.CompanyCode;
 
-            // PastActivityNotUpdated reads a filtered account list; every other subtype reads the
-            // full list for the same group or account code.
-            if (alert.Subtype == AlertSubType.PastActivityNotUpdated)
+            // Service_Reminder reads a filtered account list; every other subtype reads the full
+            // list for the same group or account code.
+            if (alert.Subtype == AlertSubType.Service_Reminder)
             {
                 lst.AddRange(dm.ListFilterdAccount(alert.AccountByGroup, alert.AccountCode));
             }
@@ -218,7 +218,7 @@ namespace Zalviria.Alert.Services
         }
 
         /// <summary>
-        /// Returns the matching accounts joined by commas: codes for the Zalviria application type and
+        /// Returns the matching accounts joined by commas: codes for the Busy application type and
         /// names for the others, for example "101,102" or "Acme,Beta".
         /// </summary>
         private string ListAccountCode(EEmailAlert alert)
@@ -232,7 +232,7 @@ namespace Zalviria.Alert.Services
             dm.DatabaseStore = alert.DatabaseStore;
             dm.CompanyCode = alert.CompanyCode;
 
-            if (alert.Subtype == AlertSubType.PastActivityNotUpdated)
+            if (alert.Subtype == AlertSubType.Service_Reminder)
             {
                 lst.AddRange(dm.ListFilterdAccount(alert.AccountByGroup, alert.AccountCode));
             }
@@ -243,7 +243,7 @@ namespace Zalviria.Alert.Services
 
             // This compares the parsed enum, so it must be set before the test, which it is a few
             // lines above.
-            if (dm.ApplicationType == DSApplicationType.Zalviria)
+            if (dm.ApplicationType == DSApplicationType.Busy)
             {
                 s = string.Join(",", lst.Select(t => t.Code).ToList());
             }
@@ -582,9 +582,9 @@ namespace Zalviria.Alert.Services
             // INDIVIDUAL RECEIPIENTS
             switch (alert.Subtype)
             {
-                case AlertSubType.PendingReceipts:
-                case AlertSubType.PendingOrder:
-                case AlertSubType.OrderCancellation:
+                case AlertSubType.Regular:
+                case AlertSubType.Pending_Sale_Order:
+                case AlertSubType.Pending_Purchase_Order:
                     // For these subtypes, an empty recipient list ends the method without saving
                     // anything.
                     if (lstTo == null || lstTo.Count <= 0) return;
@@ -606,8 +606,8 @@ namespace Zalviria.Alert.Services
 
                     break;
 
-                case AlertSubType.CallReportIfNotUpdated:
-                case AlertSubType.GeotagMismatch:
+                case AlertSubType.Payment_Reminder_Group_Wise:
+                case AlertSubType.PDC_Reminder_Group_Wise:
                     if (!alert.PickDataEmail)
                     {
                         foreach (KeyValuePair<string, string> item in lstTo)
@@ -633,8 +633,8 @@ namespace Zalviria.Alert.Services
 
                     break;
 
-                case AlertSubType.ProductNotSubmitted:
-                case AlertSubType.ItemWiseSalesAmountComparisonWithHigherLevel:
+                case AlertSubType.Stock_Status:
+                case AlertSubType.Sales_Analysis:
                     // Unlike the subtypes above, an empty account code does not stop the entry
                     // being queued.
                     foreach (KeyValuePair<string, string> item in lstTo)
@@ -655,11 +655,11 @@ namespace Zalviria.Alert.Services
 
                     break;
 
-                case AlertSubType.PastActivityNotUpdated:
-                case AlertSubType.StockLess:
-                case AlertSubType.ExpireNearby:
-                case AlertSubType.StockExcess:
-                case AlertSubType.SlowMovingItems:
+                case AlertSubType.Service_Reminder:
+                case AlertSubType.Payment_Reminder:
+                case AlertSubType.PDC_Reminder:
+                case AlertSubType.Account_Ledger:
+                case AlertSubType.Amount_Receivable:
                     // With PickDataEmail set, recipients come from the accounts' own addresses and
                     // To is not used.
                     if (alert.PickDataEmail)
@@ -809,7 +809,7 @@ namespace Zalviria.Alert.Services
                 queueDetail.SendStatusCopy = alert.SendStatusCopy;
                 queueDetail.SmtpGroupID = alert.SmtpGroupID;
                 queueDetail.Subject = alert.Subject;
-                queueDetail.QueueStatus = QueueStatus.Queued;
+                queueDetail.QueueStatus = QueueStatus.Pending;
                 queueDetail.QueueDate = DateTime.Now;
                 queueDetail.AnalysisRange = alert.AnalysisRange;
                 queueDetail.Limit = alert.Limit;

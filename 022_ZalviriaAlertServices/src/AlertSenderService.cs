@@ -67,15 +67,15 @@ namespace Zalviria.Alert.Services
         }
 
         /// <summary>
-        /// Builds a data store for the detail's company. Any application type other than FINANCIAL
-        /// maps to RETAIL, and any database type other than SQLCE maps to SQLSERVER.
+        /// Builds a data store for the detail's company. Any application type other than Busy maps
+        /// to Tally, and any database type other than Access maps to SqlServer.
         /// </summary>
         private DataStoreManager GetDataStoreObject(EQueueDetail queueDetail)
         {
             return new DataStoreManager
             {
-                ApplicationType = queueDetail.DataConfiguration.ApplicationType == Zalviria.Alert.Common.Enumerations.ApplicationType.FINANCIAL ? DSApplicationType.FINANCIAL : DSApplicationType.RETAIL,
-                DatabaseType = queueDetail.DataConfiguration.DatabaseType == Zalviria.Alert.Common.Enumerations.DatabaseType.SQLCE ? DSDatabaseType.SQLCE : DSDatabaseType.SQLSERVER,
+                ApplicationType = queueDetail.DataConfiguration.ApplicationType == Zalviria.Alert.Common.Enumerations.ApplicationType.Busy ? DSApplicationType.Busy : DSApplicationType.Tally,
+                DatabaseType = queueDetail.DataConfiguration.DatabaseType == Zalviria.Alert.Common.Enumerations.DatabaseType.Access ? DSDatabaseType.Access : DSDatabaseType.SqlServer,
                 DatabaseStore = queueDetail.DataConfiguration.DatabaseStore,
                 CompanyCode = queueDetail.CompanyCode
             };
@@ -97,7 +97,7 @@ namespace Zalviria.Alert.Services
                 if (queueDetail.PickDataEmail)
                 {
                     names = string.Empty;
-                    if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                    if (dsm.ApplicationType == DSApplicationType.Busy)
                         names = string.Join(",", queueDetail.QueueSMS.Select(t => t.Code).ToList().ToArray());
                     else
                         names = string.Join(",", queueDetail.QueueSMS.Select(t => t.Name).ToList().ToArray());
@@ -113,7 +113,7 @@ namespace Zalviria.Alert.Services
                 if (queueDetail.PickDataEmail)
                 {
                     names = string.Empty;
-                    if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                    if (dsm.ApplicationType == DSApplicationType.Busy)
                         names = string.Join(",", queueDetail.EmailsTo.Select(t => t.Code).ToList().ToArray());
                     else
                         names = string.Join(",", queueDetail.EmailsTo.Select(t => t.Name).ToList().ToArray());
@@ -345,7 +345,7 @@ namespace Zalviria.Alert.Services
             {
                 history = new EHistory();
                 history.Description = queueDetail.Description;
-                history.Status = string.IsNullOrWhiteSpace(errMessage) ? QueueStatus.SENT : QueueStatus.FAILED;
+                history.Status = string.IsNullOrWhiteSpace(errMessage) ? QueueStatus.Sent : QueueStatus.Failed;
                 history.Date = DateTime.Now;
                 history.Recepient = send.Email;
                 if (!string.IsNullOrEmpty(send.Name))
@@ -368,7 +368,7 @@ namespace Zalviria.Alert.Services
             {
                 history = new EHistory();
                 history.Description = queueDetail.Description;
-                history.Status = string.IsNullOrWhiteSpace(errMessage) ? QueueStatus.SENT : QueueStatus.FAILED;
+                history.Status = string.IsNullOrWhiteSpace(errMessage) ? QueueStatus.Sent : QueueStatus.Failed;
                 history.Date = DateTime.Now;
                 history.Recepient = cc.Email;
                 if (!string.IsNullOrEmpty(cc.Name))
@@ -393,7 +393,7 @@ namespace Zalviria.Alert.Services
 
             history = new EHistory();
             history.Description = queueDetail.Description;
-            history.Status = string.IsNullOrWhiteSpace(errMessage) ? QueueStatus.SENT : QueueStatus.FAILED;
+            history.Status = string.IsNullOrWhiteSpace(errMessage) ? QueueStatus.Sent : QueueStatus.Failed;
             history.Date = DateTime.Now;
             history.Recepient = recipient.Mobile;
             if (!string.IsNullOrEmpty(recipient.Name))
@@ -512,7 +512,7 @@ namespace Zalviria.Alert.Services
                 {
                     toContact.Clear();
                     toContact.Add(to);
-                    if (queueDetail.AlertSubtype == AlertSubType.REGULAR)
+                    if (queueDetail.AlertSubtype == AlertSubType.Regular)
                     {
                         msgFormated = MessageFormat.Regular(to, message);
                         if (SendEmail(queueDetail, toContact, queueDetail.EmailsCc, reportData, msgFormated)) return;
@@ -521,12 +521,12 @@ namespace Zalviria.Alert.Services
                     {
                         // These subtypes carry a contact-name placeholder. Other non-regular
                         // subtypes are sent unchanged.
-                        if (queueDetail.AlertSubtype == AlertSubType.StockStatus ||
-                            queueDetail.AlertSubtype == AlertSubType.PendingSaleOrder ||
-                            queueDetail.AlertSubtype == AlertSubType.SalesAnalysis ||
-                            queueDetail.AlertSubtype == AlertSubType.PaymentReminderGroupWise ||
-                            queueDetail.AlertSubtype == AlertSubType.GroupWisePDC ||
-                            queueDetail.AlertSubtype == AlertSubType.PendingPurchaseOrder)
+                        if (queueDetail.AlertSubtype == AlertSubType.Stock_Status ||
+                            queueDetail.AlertSubtype == AlertSubType.Pending_Sale_Order ||
+                            queueDetail.AlertSubtype == AlertSubType.Sales_Analysis ||
+                            queueDetail.AlertSubtype == AlertSubType.Payment_Reminder_Group_Wise ||
+                            queueDetail.AlertSubtype == AlertSubType.PDC_Reminder_Group_Wise ||
+                            queueDetail.AlertSubtype == AlertSubType.Pending_Purchase_Order)
                         {
                             msgFormated = MessageFormat.UpdateContactName(to, message);
                             if (SendEmail(queueDetail, toContact, queueDetail.EmailsCc, reportData, msgFormated)) return;
@@ -613,7 +613,7 @@ namespace Zalviria.Alert.Services
             {
                 queueDetailOperation = new QueueDetail();
                 dsm = GetDataStoreObject(queueDetail);
-                if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                if (dsm.ApplicationType == DSApplicationType.Busy)
                 {
                     long materialCenterCode = Convert.ToInt64(queueDetail.MaterialCenterCode);
                     stockStatus = dsm.StockStatusReport(queueDetail.EmailsTo[0].Code, materialCenterCode, (byte)queueDetail.StockQuantity, queueDetail.Limit, queueDetail.IsAccountGroup);
@@ -802,7 +802,7 @@ namespace Zalviria.Alert.Services
                     if (queueDetail.EmailsTo.Count > 0 || !string.IsNullOrWhiteSpace(account.Email))
                     {
                         htmlReport = string.Empty;
-                        if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                        if (dsm.ApplicationType == DSApplicationType.Busy)
                         {
                             accountLedger = dsm.AccountLedgerReport(account.Code, queueDetail.Limit, queueDetail.IncludePreviousFinancialYear);
                         }
@@ -904,7 +904,7 @@ namespace Zalviria.Alert.Services
                     if (queueDetail.EmailsTo.Count > 0 || !string.IsNullOrWhiteSpace(account.Email))
                     {
                         htmlReport = string.Empty;
-                        if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                        if (dsm.ApplicationType == DSApplicationType.Busy)
                         {
                             billsReceivable = dsm.BillsReceivableReport(account.Code, queueDetail.Limit, queueDetail.Day, queueDetail.DayInterval, queueDetail.IncludePreviousFinancialYear);
                         }
@@ -1052,7 +1052,7 @@ namespace Zalviria.Alert.Services
                 {
                     if (queueDetail.EmailsTo.Count > 0 || !string.IsNullOrWhiteSpace(account.Email))
                     {
-                        if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                        if (dsm.ApplicationType == DSApplicationType.Busy)
                         {
                             pdcs = dsm.PDCReport(account.Code, queueDetail.Limit, queueDetail.Day);
                         }
@@ -1701,7 +1701,7 @@ namespace Zalviria.Alert.Services
             try
             {
                 dsm = GetDataStoreObject(queueDetail);
-                if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                if (dsm.ApplicationType == DSApplicationType.Busy)
                 {
                     long materialCenterCode = Convert.ToInt64(queueDetail.MaterialCenterCode);
                     stockStatus = dsm.StockStatusReport(queueDetail.QueueSMS[0].Code, materialCenterCode, (byte)queueDetail.StockQuantity, queueDetail.Limit, queueDetail.IsAccountGroup);
@@ -1797,7 +1797,7 @@ namespace Zalviria.Alert.Services
                 {
                     if (queueDetail.QueueSMS.Count > 0 || !string.IsNullOrWhiteSpace(account.Mobile))
                     {
-                        if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                        if (dsm.ApplicationType == DSApplicationType.Busy)
                         {
                             accountLedger = dsm.AccountLedgerReport(account.Code, queueDetail.Limit, queueDetail.IncludePreviousFinancialYear);
                         }
@@ -1872,7 +1872,7 @@ namespace Zalviria.Alert.Services
                 {
                     if (queueDetail.QueueSMS.Count > 0 || !string.IsNullOrWhiteSpace(account.Mobile))
                     {
-                        if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                        if (dsm.ApplicationType == DSApplicationType.Busy)
                         {
                             billsReceivable = dsm.BillsReceivableReport(account.Code, queueDetail.Limit, queueDetail.Day, queueDetail.DayInterval, queueDetail.IncludePreviousFinancialYear);
                         }
@@ -1937,8 +1937,7 @@ namespace Zalviria.Alert.Services
         }
 
         /// <summary>
-        /// Account codes are read from the first EmailsTo entry, not from QueueSMS. An SMS detail
-        /// must therefore carry that entry, or indexing throws.
+        /// Account codes are read from the first QueueSMS entry.
         /// </summary>
         private void SMSPaymentReminderGroupWise(EQueueDetail queueDetail)
         {
@@ -1949,7 +1948,7 @@ namespace Zalviria.Alert.Services
             {
                 dsm = GetDataStoreObject(queueDetail);
 
-                string strAccCodes = queueDetail.EmailsTo[0].Code;
+                string strAccCodes = queueDetail.QueueSMS[0].Code;
                 List<long> accountCodes = strAccCodes.Split(',').ToList<string>().ConvertAll(new Converter<string, long>(Convert.ToInt64));
                 foreach (long accountCode in accountCodes)
                 {
@@ -1994,7 +1993,7 @@ namespace Zalviria.Alert.Services
                 {
                     if (queueDetail.QueueSMS.Count > 0 || !string.IsNullOrWhiteSpace(account.Mobile))
                     {
-                        if (dsm.ApplicationType == DSApplicationType.FINANCIAL)
+                        if (dsm.ApplicationType == DSApplicationType.Busy)
                         {
                             pdcs = dsm.PDCReport(account.Code, queueDetail.Limit, queueDetail.Day);
                         }
@@ -2056,7 +2055,7 @@ namespace Zalviria.Alert.Services
         }
 
         /// <summary>
-        /// The codes also come from the first EmailsTo entry. Each code uses the per-account PDC
+        /// The codes also come from the first QueueSMS entry. Each code uses the per-account PDC
         /// report.
         /// </summary>
         private void SMSPDCReminderGroupWise(EQueueDetail queueDetail)
@@ -2067,7 +2066,7 @@ namespace Zalviria.Alert.Services
             {
                 dsm = GetDataStoreObject(queueDetail);
 
-                string strAccCodes = queueDetail.EmailsTo[0].Code;
+                string strAccCodes = queueDetail.QueueSMS[0].Code;
                 List<long> accountCodes = strAccCodes.Split(',').ToList<string>().ConvertAll(new Converter<string, long>(Convert.ToInt64));
 
                 foreach (long accountCode in accountCodes)
@@ -2375,7 +2374,7 @@ namespace Zalviria.Alert.Services
                 if (queueDetail.QueueSMS == null || queueDetail.QueueSMS.Count < 0) return;
                 switch (queueDetail.AlertSubtype)
                 {
-                    case AlertSubType.REGULAR:
+                    case AlertSubType.Regular:
                         string msgFormated = string.Empty;
                         foreach (EQueueSms to in queueDetail.QueueSMS)
                         {
@@ -2384,43 +2383,43 @@ namespace Zalviria.Alert.Services
                                 SendSMS(queueDetail, to, msgFormated);
                         }
                         break;
-                    case AlertSubType.PaymentReminder:
+                    case AlertSubType.Payment_Reminder:
                         this.SMSPaymentReminder(queueDetail);
                         break;
-                    case AlertSubType.PaymentReminderGroupWise:
+                    case AlertSubType.Payment_Reminder_Group_Wise:
                         this.SMSPaymentReminderGroupWise(queueDetail);
                         break;
-                    case AlertSubType.PDC:
+                    case AlertSubType.PDC_Reminder:
                         this.SMSPDCReminder(queueDetail);
                         break;
-                    case AlertSubType.GroupWisePDC:
+                    case AlertSubType.PDC_Reminder_Group_Wise:
                         this.SMSPDCReminderGroupWise(queueDetail);
                         break;
-                    case AlertSubType.AmountReceivable:
+                    case AlertSubType.Amount_Receivable:
                         this.SMSAmountReceivable(queueDetail);
                         break;
-                    case AlertSubType.StockStatus:
+                    case AlertSubType.Stock_Status:
                         this.SMSStockStatus(queueDetail);
                         break;
-                    case AlertSubType.AccountLedger:
+                    case AlertSubType.Account_Ledger:
                         this.SMSAccountLedger(queueDetail);
                         break;
-                    case AlertSubType.SalesAnalysis:
+                    case AlertSubType.Sales_Analysis:
                         this.SMSSalesAnalysis(queueDetail);
                         break;
-                    case AlertSubType.PendingSaleOrder:
+                    case AlertSubType.Pending_Sale_Order:
                         this.SMSPendingSaleOrder(queueDetail);
                         break;
-                    case AlertSubType.PendingPurchaseOrder:
+                    case AlertSubType.Pending_Purchase_Order:
                         this.SMSPendingPurchaseOrder(queueDetail);
                         break;
-                    case AlertSubType.ServiceReminder:
+                    case AlertSubType.Service_Reminder:
                         this.SMSServiceReminder(queueDetail);
                         break;
                 }
                 using (QueueDetail queuedetailOperation = new QueueDetail())
                 {
-                    queuedetailOperation.UpdateStatus(queueDetail.ID, QueueStatus.NEW);
+                    queuedetailOperation.UpdateStatus(queueDetail.ID, QueueStatus.Pending);
                 }
             }
             catch (BusinessException be)
@@ -2494,7 +2493,7 @@ namespace Zalviria.Alert.Services
                 {
                     using (QueueDetail queueDetaiOperation = new QueueDetail())
                     {
-                        queueDetaiOperation.UpdateStatus(queueDetail.ID, QueueStatus.NEW);
+                        queueDetaiOperation.UpdateStatus(queueDetail.ID, QueueStatus.Pending);
                     }
                     return;
                 }
@@ -2512,7 +2511,7 @@ namespace Zalviria.Alert.Services
                 List<ERecipient> recipients;
                 switch (queueDetail.AlertSubtype)
                 {
-                    case AlertSubType.REGULAR:
+                    case AlertSubType.Regular:
                         EmailToContacts(queueDetail, string.Empty, queueDetail.Message);
                         // Recipient rows saved here make up the summary table that
                         // EmailSmartCarbonCopy mails to the Cc list.
@@ -2538,43 +2537,43 @@ namespace Zalviria.Alert.Services
                             EmailSmartCarbonCopy(queueDetail);
                         }
                         break;
-                    case AlertSubType.PaymentReminder:
+                    case AlertSubType.Payment_Reminder:
                         this.EmailPaymentReminder(queueDetail);
                         break;
-                    case AlertSubType.PaymentReminderGroupWise:
+                    case AlertSubType.Payment_Reminder_Group_Wise:
                         this.EmailPaymentReminderGroupWise(queueDetail);
                         break;
-                    case AlertSubType.PDC:
+                    case AlertSubType.PDC_Reminder:
                         this.EmailPDCReminder(queueDetail);
                         break;
-                    case AlertSubType.GroupWisePDC:
+                    case AlertSubType.PDC_Reminder_Group_Wise:
                         this.EmailPDCReminderGroupWise(queueDetail);
                         break;
-                    case AlertSubType.AmountReceivable:
+                    case AlertSubType.Amount_Receivable:
                         this.EmailAmountReceivable(queueDetail);
                         break;
-                    case AlertSubType.StockStatus:
+                    case AlertSubType.Stock_Status:
                         this.EmailStockStatus(queueDetail);
                         break;
-                    case AlertSubType.AccountLedger:
+                    case AlertSubType.Account_Ledger:
                         this.EmailAccountLedger(queueDetail);
                         break;
-                    case AlertSubType.PendingSaleOrder:
+                    case AlertSubType.Pending_Sale_Order:
                         this.EmailPendingSaleOrder(queueDetail);
                         break;
-                    case AlertSubType.PendingPurchaseOrder:
+                    case AlertSubType.Pending_Purchase_Order:
                         this.EmailPendingPurchaseOrder(queueDetail);
                         break;
-                    case AlertSubType.SalesAnalysis:
+                    case AlertSubType.Sales_Analysis:
                         this.EmailSalesAnalysis(queueDetail);
                         break;
-                    case AlertSubType.ServiceReminder:
+                    case AlertSubType.Service_Reminder:
                         this.EmailServiceReminder(queueDetail);
                         break;
                 }
                 using (QueueDetail queueDetailOperation = new QueueDetail())
                 {
-                    queueDetailOperation.UpdateStatus(queueDetail.ID, QueueStatus.NEW);
+                    queueDetailOperation.UpdateStatus(queueDetail.ID, QueueStatus.Pending);
                 }
             }
             catch (BusinessException be)

@@ -20,9 +20,9 @@ namespace Zalviria.Data.Store.Busy {
                 // The order of these steps matters. The series group code is read from the company
                 // database with no year. Only then is the connection moved to the financial-year
                 // database, where the series query runs.
-                base.SetConnectionString(base.GetDatabase());
-                long seriesCode = base.GetVouchrerSeriesGroupCode(username);
-                base.SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase());
+                long seriesCode = this.GetVouchrerSeriesGroupCode(username);
+                this.SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
 
                 cmd = base.CreateCommand(QueryHelperForSqlServer.ListSeries(Company.Version, seriesCode));
                 using (var recordSet = base.ExecuteReader(cmd)) {
@@ -147,7 +147,7 @@ namespace Zalviria.Data.Store.Busy {
             var stockTotal = default(double);
             var stockValue = default(double);
             try {
-                base.SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 cmd = base.CreateCommand(QueryHelperForSqlServer.GetGodownStockStatus(itemCode, unitType, stockQuantity));
                 this.AddInParameter(cmd, "@statusDate", SqlDbType.DateTime, statusDate);
 
@@ -642,7 +642,7 @@ namespace Zalviria.Data.Store.Busy {
                 SetConnectionString(GetDatabase());
                 cmd = CreateCommand(QueryHelperForSqlServer.GetEmailConfigurationForUser());
                 // The lookup always uses the super user's name, whatever user is calling.
-                AddInParameter(cmd, "@userName", SqlDbType.VarChar, base.GetSuperUser());
+                AddInParameter(cmd, "@userName", SqlDbType.VarChar, this.GetSuperUser());
                 using (var recordSet = ExecuteReader(cmd)) {
                     // A configuration object is always returned. With no row its fields stay at
                     // their defaults, and with several rows the last row wins.
@@ -729,7 +729,7 @@ namespace Zalviria.Data.Store.Busy {
             try {
                 // Company databases are listed from the server's master database, not from any
                 // company or year database.
-                base.SetConnectionString("Master");
+                this.SetConnectionString("Master");
                 cmd = base.CreateCommand(QueryHelperForSqlServer.GetCompanies());
                 using (var recordSet = base.ExecuteReader(cmd)) {
                     result = new List<EDSCompanyLite>();

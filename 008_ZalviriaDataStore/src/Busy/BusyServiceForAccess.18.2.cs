@@ -23,7 +23,7 @@ namespace Zalviria.Data.Store.Busy
             {
                 // The database is chosen by financial year and must be set before any command is
                 // created.
-                base.SetConnectionString(GetDatabase(Convert.ToInt16(base.GetFinancialYear())));
+                this.SetConnectionString(GetDatabase(Convert.ToInt16(this.GetFinancialYear())));
 
                 //pending purchase order report
 
@@ -123,7 +123,7 @@ namespace Zalviria.Data.Store.Busy
 
                 List<long> tempCodes;
 
-                base.SetConnectionString(GetDatabase(Convert.ToInt16(base.GetFinancialYear())));
+                this.SetConnectionString(GetDatabase(Convert.ToInt16(this.GetFinancialYear())));
 
                 // codes must hold at least one entry, since codes[0] is read directly. A first
                 // code of 0 skips expanding groups, so the query gets 0 as it is.
@@ -291,7 +291,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
 
-                base.SetConnectionString(GetDatabase(Convert.ToInt16(base.GetFinancialYear())));
+                this.SetConnectionString(GetDatabase(Convert.ToInt16(this.GetFinancialYear())));
 
                 //check for disable accounts
                 if (IsMasterDeActivated((Byte)DSMasterType.Account, accountCode))

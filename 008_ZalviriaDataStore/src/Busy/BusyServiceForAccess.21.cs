@@ -132,7 +132,7 @@ namespace Zalviria.Data.Store.Busy
                 // The end date is bound before the start date. With positional OleDb parameters,
                 // this order has to match the placeholders in ListOfCallReports, not the argument
                 // order.
-                AddInParameter(command, "@vchtype", OleDbType.SmallInt, (short)ZalviriaVoucherType.SE);
+                AddInParameter(command, "@vchtype", OleDbType.SmallInt, (short)VoucherType.SE);
                 AddInParameter(command, "@endDate", OleDbType.DBDate, endDate);
                 AddInParameter(command, "@startDate", OleDbType.DBDate, startDate);
 
@@ -211,7 +211,7 @@ namespace Zalviria.Data.Store.Busy
                 UpgradeDatabase();
 
                 //validate voucher seriesCode for voucher Type select, is it exist in busy ?
-                if (!IsMasterExist((byte) ZalviriaMasterType.SeriesSE, voucherToSync.SeriesCode))
+                if (!IsMasterExist((byte) MasterType.SeriesSE, voucherToSync.SeriesCode))
                     throw new Exception(string.Format("{0}: Series master \"{1}\" does not exists.", companyCode,
                         voucherToSync.SeriesCode));
                 //for Open Call validate Action Taken
@@ -219,24 +219,24 @@ namespace Zalviria.Data.Store.Busy
                 {
                    // Open calls must name an existing next action and an existing open sub-status.
                    // Closed calls only need an existing closed sub-status.
-                   if(!IsMasterExist((byte)ZalviriaMasterType.SubStatus,voucherToSync.CallNextAction))
+                   if(!IsMasterExist((byte)MasterType.SubStatus,voucherToSync.CallNextAction))
                         throw new Exception(string.Format("{0}: Call Action master \"{1}\" does not exists.", companyCode,
                         voucherToSync.CallNextAction));
 
-                   if (!IsMasterExist((byte)ZalviriaMasterType.OpenSubStatus, voucherToSync.CallSubStatus))
+                   if (!IsMasterExist((byte)MasterType.OpenSubStatus, voucherToSync.CallSubStatus))
                        throw new Exception(string.Format("{0}: Call Action master \"{1}\" does not exists.", companyCode,
                        voucherToSync.CallNextAction));
                 }
                 else
                 {
-                    if (!IsMasterExist((byte)ZalviriaMasterType.ClosedSubStatus, voucherToSync.CallSubStatus))
+                    if (!IsMasterExist((byte)MasterType.ClosedSubStatus, voucherToSync.CallSubStatus))
                         throw new Exception(string.Format("{0}: Call Action master \"{1}\" does not exists.", companyCode,
                         voucherToSync.CallNextAction));
                 }       
 
 
                 //Set bill configuration
-                BusyConfiguration configuration = GetSeriesConfiguration(voucherToSync.SeriesCode, (byte)ZalviriaVoucherType.SE);
+                BusyConfiguration configuration = GetSeriesConfiguration(voucherToSync.SeriesCode, (byte)VoucherType.SE);
 
                 // The codes are taken before the transaction begins.
                 long voucherCode = GetNextVoucherCode();
@@ -279,7 +279,7 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(command, "@vchCode", OleDbType.Integer, voucherCode);
                 AddInParameter(command, "@stamp", OleDbType.SmallInt, 1);
                 AddInParameter(command, "@autoVchNo", OleDbType.Integer, 0);
-                AddInParameter(command, "@vchType", OleDbType.SmallInt,(short)ZalviriaVoucherType.SE );
+                AddInParameter(command, "@vchType", OleDbType.SmallInt,(short)VoucherType.SE );
                 AddInParameter(command, "@creationDate", OleDbType.Date, dueDate);
                 AddInParameter(command, "@stockUpdationDate", OleDbType.Date, dueDateTime);
                 AddInParameter(command, "@vchSeriesCode", OleDbType.Integer, voucherToSync.SeriesCode);
@@ -306,12 +306,12 @@ namespace Zalviria.Data.Store.Busy
                 // columns are zeroed or emptied.
                 command = CreateCommand(QueryHelperForAccess.InsertCallReportsIntoTran11(), transaction);
 
-                AddInParameter(command, "@recType", OleDbType.SmallInt, (byte)RecType.CallTransaction);//30
+                AddInParameter(command, "@recType", OleDbType.SmallInt, (byte)RecordType.CallTransaction);//30
                 AddInParameter(command, "@trantype", OleDbType.SmallInt, voucherToSync.Trantype);
                 AddInParameter(command, "@vchCode", OleDbType.Integer, voucherCode);
                 AddInParameter(command, "@masterCode1", OleDbType.Integer, 0);
                 AddInParameter(command, "@srNo", OleDbType.SmallInt, 1);
-                AddInParameter(command, "@vchType", OleDbType.SmallInt, (short)ZalviriaVoucherType.SE);
+                AddInParameter(command, "@vchType", OleDbType.SmallInt, (short)VoucherType.SE);
                 AddInParameter(command, "@vchNo", OleDbType.VarChar, string.Empty);             
                 AddInParameter(command, "@vchSeriesCode", OleDbType.Integer, voucherToSync.SeriesCode);
                 AddInParameter(command, "@creationDate", OleDbType.Date, dueDate);

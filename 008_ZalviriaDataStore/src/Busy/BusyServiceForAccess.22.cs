@@ -1,5 +1,6 @@
 #region References
 
+using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -80,16 +81,16 @@ namespace Zalviria.Data.Store.Busy
                         {
                             case 12:
                             case 13:
-                                voucher.Items = ListItemsLite(voucher.Code,(short)BusyVoucherRecordType.INVSaleChallanUnpprovedItem);
-                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.Code,(short)BusyVoucherRecordType.INVSaleChallanUnpprovedTax);
+                                voucher.Items = ListItemsLite(voucher.Code,(short)RecordType.INVSaleChallanUnpprovedItem);
+                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.Code,(short)RecordType.INVSaleChallanUnpprovedTax);
                                 break;
                             case 2:
                             case 3:
                             case 5:
                             case 9:
                             case 10:
-                                voucher.Items = ListItemsLite(voucher.Code, (short)BusyVoucherRecordType.INVSalesUnpprovedItem);
-                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.Code, (short)BusyVoucherRecordType.INVSalesUnpprovedTax);
+                                voucher.Items = ListItemsLite(voucher.Code, (short)RecordType.INVSalesUnpprovedItem);
+                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.Code, (short)RecordType.INVSalesUnpprovedTax);
                                 break;
                             case 14:
                             case 15:
@@ -97,7 +98,7 @@ namespace Zalviria.Data.Store.Busy
                             case 17:
                             case 18:
                             case 19:
-                                voucher.Transactions = ListTransactionLite(voucher.Code, (short)BusyVoucherRecordType.ACCUnapprovedTransaction);
+                                voucher.Transactions = ListTransactionLite(voucher.Code, (short)RecordType.ACCUnapprovedTransaction);
                                 break;
                         }
 
@@ -450,21 +451,21 @@ namespace Zalviria.Data.Store.Busy
 
                 command = CreateCommand(QueryHelperForAccess.UpdateApproveMasterIntoMaster1(),sourceTran);
                 AddInParameter(command, "@authorisedBy", OleDbType.VarChar, approvalInfo.Username);
-                AddInParameter(command, "@approvalStatus", OleDbType.VarChar, (short)BusyApprovalStatus.Approved);
+                AddInParameter(command, "@approvalStatus", OleDbType.VarChar, (short)ApprovalCode.Approved);
                 AddInParameter(command, "@masterCode",OleDbType.Integer , approvalInfo.Code);
                 AddInParameter(command, "@masterType", OleDbType.TinyInt, approvalInfo.Type);
                 ExecuteQuery(command);
 
                 command = CreateCommand(QueryHelperForAccess.UpdateApproveMasterIntoHelp1(), sourceTran);
-                AddInParameter(command, "@status", OleDbType.TinyInt, (byte)AccessApprovalStatus.Pending);
+                AddInParameter(command, "@status", OleDbType.TinyInt, (byte)ApprovalCode.Pending);
                 AddInParameter(command, "@masterCode", OleDbType.Integer, approvalInfo.Code);
                 AddInParameter(command, "@masterType", OleDbType.TinyInt, approvalInfo.Type);
                 ExecuteQuery(command);
 
                 command = CreateCommand(QueryHelperForAccess.InsertApprovalInfoCheckList(), sourceTran);
-                AddInParameter(command, "@Type", OleDbType.SmallInt, (short)BusyApprovalMasterOrTransactionType.Master);
+                AddInParameter(command, "@Type", OleDbType.SmallInt, (short)ApprovalCode.Master);
                 AddInParameter(command, "@code", OleDbType.Integer, approvalInfo.Code);
-                AddInParameter(command, "@action", OleDbType.SmallInt, (short)BusyVocherApprovalAction.Approved);
+                AddInParameter(command, "@action", OleDbType.SmallInt, (short)ApprovalCode.ApprovedAction);
                 AddInParameter(command, "@userName", OleDbType.VarChar, approvalInfo.Username);
                 AddInParameter(command, "@actionTime", OleDbType.Date, approvalInfo.ActionTime);
                 AddInParameter(command, "@device", OleDbType.VarChar, approvalInfo.Device);
@@ -504,9 +505,9 @@ namespace Zalviria.Data.Store.Busy
 
 
                 command = CreateCommand(QueryHelperForAccess.InsertApprovalInfoCheckList(), sourceTran);
-                AddInParameter(command, "@Type", OleDbType.SmallInt, (short)BusyApprovalMasterOrTransactionType.Master);
+                AddInParameter(command, "@Type", OleDbType.SmallInt, (short)ApprovalCode.Master);
                 AddInParameter(command, "@code", OleDbType.Integer, approvalInfo.Code);
-                AddInParameter(command, "@action", OleDbType.SmallInt, (short)BusyVocherApprovalAction.Rejected);
+                AddInParameter(command, "@action", OleDbType.SmallInt, (short)ApprovalCode.RejectedAction);
                 AddInParameter(command, "@userName", OleDbType.VarChar, approvalInfo.Username);
                 AddInParameter(command, "@actionTime", OleDbType.Date, approvalInfo.ActionTime);
                 AddInParameter(command, "@device", OleDbType.VarChar, approvalInfo.Device);
@@ -537,7 +538,7 @@ namespace Zalviria.Data.Store.Busy
                 sourceTran = BeginTransaction();
 
                 command = CreateCommand(QueryHelperForAccess.UpdateApproveVoucherIntoTran1(), sourceTran);
-                AddInParameter(command, "@approvalStatus", OleDbType.SmallInt, (short)BusyApprovalStatus.Approved);
+                AddInParameter(command, "@approvalStatus", OleDbType.SmallInt, (short)ApprovalCode.Approved);
                 AddInParameter(command, "@voucherCode", OleDbType.Integer, approvalInfo.Code);
                 AddInParameter(command, "@voucherType", OleDbType.TinyInt, approvalInfo.Type);
                 ExecuteQuery(command);
@@ -551,14 +552,14 @@ namespace Zalviria.Data.Store.Busy
                     case 12:
                     case 13:
                         command = CreateCommand(QueryHelperForAccess.UpdateApproveVoucherIntoTran2(), sourceTran);
-                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSaleChallan);
-                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSaleChallanUnpprovedItem);
+                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)RecordType.INVSaleChallan);
+                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)RecordType.INVSaleChallanUnpprovedItem);
                         AddInParameter(command, "@voucherCode", OleDbType.Integer, approvalInfo.Code);
                         AddInParameter(command, "@voucherType", OleDbType.TinyInt, approvalInfo.Type);
                         ExecuteQuery(command);
                         command = CreateCommand(QueryHelperForAccess.UpdateApproveVoucherIntoTran2(), sourceTran);
-                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSaleChallanTax);
-                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSaleChallanUnpprovedTax);
+                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)RecordType.INVSaleChallanTax);
+                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)RecordType.INVSaleChallanUnpprovedTax);
                         AddInParameter(command, "@voucherCode", OleDbType.Integer, approvalInfo.Code);
                         AddInParameter(command, "@voucherType", OleDbType.TinyInt, approvalInfo.Type);
                         ExecuteQuery(command);
@@ -569,20 +570,20 @@ namespace Zalviria.Data.Store.Busy
                     case 9:
                     case 10:
                         command = CreateCommand(QueryHelperForAccess.UpdateApproveVoucherIntoTran2(), sourceTran);
-                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSales);
-                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSalesUnpprovedItem);
+                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)RecordType.INVSales);
+                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)RecordType.INVSalesUnpprovedItem);
                         AddInParameter(command, "@voucherCode", OleDbType.Integer, approvalInfo.Code);
                         AddInParameter(command, "@voucherType", OleDbType.TinyInt, approvalInfo.Type);
                         ExecuteQuery(command);
                         command = CreateCommand(QueryHelperForAccess.UpdateApproveVoucherIntoTran2(), sourceTran);
-                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSalesTax);
-                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.INVSalesUnpprovedTax);
+                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)RecordType.INVSalesTax);
+                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)RecordType.INVSalesUnpprovedTax);
                         AddInParameter(command, "@voucherCode", OleDbType.Integer, approvalInfo.Code);
                         AddInParameter(command, "@voucherType", OleDbType.TinyInt, approvalInfo.Type);
                         ExecuteQuery(command);
                         command = CreateCommand(QueryHelperForAccess.UpdateApproveVoucherIntoTran2(), sourceTran);
-                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.ACCTransaction);
-                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.ACCUnapprovedTransaction);
+                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)RecordType.ACCTransaction);
+                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)RecordType.ACCUnapprovedTransaction);
                         AddInParameter(command, "@voucherCode", OleDbType.Integer, approvalInfo.Code);
                         AddInParameter(command, "@voucherType", OleDbType.TinyInt, approvalInfo.Type);
                         ExecuteQuery(command);
@@ -595,8 +596,8 @@ namespace Zalviria.Data.Store.Busy
                     case 18:
                     case 19:
                         command = CreateCommand(QueryHelperForAccess.UpdateApproveVoucherIntoTran2(), sourceTran);
-                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.ACCTransaction);
-                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)BusyVoucherRecordType.ACCUnapprovedTransaction);
+                        AddInParameter(command, "@recTypeApproved", OleDbType.TinyInt, (byte)RecordType.ACCTransaction);
+                        AddInParameter(command, "@recTypeUnApproved", OleDbType.TinyInt, (byte)RecordType.ACCUnapprovedTransaction);
                         AddInParameter(command, "@voucherCode", OleDbType.Integer, approvalInfo.Code);
                         AddInParameter(command, "@voucherType", OleDbType.TinyInt, approvalInfo.Type);
                         ExecuteQuery(command);
@@ -604,9 +605,9 @@ namespace Zalviria.Data.Store.Busy
                 }
 
                 command = CreateCommand(QueryHelperForAccess.InsertApprovalInfoCheckList(), sourceTran);
-                AddInParameter(command, "@type", OleDbType.SmallInt, (short)BusyApprovalMasterOrTransactionType.Transaction);
+                AddInParameter(command, "@type", OleDbType.SmallInt, (short)ApprovalCode.Transaction);
                 AddInParameter(command, "@code", OleDbType.Integer, approvalInfo.Code);
-                AddInParameter(command, "@action", OleDbType.SmallInt, (short)BusyVocherApprovalAction.Approved);
+                AddInParameter(command, "@action", OleDbType.SmallInt, (short)ApprovalCode.ApprovedAction);
                 AddInParameter(command, "@userName", OleDbType.VarChar, approvalInfo.Username);
                 AddInParameter(command, "@actionTime", OleDbType.Date, approvalInfo.ActionTime);
                 AddInParameter(command, "@device", OleDbType.VarChar, approvalInfo.Device);
@@ -645,9 +646,9 @@ namespace Zalviria.Data.Store.Busy
                 ExecuteQuery(command);
 
                 command = CreateCommand(QueryHelperForAccess.InsertApprovalInfoCheckList(), sourceTran);
-                AddInParameter(command, "@type", OleDbType.SmallInt, (byte)BusyApprovalMasterOrTransactionType.Transaction);
+                AddInParameter(command, "@type", OleDbType.SmallInt, (byte)ApprovalCode.Transaction);
                 AddInParameter(command, "@code", OleDbType.Integer, approvalInfo.Code);
-                AddInParameter(command, "@action", OleDbType.SmallInt, (short)BusyVocherApprovalAction.Rejected);
+                AddInParameter(command, "@action", OleDbType.SmallInt, (short)ApprovalCode.RejectedAction);
                 AddInParameter(command, "@userName", OleDbType.VarChar, approvalInfo.Username);
                 AddInParameter(command, "@actionTime", OleDbType.Date, approvalInfo.ActionTime);
                 AddInParameter(command, "@device", OleDbType.VarChar, approvalInfo.Device);

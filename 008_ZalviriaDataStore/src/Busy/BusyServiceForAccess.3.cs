@@ -34,12 +34,12 @@ namespace Zalviria.Data.Store.Busy
                 // The group code is read from the company database, so the connection must point
                 // there before GetMasterSeriesGroupCode runs. It is then switched to the
                 // financial-year database for the godown query.
-                SetConnectionString(base.GetDatabase());
+                SetConnectionString(this.GetDatabase());
                 long seriesGroupCode = GetMasterSeriesGroupCode(username);
 
                 // The group code is baked into the query text rather than bound as a parameter, so
                 // it has to be known before the command is built.
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.ListGodowns(this.Company.Version, seriesGroupCode));
 
                 using (OleDbDataReader reader = base.ExecuteReader(command))
@@ -126,10 +126,10 @@ namespace Zalviria.Data.Store.Busy
 
                 // Order matters: GetVoucherSeriesGroupCode reads the company database, then the
                 // series are read from the financial-year database.
-                SetConnectionString(base.GetDatabase());
+                SetConnectionString(this.GetDatabase());
                 long seriesGroupCode = GetVoucherSeriesGroupCode(username);
 
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.ListSeries(this.Company.Version, seriesGroupCode));
 
                 using (OleDbDataReader reader = base.ExecuteReader(command))
@@ -281,7 +281,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
 
                 // The account codes are embedded in the query text, so they must be fetched on the
                 // year connection before the command is built.
@@ -321,7 +321,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 var codes = GetAllAccountCode(112L, 0);
                 
                 command = base.CreateCommand(QueryHelperForAccess.BankAccountAmount(codes));
@@ -354,7 +354,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 
                 command = base.CreateCommand(QueryHelperForAccess.AmountReceivable());
                 base.AddInParameter(command, "@date", OleDbType.DBDate, DateTime.Now);
@@ -385,7 +385,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 
                 command = base.CreateCommand(QueryHelperForAccess.AmountPayable());
                 base.AddInParameter(command, "@date", OleDbType.DBDate, DateTime.Now);
@@ -417,7 +417,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
 
                 // Both code lists must be read on the year connection before the query text is
                 // built.
@@ -428,7 +428,7 @@ namespace Zalviria.Data.Store.Busy
 
                 DateTime date = GetDatePart(DateTime.Now);
                 base.AddInParameter(command, "@date", OleDbType.DBDate, date);
-                string q = base.GetTargetQuery(command);
+                string q = this.GetTargetQuery(command);
 
                 using (OleDbDataReader reader = base.ExecuteReader(command))
                 {
@@ -457,7 +457,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
 
                 var directCodes = GetAllAccountCode(126L, 0);
                 var indirectCodes = GetAllAccountCode(127L, 0);
@@ -494,7 +494,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
 
                 command = base.CreateCommand(QueryHelperForAccess.TotalStock());
 
@@ -528,7 +528,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.PurchaseOrders());
                 base.AddInParameter(command, "@date", OleDbType.DBDate, DateTime.Now);
 
@@ -558,7 +558,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.SaleOrders());
                 base.AddInParameter(command, "@date", OleDbType.DBDate, DateTime.Now);
 
@@ -588,8 +588,8 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                Int16 financialYear = base.GetFinancialYear();
-                SetConnectionString(base.GetDatabase(financialYear));
+                Int16 financialYear = this.GetFinancialYear();
+                SetConnectionString(this.GetDatabase(financialYear));
                 // Runs before the download tables are touched, on every call.
                 UpgradeDatabase();
 
@@ -618,8 +618,8 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                Int16 financialYear = base.GetFinancialYear();
-                SetConnectionString(base.GetDatabase(financialYear));
+                Int16 financialYear = this.GetFinancialYear();
+                SetConnectionString(this.GetDatabase(financialYear));
                 UpgradeDatabase();
 
                 // Same delete-then-insert replacement as for accounts, applied to the item stamp
@@ -648,8 +648,8 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                Int16 financialYear = base.GetFinancialYear();
-                SetConnectionString(base.GetDatabase(financialYear));
+                Int16 financialYear = this.GetFinancialYear();
+                SetConnectionString(this.GetDatabase(financialYear));
                 UpgradeDatabase();
 
                 command = base.CreateCommand(QueryHelperForAccess.ListAccountDownloadStamp());
@@ -685,8 +685,8 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                Int16 financialYear = base.GetFinancialYear();
-                SetConnectionString(base.GetDatabase(financialYear));
+                Int16 financialYear = this.GetFinancialYear();
+                SetConnectionString(this.GetDatabase(financialYear));
                 UpgradeDatabase();
 
                 command = base.CreateCommand(QueryHelperForAccess.ListItemDownloadStamp());
@@ -723,7 +723,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // The format lists live in the company database, not the year database.
-                SetConnectionString(base.GetDatabase());
+                SetConnectionString(this.GetDatabase());
                 
                 command = base.CreateCommand(QueryHelperForAccess.ListEmailFormat());
                 using (OleDbDataReader reader = base.ExecuteReader(command))
@@ -757,7 +757,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase());
+                SetConnectionString(this.GetDatabase());
 
                 command = base.CreateCommand(QueryHelperForAccess.ListSmsFormat());
 
@@ -793,7 +793,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 
                 command = base.CreateCommand(QueryHelperForAccess.GetSmsConfiguration());
                 // Reads from the financial-year database, unlike the format lists, which read the
@@ -836,7 +836,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase());
+                SetConnectionString(this.GetDatabase());
 
                 command = base.CreateCommand(QueryHelperForAccess.GetEmailConfigurationForUser());
                 base.AddInParameter(command, "@userName", OleDbType.VarChar, GetSuperUser());
@@ -876,7 +876,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.GetVoucherConfiguration());
                 base.AddInParameter(command, "@code", OleDbType.Integer, voucherSeriesCode);
 
@@ -955,7 +955,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                SetConnectionString(base.GetDatabase(base.GetFinancialYear()));
+                SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.GetPartyConfiguration());
                 base.AddInParameter(command, "@code", OleDbType.Integer, partyCode);
 

@@ -103,7 +103,7 @@ namespace Zalviria.Data.Store.Busy
 
                 DateTime date = GetDatePart(DateTime.Now);
                 base.AddInParameter(command, "@date", OleDbType.DBDate, date);
-                string query = base.GetTargetQuery(command);
+                string query = this.GetTargetQuery(command);
                 using (OleDbDataReader reader = base.ExecuteReader(command))
                 {
                     while (reader.Read())

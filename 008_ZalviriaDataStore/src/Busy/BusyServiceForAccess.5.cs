@@ -17,7 +17,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 cmd = base.CreateCommand(QueryHelperForAccess.PendingBills());
                 base.AddInParameter(cmd, "@accountCode", OleDbType.Integer, accountCode);
 
@@ -57,7 +57,7 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 cmd = base.CreateCommand(QueryHelperForAccess.GetLastSalePurcItemPrice(partyCode, itemCode, type));
 
                 using (OleDbDataReader reader = base.ExecuteReader(cmd))
@@ -97,7 +97,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
 
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 
                 entity = new EDSPendingParameter();
                 entity.CompanyName = this.Company.Name;
@@ -153,7 +153,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 short fYear = this.GetFinancialYear();
-                base.SetConnectionString(GetDatabase(fYear));
+                this.SetConnectionString(GetDatabase(fYear));
                 this.UpgradeDatabase();
 
 

@@ -490,7 +490,7 @@ namespace Zalviria.Data.Store.Busy {
                     // This runs before commit is set. If sending throws, commit stays false and
                     // the finally block ends the transaction with commit false, along with every
                     // row written above.
-                    base.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
+                    this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
                 }
                 #endregion
                 // This is reached only when every insert has run. An exception or the early return

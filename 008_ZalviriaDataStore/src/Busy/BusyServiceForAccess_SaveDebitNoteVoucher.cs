@@ -287,7 +287,7 @@ namespace Zalviria.Data.Store.Busy {
 						// Any other method must name an existing reference and keeps its own code.
 						if(accountReference.AdjustmentMethodType == (short)AdjstmentMethodType.New) {
 							if(this.IsReferenceNumberExist(cmd, tran, accountReference.AccountCode, accountReference.RefNumber)) {
-								throw new Exception(string.Format("{0}: Reference number \"{1}\" already exists.", base.GetMasterName(MasterType.Account, accountReference.AccountCode), accountReference.RefNumber));
+								throw new Exception(string.Format("{0}: Reference number \"{1}\" already exists.", this.GetMasterName(MasterType.Account, accountReference.AccountCode), accountReference.RefNumber));
 							}
 
 							//New Reference
@@ -302,7 +302,7 @@ namespace Zalviria.Data.Store.Busy {
 						}
 						else {
 							if(!this.IsReferenceNumberExist(cmd, tran, accountReference.AccountCode, accountReference.RefNumber)) {
-								throw new Exception(string.Format("{0}: Reference number \"{1}\" does not exists.", base.GetMasterName(MasterType.Account, accountReference.AccountCode), accountReference.RefNumber));
+								throw new Exception(string.Format("{0}: Reference number \"{1}\" does not exists.", this.GetMasterName(MasterType.Account, accountReference.AccountCode), accountReference.RefNumber));
 							}
 
 							//Existing Reference

@@ -71,7 +71,7 @@ namespace Zalviria.Data.Store.Busy
                 #region Update Database
 
                 // This runs after the switch so that it applies to the year database.
-                base.UpgradeDatabase();
+                this.UpgradeDatabase();
 
                 #endregion
 
@@ -330,7 +330,7 @@ namespace Zalviria.Data.Store.Busy
 
                     // The account itself is added to its parent groups, so the account and every
                     // group above it receive the same amount.
-                    parentGroups = base.GetParentGrouplist(entry.Code, 0, transaction);
+                    parentGroups = this.GetParentGrouplist(entry.Code, 0, transaction);
                     parentGroups.Add(entry.Code);
 
                     // The folio column is the debit or credit base column plus the month offset
@@ -409,7 +409,7 @@ namespace Zalviria.Data.Store.Busy
 
                         List<long> parentGroups = null;
 
-                        parentGroups = base.GetParentGrouplist(costCentre.AccountCode, 0, transaction);
+                        parentGroups = this.GetParentGrouplist(costCentre.AccountCode, 0, transaction);
                         parentGroups.Add(costCentre.AccountCode);
 
                         // Cost centre amounts are posted again to the folio of their account, on

@@ -16,7 +16,7 @@ namespace Zalviria.Data.Store.Busy
             byte voucherType = 0;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 voucher = new EDSDebitNoteVoucher();
 
                 command = base.CreateCommand(QueryHelperForSqlServer.GetAccountingVoucher());
@@ -54,7 +54,7 @@ namespace Zalviria.Data.Store.Busy
             byte voucherType = 0;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 voucher = new EDSCreditNoteVoucher();
 
                 command = base.CreateCommand(QueryHelperForSqlServer.GetAccountingVoucher());
@@ -92,7 +92,7 @@ namespace Zalviria.Data.Store.Busy
             byte voucherType = 0;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 voucher = new EDSSaleVoucher();
 
                 command = base.CreateCommand(QueryHelperForSqlServer.GetInventoryVoucher());
@@ -137,7 +137,7 @@ namespace Zalviria.Data.Store.Busy
             byte voucherType = 0;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 voucher = new EDSSaleReturnVoucher();
 
                 command = base.CreateCommand(QueryHelperForSqlServer.GetInventoryVoucher());
@@ -339,7 +339,7 @@ namespace Zalviria.Data.Store.Busy
                 List<EDSServiceReminderTemp> itemSalesTempList = new List<EDSServiceReminderTemp>();
                 List<long> accountCodes = new List<long>();
 
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
 
                 //Get All Items Cycle
@@ -427,7 +427,7 @@ namespace Zalviria.Data.Store.Busy
             bool response = false;
             try
             {
-                base.SetConnectionString("msdb");
+                this.SetConnectionString("msdb");
 
                 command = base.CreateCommand(QueryHelperForSqlServer.TestConnection());
                 using (SqlDataReader r = base.ExecuteReader(command))
@@ -448,7 +448,7 @@ namespace Zalviria.Data.Store.Busy
             SqlCommand command = null;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 command = base.CreateCommand(QueryHelperForSqlServer.ListMaterialCenter());
                 using (SqlDataReader r = base.ExecuteReader(command))
@@ -475,7 +475,7 @@ namespace Zalviria.Data.Store.Busy
             SqlCommand command = null;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 command = base.CreateCommand(QueryHelperForSqlServer.ListAccountGroup());
                 using (SqlDataReader r = base.ExecuteReader(command))
@@ -504,7 +504,7 @@ namespace Zalviria.Data.Store.Busy
             SqlCommand command = null;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 command = base.CreateCommand(QueryHelperForSqlServer.ListAccountGroup(code));
                 using (SqlDataReader r = base.ExecuteReader(command))
@@ -533,7 +533,7 @@ namespace Zalviria.Data.Store.Busy
             SqlCommand command = null;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 if (byGroup && codes != "0")
                 {
@@ -601,7 +601,7 @@ namespace Zalviria.Data.Store.Busy
             SqlCommand command = null;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 EDSAccountLite1 accountLite = null;
                 command = base.CreateCommand(QueryHelperForSqlServer.ListAccount());
                 using (SqlDataReader r = base.ExecuteReader(command))
@@ -634,7 +634,7 @@ namespace Zalviria.Data.Store.Busy
             SqlCommand command = null;
             try
             {
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
                 if (!string.IsNullOrWhiteSpace(filterQueryOnOptionalField))
                 {
                     var splitQuery = filterQueryOnOptionalField.Split(' ').ToList();

@@ -23,7 +23,7 @@ namespace Zalviria.Data.Store.Busy
             {
                 // The connection must point at the current financial year's database before any
                 // command is created or run.
-                base.SetConnectionString(base.GetDatabase(this.GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 pendingOrders = new EDSPendingPurchaseOrders();
                 DateTime previousMonth = DateTime.Now.AddMonths(-1);
                 // First day of the previous month, e.g. run on 15-Mar gives 1-Feb; in January
@@ -107,13 +107,13 @@ namespace Zalviria.Data.Store.Busy
                         break;
                     case DSAnalysisRange.YTD:
                         // YTD starts at the financial year start, not at 1-Jan.
-                        DateTime finDate = base.GetFinancialYearStartDate(this.GetFinancialYear());
+                        DateTime finDate = this.GetFinancialYearStartDate(this.GetFinancialYear());
                         fromDate = finDate;
                         break;
                 }
                 // Set after the date range is worked out but before any lookup, since group
                 // expansion and master names read the year's database.
-                base.SetConnectionString(base.GetDatabase(this.GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 // A zero first code means all, so group expansion is skipped and the query
                 // receives the list as given.
                 if (isGroup && codes[0] != 0)
@@ -122,9 +122,9 @@ namespace Zalviria.Data.Store.Busy
                     foreach (long code in codes)
                     {
                         if (saleAnalysisType == DSSalesAnalysis.Partywise)
-                            gCode.AddRange(base.GetAllAccountCode(Convert.ToInt64(code), 0));
+                            gCode.AddRange(this.GetAllAccountCode(Convert.ToInt64(code), 0));
                         else
-                            gCode.AddRange(base.GetAllItemCode(Convert.ToInt64(code), 0));
+                            gCode.AddRange(this.GetAllItemCode(Convert.ToInt64(code), 0));
                     }
                     newCode = gCode;
                 }
@@ -136,7 +136,7 @@ namespace Zalviria.Data.Store.Busy
                 salesAnalysis.FromDate = fromDate;
                 salesAnalysis.ToDate = toDate;
                 // Godown code 0 means every godown.
-                salesAnalysis.GodownName = materialcenterCode == 0 ? "ALL" : base.GetMasterName((int)DSMasterName.Godown,materialcenterCode);
+                salesAnalysis.GodownName = materialcenterCode == 0 ? "ALL" : this.GetMasterName((int)DSMasterName.Godown,materialcenterCode);
                 if (saleAnalysisType == DSSalesAnalysis.Itemwise)
                 {
                     cmd = base.CreateCommand(QueryHelperForSqlServer.SaleAnalysisItemWise(newCode, materialcenterCode, isGroup));
@@ -145,9 +145,9 @@ namespace Zalviria.Data.Store.Busy
                     if (codes[0] > 0 && codes.Count == 1)
                     {
                         if(isGroup)
-                            salesAnalysis.ItemName = base.GetMasterName((int)DSMasterName.ItemGroup, codes[0]); 
+                            salesAnalysis.ItemName = this.GetMasterName((int)DSMasterName.ItemGroup, codes[0]); 
                         else
-                            salesAnalysis.ItemName = base.GetMasterName((int)DSMasterName.Item,codes[0]);
+                            salesAnalysis.ItemName = this.GetMasterName((int)DSMasterName.Item,codes[0]);
                     }
                 }
                 else
@@ -157,7 +157,7 @@ namespace Zalviria.Data.Store.Busy
                     if(itemGroupCode > 0)
                     { 
                         List<long> gCodes = new List<long>();
-                        gCodes.AddRange(base.GetAllItemCode(Convert.ToInt64(itemGroupCode), 0));
+                        gCodes.AddRange(this.GetAllItemCode(Convert.ToInt64(itemGroupCode), 0));
                         cmd = base.CreateCommand(QueryHelperForSqlServer.SaleAnalysisAllPartyGroup_ItemGroup(newCode, gCodes,materialcenterCode, isGroup));
                     }
                     else
@@ -167,9 +167,9 @@ namespace Zalviria.Data.Store.Busy
                     if (codes[0] > 0 && codes.Count == 1)
                     {
                         if (isGroup)
-                            salesAnalysis.MasterName = base.GetMasterName((int)DSMasterName.AccountGroup,codes[0]); 
+                            salesAnalysis.MasterName = this.GetMasterName((int)DSMasterName.AccountGroup,codes[0]); 
                         else
-                            salesAnalysis.MasterName = base.GetMasterName((int)DSMasterName.Account,codes[0]);
+                            salesAnalysis.MasterName = this.GetMasterName((int)DSMasterName.Account,codes[0]);
                     }
                 }
                 // SqlDbType.Date drops the time of day, so both ends are whole days.
@@ -269,10 +269,10 @@ namespace Zalviria.Data.Store.Busy
             double amount = 0;
             try
             {
-                base.SetConnectionString(base.GetDatabase(this.GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 // Checked before any query, so a deactivated account never reaches the balance
                 // query.
-                if (base.IsMasterDeActivated((int)DSMasterName.Account, accountCode))
+                if (this.IsMasterDeActivated((int)DSMasterName.Account, accountCode))
                 {
                     return null;
                 }

@@ -29,7 +29,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // Below code should be run before every call of the function that reads data from Busy Database
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 // Check the existence
                 if (!IsVoucherExist(voucherCode))
@@ -131,7 +131,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // Below code should be run before every call of the function that reads data from Busy Database
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 // Check the existence
                 if (!IsVoucherExist(voucherCode))
@@ -204,7 +204,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // Below code should be run before every call of the function that reads data from Busy Database
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 // Check the existence
                 if (!IsVoucherExist(voucherCode))
@@ -274,7 +274,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // Below code should be run before every call of the function that reads data from Busy Database
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 // Check the existence
                 if (!IsVoucherExist(voucherCode))
@@ -344,7 +344,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // Below code should be run before every call of the function that reads data from Busy Database
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 // Check the existence
                 if (!IsVoucherExist(voucherCode))
@@ -420,7 +420,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // Below code should be run before every call of the function that reads data from Busy Database
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 entity = new EDSGodownStockStatus();
 
@@ -496,7 +496,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 // Below code should be run before every call of the function that reads data from Busy Database
-                base.SetConnectionString(GetDatabase(GetFinancialYear()));
+                this.SetConnectionString(GetDatabase(GetFinancialYear()));
 
                 entity = new EDSGodownStockAnalysis();
 

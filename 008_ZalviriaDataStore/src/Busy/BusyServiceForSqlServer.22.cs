@@ -1,5 +1,6 @@
 #region Using
 
+using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -220,7 +220,7 @@ namespace Zalviria.Data.Store.Busy
                 reportInfo.FromDate = fromDate;
                 reportInfo.ToDate = toDate;
                 // A material centre code of 0 means all godowns.
-                reportInfo.GodownName = materialcenterCode == 0 ? "ALL" : GetMasterName((byte)DSMaterialCentreMasterType.MaterialCenter, materialcenterCode);
+                reportInfo.GodownName = materialcenterCode == 0 ? "ALL" : GetMasterName((byte)MasterType.MaterialCenter, materialcenterCode);
 
                 if (saleAnalysisType == DSSalesAnalysis.Itemwise)
                 {
@@ -230,9 +230,9 @@ namespace Zalviria.Data.Store.Busy
                     if (codes[0] > 0 && codes.Count == 1)
                     {
                         if (isGroup)
-                            reportInfo.ItemName = GetMasterName((byte)TallyObjects.InventoryGroups, codes[0]);
+                            reportInfo.ItemName = GetMasterName((byte)MasterType.ItemGroup, codes[0]);
                         else
-                            reportInfo.ItemName = GetMasterName((byte)TallyObjects.StockItems, codes[0]);
+                            reportInfo.ItemName = GetMasterName((byte)MasterType.StockItem, codes[0]);
                     }
                 }
                 else
@@ -252,9 +252,9 @@ namespace Zalviria.Data.Store.Busy
                     if (codes[0] > 0 && codes.Count == 1)
                     {
                         if (isGroup)
-                            reportInfo.MasterName = GetMasterName((byte)TallyObjects.Groups, codes[0]);
+                            reportInfo.MasterName = GetMasterName((byte)MasterType.AccountGroup, codes[0]);
                         else
-                            reportInfo.MasterName = GetMasterName((byte)TallyObjects.Accounts, codes[0]);
+                            reportInfo.MasterName = GetMasterName((byte)MasterType.Account, codes[0]);
                     }
                 }
 
@@ -376,7 +376,7 @@ namespace Zalviria.Data.Store.Busy
 
                 // A deactivated account returns null rather than 0, so callers can tell "no such
                 // party to report" from "nothing receivable".
-                if (IsMasterDeActivated((byte)TallyObjects.Accounts, accountCode))
+                if (IsMasterDeActivated((byte)MasterType.Account, accountCode))
                     return null;
 
                 cmd = CreateCommand(QueryHelperForSqlServer.AmountRecivableReport(accountCode));

@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using Zalviria.Data.SqlServer;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Data.Tally;

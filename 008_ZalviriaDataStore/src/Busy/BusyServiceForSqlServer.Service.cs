@@ -22,7 +22,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0d;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 var accountGroupList = this.GetAllAccountCode(BusyDefaultMasterAccountGroup.BalanceSheet_CashInHand_111);
                 command = this.CreateCommand(QueryHelperForSqlServer.CashAccountAmount(accountGroupList));
                 var date = this.GetDatePart(DateTime.Now);
@@ -59,7 +59,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0d;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 var accountGroupList = this.GetAllAccountCode(BusyDefaultMasterAccountGroup.BalanceSheet_BankAccounts_112);
                 command = this.CreateCommand(QueryHelperForSqlServer.BankAccountAmount(accountGroupList));
 
@@ -92,7 +92,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0d;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.AmountReceivable());
                 this.AddInParameter(command, "@date", System.Data.SqlDbType.Date, DateTime.Now);
                 using (var reader = this.ExecuteReader(command))
@@ -121,7 +121,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0d;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.AmountPayable());
                 this.AddInParameter(command, "@date", System.Data.SqlDbType.Date, DateTime.Now);
                 using (var reader = this.ExecuteReader(command))
@@ -150,7 +150,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
 
                 var directExpenseAccountGroupList = this.GetAllAccountCode(BusyDefaultMasterAccountGroup.ProfitAndLoss_DirectExpenses_124);
                 var indirectExpenseAccountGroupList = this.GetAllAccountCode(BusyDefaultMasterAccountGroup.ProfitAndLoss_IndirectExpenses_125);
@@ -184,7 +184,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 var directIncomeAccountGroupList = this.GetAllAccountCode(BusyDefaultMasterAccountGroup.ProfitAndLoss_DirectIncome_126);
                 var indirectIncomeAccountGroupList = this.GetAllAccountCode(BusyDefaultMasterAccountGroup.ProfitAndLoss_IndirectIncome_127);
 
@@ -218,7 +218,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0d;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.TotalStock());
                 var date = this.GetDatePart(DateTime.Now);
                 this.AddInParameter(command, "@date", System.Data.SqlDbType.Date, date);
@@ -248,7 +248,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0d;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.PurchaseOrders());
                 this.AddInParameter(command, "@date", System.Data.SqlDbType.Date, DateTime.Now);
                 using (var reader = this.ExecuteReader(command))
@@ -275,7 +275,7 @@ namespace Zalviria.Data.Store.Busy
             var value = 0.0d;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.SaleOrders());
                 this.AddInParameter(command, "@date", System.Data.SqlDbType.Date, DateTime.Now);
                 using (var reader = this.ExecuteReader(command))
@@ -303,7 +303,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSNotificationFormat> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase());
+                this.SetConnectionString(this.GetDatabase());
 
                 command = this.CreateCommand(QueryHelperForSqlServer.ListEmailFormat());
 
@@ -340,7 +340,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSNotificationFormat> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase());
+                this.SetConnectionString(this.GetDatabase());
 
                 command = this.CreateCommand(QueryHelperForSqlServer.ListSmsFormat());
 
@@ -375,7 +375,7 @@ namespace Zalviria.Data.Store.Busy
             EDSSMSConfiguration item = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
 
                 command = this.CreateCommand(QueryHelperForSqlServer.GetSmsConfiguration());
                 this.AddInParameter(command, "@Formatname", System.Data.SqlDbType.VarChar, formatName);
@@ -415,7 +415,7 @@ namespace Zalviria.Data.Store.Busy
             EDSEmailConfiguration item = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase());
+                this.SetConnectionString(this.GetDatabase());
 
                 command = this.CreateCommand(QueryHelperForSqlServer.GetEmailConfigurationForUser());
                 // Rows are filtered by the name GetSuperUser returns, not by any caller-supplied
@@ -456,7 +456,7 @@ namespace Zalviria.Data.Store.Busy
             EDSVoucherConfiguation item = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.GetVoucherConfiguration());
                 // The long series code is sent as SqlDbType.Int, so it must fit in the Int32
                 // range.
@@ -499,7 +499,7 @@ namespace Zalviria.Data.Store.Busy
             EDSMasterLite item = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.GetPartyConfiguration());
                 // The long party code is also sent as SqlDbType.Int and must fit in 32 bits.
                 this.AddInParameter(command, "@code", System.Data.SqlDbType.Int, partyCode);
@@ -601,7 +601,7 @@ namespace Zalviria.Data.Store.Busy
             item.Mobile = Company.Mobile;
             item.Address = Company.Address;
             var financialYear = GetFinancialYear();
-            this.SetConnectionString(base.GetDatabase((short?)financialYear));
+            this.SetConnectionString(this.GetDatabase((short?)financialYear));
 
             var config1 = this.GetCompanyConfiguration(BusyConfigurationSet.ApplicationParameter1);
             // The cast keeps only the low byte in an unchecked context, so a stored 258 would
@@ -651,7 +651,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSUser> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase());
+                this.SetConnectionString(this.GetDatabase());
                 command = this.CreateCommand(QueryHelperForSqlServer.ListUser());
                 using (var reader = this.ExecuteReader(command))
                 {
@@ -681,7 +681,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSMasterLite> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.ListBrokerMaster());
                 using (var reader = this.ExecuteReader(command))
                 {
@@ -717,7 +717,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSMasterLite> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.ListPartyMaster());
                 using (var reader = this.ExecuteReader(command))
                 {
@@ -751,7 +751,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSMasterLite> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.ListItemMaster());
                 using (var reader = this.ExecuteReader(command))
                 {
@@ -785,7 +785,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSMasterLite> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.ListCashMaster());
                 using (var reader = this.ExecuteReader(command))
                 {
@@ -819,7 +819,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSMasterLite> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.ListBankMaster());
                 using (var reader = this.ExecuteReader(command))
                 {
@@ -853,7 +853,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSMasterFull> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.ListAccountMaster());
                 using (var reader = this.ExecuteReader(command))
                 {
@@ -911,7 +911,7 @@ namespace Zalviria.Data.Store.Busy
             IList<EDSMasterFull> list = null;
             try
             {
-                this.SetConnectionString(base.GetDatabase((short?)GetFinancialYear()));
+                this.SetConnectionString(this.GetDatabase((short?)GetFinancialYear()));
                 command = this.CreateCommand(QueryHelperForSqlServer.ListItemMaster(this.Company.Version));
                 using (var reader = this.ExecuteReader(command))
                 {

@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Globalization;
 using System.Linq;
@@ -306,7 +307,7 @@ namespace Zalviria.Data.Store.Busy
             innerQuery.Append("      [Tran2] ");
             innerQuery.Append("WHERE");
             // The voucher type is written as its numeric byte value.
-            innerQuery.AppendFormat("     [VchType] = {0} ", (byte)BusyVoucherType.SaleVoucher);
+            innerQuery.AppendFormat("     [VchType] = {0} ", (byte)VoucherType.SaleVoucher);
             innerQuery.AppendFormat(" AND [MasterCode1] = {0} ", itemCode);
 
             if (partyCode > 0)

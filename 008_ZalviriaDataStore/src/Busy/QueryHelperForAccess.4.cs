@@ -685,7 +685,7 @@ namespace Zalviria.Data.Store.Busy
             query2.Append("WHERE");
             // The RecType test always comes first, so this WHERE is never empty. The godown test
             // ends with AND because the date test always follows last.
-            query2.AppendFormat(" T.[RecType] = {0} AND ", (short)Tran2RecType.StockBook);
+            query2.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.StockBook);
             if (godownCode > 0)
             {
                 query2.AppendFormat(" T.[MasterCode2] = {0} AND ", godownCode);
@@ -737,7 +737,7 @@ namespace Zalviria.Data.Store.Busy
             query3.AppendFormat(" ({0}) T2 ", query2);
             query3.Append("       ON T2.[MasterCode1] = M1.[Code] ");
             query3.Append("WHERE");
-            query3.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)DSAccountGroup.Item);
+            query3.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
             // A null or empty list reports every item. Otherwise the longs are joined as 101,102
             // into the IN clause. B21 = 0 applies in both branches.
             if (itemCode != null && itemCode.Count > 0)

@@ -361,7 +361,7 @@ namespace Zalviria.Data.Store.Busy {
             sbReport.Append("WHERE");
             // The voucher type is written into the text as the enum's byte value, so it needs no
             // parameter.
-            sbReport.AppendFormat(" T1.[VchType] = {0} AND ", (byte)Enumerations.DSVoucherType.Sale);
+            sbReport.AppendFormat(" T1.[VchType] = {0} AND ", (byte)Enumerations.VoucherType.Sale);
             sbReport.Append("       (T1.[Date] >= DATEVALUE(@startDate) AND T1.[Date] <= DATEVALUE(@endDate)) ");
             if (accountCode > 0) {
                 // With a single long, string.Join yields just that number, so this IN matches
@@ -407,7 +407,7 @@ namespace Zalviria.Data.Store.Busy {
             sbReport.Append("       [Master1] M2 ");
             sbReport.Append("       ON M2.[Code] = T1.[CM1] ");
             sbReport.Append("WHERE");
-            sbReport.AppendFormat(" T1.[VchType] = {0} AND ", (byte)Enumerations.DSVoucherType.Purchase);
+            sbReport.AppendFormat(" T1.[VchType] = {0} AND ", (byte)Enumerations.VoucherType.Purchase);
             sbReport.Append("       (T1.[Date] >= DATEVALUE(@startDate) AND T1.[Date] <= DATEVALUE(@endDate)) ");
             if (accountCode > 0) {
                 // As in the sale register, this IN holds a single account code.
@@ -615,7 +615,7 @@ namespace Zalviria.Data.Store.Busy {
             sbQuery.Append("WHERE");
             sbQuery.Append("           T2.[VchCode]= @voucherCode");
             // Matches all three item record types from the enum, written in as numbers.
-            sbQuery.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)Enumerations.DSVoucherRecordType.ItemEntry, (short)Enumerations.DSVoucherRecordType.ItemEntryForPurchase, (short)Enumerations.DSVoucherRecordType.ItemEntryForSales);
+            sbQuery.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)Enumerations.RecordType.ItemEntry, (short)Enumerations.RecordType.ItemEntryForPurchase, (short)Enumerations.RecordType.ItemEntryForSales);
             sbQuery.Append("    AND    T2.[MasterCode1]= @itemCode ");
             return sbQuery.ToString();
         }
@@ -637,7 +637,7 @@ namespace Zalviria.Data.Store.Busy {
             sbQuery.Append("WHERE");
             sbQuery.Append("           T2.[VchCode]= @voucherCode");
             sbQuery.Append("    AND    T2.[MasterCode1]= @itemCode ");
-            sbQuery.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)Enumerations.DSVoucherRecordType.ItemEntry, (short)Enumerations.DSVoucherRecordType.ItemEntryForPurchase, (short)Enumerations.DSVoucherRecordType.ItemEntryForSales);
+            sbQuery.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)Enumerations.RecordType.ItemEntry, (short)Enumerations.RecordType.ItemEntryForPurchase, (short)Enumerations.RecordType.ItemEntryForSales);
             return sbQuery.ToString();
         }
         /// <summary>
@@ -693,7 +693,7 @@ namespace Zalviria.Data.Store.Busy {
             sbQuery.Append("       ON T2.[CM2] = MU.[Code] ");
             sbQuery.Append("WHERE");
             sbQuery.Append("           T2.[VchCode]= @voucherCode ");
-            sbQuery.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)Enumerations.DSVoucherRecordType.ItemEntry, (short)Enumerations.DSVoucherRecordType.ItemEntryForPurchase, (short)Enumerations.DSVoucherRecordType.ItemEntryForSales);
+            sbQuery.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)Enumerations.RecordType.ItemEntry, (short)Enumerations.RecordType.ItemEntryForPurchase, (short)Enumerations.RecordType.ItemEntryForSales);
             // Only SrNo values from 1 to 1000 inclusive are read; lines numbered outside that
             // range are left out.
             sbQuery.Append("      AND  T2.[SrNo] >= 1 And T2.[SrNo] <= 1000 ");

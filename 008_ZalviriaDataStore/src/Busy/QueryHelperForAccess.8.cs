@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +32,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append(" ) ");
             queryBuilder.Append("WHERE");
             queryBuilder.Append("       Tr3.[Method] = 1 AND ");
-            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1200)) AND ", (Byte)VoucherTypes.SaleOrder);
+            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1200)) AND ", (Byte)VoucherType.SaleOrder);
             queryBuilder.Append("      Tr3.[Date] <= DATEVALUE(@date) AND ");
             queryBuilder.Append("      Tr3.[RECTYPE] = 4 AND ");
             queryBuilder.Append("      T3.[Date] <= DATEVALUE(@date)  ");
@@ -120,7 +121,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Master1] ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterTypes.AccountGroup);
+            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterType.AccountGroup);
             queryBuilder.Append(" ORDER BY NAME ");
 
             return queryBuilder.ToString();
@@ -140,7 +141,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Master1] ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterTypes.MaterialCentre);
+            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterType.MaterialCentre);
             queryBuilder.Append("       AND [DeactiveMaster] = 0  ");
 
             return queryBuilder.ToString();
@@ -157,7 +158,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Master1] ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterTypes.AccountGroup);
+            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterType.AccountGroup);
             queryBuilder.AppendFormat(" AND [ParentGrp] = {0} ", code);
             queryBuilder.Append(" ORDER BY NAME ");
 
@@ -187,7 +188,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       ON M.[MasterCode] = M1.[Code] ");
             queryBuilder.Append(" ) ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" M1.[Mastertype] = {0} ", (Byte)MasterTypes.Account);
+            queryBuilder.AppendFormat(" M1.[Mastertype] = {0} ", (Byte)MasterType.Account);
 
             if (codes != "0")
             {
@@ -217,7 +218,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       ON M.[MasterCode] = M1.[Code] ");
             queryBuilder.Append(" ) ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" M1.[Mastertype] = {0} ", (Byte)MasterTypes.Account);
+            queryBuilder.AppendFormat(" M1.[Mastertype] = {0} ", (Byte)MasterType.Account);
             return queryBuilder.ToString();
         }
 
@@ -267,7 +268,7 @@ namespace Zalviria.Data.Store.Busy
             innerQueryBuilder.AppendFormat(" [Master1] MCo ");
             innerQueryBuilder.Append("       ON Ma.[CountryCodeLong] = MCo.[Code] ");
             innerQueryBuilder.Append("WHERE");
-            innerQueryBuilder.AppendFormat(" M1.[Mastertype] = {0} ", (Byte)MasterTypes.Account);
+            innerQueryBuilder.AppendFormat(" M1.[Mastertype] = {0} ", (Byte)MasterType.Account);
             innerQueryBuilder.Append("         AND M1.[DeactiveMaster] = 0 ");
             innerQueryBuilder.AppendFormat("   AND M1.[ParentGrp] IN ({0}) ", String.Join<Int64>(",", codes));
 
@@ -310,7 +311,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Master1] ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" [Mastertype] = {0}  ", (Byte)MasterTypes.Item);
+            queryBuilder.AppendFormat(" [Mastertype] = {0}  ", (Byte)MasterType.Item);
             queryBuilder.Append(" ORDER BY NAME ");
 
             return queryBuilder.ToString();
@@ -331,7 +332,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Master1] ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" [Mastertype] = {0}  ", (Byte)MasterTypes.ItemGroup);
+            queryBuilder.AppendFormat(" [Mastertype] = {0}  ", (Byte)MasterType.ItemGroup);
             queryBuilder.Append(" ORDER BY NAME ");
 
             return queryBuilder.ToString();
@@ -348,7 +349,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Master1] ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterTypes.ItemGroup);
+            queryBuilder.AppendFormat(" [Mastertype] = {0} ", (Byte)MasterType.ItemGroup);
             queryBuilder.AppendFormat(" AND [ParentGrp] = {0} ", code);
             queryBuilder.Append(" ORDER BY NAME ");
 
@@ -445,7 +446,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("    [MasterAddressInfo] MA ON ");
             queryBuilder.Append(" M1.[Code] = MA.[MasterCode]");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat("      M1.[MasterType] = {0} AND M1.[Code] IN ({1}) ", (Byte)MasterTypes.Item, String.Join<Int64>(",", itemCodes));
+            queryBuilder.AppendFormat("      M1.[MasterType] = {0} AND M1.[Code] IN ({1}) ", (Byte)MasterType.Item, String.Join<Int64>(",", itemCodes));
             queryBuilder.AppendFormat("  AND MA.[{0}] <> '' ", BracketName(optinalFieldName));
             return queryBuilder.ToString();
         }

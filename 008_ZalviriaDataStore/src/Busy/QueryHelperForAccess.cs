@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System.Text;
 
 namespace Zalviria.Data.Store.Busy
@@ -897,8 +898,8 @@ namespace Zalviria.Data.Store.Busy
             helpEntitySubQuery.Append("       [Help1] ");
             helpEntitySubQuery.Append("WHERE");
             // Only customer help entries are taken, so [SubType] in the result always holds the
-            // HelpEntity.Customer value.
-            helpEntitySubQuery.AppendFormat(" [RecType] = {0} ",(short)HelpEntity.Customer);
+            // HelpRecordType.Customer value.
+            helpEntitySubQuery.AppendFormat(" [RecType] = {0} ",(short)HelpRecordType.Customer);
 
             var sqlQuery = new StringBuilder();
 

@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Text;
 
@@ -344,7 +345,7 @@ namespace Zalviria.Data.Store.Busy
             RunningBalanceQuery.Append("FROM");
             RunningBalanceQuery.Append("       [TRAN2] T ");
             RunningBalanceQuery.Append("WHERE");
-            RunningBalanceQuery.AppendFormat(" T.[RecType] = {0} ", (short)Tran2.Ledger);
+            RunningBalanceQuery.AppendFormat(" T.[RecType] = {0} ", (short)RecordType.Ledger);
             RunningBalanceQuery.Append("GROUP BY");
             RunningBalanceQuery.Append("       T.[MasterCode1] ");
 
@@ -359,7 +360,7 @@ namespace Zalviria.Data.Store.Busy
             HelpSecurityQuery.Append("FROM");
             HelpSecurityQuery.Append("       [Help1] ");
             HelpSecurityQuery.Append("WHERE");
-            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)RecordType.User);
+            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)HelpRecordType.User);
 
             StringBuilder ___sqlFormat = new StringBuilder();
             ___sqlFormat.Append("SELECT");
@@ -424,7 +425,7 @@ namespace Zalviria.Data.Store.Busy
             RunningStockQuery.Append("FROM");
             RunningStockQuery.Append("       [TRAN2] T ");
             RunningStockQuery.Append("WHERE");
-            RunningStockQuery.AppendFormat(" T.[RecType] = {0} ", (short)Tran2.Stock);
+            RunningStockQuery.AppendFormat(" T.[RecType] = {0} ", (short)RecordType.Stock);
             RunningStockQuery.Append("GROUP BY");
             RunningStockQuery.Append("       T.[MasterCode1] ");
 
@@ -503,7 +504,7 @@ namespace Zalviria.Data.Store.Busy
             ___sqlFormat.Append("       [Master1] as M  ");
             ___sqlFormat.Append("       ON M.[Code] = C.[L1] ");
             ___sqlFormat.Append("WHERE");
-            ___sqlFormat.AppendFormat(" C.[RecType] = {0} ", (byte)RecordType.Countainer);
+            ___sqlFormat.AppendFormat(" C.[RecType] = {0} ", (byte)ConfigRecordType.Countainer);
             return ___sqlFormat.ToString();
         }
 
@@ -533,7 +534,7 @@ namespace Zalviria.Data.Store.Busy
             ___sqlFormat.Append("WHERE");
             ___sqlFormat.Append("       [VchType] IN ");
             ___sqlFormat.AppendFormat(" ( ");
-            ___sqlFormat.AppendFormat("        {0} ", (byte)Vch.ItemPriceList);
+            ___sqlFormat.AppendFormat("        {0} ", (byte)VoucherType.ItemPriceList);
             ___sqlFormat.AppendFormat(" ) ");
             return ___sqlFormat.ToString();
         }
@@ -552,7 +553,7 @@ namespace Zalviria.Data.Store.Busy
             HelpSecurityQuery.Append("FROM");
             HelpSecurityQuery.Append("       [Help1] ");
             HelpSecurityQuery.Append("WHERE");
-            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)RecordType.User);
+            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)HelpRecordType.User);
 
 
             StringBuilder ___sqlFormat = new StringBuilder();
@@ -582,7 +583,7 @@ namespace Zalviria.Data.Store.Busy
             HelpSecurityQuery.Append("FROM");
             HelpSecurityQuery.Append("       [Help1] ");
             HelpSecurityQuery.Append("WHERE");
-            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)RecordType.User);
+            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)HelpRecordType.User);
 
 
             StringBuilder ___sqlFormat = new StringBuilder();
@@ -616,7 +617,7 @@ namespace Zalviria.Data.Store.Busy
             HelpSecurityQuery.Append("FROM");
             HelpSecurityQuery.Append("       [Help1] ");
             HelpSecurityQuery.Append("WHERE");
-            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)RecordType.Item);
+            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)HelpRecordType.Item);
 
 
             StringBuilder ___sqlFormat = new StringBuilder();
@@ -645,7 +646,7 @@ namespace Zalviria.Data.Store.Busy
             HelpSecurityQuery.Append("FROM");
             HelpSecurityQuery.Append("       [Help1] ");
             HelpSecurityQuery.Append("WHERE");
-            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)RecordType.Item);
+            HelpSecurityQuery.AppendFormat(" [RecType] = {0} ", (short)HelpRecordType.Item);
 
 
             StringBuilder ___sqlFormat = new StringBuilder();
@@ -822,7 +823,7 @@ namespace Zalviria.Data.Store.Busy
             ___sqlFormat.Append("       ON M1.[Code] = T2.[MasterCode1] ");
             ___sqlFormat.Append("WHERE");
             ___sqlFormat.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
-            ___sqlFormat.AppendFormat(" T2.[RecType] = {0} AND ", (short)Tran2.Stock);
+            ___sqlFormat.AppendFormat(" T2.[RecType] = {0} AND ", (short)RecordType.Stock);
             ___sqlFormat.Append("       T2.[MasterCode2] = @godownCode AND ");
             ___sqlFormat.Append("       T2.[MasterCode1] = @code AND ");
             ___sqlFormat.Append("       T2.[Date] <= @date ");
@@ -860,7 +861,7 @@ namespace Zalviria.Data.Store.Busy
             ___sqlFormat.Append("       ON M1.[Code] = T2.[MasterCode1] ");
             ___sqlFormat.Append("WHERE");
             ___sqlFormat.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
-            ___sqlFormat.AppendFormat(" T2.[RecType] = {0} AND ", (short)Tran2.Stock);
+            ___sqlFormat.AppendFormat(" T2.[RecType] = {0} AND ", (short)RecordType.Stock);
             ___sqlFormat.Append("       T2.[MasterCode2] = @godownCode AND ");
             ___sqlFormat.Append("       T2.[MasterCode1] = @code AND ");
             ___sqlFormat.Append("       T2.[Date] <= @date ");
@@ -891,7 +892,7 @@ namespace Zalviria.Data.Store.Busy
             ___sqlFormat.Append("       ON M1.[Code] = T2.[MasterCode1] ");
             ___sqlFormat.Append("WHERE");
             ___sqlFormat.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Account);
-            ___sqlFormat.AppendFormat(" T2.[RecType] = {0} AND ", (short)Tran2.Ledger);
+            ___sqlFormat.AppendFormat(" T2.[RecType] = {0} AND ", (short)RecordType.Ledger);
             ___sqlFormat.Append("       T2.[MasterCode1] = @code AND ");
             ___sqlFormat.Append("       T2.[Date] <= @date ");
             ___sqlFormat.Append(" UNION ALL ");

@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System;
 
 using System.Text;
@@ -102,7 +103,7 @@ namespace Zalviria.Data.Store.Busy
             builder.Append("       [Master1] M1 ");
             builder.Append("       ON M1.[Code] = T2.[MasterCode1] ");
             builder.Append("WHERE");
-            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)Master1.MasterTypes.Item);
+            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
             // Only Tran2 rows with RecType 2 count toward stock. The Tran4 branch has no RecType
             // filter.
             builder.AppendFormat(" T2.[RecType] = {0} AND ", 2);
@@ -123,7 +124,7 @@ namespace Zalviria.Data.Store.Busy
             builder.Append("       [Master1] M1 ");
             builder.Append("       ON M1.[Code] = T4.[MasterCode1] ");
             builder.Append("WHERE");
-            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)Master1.MasterTypes.Item);
+            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
             if (godownCode > 0)
             {
                 builder.Append("       T4.[MasterCode2] = @godownCode AND ");
@@ -785,8 +786,8 @@ namespace Zalviria.Data.Store.Busy
             builder.Append("       [Master1] M1 ");
             builder.Append("       ON M1.[Code] = T2.[MasterCode1] ");
             builder.Append("WHERE");
-            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)Master1.MasterTypes.Ledger);
-            builder.AppendFormat(" T2.[RecType] = {0} AND ", (short)Tran2.RecordTypes.Normal);
+            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Ledger);
+            builder.AppendFormat(" T2.[RecType] = {0} AND ", (short)RecordType.Normal);
             builder.Append("       T2.[MasterCode1] = @code AND ");
             builder.Append("       T2.[Date] <= @date ");
             builder.Append(" UNION ALL ");
@@ -798,7 +799,7 @@ namespace Zalviria.Data.Store.Busy
             builder.Append("       [Master1] M1 ");
             builder.Append("       ON M1.[Code] = F1.[MasterCode] ");
             builder.Append("WHERE");
-            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)Master1.MasterTypes.Ledger);
+            builder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Ledger);
             builder.Append("       F1.[MasterCode] = @code ");
             return builder.ToString();
         }

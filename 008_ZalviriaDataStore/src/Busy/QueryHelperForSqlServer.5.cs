@@ -68,8 +68,8 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       [MasterCode2] = @accountCode AND ");
             queryBuilder.Append("       (");
             queryBuilder.Append("              ([VchType] = 1 AND [VCHCODE] = -1200) OR ");
-            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1200) OR ", (Byte)VcType.SaleOrder);
-            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VcType.SaleOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1200) OR ", (Byte)VoucherType.SaleOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VoucherType.SaleOrder);
             queryBuilder.Append("       ) AND ");
             // Each status fragment also closes the IN subquery with its own extra parenthesis, so
             // a new status must add both the condition and that parenthesis.
@@ -98,8 +98,8 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       [MasterCode2] = @accountCode AND ");
             queryBuilder.Append("       (");
             queryBuilder.Append("              ([VchType] = 1 AND [VCHCODE] = -1200) OR ");
-            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1200) OR ", (Byte)VcType.SaleOrder);
-            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VcType.SaleOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1200) OR ", (Byte)VoucherType.SaleOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VoucherType.SaleOrder);
             queryBuilder.Append("       ) AND ");
             // Unlike the inner fragments, these add no closing parenthesis, because this WHERE
             // clause is not nested.
@@ -176,7 +176,7 @@ namespace Zalviria.Data.Store.Busy
             }
             // This fragment closes the scalar subquery and names its column, so it must remain the
             // last part appended to that subquery.
-            queryBuilder.AppendFormat(" (Tr5.[VCHTYPE]={0} or (Tr5.vchtype=1 and Tr5.vchcode=-1200)) ) as [PendingAmount] ", (Byte)VcType.SaleOrder);
+            queryBuilder.AppendFormat(" (Tr5.[VCHTYPE]={0} or (Tr5.vchtype=1 and Tr5.vchcode=-1200)) ) as [PendingAmount] ", (Byte)VoucherType.SaleOrder);
 
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Tran3] T3 ");
@@ -190,7 +190,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       ON M1.[CODE]=T3.[MasterCode2] ");
             queryBuilder.Append("WHERE");
             queryBuilder.Append("       Tr3.[Method] = 1 AND ");
-            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1200)) AND ", (Byte)VcType.SaleOrder);
+            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1200)) AND ", (Byte)VoucherType.SaleOrder);
             // Each status fragment ends with AND because the RecType condition that follows
             // completes the clause.
             switch (orderStatus)
@@ -264,8 +264,8 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       [MasterCode2] = @accountCode AND ");
             queryBuilder.Append("       (");
             queryBuilder.Append("              ([VchType] = 1 AND [VCHCODE] = -1100) OR ");
-            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1100) OR ", (Byte)VcType.PurchaseOrder);
-            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VcType.PurchaseOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1100) OR ", (Byte)VoucherType.PurchaseOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VoucherType.PurchaseOrder);
             queryBuilder.Append("       ) AND ");
             // As in the sale version, each status fragment closes the IN subquery with its own
             // extra parenthesis.
@@ -288,8 +288,8 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       [MasterCode2] = @accountCode AND ");
             queryBuilder.Append("       (");
             queryBuilder.Append("              ([VchType] = 1 AND [VCHCODE] = -1100) OR ");
-            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1100) OR ", (Byte)VcType.PurchaseOrder);
-            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VcType.PurchaseOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0} AND [VCHCODE] = -1100) OR ", (Byte)VoucherType.PurchaseOrder);
+            queryBuilder.AppendFormat("        ([VchType] = {0})", (Byte)VoucherType.PurchaseOrder);
             queryBuilder.Append("       ) AND ");
             switch (orderStatus)
             {
@@ -365,7 +365,7 @@ namespace Zalviria.Data.Store.Busy
                     break;
             }
 
-            queryBuilder.AppendFormat(" (Tr5.[VCHTYPE]={0} or (Tr5.vchtype=1 and Tr5.vchcode=-1100)) ) as [PendingAmount] ", (Byte)VcType.PurchaseOrder);
+            queryBuilder.AppendFormat(" (Tr5.[VCHTYPE]={0} or (Tr5.vchtype=1 and Tr5.vchcode=-1100)) ) as [PendingAmount] ", (Byte)VoucherType.PurchaseOrder);
 
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Tran3] T3 ");
@@ -377,7 +377,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("       ON M1.[CODE]=T3.[MasterCode2] ");
             queryBuilder.Append("WHERE");
             queryBuilder.Append("       Tr3.[Method] = 1 AND ");
-            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1100)) AND ", (Byte)VcType.PurchaseOrder);
+            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1100)) AND ", (Byte)VoucherType.PurchaseOrder);
 
             switch (orderStatus)
             {

@@ -158,7 +158,7 @@ namespace Zalviria.Data.Store.Busy
             sb.Append("WHERE");
             // The voucher type is written as the enum's byte value, so changing that enum's
             // numbering changes which vouchers match.
-            sb.AppendFormat(" T1.[VchType] = {0} AND ", (byte)VchTypeStore.Sale);
+            sb.AppendFormat(" T1.[VchType] = {0} AND ", (byte)VoucherType.Sale);
             sb.Append("       (T1.[Date] >= @startDate AND T1.[Date] <= @endDate) ");
             if (accountCode > 0)
             {
@@ -208,7 +208,7 @@ namespace Zalviria.Data.Store.Busy
             sb.Append("       ON M2.[Code] = T1.[CM1] ");
             sb.Append("WHERE");
             // The enum's byte value is written into the text, as in the sale register.
-            sb.AppendFormat(" T1.[VchType] = {0} AND ", (byte)VchTypeStore.Purc);
+            sb.AppendFormat(" T1.[VchType] = {0} AND ", (byte)VoucherType.Purchase);
             sb.Append("       (T1.[Date] >= @startDate AND T1.[Date] <= @endDate) ");
             if (accountCode > 0)
             {
@@ -412,7 +412,7 @@ namespace Zalviria.Data.Store.Busy
             sb.Append("           T2.[VchCode]= @voucherCode");
             // Normal, Challan and Bill lines all count. The enum values are written as short
             // numbers.
-            sb.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)VchRecTypeStore.Normal, (short)VchRecTypeStore.Challan, (short)VchRecTypeStore.Bill);
+            sb.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)RecordType.Normal, (short)RecordType.Challan, (short)RecordType.Bill);
             sb.Append("    AND    T2.[MasterCode1]= @itemCode ");
             return sb.ToString();
         }
@@ -433,7 +433,7 @@ namespace Zalviria.Data.Store.Busy
             sb.Append("WHERE");
             sb.Append("           T2.[VchCode]= @voucherCode");
             sb.Append("    AND    T2.[MasterCode1]= @itemCode ");
-            sb.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)VchRecTypeStore.Normal, (short)VchRecTypeStore.Challan, (short)VchRecTypeStore.Bill);
+            sb.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)RecordType.Normal, (short)RecordType.Challan, (short)RecordType.Bill);
             return sb.ToString();
         }
         #endregion
@@ -511,7 +511,7 @@ namespace Zalviria.Data.Store.Busy
             sb.Append("       ON T2.[CM2] = MU.[Code] ");
             sb.Append("WHERE");
             sb.Append("          T2.[VchCode]= @voucherCode ");
-            sb.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)VchRecTypeStore.Normal, (short)VchRecTypeStore.Challan, (short)VchRecTypeStore.Bill);
+            sb.AppendFormat("     AND T2.[Rectype] IN ({0},{1},{2}) ", (short)RecordType.Normal, (short)RecordType.Challan, (short)RecordType.Bill);
             sb.Append("      AND T2.[SrNo] >= 1 And T2.[SrNo] <= 1000 ");
             sb.Append("ORDER BY");
             sb.Append("       T2.[SrNo] ");
@@ -618,7 +618,7 @@ namespace Zalviria.Data.Store.Busy
             sb0.AppendFormat(" ON MU.[Code] = M1.[CM{0}] ", unitType == DSUnitType.Alt ? "2" : "1");
             sb0.Append("WHERE");
             sb0.AppendFormat(" M1.[Code] = {0} AND ", itemCode);
-            sb0.AppendFormat(" M1.[MasterType] = {0}  ", (byte)MasterTypeStore.StockItem);
+            sb0.AppendFormat(" M1.[MasterType] = {0}  ", (byte)MasterType.StockItem);
 
             // TRAN4 STOCK OPENING
             StringBuilder sb1 = new StringBuilder();
@@ -644,7 +644,7 @@ namespace Zalviria.Data.Store.Busy
             sb2.Append("FROM");
             sb2.Append("       [TRAN2] T ");
             sb2.Append("WHERE");
-            sb2.AppendFormat(" T.[RecType] = {0} AND ", (Int16)VchRecTypeStore.Item);
+            sb2.AppendFormat(" T.[RecType] = {0} AND ", (Int16)RecordType.Item);
             // The text has no format placeholders, so this behaves like Append. Adding a brace
             // here would make AppendFormat throw a FormatException.
             sb2.AppendFormat(" T.[Date] <= @statusDate AND ", new object[] { });
@@ -678,7 +678,7 @@ namespace Zalviria.Data.Store.Busy
             // totals to line up.
             sb3.Append("       ON T2.[MasterCode2] = M1.[Code] ");
             sb3.Append("WHERE");
-            sb3.AppendFormat(" M1.[MasterType] = {0}  ", (byte)MasterTypeStore.Godown);
+            sb3.AppendFormat(" M1.[MasterType] = {0}  ", (byte)MasterType.Godown);
 
             // The inner query is wrapped so WHERE can use the ClosingStock alias. SQL Server does
             // not allow a select-list alias in the WHERE of the same SELECT.

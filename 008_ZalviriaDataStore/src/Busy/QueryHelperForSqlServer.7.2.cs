@@ -4,7 +4,7 @@ namespace Zalviria.Data.Store.Busy
     using System.Collections.Generic;
     using System.Globalization;
     using System.Text;
-    using BDbe = Tally.DataBasicEnum;
+    using BDbe = Zalviria.Data.Store.Enumerations;
 
     internal partial class QueryHelperForSqlServer
     {
@@ -87,7 +87,7 @@ namespace Zalviria.Data.Store.Busy
             query.Append("      MasterCode1) as S1 ");
             query.Append("      ON (S1.Mastercode1 = M.Code) ");
             query.Append("WHERE");
-            query.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)BDbe.AddressListType.Party);
+            query.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)BDbe.HelpRecordType.Party);
             query.AppendFormat(" M.[MasterType] = {0} ", (byte)BDbe.MasterType.Account);
             query.Append("       ) D ");
             query.Append("WHERE");
@@ -131,7 +131,7 @@ namespace Zalviria.Data.Store.Busy
             query.Append("      MasterCode1) as S1 ");
             query.Append("      ON (S1.Mastercode1 = M.Code) ");
             query.Append("WHERE");
-            query.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)BDbe.AddressListType.Party);
+            query.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)BDbe.HelpRecordType.Party);
             query.AppendFormat(" M.[MasterType] = {0} ", (byte)BDbe.MasterType.Account);
             query.Append("       ) D ");
             query.Append("WHERE");
@@ -323,7 +323,7 @@ namespace Zalviria.Data.Store.Busy
             query.Append("       ON M1.[CODE]=T3.[MasterCode2] ");
             query.Append("WHERE");
             query.Append("       Tr3.[Method] = 1 AND ");
-            query.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1100)) AND ", (byte)BDbe.VchType.PurchaseOrder);
+            query.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1100)) AND ", (byte)BDbe.VoucherType.PurchaseOrder);
             query.Append("      Tr3.[Date] <= @date AND ");
             query.Append("      Tr3.[RECTYPE] = 4 AND ");
             query.Append("      T3.[Date] <= @date  ");
@@ -355,7 +355,7 @@ namespace Zalviria.Data.Store.Busy
             query.Append("       ON M1.[CODE]=T3.[MasterCode2] ");
             query.Append("WHERE");
             query.Append("       Tr3.[Method] = 1 AND ");
-            query.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1200)) AND ", (byte)BDbe.VchType.SaleOrder);
+            query.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1200)) AND ", (byte)BDbe.VoucherType.SaleOrder);
             query.Append("      Tr3.[Date] <= @date AND ");
             query.Append("      Tr3.[RECTYPE] = 4 AND ");
             query.Append("      T3.[Date] <= @date  ");

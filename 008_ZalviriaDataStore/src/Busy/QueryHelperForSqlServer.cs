@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Text;
 
@@ -651,19 +652,19 @@ namespace Zalviria.Data.Store.Busy
             // Each report kind is written into the text as its byte number. The last entry,
             // OrderStatus, has no trailing comma, so a new entry goes before it or brings its own
             // comma.
-            query.AppendFormat("        {0}, ", (byte)RepReport.Slip);
-            query.AppendFormat("        {0}, ", (byte)RepReport.Voucher);
-            query.AppendFormat("        {0}, ", (byte)RepReport.QuotationOrder);
-            query.AppendFormat("        {0}, ", (byte)RepReport.InwardOutwardChallan);
-            query.AppendFormat("        {0}, ", (byte)RepReport.CCInvoice);
-            query.AppendFormat("        {0}, ", (byte)RepReport.SalesDebitCreditNote);
-            query.AppendFormat("        {0}, ", (byte)RepReport.BankPaymentSlip);
-            query.AppendFormat("        {0}, ", (byte)RepReport.BillAgainstRef);
-            query.AppendFormat("        {0}, ", (byte)RepReport.TrialBalance);
-            query.AppendFormat("        {0}, ", (byte)RepReport.Ledger);
-            query.AppendFormat("        {0}, ", (byte)RepReport.Inventory);
-            query.AppendFormat("        {0}, ", (byte)RepReport.DayBook);
-            query.AppendFormat("        {0} ", (byte)RepReport.OrderStatus);
+            query.AppendFormat("        {0}, ", (byte)RepID.Slip);
+            query.AppendFormat("        {0}, ", (byte)RepID.Voucher);
+            query.AppendFormat("        {0}, ", (byte)RepID.QuotationOrder);
+            query.AppendFormat("        {0}, ", (byte)RepID.InwardOutwardChallan);
+            query.AppendFormat("        {0}, ", (byte)RepID.CCInvoice);
+            query.AppendFormat("        {0}, ", (byte)RepID.SalesDebitCreditNote);
+            query.AppendFormat("        {0}, ", (byte)RepID.BankPaymentSlip);
+            query.AppendFormat("        {0}, ", (byte)RepID.BillAgainstRef);
+            query.AppendFormat("        {0}, ", (byte)RepID.TrialBalance);
+            query.AppendFormat("        {0}, ", (byte)RepID.Ledger);
+            query.AppendFormat("        {0}, ", (byte)RepID.Inventory);
+            query.AppendFormat("        {0}, ", (byte)RepID.DayBook);
+            query.AppendFormat("        {0} ", (byte)RepID.OrderStatus);
             query.AppendFormat(" ) ");
             return query.ToString();
         }
@@ -685,19 +686,19 @@ namespace Zalviria.Data.Store.Busy
             query.Append("       [I12] =1 AND ");
             query.Append("       [RepID] IN ");
             query.AppendFormat(" ( ");
-            query.AppendFormat("        {0}, ", (byte)RepReport.Slip);
-            query.AppendFormat("        {0}, ", (byte)RepReport.Voucher);
-            query.AppendFormat("        {0}, ", (byte)RepReport.QuotationOrder);
-            query.AppendFormat("        {0}, ", (byte)RepReport.InwardOutwardChallan);
-            query.AppendFormat("        {0}, ", (byte)RepReport.CCInvoice);
-            query.AppendFormat("        {0}, ", (byte)RepReport.SalesDebitCreditNote);
-            query.AppendFormat("        {0}, ", (byte)RepReport.BankPaymentSlip);
-            query.AppendFormat("        {0}, ", (byte)RepReport.BillAgainstRef);
-            query.AppendFormat("        {0}, ", (byte)RepReport.TrialBalance);
-            query.AppendFormat("        {0}, ", (byte)RepReport.Ledger);
-            query.AppendFormat("        {0}, ", (byte)RepReport.Inventory);
-            query.AppendFormat("        {0}, ", (byte)RepReport.DayBook);
-            query.AppendFormat("        {0} ", (byte)RepReport.OrderStatus);
+            query.AppendFormat("        {0}, ", (byte)RepID.Slip);
+            query.AppendFormat("        {0}, ", (byte)RepID.Voucher);
+            query.AppendFormat("        {0}, ", (byte)RepID.QuotationOrder);
+            query.AppendFormat("        {0}, ", (byte)RepID.InwardOutwardChallan);
+            query.AppendFormat("        {0}, ", (byte)RepID.CCInvoice);
+            query.AppendFormat("        {0}, ", (byte)RepID.SalesDebitCreditNote);
+            query.AppendFormat("        {0}, ", (byte)RepID.BankPaymentSlip);
+            query.AppendFormat("        {0}, ", (byte)RepID.BillAgainstRef);
+            query.AppendFormat("        {0}, ", (byte)RepID.TrialBalance);
+            query.AppendFormat("        {0}, ", (byte)RepID.Ledger);
+            query.AppendFormat("        {0}, ", (byte)RepID.Inventory);
+            query.AppendFormat("        {0}, ", (byte)RepID.DayBook);
+            query.AppendFormat("        {0} ", (byte)RepID.OrderStatus);
             query.AppendFormat(" ) ");
             return query.ToString();
         }
@@ -803,7 +804,7 @@ namespace Zalviria.Data.Store.Busy
             query.Append("WHERE");
             // The item master type is written inline as its byte number. Only @itemCode is left
             // for the caller to bind.
-            query.AppendFormat(" [MasterType] = {0} AND ", (byte)BusyMasterCode.Item);
+            query.AppendFormat(" [MasterType] = {0} AND ", (byte)MasterType.Item);
             query.Append("       [Code] = @itemCode ");
 
             return query.ToString();
@@ -868,7 +869,7 @@ namespace Zalviria.Data.Store.Busy
             query.AppendFormat("     [I1] = {0} ", voucherType);
             // The master type is written inline, so only rows of the voucher master type come
             // back.
-            query.AppendFormat(" AND [MasterType] = {0} ", (byte)BusyMasterCode.Voucher);
+            query.AppendFormat(" AND [MasterType] = {0} ", (byte)MasterType.Series);
 
             return query.ToString();
         }
@@ -905,9 +906,9 @@ namespace Zalviria.Data.Store.Busy
             query.Append("WHERE");
             query.Append("       M1.[BlockedMaster] = 0 AND ");
             query.Append("       M1.[DeactiveMaster] = 0 AND ");
-            // Keeps only masters of type BusyMasterCode.Division that are neither blocked nor
+            // Keeps only masters of type MasterType.Division that are neither blocked nor
             // deactivated, sorted by name.
-            query.AppendFormat(" M1.[MasterType] = {0} ", (byte)BusyMasterCode.Division);
+            query.AppendFormat(" M1.[MasterType] = {0} ", (byte)MasterType.Division);
             query.Append("ORDER BY");
             query.Append("       M1.[Name] ");
             return query.ToString();

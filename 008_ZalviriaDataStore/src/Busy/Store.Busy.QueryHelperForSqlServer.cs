@@ -612,7 +612,7 @@ namespace Zalviria.Data.Store.Busy
             runningStockSubQuery.Append("WHERE");
             // The enum is cast to its numeric type before formatting, because formatting the enum
             // itself would write its member name into the SQL.
-            runningStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.Item);
+            runningStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
 
             if (godownCode > 0)
             {
@@ -661,7 +661,7 @@ namespace Zalviria.Data.Store.Busy
             mainQuery.AppendFormat(" ({0}) T2 ", runningStockSubQuery);
             mainQuery.Append("       ON T2.[MasterCode1] = M1.[Code] ");
             mainQuery.Append("WHERE");
-            mainQuery.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)DSMasterType.Item);
+            mainQuery.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
 
             // A null or empty list means no item filter. The codes are longs, so String.Join
             // yields an unquoted list such as "5,9,14".
@@ -737,7 +737,7 @@ namespace Zalviria.Data.Store.Busy
             yearRunningStockSubQuery.Append("FROM");
             yearRunningStockSubQuery.Append("       [TRAN2] T ");
             yearRunningStockSubQuery.Append("WHERE");
-            yearRunningStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.Item);
+            yearRunningStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
 
             if (godownCode > 0)
             {
@@ -761,7 +761,7 @@ namespace Zalviria.Data.Store.Busy
             // Zero quantities fall on the incoming side. They add nothing to the total, but they
             // turn a NULL [IncomingStock] into 0.
             incomingStockSubQuery.AppendFormat(" T.[Value{0}] >= 0 AND ", (unitType == DSUnitType.Alt) ? 2 : 1);
-            incomingStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.Item);
+            incomingStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
 
             if (godownCode > 0)
             {
@@ -783,7 +783,7 @@ namespace Zalviria.Data.Store.Busy
             // The strict inequality keeps this set disjoint from the incoming one, so no movement
             // is counted twice.
             outgoingStockSubQuery.AppendFormat(" T.[Value{0}] < 0 AND ", (unitType == DSUnitType.Alt) ? 2 : 1);
-            outgoingStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.Item);
+            outgoingStockSubQuery.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
 
             if (godownCode > 0)
             {
@@ -836,7 +836,7 @@ namespace Zalviria.Data.Store.Busy
             mainQuery.AppendFormat(" ({0}) T2O ", outgoingStockSubQuery);
             mainQuery.Append("       ON T2O.[MasterCode1] = M1.[Code] ");
             mainQuery.Append("WHERE");
-            mainQuery.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)DSMasterType.Item);
+            mainQuery.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
 
             if (itemCode != null && itemCode.Count > 0)
             {
@@ -893,7 +893,7 @@ namespace Zalviria.Data.Store.Busy
             sb.Append("FROM");
             sb.Append("       [TRAN2] ");
             sb.Append("WHERE");
-            sb.AppendFormat(" [RecType] = {0} AND ", (short)DSRecordType.Item);
+            sb.AppendFormat(" [RecType] = {0} AND ", (short)RecordType.Item);
             sb.Append("       [MasterCode2] = @godownCode AND ");
             sb.Append("       [MasterCode1] = @itemCode AND ");
             sb.Append("       ([Date] >= @startDate AND [Date] <= @endDate) ");

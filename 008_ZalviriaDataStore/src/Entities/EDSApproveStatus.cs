@@ -5,11 +5,11 @@ namespace Zalviria.Data.Store.Entities
     /// <summary>
     /// One approval action record: the user who took it, when, and the outcome.
     /// </summary>
-    public class EDSApproveStatus
+    public class EDSApprovalInfo
     {
         #region "Constructor"
 
-        public EDSApproveStatus()
+        public EDSApprovalInfo()
         {
         }
 
@@ -66,10 +66,26 @@ namespace Zalviria.Data.Store.Entities
 
         private string _UserName;
 
-        public string UserName
+        public string Username
         {
             get { return _UserName; }
             set { _UserName = value; }
+        }
+
+        private string _Device;
+
+        public string Device
+        {
+            get { return _Device; }
+            set { _Device = value; }
+        }
+
+        private string _Remarks;
+
+        public string Remarks
+        {
+            get { return _Remarks; }
+            set { _Remarks = value; }
         }
 
         #endregion "Properties"

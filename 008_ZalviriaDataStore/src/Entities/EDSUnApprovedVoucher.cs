@@ -7,10 +7,10 @@ namespace Zalviria.Data.Store.Entities
     /// Groups unapproved masters for one company over a date range. Nothing checks that FromDate is
     /// not later than ToDate.
     /// </summary>
-    public class EDSUnApprovedMaster
+    public class EDSUnapprovedMaster
     {
         #region Constructor
-        public EDSUnApprovedMaster()
+        public EDSUnapprovedMaster()
         {
 
         }
@@ -54,10 +54,10 @@ namespace Zalviria.Data.Store.Entities
     /// <summary>
     /// Container to contain unapproved vouchers
     /// </summary>
-    public class EDSUnApprovedVoucher
+    public class EDSUnapprovedVoucher
     {
         #region Constructor
-        public EDSUnApprovedVoucher()
+        public EDSUnapprovedVoucher()
         {
 
         }

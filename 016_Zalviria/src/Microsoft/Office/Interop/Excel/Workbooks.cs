@@ -25,6 +25,6 @@ namespace Microsoft.Office.Interop.Excel
         [DispId(181)]
         [LCIDConversion(1)]
         [return: MarshalAs(UnmanagedType.Interface)]
-        Workbook Add([In, Optional, MarshalAs(UnmanagedType.Struct)] object Template);
+        _Workbook Add([In, Optional, MarshalAs(UnmanagedType.Struct)] object Template);
     }
 }

@@ -187,7 +187,7 @@ namespace Zalviria.Alert.Console.BAL
         }
 
         /// <summary>
-        /// Loads every connection and keeps only those of application type Business; filtering
+        /// Loads every connection and keeps only those of application type Busy; filtering
         /// happens in memory after the full load.
         /// </summary>
         public List<EDataConfiguration> ListconfigurationBusy()
@@ -200,7 +200,7 @@ namespace Zalviria.Alert.Console.BAL
                     configurations = dal.List(string.Empty, string.Empty);
                     // Throws if the data layer returns null, and that error is reported as code
                     // 302.
-                    configurations = configurations.Where(t => t.ApplicationType == ApplicationType.Business).ToList();
+                    configurations = configurations.Where(t => t.ApplicationType == ApplicationType.Busy).ToList();
                 }
             }
             catch (Win.Core.Exceptions.CommunicationException ex)

@@ -65,7 +65,7 @@ namespace Zalviria.Alert.Console.BAL
                             // The move runs before the save, so if it throws the old path stays
                             // recorded; the Overwrite flag from the new settings is passed to the
                             // move.
-                            WinUtility.MoveDirectory(oldDatabase.Path, database.Path, true, database.Overwrite);
+                            WinUtility.MoveDirectory(oldDatabase.Path, database.Path, database.Overwrite);
                         }
                     }
                     dal.Save(database);
