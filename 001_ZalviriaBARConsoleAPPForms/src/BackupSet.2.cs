@@ -8,13 +8,10 @@ using Zalviria.Win.Core.Controls;
 using Zalviria.Win.Core.Controls.Forms;
 using Zalviria.Win.Core.Utilities;
 
-using Zalviria.BAR.Libraries;
 using Zalviria.BAR.Common.Enumerations;
 using Zalviria.BAR.Common.Entities;
-using Zalviria.BAR.Common.DataTransferObjects;
 using Zalviria.BAR.Console.APP.Properties;
 using Zalviria.BAR.Cloud;
-using Zalviria.BAR.Common.Structures;
 
 namespace Zalviria.BAR.Console.APP.Forms
 {

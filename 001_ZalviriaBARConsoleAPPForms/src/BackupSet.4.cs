@@ -7,7 +7,6 @@ using Zalviria.BAR.Common.Enumerations;
 using Zalviria.BAR.Common.Utilities;
 using Zalviria.BAR.Console.APP.Properties;
 using Zalviria.BAR.Console.BAL;
-using Zalviria.BAR.Console.Common.Views;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Controls.Forms;
 using Zalviria.Win.Core.Exceptions;

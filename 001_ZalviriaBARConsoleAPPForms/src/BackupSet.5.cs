@@ -1,16 +1,9 @@
 using Zalviria.BAR.Common;
 using Zalviria.BAR.Common.Entities;
-using Zalviria.BAR.Console.APP.Controls;
 using Zalviria.BAR.Console.BAL;
-using Zalviria.BAR.Console.BAL.Utilities;
 using Zalviria.BAR.Console.Common;
-using Zalviria.BAR.Console.Common.Enums;
-using Zalviria.BAR.Console.Common.Properties;
 using Zalviria.BAR.Console.Common.Utilities;
 using Zalviria.Win.Core.Controls.Forms;
-using Zalviria.Win.Core.Controls.Info;
-using Zalviria.Win.Core.Controls.ListView;
-using Zalviria.Win.Core.Controls.MessageBox;
 using System;
 using System.Windows.Forms;
 

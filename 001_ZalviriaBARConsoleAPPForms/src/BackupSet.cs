@@ -1,25 +1,16 @@
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
-using Zalviria.BAR.Common.BAL;
 using System.Collections.Generic;
 using Zalviria.Win.Core.Utilities;
-using Zalviria.Win.Core.Application;
 using Zalviria.Win.Core.Controls;
-using Zalviria.BAR.Console.Common.CraeteBackUp;
 using Zalviria.BAR.Console.Common;
-using Zalviria.BAR.Console.Common.Facade;
 using Zalviria.BAR.Common.Entities;
 using Zalviria.BAR.Console.APP.Properties;
 using Zalviria.Win.Core.Controls.Forms;
 using Zalviria.BAR.Console.BAL;
 using System.IO;
-using Zalviria.BAR.Console.BAL.Entities;
 using Zalviria.Win.Core.Workers;
-using BarEntities = Zalviria.BAR.Console.BAL.Entities;
-using Zalviria.BAR.Console.Common.Facade.BackupProcess;
-using Zalviria.BAR.Console.Common.CraeteBackUp.FileOperations;
-using Zalviria.BAR.Common.Enums;
 using Zalviria.BAR.Common;
 using ESchedule = Zalviria.BAR.Common.Entities.ESchedule;
 
@@ -719,7 +710,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     {
                         // The first invalid address stops the loop. Only one warning is shown, and
                         // no entry is removed or corrected.
-                        if (!RegexUtility.IsValidEmail(emailAddress))
+                        if (!RegexUtility.IsValidEmail(emailAddress.Trim()))
                         {
                             this.ShowWarning(Resources.ValidationEmailNotValid);
 

@@ -7,10 +7,8 @@ namespace Zalviria.BAR.Console.APP.Forms
     using Zalviria.BAR.Common.Entities;
     using Zalviria.BAR.Common.Enumerations;
     using Zalviria.BAR.Console.BAL;
-    using Zalviria.BAR.Console.BAL.BusinessEntities;
     using Zalviria.BAR.Console.Common;
     using Zalviria.BAR.Console.APP.Properties;
-    using Zalviria.Win.Core.CommonUtils;
     using Zalviria.Win.Core.Controls.Forms;
     using Zalviria.Win.Core.Controls;
     using Zalviria.Win.Core.Exceptions;

@@ -2,6 +2,7 @@ namespace Zalviria.BAR.Console.DAL
 {
     using Zalviria.BAR.Console.Common.Caching;
     using Zalviria.BAR.License;
+    using Zalviria.BAR.License.Enumerations;
     using Zalviria.Logging;
     using Zalviria.Win.Core.Exceptions;
     using Zalviria.Win.Core.Utilities;
@@ -43,11 +44,16 @@ namespace Zalviria.BAR.Console.DAL
             base.Dispose(disposing);
         }
 
+        /// <summary>
+        /// The edition's name; the unlicensed Community edition reads "None", as the status bar
+        /// expects.
+        /// </summary>
         public static string LicenseEdition
         {
             get
             {
-                return LicenseManager.Instance.Edition.ToString();
+                Edition edition = LicenseManager.Instance.Edition;
+                return edition == Edition.Community ? "None" : edition.ToString();
             }
         }
 

@@ -401,7 +401,7 @@ namespace Zalviria.BAR.Services.BAL
                         }
                     }
                     break;
-                case ScheduleType.MonthlyByDay:
+                case ScheduleType.Monthly:
                     foreach (var schedule in restoreSet.Schedules)
                     {
                         ESchedule eschedule = schedule;
@@ -415,7 +415,7 @@ namespace Zalviria.BAR.Services.BAL
                         }
                     }
                     break;
-                case ScheduleType.MonthlyByDate:
+                case ScheduleType.Yearly:
                     foreach (var schedule in restoreSet.Schedules)
                     {
                         ESchedule eschedule = schedule;
@@ -432,7 +432,7 @@ namespace Zalviria.BAR.Services.BAL
                         }
                     }
                     break;
-                case ScheduleType.Manual:
+                case ScheduleType.None:
                     // Schedule types not listed fall through the switch and also return false.
                     status = false;
                     break;

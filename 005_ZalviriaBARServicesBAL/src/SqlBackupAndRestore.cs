@@ -165,7 +165,7 @@ namespace Zalviria.BAR.Services.BAL
 
 
                     //GET SQL DATA BASE DIRECTORY
-                    using (SqlConnection sqlCon = new SqlConnection(restoreSet.Destination.ConnectionString))
+                    using (var sqlCon = new Microsoft.Data.SqlClient.SqlConnection(restoreSet.Destination.ConnectionString))
                     {
                         ServerConnection connection = new ServerConnection(sqlCon);
                         Server server = new Server(connection);
@@ -346,7 +346,7 @@ namespace Zalviria.BAR.Services.BAL
             }
             return dataBaseExists;
         }
-        public static int SqlBackup(EBackupSet backupSet, EQueueDetail queueDetail, Common.Entities.EBackupFileInfo backupFileInfo, out DateTime CurrentDateTime)
+        public static int SqlBackup(EBackupSet backupSet, EQueueDetail queueDetail, EBackupFileInfo backupFileInfo, out DateTime CurrentDateTime)
         {
             SqlConnection con = null;
             #region local variables
@@ -429,7 +429,7 @@ namespace Zalviria.BAR.Services.BAL
                     {
                         archiveStatus = ZipHelper.AddToArchive(destPath, string.Empty, true, settings.GoogleFileSize, backupSet.Extension, out archivePath, backupFileInfo);
                     }
-                    else if (backupSet.Destination.DestinationType == BackupDestination.SharedDrive)
+                    else if (backupSet.Destination.DestinationType == BackupDestination.Shared)
                     {
                         // If authentication to the share fails, archiveStatus stays false, and the
                         // database is recorded as failed with whatever Error backupFileInfo
@@ -482,25 +482,25 @@ namespace Zalviria.BAR.Services.BAL
                 }
                 backupFileInfo.CompressedDataSize = compressedDatasize;
                 backupFileInfo.ActualDataSize = actualDataSize;
-                // Zero successes means INCOMPLETE, and successes no more than failures means
-                // NASTY_ERROR_ON_UPLOADTION. SUCCESS needs at least one success and no failures.
+                // Zero successes means Failed, and successes no more than failures means Partial.
+                // Passed needs at least one success and no failures.
                 if (successFileCount == 0)
                 {
-                    queueDetail.Status = (int)EBackupStatus.INCOMPLETE;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                 }
                 else if (successFileCount <= failFileCount && successFileCount != 0)
                 {
-                    queueDetail.Status = (int)EBackupStatus.NASTY_ERROR_ON_UPLOADTION;
+                    queueDetail.Status = (byte)QueueStatus.Partial;
                 }
                 else if (successFileCount > failFileCount && failFileCount == 0)
                 {
-                    queueDetail.Status = (int)EBackupStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                 }
 
             }
             catch (SqlException ex)
             {
-                queueDetail.Status = (int)EBackupStatus.INCOMPLETE;
+                queueDetail.Status = (byte)QueueStatus.Failed;
 
                 #region delete the temp directory
                 // Only the folder currently in destPath is removed. Folders made for earlier
@@ -515,7 +515,7 @@ namespace Zalviria.BAR.Services.BAL
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (int)EBackupStatus.INCOMPLETE;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 backupFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
             }
@@ -532,7 +532,7 @@ namespace Zalviria.BAR.Services.BAL
             return successFileCount;
 
         }
-        public static int BusyBackup(EBackupSet backupSet, EQueueDetail queueDetail, Common.Entities.EBackupFileInfo backupFileInfo, out DateTime CurrentDateTime)
+        public static int BusyBackup(EBackupSet backupSet, EQueueDetail queueDetail, EBackupFileInfo backupFileInfo, out DateTime CurrentDateTime)
         {
             SqlConnection con = null;
             #region local variables
@@ -657,32 +657,31 @@ namespace Zalviria.BAR.Services.BAL
                 }
                 backupFileInfo.CompressedDataSize = compressedDataSize;
                 backupFileInfo.ActualDataSize = actualDataSize;
-                // Zero successes means FAILURE, and successes no more than failures means
-                // BACKUP_SUCCESS_UPLOAD_FAILURE. SUCCESS needs at least one success and no
-                // failures.
+                // Zero successes means Failed, and successes no more than failures means Partial.
+                // Passed needs at least one success and no failures.
                 if (successFileCount == 0)
                 {
-                    queueDetail.Status = (int)EQueueStatus.FAILURE;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                 }
                 else if (successFileCount <= failFileCount && successFileCount != 0)
                 {
-                    queueDetail.Status = (int)EQueueStatus.BACKUP_SUCCESS_UPLOAD_FAILURE;
+                    queueDetail.Status = (byte)QueueStatus.Partial;
                 }
                 else if (successFileCount > failFileCount && failFileCount == 0)
                 {
-                    queueDetail.Status = (int)EQueueStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                 }
 
             }
             catch (SqlException ex)
             {
-                queueDetail.Status = (int)EQueueStatus.FAILURE;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 backupFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (int)EBackupStatus.INCOMPLETE;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 #region deleting the temp folder
                 if (!string.IsNullOrEmpty(destPath) && Directory.Exists(destPath))
                 {

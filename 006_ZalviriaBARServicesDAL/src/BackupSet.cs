@@ -212,6 +212,7 @@ namespace Zalviria.BAR.Services.DAL
                 base.AddInParameter(savCommand, "@FileExtension", DbType.Int32, (int)backupSet.Extension);
                 base.AddInParameter(savCommand, "@DeletionPeriod", DbType.Int32, backupSet.DeletionPeriod);
                 base.AddInParameter(savCommand, "@AutoDelete", DbType.Boolean, backupSet.AutoDelete);
+                base.AddInParameter(savCommand, "@AutoShutdown", DbType.Boolean, backupSet.AutoShutdown);
                 base.AddInParameter(savCommand, "@TriggerType", DbType.Int32, (int)backupSet.TriggerType);
                 base.AddInParameter(savCommand, "@ScheduleType", DbType.Int32, (int)backupSet.ScheduleType);
    
@@ -298,6 +299,8 @@ namespace Zalviria.BAR.Services.DAL
                 dbCommand = CreateCommand(QueryHelper.InsertBackupDestination(), trans);
                 base.AddInParameter(dbCommand, "@Id", DbType.Int64, id);
                 base.AddInParameter(dbCommand, "@DestinationType", DbType.Int32, (int)backupDestination.DestinationType);
+                base.AddInParameter(dbCommand, "@FileStructure", DbType.Int32, (int)backupDestination.FileStructure);
+                base.AddInParameter(dbCommand, "@GoogleDriveFolder", DbType.String, backupDestination.GoogleDriveFolder);
                 base.AddInParameter(dbCommand, "@DestinationPath", DbType.String, backupDestination.DestinationPath);
                 base.AddInParameter(dbCommand, "@FTPUserName", DbType.String, backupDestination.FTPUsername);
                 base.AddInParameter(dbCommand, "@FTPPassword", DbType.String, backupDestination.FTPPassword);
@@ -333,7 +336,7 @@ namespace Zalviria.BAR.Services.DAL
 
         /// <summary>
         /// An empty or null schedule list writes nothing, which leaves existing schedule rows as
-        /// they are. Schedules are stored with ActionType.BackupSet so they are kept apart from
+        /// they are. Schedules are stored with ActionType.Backup so they are kept apart from
         /// other owners of the same id.
         /// </summary>
         private void SaveSchedules(List<ESchedule> schedules, long SetID, SQLiteTransaction trans)
@@ -343,7 +346,7 @@ namespace Zalviria.BAR.Services.DAL
                 if (schedules == null || schedules.Count <= 0) return;
                 using (Schedule db = new Schedule())
                 {
-                    db.SaveSchedule(schedules, SetID, (short)ActionType.BackupSet, trans);
+                    db.SaveSchedule(schedules, SetID, (short)ActionType.Backup, trans);
                 }
             }
             catch (Exception ex)
@@ -354,7 +357,7 @@ namespace Zalviria.BAR.Services.DAL
         }
 
         /// <summary>
-        /// The notification row carries ActionType.BackupSet, and reads and deletes filter on the
+        /// The notification row carries ActionType.Backup, and reads and deletes filter on the
         /// same value.
         /// </summary>
         private bool SaveBackupNotification(long id, ENotification notification, SQLiteTransaction trans)
@@ -374,7 +377,7 @@ namespace Zalviria.BAR.Services.DAL
                 base.AddInParameter(dbCommand, "@SubjectFormat", DbType.Int32, notification.SubjectFormat);
                 // The enum value is passed with DbType.Int32, while the delete uses DbType.Int16.
                 // Both must resolve to the same stored number for the rows to match.
-                base.AddInParameter(dbCommand, "@ActionType", DbType.Int32, ActionType.BackupSet);
+                base.AddInParameter(dbCommand, "@ActionType", DbType.Int32, ActionType.Backup);
                 base.ExecuteQuery(dbCommand);
                 isSaved = true;
             }
@@ -439,6 +442,7 @@ namespace Zalviria.BAR.Services.DAL
                 base.AddInParameter(dbCommand, "@FileExtension", DbType.Int32, (int)backupSet.Extension);
                 base.AddInParameter(dbCommand, "@DeletionPeriod", DbType.Int32, backupSet.DeletionPeriod);
                 base.AddInParameter(dbCommand, "@AutoDelete", DbType.Boolean, backupSet.AutoDelete);
+                base.AddInParameter(dbCommand, "@AutoShutdown", DbType.Boolean, backupSet.AutoShutdown);
                 base.AddInParameter(dbCommand, "@TriggerType", DbType.Int32, (int)backupSet.TriggerType);
                 base.AddInParameter(dbCommand, "@ScheduleType", DbType.Int32, (int)backupSet.ScheduleType);
                 base.ExecuteQuery(dbCommand);
@@ -512,6 +516,8 @@ namespace Zalviria.BAR.Services.DAL
                 dbCommand = CreateCommand(QueryHelper.UpdateBackupDestination(), trans);
                 base.AddInParameter(dbCommand, "@Id", DbType.Int64, id);
                 base.AddInParameter(dbCommand, "@DestinationType", DbType.Int32, (int)backupDestination.DestinationType);
+                base.AddInParameter(dbCommand, "@FileStructure", DbType.Int32, (int)backupDestination.FileStructure);
+                base.AddInParameter(dbCommand, "@GoogleDriveFolder", DbType.String, backupDestination.GoogleDriveFolder);
                 base.AddInParameter(dbCommand, "@DestinationPath", DbType.String, backupDestination.DestinationPath);
                 base.AddInParameter(dbCommand, "@FTPUserName", DbType.String, backupDestination.FTPUsername);
                 base.AddInParameter(dbCommand, "@FTPPassword", DbType.String, backupDestination.FTPPassword);
@@ -559,7 +565,7 @@ namespace Zalviria.BAR.Services.DAL
                 base.AddInParameter(dbCommand, "@SendOnFailure", DbType.Boolean, notification.SendOnFailure);
                 base.AddInParameter(dbCommand, "@SendOnSuccess", DbType.Boolean, notification.SendOnSuccess);
                 base.AddInParameter(dbCommand, "@SubjectFormat", DbType.Int32, notification.SubjectFormat);
-                base.AddInParameter(dbCommand, "@ActionType", DbType.Int32, ActionType.BackupSet);
+                base.AddInParameter(dbCommand, "@ActionType", DbType.Int32, ActionType.Backup);
                 base.ExecuteQuery(dbCommand);
                 isSaved = true;
             }
@@ -608,10 +614,10 @@ namespace Zalviria.BAR.Services.DAL
                 base.AddInParameter(dbCommand, "@Id", DbType.Int64, ID);
                 // The action filter keeps notifications that belong to other kinds of owners with
                 // the same id.
-                base.AddInParameter(dbCommand, "@action", DbType.Int16, ActionType.BackupSet);
+                base.AddInParameter(dbCommand, "@action", DbType.Int16, ActionType.Backup);
                 base.ExecuteQuery(dbCommand);
 
-                DeleteSchedule(ID, (short)ActionType.BackupSet, trans);
+                DeleteSchedule(ID, (short)ActionType.Backup, trans);
 
                 // if we got that far, we did it.
                 isModified = true;
@@ -689,7 +695,7 @@ namespace Zalviria.BAR.Services.DAL
                         backupSetDetail.Source = GetBackupSource(backupSetDetail.ID);
                         backupSetDetail.Destination = GetBackupDestination(backupSetDetail.ID);
                         backupSetDetail.Notification = GetBackupNotification(backupSetDetail.ID);
-                        backupSetDetail.Schedules = ListSchedule(backupSetDetail.ID, (short)ActionType.BackupSet);
+                        backupSetDetail.Schedules = ListSchedule(backupSetDetail.ID, (short)ActionType.Backup);
                         backupSetDetails.Add(backupSetDetail);
                     }
                 }
@@ -739,7 +745,7 @@ namespace Zalviria.BAR.Services.DAL
                         backupSetDetail.Source = GetBackupSource(backupSetDetail.ID);
                         backupSetDetail.Destination = GetBackupDestination(backupSetDetail.ID);
                         backupSetDetail.Notification = GetBackupNotification(backupSetDetail.ID);
-                        backupSetDetail.Schedules = ListSchedule(backupSetDetail.ID , (short)ActionType.BackupSet);
+                        backupSetDetail.Schedules = ListSchedule(backupSetDetail.ID , (short)ActionType.Backup);
                         backupSetDetails.Add(backupSetDetail);
                     }
                 }
@@ -784,6 +790,7 @@ namespace Zalviria.BAR.Services.DAL
                         backupSetDetail.Enabled = base.GetValue<bool>(reader, "Enabled");
                         backupSetDetail.Extension = (FileExtension)((byte)base.GetValue<long>(reader, "FileExtension"));
                         backupSetDetail.AutoDelete = base.GetValue<bool>(reader, "AutoDelete");
+                        backupSetDetail.AutoShutdown = base.GetValue<bool>(reader, "AutoShutdown");
                         backupSetDetail.DeletionPeriod = (int)base.GetValue<long>(reader, "DeletionPeriod");
                         backupSetDetail.TriggerType = (TriggerType)((byte)base.GetValue<long>(reader, "TriggerType"));
                         backupSetDetail.ScheduleType = (ScheduleType)((byte)base.GetValue<long>(reader, "ScheduleType"));
@@ -794,7 +801,7 @@ namespace Zalviria.BAR.Services.DAL
                         // The schedules are looked up by the requested backupId, while the other
                         // parts use the ID read from the row. The two are equal whenever a row
                         // matched.
-                        backupSetDetail.Schedules = ListSchedule(backupId, (short)ActionType.BackupSet);
+                        backupSetDetail.Schedules = ListSchedule(backupId, (short)ActionType.Backup);
                     }
                 }
             }
@@ -878,6 +885,8 @@ namespace Zalviria.BAR.Services.DAL
                         backupDestination.FTPServer = base.GetValue<string>(reader, "FTPServer");
                         backupDestination.GoogleDriveEmailAddress = base.GetValue<string>(reader, "GoogleDriveEmailID");
                         backupDestination.GoogleDriveSecurityKey = base.GetValue<string>(reader, "GoogleDriveSecurityKey");
+                        backupDestination.FileStructure = (FileStructure)base.GetValue<long>(reader, "FileStructure");
+                        backupDestination.GoogleDriveFolder = base.GetValue<string>(reader, "GoogleDriveFolder");
                         backupDestination.SharedDriveServer = base.GetValue<string>(reader, "SharedServer");
                         backupDestination.SharedDriveUsername = base.GetValue<string>(reader, "UserName");
                         backupDestination.SharedDrivePassword = base.GetValue<string>(reader, "Password");
@@ -916,7 +925,7 @@ namespace Zalviria.BAR.Services.DAL
                 notification = new ENotification();
                 dbCommand = CreateCommand(QueryHelper.GetNotification());
                 base.AddInParameter(dbCommand, "@Id", DbType.Int64, id);
-                base.AddInParameter(dbCommand, "@action", DbType.Int32, ActionType.BackupSet);
+                base.AddInParameter(dbCommand, "@action", DbType.Int32, ActionType.Backup);
                 using (SQLiteDataReader reader = dbCommand.ExecuteReader())
                 {
                     while (reader.Read())

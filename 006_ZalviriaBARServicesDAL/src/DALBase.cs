@@ -9,6 +9,7 @@ using Zalviria.Data.SqlLite;
 using Zalviria.BAR.Services.Common.Caching;
 using System.Data.SQLite;
 using Zalviria.BAR.Common.Caching;
+using Cache = Zalviria.BAR.Services.Common.Caching.Cache;
 
 namespace Zalviria.BAR.Services.DAL
 {

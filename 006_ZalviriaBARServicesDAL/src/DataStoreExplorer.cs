@@ -83,7 +83,9 @@ namespace Zalviria.BAR.Services.DAL
                 // location. Nothing is cached between calls.
                 D.DataStoreManager dsManager = new D.DataStoreManager()
                 {
-                    ApplicationType = D.Enumerations.DSApplicationType.DataSource,
+                    // A file-system store is the accounting package read over its file/HTTP
+                    // export (Tally); Access and SQL Server stores are Busy data.
+                    ApplicationType = dbType == A2.DataSourceType.FileSystem ? D.Enumerations.DSApplicationType.Tally : D.Enumerations.DSApplicationType.Busy,
                     DatabaseType = W1.WinUtility.ParseEnum<D.Enumerations.DSDatabaseType>(dbType),
                     DatabaseStore = dbStore
                 };

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using Zalviria.BAR.Common.Enumerations;
 
 namespace Zalviria.BAR.Services.DAL
 {
@@ -331,6 +332,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [Enabled], ");
             sb.Append("  [FileExtension], ");
             sb.Append("  [AutoDelete],");
+            sb.Append("  [AutoShutdown],");
             sb.Append("  [DeletionPeriod],");
             sb.Append("  [TriggerType],");
             sb.Append("  [ScheduleType] ) ");
@@ -339,6 +341,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("   @Enabled, ");
             sb.Append("   @fileExtension, ");
             sb.Append("   @AutoDelete, ");
+            sb.Append("   @AutoShutdown, ");
             sb.Append("   @DeletionPeriod, ");
             sb.Append("   @TriggerType,");
             sb.Append("   @ScheduleType ); ");
@@ -372,6 +375,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [Enabled] = @Enabled , ");
             sb.Append("  [FileExtension] = @FileExtension,  ");
             sb.Append("  [AutoDelete] = @AutoDelete,  ");
+            sb.Append("  [AutoShutdown] = @AutoShutdown,  ");
             sb.Append("  [DeletionPeriod] = @DeletionPeriod,   ");
             sb.Append("  [TriggerType] = @TriggerType , ");
             sb.Append("  [ScheduleType] = @ScheduleType ");
@@ -472,12 +476,14 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("INSERT INTO [BackupDestination](");
             sb.Append("   [ID], ");
             sb.Append("   [DestinationType], ");
+            sb.Append("   [FileStructure], ");
             sb.Append("   [DestinationPath], ");
             sb.Append("   [FTPUserName], ");
             sb.Append("   [FTPPassword], ");
             sb.Append("   [FTPServer], ");
             sb.Append("   [GoogleDriveEmailID], ");
             sb.Append("   [GoogleDriveSecurityKey], ");
+            sb.Append("   [GoogleDriveFolder], ");
             sb.Append("   [SharedServer], ");
             sb.Append("   [UserName], ");
             sb.Append("   [Password], ");
@@ -488,6 +494,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append(" Values ( ");
             sb.Append("   @Id, ");
             sb.Append("   @DestinationType, ");
+            sb.Append("   @FileStructure, ");
             sb.Append("   @DestinationPath, ");
             sb.Append("   @FTPUserName, ");
             sb.Append("   @FTPPassword, ");
@@ -497,6 +504,7 @@ namespace Zalviria.BAR.Services.DAL
             // @GoogleDriveSecurityKey, so insert and update need different parameter names.
             sb.Append("   @googleDriveEmailID,");
             sb.Append("   @SecurityKey, ");
+            sb.Append("   @GoogleDriveFolder, ");
             sb.Append("   @SharedServer, ");
             sb.Append("   @UserName, ");
             sb.Append("   @Password, ");
@@ -516,12 +524,14 @@ namespace Zalviria.BAR.Services.DAL
             StringBuilder sb = new StringBuilder();
             sb.Append("UPDATE [BackupDestination] ");
             sb.Append("  SET [DestinationType] = @DestinationType, ");
+            sb.Append("   [FileStructure] = @FileStructure, ");
             sb.Append("   [DestinationPath] = @DestinationPath, ");
             sb.Append("   [FTPUserName] = @FTPUserName, ");
             sb.Append("   [FTPPassword] = @FTPPassword, ");
             sb.Append("   [FTPServer] = @FTPServer, ");
             sb.Append("   [GoogleDriveEmailID] =@GoogleDriveEmailID, ");
             sb.Append("   [GoogleDriveSecurityKey] = @GoogleDriveSecurityKey, ");
+            sb.Append("   [GoogleDriveFolder] = @GoogleDriveFolder, ");
             sb.Append("   [SharedServer] = @SharedServer, ");
             sb.Append("   [UserName] = @UserName, ");
             sb.Append("   [Password] = @Password,  ");
@@ -622,7 +632,7 @@ namespace Zalviria.BAR.Services.DAL
             subquery.Append(" end) end) end ) AND ");
 
             //Only get the sets that are triggered by schedule
-            subquery.AppendFormat(" Bs.[TriggerType] = {0} AND", (byte)TriggerType.Scheduled);
+            subquery.AppendFormat(" Bs.[TriggerType] = {0} AND", (byte)TriggerType.Automatic);
 
             //Only get the backup ones..restore will be gettin separately. action Type backup
             subquery.AppendFormat(" Sc.[ActionType] = {0}", (byte)ActionType.Backup);
@@ -691,6 +701,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  Enabled, ");
             sb.Append("  FileExtension, ");
             sb.Append("  AutoDelete, ");
+            sb.Append("  AutoShutdown, ");
             sb.Append("  DeletionPeriod, ");
             sb.Append("  TriggerType,  ");
             sb.Append("  ScheduleType,  ");
@@ -732,12 +743,14 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("SELECT");
             sb.Append("  ID, ");
             sb.Append("  DestinationType, ");
+            sb.Append("  FileStructure, ");
             sb.Append("  DestinationPath, ");
             sb.Append("  FTPUserName, ");
             sb.Append("  FTPPassword, ");
             sb.Append("  FTPServer, ");
             sb.Append("  GoogleDriveEmailID, ");
             sb.Append("  GoogleDriveSecurityKey, ");
+            sb.Append("  GoogleDriveFolder, ");
             sb.Append("  SharedServer, ");
             sb.Append("  UserName, ");
             sb.Append("  Password, ");
@@ -954,6 +967,8 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [ID], ");
             sb.Append("  [SourceType],");
             sb.Append("  [SourcePath],");
+            sb.Append("  [FileStructure],");
+            sb.Append("  [SourceFilePattern],");
             sb.Append("  [FTPUserName], ");
             sb.Append("  [FTPPassword], ");
             sb.Append("  [FTPServer], ");
@@ -961,6 +976,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [FTPPort],  ");
             sb.Append("  [GoogleDriveEmailID], ");
             sb.Append("  [GoogleDriveSecurityKey], ");
+            sb.Append("  [GoogleDriveFolder], ");
             sb.Append("  [SharedServer],");
             sb.Append("  [UserName] ,");
             sb.Append("  [Password]) ");
@@ -968,6 +984,8 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  @Id, ");
             sb.Append("  @SourceType,");
             sb.Append("  @SourcePath,");
+            sb.Append("  @FileStructure,");
+            sb.Append("  @SourceFilePattern,");
             sb.Append("  @FTPUserName,");
             sb.Append("  @FTPPassword,");
             sb.Append("  @FTPServer,");
@@ -977,6 +995,7 @@ namespace Zalviria.BAR.Services.DAL
             // while UpdateRestoreSource binds @GoogleDriveEmailID and @GoogleDriveSecurityKey.
             sb.Append("  @googleDriveEmailID,");
             sb.Append("  @SecurityKey, ");
+            sb.Append("  @GoogleDriveFolder, ");
             sb.Append("  @SharedServer,");
             sb.Append("  @UserName ,");
             sb.Append("  @Password) ");
@@ -993,6 +1012,8 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append(" UPDATE [RestoreSource] SET ");
             sb.Append("  [SourceType] = @SourceType,");
             sb.Append("  [SourcePath] = @SourcePath,");
+            sb.Append("  [FileStructure] = @FileStructure,");
+            sb.Append("  [SourceFilePattern] = @SourceFilePattern,");
             sb.Append("  [FTPUserName] = @FTPUserName,");
             sb.Append("  [FTPPassword] = @FTPPassword,");
             sb.Append("  [FTPServer] = @FTPServer, ");
@@ -1000,6 +1021,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [FTPPort] = @FTPPort, ");
             sb.Append("  [GoogleDriveEmailID] =@GoogleDriveEmailID, ");
             sb.Append("  [GoogleDriveSecurityKey] = @GoogleDriveSecurityKey, ");
+            sb.Append("  [GoogleDriveFolder] = @GoogleDriveFolder, ");
             sb.Append("  [SharedServer] = @SharedServer,");
             sb.Append("  [UserName] =  @UserName,");
             sb.Append("  [Password] = @Password ");
@@ -1124,7 +1146,7 @@ namespace Zalviria.BAR.Services.DAL
             subquery.Append(" end) end) end ) AND ");
 
             //Only get the sets that are triggered by schedule
-            subquery.AppendFormat(" Rs.[TriggerType] = {0} AND", (byte)TriggerType.Scheduled);
+            subquery.AppendFormat(" Rs.[TriggerType] = {0} AND", (byte)TriggerType.Automatic);
 
             //Only get the restore ones. action Type restore
             subquery.AppendFormat(" Sc.[ActionType] = {0}", (byte)ActionType.Restore);
@@ -1200,6 +1222,8 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("SELECT");
             sb.Append("  [SourceType],");
             sb.Append("  [SourcePath],");
+            sb.Append("  [FileStructure],");
+            sb.Append("  [SourceFilePattern],");
             sb.Append("  [FTPUserName],");
             sb.Append("  [FTPPassword],");
             sb.Append("  [FTPServer], ");
@@ -1207,6 +1231,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [FTPPort], ");
             sb.Append("  [GoogleDriveEmailID], ");
             sb.Append("  [GoogleDriveSecurityKey], ");
+            sb.Append("  [GoogleDriveFolder], ");
             sb.Append("  [SharedServer],");
             sb.Append("  [UserName] ,");
             sb.Append("  [Password] ");
@@ -1960,9 +1985,9 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  Hi.[DestinationLocation],");
             sb.Append("  Hi.[Date], ");
             sb.Append("  Hi.[Status], ");
-            sb.Append("  Hi.[ExecutionType], ");
+            sb.Append("  Hi.[TriggerType], ");
             sb.Append("  Hi.[Error], ");
-            sb.Append("  Hi.[Type]  ");
+            sb.Append("  Hi.[ActionType]  ");
             sb.Append("FROM [History] Hi ");
             sb.Append("INNER JOIN ");
             sb.Append("  [BackupSet] Bs ");
@@ -1994,9 +2019,9 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  Hi.[DestinationLocation],");
             sb.Append("  Hi.[Date], ");
             sb.Append("  Hi.[Status], ");
-            sb.Append("  Hi.[ExecutionType], ");
+            sb.Append("  Hi.[TriggerType], ");
             sb.Append("  Hi.[Error], ");
-            sb.Append("  Hi.[Type]  ");
+            sb.Append("  Hi.[ActionType]  ");
             sb.Append("FROM [History] Hi ");
             sb.Append("INNER JOIN ");
             sb.Append("  [RestoreSet] Rs ");

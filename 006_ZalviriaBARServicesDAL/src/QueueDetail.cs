@@ -245,7 +245,7 @@ namespace Zalviria.BAR.Services.DAL
                 {
                     // The status update also stamps the current local time as the end date, even
                     // when moving to Running.
-                    UpdateQueueDetailStatus(queueDetail.ID,QueueStatus.Running);
+                    UpdateQueueDetailStatus(queueDetail.ID,QueueStatus.InProgress);
                 }
             }
             catch (Exception exception)

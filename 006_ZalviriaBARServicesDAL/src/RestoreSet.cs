@@ -6,6 +6,8 @@ using System.Data.SQLite;
 
 using Zalviria.BAR.Common;
 using Zalviria.BAR.Common.Entities;
+using Zalviria.BAR.Services.Common.Exceptions;
+using Enumerations = Zalviria.BAR.Common.Enumerations;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
 
@@ -81,9 +83,7 @@ namespace Zalviria.BAR.Services.DAL
                 {
                     possibleName = string.Format("{0} ({1})", actualDesc.Trim(), i);
 
-                    // Candidates are checked with the query for backup set descriptions, not with
-                    // the restore one used by IsRestoreSetDescriptionExist.
-                    command = CreateCommand(QueryHelper.IsBackupSetDescriptionExist());
+                    command = CreateCommand(QueryHelper.IsRestoreSetDescriptionExist());
                     // The candidate is sent lowercased, while the returned name keeps the casing
                     // of the stored description.
                     AddInParameter(command, "@Name", DbType.String, possibleName.ToLower());
@@ -102,7 +102,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_BACKUPSET_GETTING_DESCRIPTION,
+                    ExceptionCodes.DAL_GENERATE_BACKUP_SET_DESC_EXCEPTION_CODE,
                     "Error generating backup set description to database."
                 );
             }
@@ -140,7 +140,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_BACKUPSET_OBTAINING_DESCRIPTION,
+                    ExceptionCodes.DAL_LOAD_DATA_DESC_EXCEPTION_CODE,
                     "Error while loading data description from database."
                 );
             }
@@ -197,7 +197,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_OBTAINING,
+                    ExceptionCodes.DAL_LOAD_RESTORE_SET_EXCEPTION_CODE,
                     "Error while loading restore set from database."
                 );
             }
@@ -246,7 +246,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_ADDING,
+                    ExceptionCodes.DAL_INS_RESTORE_SET_EXCEPTION_CODE,
                     "Error adding restore set to database."
                 );
             }
@@ -274,6 +274,9 @@ namespace Zalviria.BAR.Services.DAL
                 AddInParameter(command, "@Id", DbType.Int64, id);
                 AddInParameter(command, "@SourceType", DbType.Int32, (int)restoreSource.SourceType);
                 AddInParameter(command, "@SourcePath", DbType.String, restoreSource.SourcePath);
+                AddInParameter(command, "@FileStructure", DbType.Int32, (int)restoreSource.FileStructure);
+                AddInParameter(command, "@SourceFilePattern", DbType.String, restoreSource.SourceFilePattern);
+                AddInParameter(command, "@GoogleDriveFolder", DbType.String, restoreSource.GoogleDriveFolder);
                 AddInParameter(command, "@FTPUserName", DbType.String, restoreSource.FTPUsername);
                 AddInParameter(command, "@FTPPassword", DbType.String, restoreSource.FTPPassword);
                 AddInParameter(command, "@FTPServer", DbType.String, restoreSource.FTPServer);
@@ -291,7 +294,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_SOURCE_ADDING,
+                    ExceptionCodes.DAL_INS_RESTORE_SET_SOURCE_EXCEPTION_CODE,
                     "Error adding restore set source to database."
                 );
             }
@@ -326,7 +329,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_DESTINATION_ADDING,
+                    ExceptionCodes.DAL_INS_RESTORE_SET_DESTINATION_EXCEPTION_CODE,
                     "Error adding restore set destination to database."
                 );
             }
@@ -352,14 +355,14 @@ namespace Zalviria.BAR.Services.DAL
                     // Schedules are tagged with the RESTORE action type because the same Schedule
                     // store is keyed by set id plus action type. ListSchedule and DeleteSchedule
                     // pass the same tag.
-                    schedule.SaveSchedule(schedules, SetID, (int)Enumerations.ActionType.RESTORE, trans);
+                    schedule.SaveSchedule(schedules, SetID, (int)Enumerations.ActionType.Restore, trans);
                 }
             }
             catch (Exception x)
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_SCHEDULE_ADDING,
+                    ExceptionCodes.DAL_INS_SCHEDULE_DATA_EXCEPTION_CODE,
                     "Error adding schedule data to database."
                 );
             }
@@ -383,7 +386,7 @@ namespace Zalviria.BAR.Services.DAL
                 // Notification rows carry an action type. The RESTORE value here must match the
                 // one used by GetRestoreNotification and DeleteRestoreSet, or those calls will not
                 // find this row.
-                AddInParameter(command, "@ActionType", DbType.Int32, Enumerations.ActionType.RESTORE);
+                AddInParameter(command, "@ActionType", DbType.Int32, Enumerations.ActionType.Restore);
                 ExecuteQuery(command);
                 ret = true;
             }
@@ -391,7 +394,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_EMAIL_UPDATING,
+                    ExceptionCodes.DAL_UPD_RESTORE_SET_EMAIL_DETAILS_EXCEPTION_CODE,
                     "Error updating restore set email details data to database."
                 );
             }
@@ -420,7 +423,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORE_SET_STATUS_UPDATING,
+                    ExceptionCodes.DAL_UPD_RESTORE_SET_STATUS_EXCEPTION_CODE,
                     "Error while updating restore set status to database."
                 );
             }
@@ -466,7 +469,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_BACKUPSET_UPDATING,
+                    ExceptionCodes.DAL_UPD_BACKUP_SET_EXCEPTION_CODE,
                     "Error updating backup set to database."
                 );
             }
@@ -489,6 +492,9 @@ namespace Zalviria.BAR.Services.DAL
                 AddInParameter(command, "@Id", DbType.Int64, id);
                 AddInParameter(command, "@SourceType", DbType.Int32, (int)restoreSource.SourceType);
                 AddInParameter(command, "@SourcePath", DbType.String, restoreSource.SourcePath);
+                AddInParameter(command, "@FileStructure", DbType.Int32, (int)restoreSource.FileStructure);
+                AddInParameter(command, "@SourceFilePattern", DbType.String, restoreSource.SourceFilePattern);
+                AddInParameter(command, "@GoogleDriveFolder", DbType.String, restoreSource.GoogleDriveFolder);
                 AddInParameter(command, "@FTPUserName", DbType.String, restoreSource.FTPUsername);
                 AddInParameter(command, "@FTPPassword", DbType.String, restoreSource.FTPPassword);
                 AddInParameter(command, "@FTPServer", DbType.String, restoreSource.FTPServer);
@@ -506,7 +512,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_BACKUPSET_DESTINATION_UPDATING,
+                    ExceptionCodes.DAL_UPD_BACKUP_SET_DESTINATION_EXCEPTION_CODE,
                     "Error updating backup set destination to database."
                 );
             }
@@ -574,7 +580,7 @@ namespace Zalviria.BAR.Services.DAL
                 AddInParameter(command, "@SendOnFailure", DbType.Boolean, notification.SendOnFailure);
                 AddInParameter(command, "@SendOnSuccess", DbType.Boolean, notification.SendOnSuccess);
                 AddInParameter(command, "@SubjectFormat", DbType.Int32, notification.SubjectFormat);
-                AddInParameter(command, "@ActionType", DbType.Int32, Enumerations.ActionType.RESTORE);
+                AddInParameter(command, "@ActionType", DbType.Int32, Enumerations.ActionType.Restore);
                 ExecuteQuery(command);
                 ret = true;
             }
@@ -623,12 +629,12 @@ namespace Zalviria.BAR.Services.DAL
                 AddInParameter(command, "@Id", DbType.Int64, ID);
                 // Limits the notification delete to the restore row for this id. Notification rows
                 // for other action types that share the id are left in place.
-                AddInParameter(command, "@action", DbType.Int16, Enumerations.ActionType.RESTORE);
+                AddInParameter(command, "@action", DbType.Int16, Enumerations.ActionType.Restore);
                 ExecuteQuery(command);
 
                 // Schedules are removed through the Schedule class but under this same
                 // transaction, so they are rolled back with the rest.
-                DeleteSchedule(ID, (int)Enumerations.ActionType.RESTORE, trans);
+                DeleteSchedule(ID, (int)Enumerations.ActionType.Restore, trans);
                 commit = true;
                 ret = true;
             }
@@ -665,7 +671,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_BACKUPSET_EMAIL_DELETING,
+                    ExceptionCodes.DAL_DEL_SCHEDULE_DATA_EXCEPTION_CODE,
                     "Error deleting backup set email details from database."
                 );
             }
@@ -706,7 +712,7 @@ namespace Zalviria.BAR.Services.DAL
                         restoreSet.Source = GetRestoreSource(restoreSet.ID);
                         restoreSet.Destination = GetRestoreDestination(restoreSet.ID);
                         restoreSet.Notification = GetRestoreNotification(restoreSet.ID);
-                        restoreSet.Schedules = ListSchedule(restoreSet.ID, (int)Enumerations.ActionType.RESTORE);
+                        restoreSet.Schedules = ListSchedule(restoreSet.ID, (int)Enumerations.ActionType.Restore);
 
                         list.Add(restoreSet);
                     }
@@ -716,7 +722,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_LISTING,
+                    ExceptionCodes.DAL_SEL_RESTORE_SET_EXCEPTION_CODE,
                     "Error listing restore set from database."
                 );
             }
@@ -760,7 +766,7 @@ namespace Zalviria.BAR.Services.DAL
                         restoreSet.Source = GetRestoreSource(restoreSet.ID);
                         restoreSet.Destination = GetRestoreDestination(restoreSet.ID);
                         restoreSet.Notification = GetRestoreNotification(restoreSet.ID);
-                        restoreSet.Schedules = ListSchedule(restoreSet.ID, (int)Enumerations.ActionType.RESTORE);
+                        restoreSet.Schedules = ListSchedule(restoreSet.ID, (int)Enumerations.ActionType.Restore);
 
                         list.Add(restoreSet);
                     }
@@ -770,7 +776,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_LISTING,
+                    ExceptionCodes.DAL_SEL_RESTORE_SET_EXCEPTION_CODE,
                     "Error listing restore set from database."
                 );
             }
@@ -819,7 +825,7 @@ namespace Zalviria.BAR.Services.DAL
                         restoreSet.Notification = GetRestoreNotification(restoreSet.ID);
                         // Looks up schedules by restoreId, which equals restoreSet.ID whenever a
                         // row was read.
-                        restoreSet.Schedules = ListSchedule(restoreId, (int)Enumerations.ActionType.RESTORE);
+                        restoreSet.Schedules = ListSchedule(restoreId, (int)Enumerations.ActionType.Restore);
                     }
                 }
             }
@@ -827,7 +833,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_FETCHING,
+                    ExceptionCodes.DAL_GET_RESTORE_SET_EXCEPTION_CODE,
                     "Error fetching restore set from database."
                 );
             }
@@ -861,6 +867,9 @@ namespace Zalviria.BAR.Services.DAL
                         // integers, and then cast to the RestoreSource enum.
                         restoreSource.SourceType = (Enumerations.RestoreSource)base.GetValue<Int64>(dr, "SourceType");
                         restoreSource.SourcePath = base.GetValue<string>(dr, "SourcePath");
+                        restoreSource.FileStructure = (Enumerations.FileStructure)base.GetValue<Int64>(dr, "FileStructure");
+                        restoreSource.SourceFilePattern = base.GetValue<string>(dr, "SourceFilePattern");
+                        restoreSource.GoogleDriveFolder = base.GetValue<string>(dr, "GoogleDriveFolder");
                         restoreSource.FTPUsername = base.GetValue<string>(dr, "FTPUserName");
                         restoreSource.FTPPassword = base.GetValue<string>(dr, "FTPPassword");
                         restoreSource.FTPServer = base.GetValue<string>(dr, "FTPServer");
@@ -878,7 +887,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORE_SOURCE_FETCHING,
+                    ExceptionCodes.DAL_GET_RESTORE_SET_SOURCE_EXCEPTION_CODE,
                     "Error fetching restore set source from database."
                 );
             }
@@ -924,7 +933,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_DESTINATION_FETCHING,
+                    ExceptionCodes.DAL_GET_RESTORE_SET_DESTINATION_EXCEPTION_CODE,
                     "Error fetching restore set destination from database."
                 );
             }
@@ -949,7 +958,7 @@ namespace Zalviria.BAR.Services.DAL
                 notification = new ENotification();
                 command = CreateCommand(QueryHelper.GetNotification());
                 AddInParameter(command, "@Id", DbType.Int64, id);
-                AddInParameter(command, "@action", DbType.Int32, Enumerations.ActionType.RESTORE);
+                AddInParameter(command, "@action", DbType.Int32, Enumerations.ActionType.Restore);
 
                 using (SQLiteDataReader dr = command.ExecuteReader())
                 {
@@ -976,7 +985,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_RESTORESET_EMAIL_FETCHING,
+                    ExceptionCodes.DAL_GET_RESTORE_SET_EMAIL_DETAILS_EXCEPTION_CODE,
                     "Error fetching restore set email details data from database."
                  );
             }
@@ -1006,7 +1015,7 @@ namespace Zalviria.BAR.Services.DAL
             {
                 LogHelper.WriteLog(x);
                 throw new DatabaseException(
-                    (int)Errors.ERROR_SCHEDULE_LISTING,
+                    ExceptionCodes.DAL_SEL_SCHEDULE_DATA_EXCEPTION_CODE,
                     "Error listing schedule data from database."
                 );
             }

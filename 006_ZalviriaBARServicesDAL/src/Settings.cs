@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SQLite;
 using Zalviria.BAR.Common.Entities;
+using Zalviria.BAR.Services.Common.Exceptions;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Exceptions;
 
@@ -67,10 +68,10 @@ namespace Zalviria.BAR.Services.DAL
                 cmd = CreateCommand(QueryHelper.InsertSettings());
 
                 AddInParameter(cmd, "@TempFolderPath", DbType.String, settings.TempFolderPath);
-                AddInParameter(cmd, "@ftpFileSize", DbType.Int32, settings.FTPFileSize);
+                AddInParameter(cmd, "@ftpFileSize", DbType.Int32, settings.FtpFileSize);
                 AddInParameter(cmd, "@googleFileSize", DbType.Int32, settings.GoogleFileSize);
                 AddInParameter(cmd, "@emailFileSize", DbType.Int32, settings.EmailFileSize);
-                AddInParameter(cmd, "@ftpFileChunkSize", DbType.Int32, settings.FTPFileChunkSize);
+                AddInParameter(cmd, "@ftpFileChunkSize", DbType.Int32, settings.FtpFileChunkSize);
                 AddInParameter(cmd, "@googleFileChunkSize", DbType.Int32, settings.GoogleFileChunkSize);
 
                 ExecuteQuery(cmd);
@@ -82,7 +83,7 @@ namespace Zalviria.BAR.Services.DAL
                 // The original exception is logged here and not passed on; callers see only the
                 // DatabaseException with the SaveSettings code. A failure inside Delete reaches
                 // this handler too, so it is logged twice and reported as a save error.
-                throw new DatabaseException((int)EDataErrors.SaveSettings, "Error saving application options settings to database.");
+                throw new DatabaseException(ExceptionCodes.DAL_SAVE_APPLICATION_OPTIONS_SETTINGS_EXCEPTION_CODE, "Error saving application options settings to database.");
             }
             finally
             {
@@ -115,7 +116,7 @@ namespace Zalviria.BAR.Services.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)EDataErrors.DeleteSettings, "Error saving application options settings from database.");
+                throw new DatabaseException(ExceptionCodes.DAL_SAVE_APPLICATION_OPTIONS_SETTINGS_EXCEPTION_CODE, "Error saving application options settings from database.");
             }
             finally
             {
@@ -149,10 +150,10 @@ namespace Zalviria.BAR.Services.DAL
                         // SQLite hands back integer columns as Int64, so each value is read as
                         // Int64 and cast down to int; the cast is unchecked by default, so a
                         // stored value above Int32.MaxValue wraps instead of throwing.
-                        emailSettings.FTPFileSize = (int)GetValue<Int64>(reader, "FTPFileSize");
+                        emailSettings.FtpFileSize = (int)GetValue<Int64>(reader, "FtpFileSize");
                         emailSettings.GoogleFileSize = (int)GetValue<Int64>(reader, "GoogleFileSize");
                         emailSettings.EmailFileSize = (int)GetValue<Int64>(reader, "EmailFileSize");
-                        emailSettings.FTPFileChunkSize = (int)GetValue<Int64>(reader, "FTPFileChunkSize");
+                        emailSettings.FtpFileChunkSize = (int)GetValue<Int64>(reader, "FtpFileChunkSize");
                         emailSettings.GoogleFileChunkSize = (int)GetValue<Int64>(reader, "GoogleFileChunkSize");
                     }
                 }
@@ -160,7 +161,7 @@ namespace Zalviria.BAR.Services.DAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
-                throw new DatabaseException((int)EDataErrors.FetchSettings, "Error loading application options settings from database.");
+                throw new DatabaseException(ExceptionCodes.DAL_LOAD_APPLICATION_OPTIONS_SETTINGS_EXCEPTION_CODE, "Error loading application options settings from database.");
             }
             finally
             {

@@ -31,7 +31,7 @@ namespace Zalviria.BAR.Services
                 using (BackupSet biBackupSet = new BackupSet())
                 {
                     backupSet = biBackupSet.GetBackupSet(id);
-                    AddToQueue(backupSet, TriggerType.Instantly);
+                    AddToQueue(backupSet, TriggerType.Manual);
                 }
             }
             catch (BusinessException be)
@@ -50,7 +50,7 @@ namespace Zalviria.BAR.Services
         {
             try
             {
-                AddToQueue(backupSet, TriggerType.ScheduleWise);
+                AddToQueue(backupSet, TriggerType.Automatic);
             }
             catch (BusinessException be)
             {
@@ -76,20 +76,20 @@ namespace Zalviria.BAR.Services
                 queueDetail = new EQueueDetail();
                 Int64 queueID = 0;
                 queueDetail.SourceType = (byte)backupSet.Source.SourceType;
-                if (backupSet.Source.SourceType == BackupSource.Files || backupSet.Source.SourceType == BackupSource.Folder)
+                if (backupSet.Source.SourceType == BackupSource.File || backupSet.Source.SourceType == BackupSource.Folder)
                 {
                     queueDetail.SourceLocation = backupSet.Source.SourcePath;
                 }
-                else if (backupSet.Source.SourceType == BackupSource.Company)
+                else if (backupSet.Source.SourceType == BackupSource.Busy)
                 {
                     queueDetail.SourceLocation = backupSet.Source.CompanyCodes;
                 }
-                else if (backupSet.Source.SourceType == BackupSource.SQLDatabase)
+                else if (backupSet.Source.SourceType == BackupSource.SqlServer)
                 {
                     queueDetail.SourceLocation = backupSet.Source.SQLDataBases;
                 }
                 queueDetail.DestinationType = (byte)backupSet.Destination.DestinationType;
-                if (backupSet.Destination.DestinationType == BackupDestination.LocalDrive || backupSet.Destination.DestinationType == BackupDestination.Network)
+                if (backupSet.Destination.DestinationType == BackupDestination.Local || backupSet.Destination.DestinationType == BackupDestination.Shared)
                 {
                     queueDetail.DestinationLocation = backupSet.Destination.DestinationPath;
                 }
@@ -103,7 +103,7 @@ namespace Zalviria.BAR.Services
                     // gives "ftp.host/bak"; a missing slash in the folder runs the two together.
                     queueDetail.DestinationLocation = string.Concat(backupSet.Destination.FTPServer, backupSet.Destination.FTPFolder);
                 }
-                else if (backupSet.Destination.DestinationType == BackupDestination.GoogleCloud)
+                else if (backupSet.Destination.DestinationType == BackupDestination.Google)
                 {
                     queueDetail.DestinationLocation = "Google Drive";
                 }
@@ -111,7 +111,7 @@ namespace Zalviria.BAR.Services
                 queueDetail.ActionType = (byte)ActionType.Backup;
                 // The entry is stored as waiting with the start time of queueing, not of the
                 // backup itself.
-                queueDetail.Status = (byte)RestoreStatus.Waiting;
+                queueDetail.Status = (byte)QueueStatus.Pending;
                 queueDetail.TriggerType = (byte)triggerType;
                 // Local time, so entries carry no time zone and shift across daylight-saving
                 // changes.

@@ -113,22 +113,22 @@ namespace Zalviria.BAR.Services
                 // history row keeps the row's incoming Status.
                 switch (queueDetail.SourceType)
                 {
-                    case (byte)DataBackupType.File:
+                    case (byte)BackupSource.File:
                         {
                             isSucceeded = FileBackup(backupSet, queueDetail, backupFileInfo);
                             break;
                         }
-                    case (byte)DataBackupType.Folder:
+                    case (byte)BackupSource.Folder:
                         {
                             isSucceeded = FolderBackup(backupSet, queueDetail, backupFileInfo);
                             break;
                         }
-                    case (byte)DataBackupType.SqlBackup:
+                    case (byte)BackupSource.SqlServer:
                         {
                             isSucceeded = SQLBackup(backupSet, queueDetail, backupFileInfo);
                             break;
                         }
-                    case (byte)DataBackupType.BusyBackup:
+                    case (byte)BackupSource.Busy:
                         {
                             isSucceeded = BusyBackup(backupSet, queueDetail, backupFileInfo);
                             break;
@@ -342,7 +342,7 @@ namespace Zalviria.BAR.Services
                     case BackupDestination.Local:
                         success = FileBackupOnLocal(backupSet, queueDetail, backupFileInfo);
                         break;
-                    case BackupDestination.SharedDrive:
+                    case BackupDestination.Shared:
                         success = FileBackupOnShared(backupSet, queueDetail, backupFileInfo);
                         break;
                     case BackupDestination.FTP:
@@ -351,7 +351,7 @@ namespace Zalviria.BAR.Services
                     case BackupDestination.Email:
                         success = FileBackupOnEmail(backupSet, queueDetail, backupFileInfo);
                         break;
-                    case BackupDestination.GoogleDrive:
+                    case BackupDestination.Google:
                         success = FileBackupOnGoogle(backupSet, queueDetail, backupFileInfo);
                         break;
                 }
@@ -517,7 +517,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         // Returns before the status block, so the Failure set just above is what
                         // history records.
@@ -538,7 +538,7 @@ namespace Zalviria.BAR.Services
                         {
                             // Date-wise runs sit in their own timestamped subfolders, so whole
                             // folders are cleared. A flat layout only has files.
-                            if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                            if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                             {
                                 DirectoryHelper.ClearDirectories(destinationPath, historyFiles);
                             }
@@ -560,7 +560,7 @@ namespace Zalviria.BAR.Services
                     {
                         EQueueDetailFiles detailFile = queueDetailFile;
 
-                        foreach (KeyValuePair<string, string> fileset in queueFile.TempDestBarFiles)
+                        foreach (KeyValuePair<string, string> fileset in detailFile.TempDestBarFiles)
                         {
                             if (!string.IsNullOrWhiteSpace(fileset.Value))
                             {
@@ -570,9 +570,9 @@ namespace Zalviria.BAR.Services
                                     // thrown, and the loop moves on to the next pair.
                                     if (!File.Exists(fileset.Value))
                                     {
-                                        queueFile.FileName = fileset.Key;
-                                        queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                        queueFile.Deleted = false;
+                                        detailFile.FileName = fileset.Key;
+                                        detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                        detailFile.Deleted = false;
                                         failureCount++;
 
                                         continue;
@@ -580,7 +580,7 @@ namespace Zalviria.BAR.Services
 
                                     try
                                     {
-                                        if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                        if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                         {
                                             // subDestinationPath starts empty, so the first copied
                                             // part creates the run folder and later parts reuse
@@ -607,9 +607,9 @@ namespace Zalviria.BAR.Services
                                             // in the run folder makes this throw.
                                             File.Copy(detailFile.BARFilePath, subDestinationPath + "\\" + newFile);
 
-                                            queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                            queueFile.Error = string.Empty;
-                                            queueFile.Deleted = false;
+                                            detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                            detailFile.Error = string.Empty;
+                                            detailFile.Deleted = false;
 
                                             successCount++;
                                         }
@@ -620,9 +620,9 @@ namespace Zalviria.BAR.Services
                                             // do not overwrite each other in one folder.
                                             File.Copy(detailFile.BARFilePath, destinationPath + "\\" + Path.GetFileName(detailFile.BARFilePath));
 
-                                            queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                            queueFile.Error = string.Empty;
-                                            queueFile.Deleted = false;
+                                            detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                            detailFile.Error = string.Empty;
+                                            detailFile.Deleted = false;
 
                                             successCount++;
                                         }
@@ -630,9 +630,9 @@ namespace Zalviria.BAR.Services
                                     catch (Exception exc)
                                     {
                                         failureCount++;
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = exc.Message;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = exc.Message;
+                                        detailFile.Deleted = false;
 
                                         LogHelper.WriteLog(exc);
 
@@ -653,9 +653,9 @@ namespace Zalviria.BAR.Services
                                     failureCount++;
                                     backupFileInfo.Error = exc.Message;
 
-                                    queueFile.FileName = fileset.Key;
-                                    queueFile.Error = exc.Message;
-                                    queueFile.Deleted = false;
+                                    detailFile.FileName = fileset.Key;
+                                    detailFile.Error = exc.Message;
+                                    detailFile.Deleted = false;
 
                                     LogHelper.WriteLog(exc);
 
@@ -681,13 +681,13 @@ namespace Zalviria.BAR.Services
                 // Failure when nothing was copied; Success when nothing failed.
                 if (successCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 if (failureCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
@@ -696,7 +696,7 @@ namespace Zalviria.BAR.Services
             {
                 // Any exception ends up here, including rethrown copy failures and directory
                 // errors. The run is marked Failure and its message becomes the run-level error.
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -838,7 +838,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -859,7 +859,7 @@ namespace Zalviria.BAR.Services
                             {
                                 // Date-wise runs are cleared as whole folders, flat runs as files.
                                 // Both calls receive the share credentials.
-                                if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                 {
                                     DirectoryHelper.ClearNetworkDirectories(destinationPath, historyFiles, serverName, sharedDriveUsername, sharedDrivePassword);
                                 }
@@ -879,7 +879,7 @@ namespace Zalviria.BAR.Services
                         {
                             EQueueDetailFiles detailFile = queueDetailFile;
 
-                            foreach (var fileset in queueFile.TempDestBarFiles)
+                            foreach (var fileset in detailFile.TempDestBarFiles)
                             {
                                 if (!string.IsNullOrWhiteSpace(fileset.Value))
                                 {
@@ -889,9 +889,9 @@ namespace Zalviria.BAR.Services
                                         // loop continues with the next pair.
                                         if (!File.Exists(fileset.Value))
                                         {
-                                            queueFile.FileName = fileset.Key;
-                                            queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                            queueFile.Deleted = false;
+                                            detailFile.FileName = fileset.Key;
+                                            detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                            detailFile.Deleted = false;
                                             failureCount++;
 
                                             continue;
@@ -899,7 +899,7 @@ namespace Zalviria.BAR.Services
 
                                         try
                                         {
-                                            if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                            if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                             {
                                                 if (!Directory.Exists(subDestinationPath))
                                                 {
@@ -915,9 +915,9 @@ namespace Zalviria.BAR.Services
                                                 newFile = newFile.Remove(newFile.IndexOf('-')) + Path.GetExtension(detailFile.BARFilePath);
                                                 File.Copy(detailFile.BARFilePath, subDestinationPath + "\\" + newFile);
 
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = string.Empty;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = string.Empty;
+                                                detailFile.Deleted = false;
 
                                                 successCount++;
                                             }
@@ -926,9 +926,9 @@ namespace Zalviria.BAR.Services
                                                 // The flat layout keeps the stamped temp name.
                                                 File.Copy(detailFile.BARFilePath, Path.Combine(destinationPath, Path.GetFileName(detailFile.BARFilePath)));
 
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = string.Empty;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = string.Empty;
+                                                detailFile.Deleted = false;
 
                                                 successCount++;
                                             }
@@ -937,9 +937,9 @@ namespace Zalviria.BAR.Services
                                         {
                                             failureCount++;
 
-                                            queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                            queueFile.Error = exc.Message;
-                                            queueFile.Deleted = false;
+                                            detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                            detailFile.Error = exc.Message;
+                                            detailFile.Deleted = false;
 
                                             LogHelper.WriteLog(exc);
 
@@ -959,9 +959,9 @@ namespace Zalviria.BAR.Services
                                         failureCount++;
                                         backupFileInfo.Error = exc.Message;
 
-                                        queueFile.FileName = fileset.Key;
-                                        queueFile.Error = exc.Message;
-                                        queueFile.Deleted = false;
+                                        detailFile.FileName = fileset.Key;
+                                        detailFile.Error = exc.Message;
+                                        detailFile.Deleted = false;
 
                                         LogHelper.WriteLog(exc);
 
@@ -1006,13 +1006,13 @@ namespace Zalviria.BAR.Services
                 // needs zero failures.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
@@ -1020,7 +1020,7 @@ namespace Zalviria.BAR.Services
             {
                 // Catches a failed login, copy errors and directory errors alike, and marks the
                 // run Failure with the message.
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -1150,7 +1150,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -1170,7 +1170,7 @@ namespace Zalviria.BAR.Services
                         {
                             // Removal uses the destination's GoogleDriveSecurityKey. Date-wise
                             // runs are removed as folders, flat runs as files.
-                            if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                            if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                             {
                                 googleBAL.DeleteDateWiseDirectories(backupSet.Destination.GoogleDriveSecurityKey, hFiles);
                             }
@@ -1190,7 +1190,7 @@ namespace Zalviria.BAR.Services
                     {
                         EQueueDetailFiles detailFile = queueDetailFile;
 
-                        foreach (KeyValuePair<string, string> fileset in queueFile.TempDestBarFiles)
+                        foreach (KeyValuePair<string, string> fileset in detailFile.TempDestBarFiles)
                         {
                             if (!string.IsNullOrWhiteSpace(fileset.Value))
                             {
@@ -1200,9 +1200,9 @@ namespace Zalviria.BAR.Services
                                     // uploaded.
                                     if (!File.Exists(fileset.Value))
                                     {
-                                        queueFile.FileName = fileset.Key;
-                                        queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                        queueFile.Deleted = false;
+                                        detailFile.FileName = fileset.Key;
+                                        detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                        detailFile.Deleted = false;
                                         failureCount++;
 
                                         continue;
@@ -1213,17 +1213,17 @@ namespace Zalviria.BAR.Services
                                         // Only an exception from Upload marks the part failed.
                                         googleBAL.Upload(backupSet, detailFile.BARFilePath, settings);
 
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = string.Empty;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = string.Empty;
+                                        detailFile.Deleted = false;
                                         successCount++;
                                     }
                                     catch (Exception exc)
                                     {
                                         failureCount++;
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = exc.Message;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = exc.Message;
+                                        detailFile.Deleted = false;
 
                                         LogHelper.WriteLog(exc);
 
@@ -1242,9 +1242,9 @@ namespace Zalviria.BAR.Services
                                 {
                                     failureCount++;
                                     backupFileInfo.Error = exc.Message;
-                                    queueFile.FileName = fileset.Key;
-                                    queueFile.Error = exc.Message;
-                                    queueFile.Deleted = false;
+                                    detailFile.FileName = fileset.Key;
+                                    detailFile.Error = exc.Message;
+                                    detailFile.Deleted = false;
 
                                     LogHelper.WriteLog(exc);
 
@@ -1267,13 +1267,13 @@ namespace Zalviria.BAR.Services
                 // Any failure makes the run Failure. Success needs zero failures.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
@@ -1282,7 +1282,7 @@ namespace Zalviria.BAR.Services
             {
                 // Any exception marks the run Failure and stores its message as the run-level
                 // error.
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -1413,7 +1413,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -1440,7 +1440,7 @@ namespace Zalviria.BAR.Services
                                 {
                                     // Date-wise runs are removed as remote folders, flat runs as
                                     // remote files.
-                                    if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                    if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                     {
                                         FtpHelper.DeleteDateWiseDirectories(userName, password, folderName, folderUrl, historyFiles);
                                     }
@@ -1461,7 +1461,7 @@ namespace Zalviria.BAR.Services
                             {
                                 EQueueDetailFiles detailFile = queueDetailFile;
 
-                                foreach (var fileset in queueFile.TempDestBarFiles)
+                                foreach (var fileset in detailFile.TempDestBarFiles)
                                 {
                                     if (!string.IsNullOrWhiteSpace(fileset.Value))
                                     {
@@ -1471,9 +1471,9 @@ namespace Zalviria.BAR.Services
                                             // skipped.
                                             if (!File.Exists(fileset.Value))
                                             {
-                                                queueFile.FileName = fileset.Key;
-                                                queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                                queueFile.Deleted = false;
+                                                detailFile.FileName = fileset.Key;
+                                                detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                                detailFile.Deleted = false;
                                                 failureCount++;
 
                                                 continue;
@@ -1486,18 +1486,18 @@ namespace Zalviria.BAR.Services
                                                 // failed.
                                                 success = FtpHelper.Upload(backupSet, detailFile.BARFilePath, settings);
 
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = string.Empty;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = string.Empty;
+                                                detailFile.Deleted = false;
 
                                                 successCount++;
                                             }
                                             catch (Exception exc)
                                             {
                                                 failureCount++;
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = exc.Message;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = exc.Message;
+                                                detailFile.Deleted = false;
 
                                                 LogHelper.WriteLog(exc);
 
@@ -1517,9 +1517,9 @@ namespace Zalviria.BAR.Services
                                         {
                                             failureCount++;
                                             backupFileInfo.Error = exc.Message;
-                                            queueFile.FileName = fileset.Key;
-                                            queueFile.Error = exc.Message;
-                                            queueFile.Deleted = false;
+                                            detailFile.FileName = fileset.Key;
+                                            detailFile.Error = exc.Message;
+                                            detailFile.Deleted = false;
 
                                             LogHelper.WriteLog(exc);
 
@@ -1578,12 +1578,12 @@ namespace Zalviria.BAR.Services
                 // Failure.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
@@ -1591,7 +1591,7 @@ namespace Zalviria.BAR.Services
             {
                 // Reached by the connection exception and by errors before the upload block. The
                 // run is marked Failure with the message.
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -1705,7 +1705,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -1726,7 +1726,7 @@ namespace Zalviria.BAR.Services
                     {
                         EQueueDetailFiles detailFile = queueDetailFile;
 
-                        foreach (KeyValuePair<string, string> fileset in queueFile.TempDestBarFiles)
+                        foreach (KeyValuePair<string, string> fileset in detailFile.TempDestBarFiles)
                         {
                             if (!string.IsNullOrWhiteSpace(fileset.Value))
                             {
@@ -1734,9 +1734,9 @@ namespace Zalviria.BAR.Services
                                 {
                                     if (!File.Exists(fileset.Value))
                                     {
-                                        queueFile.FileName = fileset.Key;
-                                        queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                        queueFile.Deleted = false;
+                                        detailFile.FileName = fileset.Key;
+                                        detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                        detailFile.Deleted = false;
                                         failureCount++;
 
                                         continue;
@@ -1748,18 +1748,18 @@ namespace Zalviria.BAR.Services
                                         // below. Only an exception marks the part failed.
                                         success = EmailHelper.SendBackup(detailFile.BARFilePath, smtpConfiguration, notification);
 
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = string.Empty;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = string.Empty;
+                                        detailFile.Deleted = false;
 
                                         successCount++;
                                     }
                                     catch (Exception exc)
                                     {
                                         failureCount++;
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = exc.Message;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = exc.Message;
+                                        detailFile.Deleted = false;
 
                                         LogHelper.WriteLog(exc);
 
@@ -1776,9 +1776,9 @@ namespace Zalviria.BAR.Services
                                 {
                                     failureCount++;
                                     backupFileInfo.Error = exc.Message;
-                                    queueFile.FileName = fileset.Key;
-                                    queueFile.Error = exc.Message;
-                                    queueFile.Deleted = false;
+                                    detailFile.FileName = fileset.Key;
+                                    detailFile.Error = exc.Message;
+                                    detailFile.Deleted = false;
 
                                     LogHelper.WriteLog(exc);
 
@@ -1801,13 +1801,13 @@ namespace Zalviria.BAR.Services
                 // Any failure makes the run Failure. Success needs zero failures.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
@@ -1815,7 +1815,7 @@ namespace Zalviria.BAR.Services
             catch (Exception exc)
             {
                 // Any exception, including a failed send, marks the run Failure with its message.
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -1844,7 +1844,7 @@ namespace Zalviria.BAR.Services
                 case BackupDestination.Local:
                     success = FolderBackupOnLocal(backupSet, queueDetail, backupFileInfo);
                     break;
-                case BackupDestination.SharedDrive:
+                case BackupDestination.Shared:
                     success = FolderBackupOnShared(backupSet, queueDetail, backupFileInfo);
                     break;
                 case BackupDestination.FTP:
@@ -1853,7 +1853,7 @@ namespace Zalviria.BAR.Services
                 case BackupDestination.Email:
                     success = FolderBackupOnEmail(backupSet, queueDetail, backupFileInfo);
                     break;
-                case BackupDestination.GoogleDrive:
+                case BackupDestination.Google:
                     success = FolderBackupOnGoogle(backupSet, queueDetail, backupFileInfo);
                     break;
             }
@@ -1991,7 +1991,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -2006,7 +2006,7 @@ namespace Zalviria.BAR.Services
 
                         if (historyFiles != null && historyFiles.Count > 0)
                         {
-                            if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                            if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                             {
                                 DirectoryHelper.ClearDirectories(destinationPath, historyFiles);
                             }
@@ -2032,9 +2032,9 @@ namespace Zalviria.BAR.Services
                                 {
                                     if (!File.Exists(fileset.Value))
                                     {
-                                        queueFile.FileName = fileset.Key;
-                                        queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                        queueFile.Deleted = false;
+                                        detailFile.FileName = fileset.Key;
+                                        detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                        detailFile.Deleted = false;
                                         failureCount++;
 
                                         continue;
@@ -2044,7 +2044,7 @@ namespace Zalviria.BAR.Services
                                     {
                                         // Date-wise layout: one folder per run, named with the
                                         // 19-character stamp and created on the first copied part.
-                                        if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                        if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                         {
                                             if (!Directory.Exists(subDestinationPath))
                                             {
@@ -2057,9 +2057,9 @@ namespace Zalviria.BAR.Services
                                             newFile = newFile.Remove(newFile.IndexOf('-')) + Path.GetExtension(detailFile.BARFilePath);
                                             File.Copy(detailFile.BARFilePath, subDestinationPath + "\\" + newFile);
 
-                                            queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                            queueFile.Error = string.Empty;
-                                            queueFile.Deleted = false;
+                                            detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                            detailFile.Error = string.Empty;
+                                            detailFile.Deleted = false;
                                             successCount++;
                                         }
 
@@ -2069,18 +2069,18 @@ namespace Zalviria.BAR.Services
                                             // do not overwrite each other.
                                             File.Copy(detailFile.BARFilePath, destinationPath + "\\" + Path.GetFileName(detailFile.BARFilePath));
 
-                                            queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                            queueFile.Error = string.Empty;
-                                            queueFile.Deleted = false;
+                                            detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                            detailFile.Error = string.Empty;
+                                            detailFile.Deleted = false;
                                             successCount++;
                                         }
                                     }
                                     catch (Exception exc)
                                     {
                                         failureCount++;
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = exc.Message;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = exc.Message;
+                                        detailFile.Deleted = false;
 
                                         LogHelper.WriteLog(exc);
 
@@ -2097,9 +2097,9 @@ namespace Zalviria.BAR.Services
                                 {
                                     failureCount++;
                                     backupFileInfo.Error = exc.Message;
-                                    queueFile.FileName = fileset.Key;
-                                    queueFile.Error = exc.Message;
-                                    queueFile.Deleted = false;
+                                    detailFile.FileName = fileset.Key;
+                                    detailFile.Error = exc.Message;
+                                    detailFile.Deleted = false;
 
                                     LogHelper.WriteLog(exc);
 
@@ -2121,13 +2121,13 @@ namespace Zalviria.BAR.Services
                 // Any failure makes the run Failure. Success needs zero failures.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
@@ -2136,7 +2136,7 @@ namespace Zalviria.BAR.Services
             {
                 // Any exception, including errors while copying the source tree, marks the run
                 // Failure with its message.
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -2266,7 +2266,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -2285,7 +2285,7 @@ namespace Zalviria.BAR.Services
 
                             if (historyFiles != null && historyFiles.Count > 0)
                             {
-                                if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                 {
                                     DirectoryHelper.ClearNetworkDirectories(destinationPath, historyFiles, serverName, sharedDriveUsername, sharedDrivePassword);
                                 }
@@ -2312,9 +2312,9 @@ namespace Zalviria.BAR.Services
                                     {
                                         if (!File.Exists(fileset.Value))
                                         {
-                                            queueFile.FileName = fileset.Key;
-                                            queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                            queueFile.Deleted = false;
+                                            detailFile.FileName = fileset.Key;
+                                            detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                            detailFile.Deleted = false;
                                             failureCount++;
 
                                             continue;
@@ -2322,7 +2322,7 @@ namespace Zalviria.BAR.Services
 
                                         try
                                         {
-                                            if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                            if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                             {
                                                 if (!Directory.Exists(subDestinationPath))
                                                 {
@@ -2338,9 +2338,9 @@ namespace Zalviria.BAR.Services
                                                 newFile = newFile.Remove(newFile.IndexOf('-')) + Path.GetExtension(detailFile.BARFilePath);
                                                 File.Copy(detailFile.BARFilePath, subDestinationPath + "\\" + newFile);
 
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = string.Empty;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = string.Empty;
+                                                detailFile.Deleted = false;
                                                 successCount++;
                                             }
                                             else
@@ -2348,18 +2348,18 @@ namespace Zalviria.BAR.Services
                                                 // The flat layout keeps the stamped temp name.
                                                 File.Copy(detailFile.BARFilePath, Path.Combine(destinationPath, Path.GetFileName(detailFile.BARFilePath)));
 
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = string.Empty;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = string.Empty;
+                                                detailFile.Deleted = false;
                                                 successCount++;
                                             }
                                         }
                                         catch (Exception exc)
                                         {
                                             failureCount++;
-                                            queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                            queueFile.Error = exc.Message;
-                                            queueFile.Deleted = false;
+                                            detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                            detailFile.Error = exc.Message;
+                                            detailFile.Deleted = false;
 
                                             LogHelper.WriteLog(exc);
 
@@ -2374,9 +2374,9 @@ namespace Zalviria.BAR.Services
                                     {
                                         failureCount++;
                                         backupFileInfo.Error = exc.Message;
-                                        queueFile.FileName = fileset.Key;
-                                        queueFile.Error = exc.Message;
-                                        queueFile.Deleted = false;
+                                        detailFile.FileName = fileset.Key;
+                                        detailFile.Error = exc.Message;
+                                        detailFile.Deleted = false;
 
                                         LogHelper.WriteLog(exc);
 
@@ -2418,20 +2418,20 @@ namespace Zalviria.BAR.Services
                 // Any failure makes the run Failure. Success needs zero failures.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
 
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -2547,7 +2547,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -2564,7 +2564,7 @@ namespace Zalviria.BAR.Services
 
                         if (hFiles != null && hFiles.Count > 0)
                         {
-                            if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                            if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                             {
                                 googleBAL.DeleteDateWiseDirectories(backupSet.Destination.GoogleDriveSecurityKey, hFiles);
                             }
@@ -2654,12 +2654,12 @@ namespace Zalviria.BAR.Services
 
                     if (failureCount > 0)
                     {
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         success = false;
                     }
                     else
                     {
-                        queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                        queueDetail.Status = (byte)QueueStatus.Passed;
                         success = true;
                     }
                 }
@@ -2667,7 +2667,7 @@ namespace Zalviria.BAR.Services
 
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -2790,7 +2790,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -2811,7 +2811,7 @@ namespace Zalviria.BAR.Services
 
                                 if (historyFiles != null && historyFiles.Count > 0)
                                 {
-                                    if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                    if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                     {
                                         FtpHelper.DeleteDateWiseDirectories(userName, password, folderName, folderUrl, historyFiles);
                                     }
@@ -2838,9 +2838,9 @@ namespace Zalviria.BAR.Services
                                         {
                                             if (!File.Exists(fileset.Value))
                                             {
-                                                queueFile.FileName = fileset.Key;
-                                                queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                                queueFile.Deleted = false;
+                                                detailFile.FileName = fileset.Key;
+                                                detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                                detailFile.Deleted = false;
                                                 failureCount++;
 
                                                 continue;
@@ -2852,18 +2852,18 @@ namespace Zalviria.BAR.Services
                                                 // block. Only an exception marks the part failed.
                                                 success = FtpHelper.Upload(backupSet, detailFile.BARFilePath, settings);
 
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = string.Empty;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = string.Empty;
+                                                detailFile.Deleted = false;
 
                                                 successCount++;
                                             }
                                             catch (Exception exc)
                                             {
                                                 failureCount++;
-                                                queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                                queueFile.Error = exc.Message;
-                                                queueFile.Deleted = false;
+                                                detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                                detailFile.Error = exc.Message;
+                                                detailFile.Deleted = false;
 
                                                 LogHelper.WriteLog(exc);
 
@@ -2878,9 +2878,9 @@ namespace Zalviria.BAR.Services
                                         {
                                             failureCount++;
                                             backupFileInfo.Error = exc.Message;
-                                            queueFile.FileName = fileset.Key;
-                                            queueFile.Error = exc.Message;
-                                            queueFile.Deleted = false;
+                                            detailFile.FileName = fileset.Key;
+                                            detailFile.Error = exc.Message;
+                                            detailFile.Deleted = false;
 
                                             LogHelper.WriteLog(exc);
 
@@ -2930,18 +2930,18 @@ namespace Zalviria.BAR.Services
                 // Failure.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -3054,7 +3054,7 @@ namespace Zalviria.BAR.Services
                             DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                         }
 
-                        queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         backupFileInfo.Error = "BackupSet is cancelled by user.";
                         return false;
                     }
@@ -3079,9 +3079,9 @@ namespace Zalviria.BAR.Services
                                 {
                                     if (!File.Exists(fileset.Value))
                                     {
-                                        queueFile.FileName = fileset.Key;
-                                        queueFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
-                                        queueFile.Deleted = false;
+                                        detailFile.FileName = fileset.Key;
+                                        detailFile.Error = string.Format("File \"{0}\" not found.", Path.GetFileName(fileset.Key));
+                                        detailFile.Deleted = false;
                                         failureCount++;
 
                                         continue;
@@ -3093,18 +3093,18 @@ namespace Zalviria.BAR.Services
                                         // an exception marks the part failed.
                                         success = EmailHelper.SendBackup(detailFile.BARFilePath, config, notification);
 
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = string.Empty;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = string.Empty;
+                                        detailFile.Deleted = false;
 
                                         successCount++;
                                     }
                                     catch (Exception exc)
                                     {
                                         failureCount++;
-                                        queueFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
-                                        queueFile.Error = exc.Message;
-                                        queueFile.Deleted = false;
+                                        detailFile.BARFileName = Path.GetFileName(detailFile.BARFilePath);
+                                        detailFile.Error = exc.Message;
+                                        detailFile.Deleted = false;
 
                                         LogHelper.WriteLog(exc);
 
@@ -3119,9 +3119,9 @@ namespace Zalviria.BAR.Services
                                 {
                                     failureCount++;
                                     backupFileInfo.Error = exc.Message;
-                                    queueFile.FileName = fileset.Key;
-                                    queueFile.Error = exc.Message;
-                                    queueFile.Deleted = false;
+                                    detailFile.FileName = fileset.Key;
+                                    detailFile.Error = exc.Message;
+                                    detailFile.Deleted = false;
 
                                     LogHelper.WriteLog(exc);
 
@@ -3144,19 +3144,19 @@ namespace Zalviria.BAR.Services
                 // Any failure makes the run Failure. Success needs zero failures.
                 if (failureCount > 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -3200,10 +3200,10 @@ namespace Zalviria.BAR.Services
                         case BackupDestination.Local:
                             success = SQLBackupOnLocal(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
-                        case BackupDestination.SharedDrive:
+                        case BackupDestination.Shared:
                             success = SQLBackupOnShared(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
-                        case BackupDestination.GoogleDrive:
+                        case BackupDestination.Google:
                             success = SQLBackupOnGoogle(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
                         case BackupDestination.FTP:
@@ -3258,7 +3258,7 @@ namespace Zalviria.BAR.Services
                         DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                     }
 
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     backupFileInfo.Error = "BackupSet is cancelled by user.";
                     return false;
                 }
@@ -3281,7 +3281,7 @@ namespace Zalviria.BAR.Services
 
                     if (historyFiles != null && historyFiles.Count > 0)
                     {
-                        if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                        if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                         {
                             DirectoryHelper.ClearDirectories(destinationPath, historyFiles);
                         }
@@ -3321,7 +3321,7 @@ namespace Zalviria.BAR.Services
                                 {
                                     // Date-wise folders use the helper's CurrentDateTime, so the
                                     // folder matches the time the backup was taken.
-                                    if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                    if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                     {
                                         if (!Directory.Exists(subDestinationPath))
                                         {
@@ -3405,7 +3405,7 @@ namespace Zalviria.BAR.Services
                 // gives Warning, and true is returned. Two copied and none failed gives Success.
                 if (successCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
@@ -3413,20 +3413,20 @@ namespace Zalviria.BAR.Services
                 {
                     // Warning means some parts were delivered but at least as many were missing or
                     // empty. The call still reports true.
-                    queueDetail.Status = (byte)BackupHistoryStatus.Warning;
+                    queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
                 }
                 else if (successCount > failureCount && failureCount == 0)
                 {
                     // Success needs every part delivered.
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
 
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -3463,7 +3463,7 @@ namespace Zalviria.BAR.Services
                         DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                     }
 
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     backupFileInfo.Error = "BackupSet is cancelled by user.";
                     return false;
                 }
@@ -3486,7 +3486,7 @@ namespace Zalviria.BAR.Services
 
                     if (historyFiles != null && historyFiles.Count > 0)
                     {
-                        if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                        if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                         {
                             DirectoryHelper.ClearNetworkDirectories(destinationPath, historyFiles, serverName, userName, password);
                         }
@@ -3525,7 +3525,7 @@ namespace Zalviria.BAR.Services
 
                                     try
                                     {
-                                        if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                                        if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                                         {
                                             if (!Directory.Exists(subDestinationPath))
                                             {
@@ -3622,24 +3622,24 @@ namespace Zalviria.BAR.Services
                 // failed. Success when none failed.
                 if (successCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else if (successCount <= failureCount && successCount != 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Warning;
+                    queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
                 }
                 else if (successCount > failureCount && failureCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -3673,7 +3673,7 @@ namespace Zalviria.BAR.Services
                         DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                     }
 
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     backupFileInfo.Error = "BackupSet is cancelled by user.";
                     return false;
                 }
@@ -3690,7 +3690,7 @@ namespace Zalviria.BAR.Services
 
                     if (hFiles != null && hFiles.Count > 0)
                     {
-                        if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                        if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                         {
                             googleBAL.DeleteDateWiseDirectories(backupSet.Destination.GoogleDriveSecurityKey, hFiles);
                         }
@@ -3785,24 +3785,24 @@ namespace Zalviria.BAR.Services
                 // failed. Success when none failed.
                 if (successCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else if (successCount <= failureCount && successCount != 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Warning;
+                    queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
                 }
                 else if (successCount > failureCount && failureCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -3842,7 +3842,7 @@ namespace Zalviria.BAR.Services
                         DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                     }
 
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     backupFileInfo.Error = "BackupSet is cancelled by user.";
                     return false;
                 }
@@ -3855,7 +3855,7 @@ namespace Zalviria.BAR.Services
 
                     if (historyFiles != null && historyFiles.Count > 0)
                     {
-                        if (backupSet.Destination.FileStructure == FileStructure.DateWise)
+                        if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                         {
                             // Database runs use their own date-wise removal call, separate from
                             // the file and folder paths.
@@ -3950,25 +3950,25 @@ namespace Zalviria.BAR.Services
                 // failed. Success when none failed.
                 if (successCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else if (successCount <= failureCount && successCount != 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Warning;
+                    queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
                 }
                 else if (successCount > failureCount && failureCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
 
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -4002,7 +4002,7 @@ namespace Zalviria.BAR.Services
                         DirectoryHelper.DeleteFile(qdFile.BARFilePath);
                     }
 
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     backupFileInfo.Error = "BackupSet is cancelled by user.";
                     return false;
                 }
@@ -4091,25 +4091,25 @@ namespace Zalviria.BAR.Services
                 // Success when none failed.
                 if (successCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     success = false;
                 }
 
                 else if (successCount <= failureCount && successCount != 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Warning;
+                    queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
                 }
                 else if (successCount > failureCount && failureCount == 0)
                 {
-                    queueDetail.Status = (byte)BackupHistoryStatus.Success;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     success = true;
                 }
             }
 
             catch (Exception exc)
             {
-                queueDetail.Status = (byte)BackupHistoryStatus.Failure;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 success = false;
                 backupFileInfo.Error = exc.Message;
                 LogHelper.WriteLog(exc);
@@ -4172,10 +4172,10 @@ namespace Zalviria.BAR.Services
                         case BackupDestination.Local:
                             success = SQLBackupOnLocal(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
-                        case BackupDestination.SharedDrive:
+                        case BackupDestination.Shared:
                             success = SQLBackupOnShared(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
-                        case BackupDestination.GoogleDrive:
+                        case BackupDestination.Google:
                             success = SQLBackupOnGoogle(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
                         case BackupDestination.FTP:
@@ -4225,10 +4225,10 @@ namespace Zalviria.BAR.Services
                         case BackupDestination.Local:
                             success = SQLBackupOnLocal(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
-                        case BackupDestination.SharedDrive:
+                        case BackupDestination.Shared:
                             success = SQLBackupOnShared(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
-                        case BackupDestination.GoogleDrive:
+                        case BackupDestination.Google:
                             success = SQLBackupOnGoogle(backupSet, queueDetail, backupFileInfo, CurrentDateTime);
                             break;
                         case BackupDestination.FTP:

@@ -34,7 +34,7 @@ namespace Zalviria.BAR.Services
                     // AddToQueue(long).
                     restoreset = rs.GetRestoreSet(id);
 
-                    AddToQueue(restoreset, TriggerType.Instantly);
+                    AddToQueue(restoreset, TriggerType.Manual);
                 }
             }
             catch (BusinessException ex)
@@ -53,7 +53,7 @@ namespace Zalviria.BAR.Services
         {
             try
             {
-                AddToQueue(restoreSet, TriggerType.ScheduleWise);
+                AddToQueue(restoreSet, TriggerType.Automatic);
             }
             catch (BusinessException ex)
             {
@@ -82,7 +82,7 @@ namespace Zalviria.BAR.Services
 
                 queue.SourceType = (byte)restoreSet.Source.SourceType;
                 if (restoreSet.Source.SourceType == RestoreSource.Local ||
-                    restoreSet.Source.SourceType == RestoreSource.Network)
+                    restoreSet.Source.SourceType == RestoreSource.Shared)
                 {
                     queue.SourceLocation = restoreSet.Source.SourcePath;
                 }
@@ -92,39 +92,39 @@ namespace Zalviria.BAR.Services
                     // carry its own leading slash if one is needed.
                     queue.SourceLocation = restoreSet.Source.FTPServer + restoreSet.Source.FTPFolder;
                 }
-                else if (restoreSet.Source.SourceType == RestoreSource.GoogleDrive)
+                else if (restoreSet.Source.SourceType == RestoreSource.Google)
                 {
                     // Google Drive has no path here, so a fixed label is stored as the location.
                     queue.SourceLocation = "Google Drive";
                 }
 
                 queue.DestinationType = (byte)restoreSet.Destination.DestinationType;
-                if (restoreSet.Destination.DestinationType == RestoreDestination.Local ||
-                    restoreSet.Destination.DestinationType == RestoreDestination.Network)
+                if (restoreSet.Destination.DestinationType == RestoreDestination.LocalDrive ||
+                    restoreSet.Destination.DestinationType == RestoreDestination.SharedDrive)
                 {
                     queue.DestinationLocation = restoreSet.Destination.DestinationPath;
                 }
-                else if (restoreSet.Destination.DestinationType == RestoreDestination.Database)
+                else if (restoreSet.Destination.DestinationType == RestoreDestination.Busy)
                 {
                     // A database destination with any other data source type leaves
                     // DestinationLocation unset.
-                    if (restoreSet.Destination.DataSourceType == DataSourceType.MicrosoftAccess)
+                    if (restoreSet.Destination.DataSourceType == DataSourceType.Access)
                     {
                         queue.DestinationLocation = restoreSet.Destination.AccessDataDirectory;
                     }
-                    else if (restoreSet.Destination.DataSourceType == DataSourceType.MicrosoftODBC)
+                    else if (restoreSet.Destination.DataSourceType == DataSourceType.SqlServer)
                     {
                         queue.DestinationLocation = restoreSet.Destination.ConnectionString;
                     }
                 }
-                else if(restoreSet.Destination.DestinationType == RestoreDestination.FTP)
+                else if(restoreSet.Destination.DestinationType == RestoreDestination.SqlServer)
                 {
                     queue.DestinationLocation = restoreSet.Destination.ConnectionString;
                 }
 
                 queue.SetID = restoreSet.ID;
                 queue.ActionType = (byte)ActionType.Restore;
-                queue.Status = (byte)QueueStatus.NotStarted;
+                queue.Status = (byte)QueueStatus.Pending;
                 queue.TriggerType = (byte)triggerType;
                 // Local time of queuing, not of the restore actually running.
                 queue.StartedOn = DateTime.Now;

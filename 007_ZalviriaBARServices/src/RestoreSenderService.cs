@@ -3,9 +3,7 @@ namespace Zalviria.BAR.Services
     using Zalviria.BAR.Cloud;
     using Zalviria.BAR.Common.Entities;
     using Zalviria.BAR.Common.Enumerations;
-    using Zalviria.BAR.Common.Exceptions;
     using Zalviria.BAR.Common.Utilities;
-    using Zalviria.BAR.License.ValidateLicense;
     using Zalviria.BAR.Services.BAL;
     using Zalviria.Logging;
     using Zalviria.Win.Core.Exceptions;
@@ -123,7 +121,7 @@ namespace Zalviria.BAR.Services
             // Date is the local time at which the entry is moved, not StartedOn or CompletedOn,
             // which stay on the queue entry.
             history.Date = System.DateTime.Now;
-            history.ActionType = (byte)ActionType.Restoration;
+            history.ActionType = (byte)ActionType.Restore;
             history.Error = restoreFileInfo.Error;
             history.TriggerType = queueDetail.TriggerType;
 
@@ -160,16 +158,16 @@ namespace Zalviria.BAR.Services
             {
                 switch (restoreSet.Destination.DestinationType)
                 {
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LOCAL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LocalDrive:
                         restoreStatus = LocalRestoreOnLocal(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SHARED:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SharedDrive:
                         restoreStatus = LocalRestoreOnShared(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SQL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SqlServer:
                         restoreStatus = LocalRestoreOnSql(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.BUSY:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.Busy:
                         restoreStatus = LocalRestoreOnBusy(restoreSet, queueDetail, restoreFileInfo);
                         break;
                 }
@@ -221,7 +219,7 @@ namespace Zalviria.BAR.Services
 
                 // With GROUP_FOLDER the archive is looked for only inside the newest dated folder.
                 // Otherwise the newest matching file anywhere under SourcePath is taken.
-                if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                 {
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -437,13 +435,13 @@ namespace Zalviria.BAR.Services
                     // neither branch runs.
                     if (fileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.FAILED;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         restoreStatus = false;
                     }
 
                     if (notfileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                        queueDetail.Status = (byte)QueueStatus.Passed;
                         restoreStatus = true;
                     }
                 }
@@ -452,7 +450,7 @@ namespace Zalviria.BAR.Services
             {
                 // Any exception, including a rethrown copy failure, ends here. The job is set to
                 // FAILED, and the message becomes the job-level error that history records.
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -509,7 +507,7 @@ namespace Zalviria.BAR.Services
 
 
 
-                if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                 {
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -700,7 +698,7 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
@@ -708,13 +706,13 @@ namespace Zalviria.BAR.Services
                 // FAILED check above.
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -751,7 +749,7 @@ namespace Zalviria.BAR.Services
 
                 sourcePath = restoreSet.Source.SourcePath;
                 FileInfo latestFile = null;
-                if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                 {
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -918,7 +916,7 @@ namespace Zalviria.BAR.Services
 
                     if (fileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.FAILED;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         restoreStatus = false;
                     }
 
@@ -926,14 +924,14 @@ namespace Zalviria.BAR.Services
                     // leaves Status unchanged and the return value false.
                     if (notfileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                        queueDetail.Status = (byte)QueueStatus.Passed;
                         restoreStatus = true;
                     }
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -952,7 +950,7 @@ namespace Zalviria.BAR.Services
         private bool LocalRestoreOnBusy(ERestoreSet restoreSet, EQueueDetail queueDetail, ERestoreFileInfo restoreFileInfo)
         {
             bool restoreStatus = false;
-            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.ACCESS)
+            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.Access)
             {
                 restoreStatus = LocalRestoreOnBusyAccess(restoreSet, queueDetail, restoreFileInfo);
             }
@@ -998,7 +996,7 @@ namespace Zalviria.BAR.Services
                 sourcePath = restoreSet.Source.SourcePath;
                 FileInfo latestFile = null;
 
-                if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                 {
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -1159,7 +1157,7 @@ namespace Zalviria.BAR.Services
 
                     if (fileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.FAILED;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         restoreStatus = false;
                     }
 
@@ -1167,7 +1165,7 @@ namespace Zalviria.BAR.Services
                     // second.
                     if (notfileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                        queueDetail.Status = (byte)QueueStatus.Passed;
                         restoreStatus = true;
                     }
 
@@ -1175,7 +1173,7 @@ namespace Zalviria.BAR.Services
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -1212,7 +1210,7 @@ namespace Zalviria.BAR.Services
                 sourcePath = restoreSet.Source.SourcePath;
                 FileInfo latestFile = null;
 
-                if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                 {
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -1366,13 +1364,13 @@ namespace Zalviria.BAR.Services
 
                     if (fileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.FAILED;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         restoreStatus = false;
                     }
 
                     if (notfileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                        queueDetail.Status = (byte)QueueStatus.Passed;
                         restoreStatus = true;
                     }
 
@@ -1380,7 +1378,7 @@ namespace Zalviria.BAR.Services
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -1403,16 +1401,16 @@ namespace Zalviria.BAR.Services
             {
                 switch (restoreSet.Destination.DestinationType)
                 {
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LOCAL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LocalDrive:
                         restoreStatus = SharedRestoreOnLocal(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SHARED:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SharedDrive:
                         restoreStatus = SharedRestoreeOnShared(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SQL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SqlServer:
                         restoreStatus = SharedRestoreRestoreOnSql(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.BUSY:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.Busy:
                         restoreStatus = SharedRestoreOnBusy(restoreSet, queueDetail, restoreFileInfo);
                         break;
                 }
@@ -1470,7 +1468,7 @@ namespace Zalviria.BAR.Services
                         Directory.CreateDirectory(destPath);
                     }
                     FileInfo latestFile = null;
-                    if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                    if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                     {
                         DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -1631,14 +1629,14 @@ namespace Zalviria.BAR.Services
 
                         if (fileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.FAILED;
+                            queueDetail.Status = (byte)QueueStatus.Failed;
                             restoreStatus = false;
                         }
 
                         // SUCCESS wins when both counters are zero, because it is checked second.
                         if (notfileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                            queueDetail.Status = (byte)QueueStatus.Passed;
                             restoreStatus = true;
                         }
 
@@ -1654,7 +1652,7 @@ namespace Zalviria.BAR.Services
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -1706,7 +1704,7 @@ namespace Zalviria.BAR.Services
 
 
                     FileInfo latestFile = null;
-                    if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                    if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                     {
                         DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -1885,14 +1883,14 @@ namespace Zalviria.BAR.Services
 
                     if (fileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.FAILED;
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         restoreStatus = false;
                     }
 
                     // When both counters are zero, SUCCESS is set last and wins.
                     if (notfileCount == 0)
                     {
-                        queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                        queueDetail.Status = (byte)QueueStatus.Passed;
                         restoreStatus = true;
                     }
                 }
@@ -1905,7 +1903,7 @@ namespace Zalviria.BAR.Services
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -1949,7 +1947,7 @@ namespace Zalviria.BAR.Services
                 if (NetworkHelper.Authenticate(IP, UserName, Password))
                 {
                     FileInfo latestFile = null;
-                    if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                    if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                     {
                         DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -2107,13 +2105,13 @@ namespace Zalviria.BAR.Services
 
                         if (fileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.FAILED;
+                            queueDetail.Status = (byte)QueueStatus.Failed;
                             restoreStatus = false;
                         }
 
                         if (notfileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                            queueDetail.Status = (byte)QueueStatus.Passed;
                             restoreStatus = true;
                         }
 
@@ -2128,7 +2126,7 @@ namespace Zalviria.BAR.Services
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -2145,7 +2143,7 @@ namespace Zalviria.BAR.Services
         private bool SharedRestoreOnBusy(ERestoreSet restoreSet, EQueueDetail queueDetail, ERestoreFileInfo restoreFileInfo)
         {
             bool restoreStatus = false;
-            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.ACCESS)
+            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.Access)
             {
                 restoreStatus = SharedRestoreOnBusyAccess(restoreSet, queueDetail, restoreFileInfo);
             }
@@ -2193,7 +2191,7 @@ namespace Zalviria.BAR.Services
                         Directory.CreateDirectory(destPath);
                     }
                     FileInfo latestFile = null;
-                    if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                    if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                     {
                         DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -2355,13 +2353,13 @@ namespace Zalviria.BAR.Services
 
                         if (fileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.FAILED;
+                            queueDetail.Status = (byte)QueueStatus.Failed;
                             restoreStatus = false;
                         }
 
                         if (notfileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                            queueDetail.Status = (byte)QueueStatus.Passed;
                             restoreStatus = true;
                         }
 
@@ -2377,7 +2375,7 @@ namespace Zalviria.BAR.Services
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -2421,7 +2419,7 @@ namespace Zalviria.BAR.Services
                 if (NetworkHelper.Authenticate(IP, UserName, Password))
                 {
                     FileInfo latestFile = null;
-                    if (restoreSet.Source.FileStructure == FileStructure.GROUP_FOLDER)
+                    if (restoreSet.Source.FileStructure == FileStructure.Date_Wise_Folder)
                     {
                         DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
@@ -2576,13 +2574,13 @@ namespace Zalviria.BAR.Services
 
                         if (fileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.FAILED;
+                            queueDetail.Status = (byte)QueueStatus.Failed;
                             restoreStatus = false;
                         }
 
                         if (notfileCount == 0)
                         {
-                            queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                            queueDetail.Status = (byte)QueueStatus.Passed;
                             restoreStatus = true;
                         }
 
@@ -2597,7 +2595,7 @@ namespace Zalviria.BAR.Services
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -2620,16 +2618,16 @@ namespace Zalviria.BAR.Services
             {
                 switch (restoreSet.Destination.DestinationType)
                 {
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LOCAL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LocalDrive:
                         restoreStatus = GoogleRestoreOnLocal(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SHARED:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SharedDrive:
                         restoreStatus = GoogleRestoreOnShared(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SQL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SqlServer:
                         restoreStatus = GoogleRestoreOnSql(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.BUSY:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.Busy:
                         restoreStatus = GoogleRestoreOnBusy(restoreSet, queueDetail, restoreFileInfo);
                         break;
                 }
@@ -2839,20 +2837,20 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
                
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -3077,19 +3075,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -3274,19 +3272,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -3303,7 +3301,7 @@ namespace Zalviria.BAR.Services
         private bool GoogleRestoreOnBusy(ERestoreSet restoreSet, EQueueDetail queueDetail, ERestoreFileInfo restoreFileInfo)
         {
             bool restoreStatus = false;
-            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.ACCESS)
+            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.Access)
             {
                 restoreStatus = GoogleRestoreOnBusyAccess(restoreSet, queueDetail, restoreFileInfo);
             }
@@ -3493,19 +3491,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -3687,19 +3685,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -3723,16 +3721,16 @@ namespace Zalviria.BAR.Services
             {
                 switch (restoreSet.Destination.DestinationType)
                 {
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LOCAL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.LocalDrive:
                         backupStatus = FtpRestoreOnLocal(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SHARED:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SharedDrive:
                         backupStatus = FtpRestoreOnShared(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SQL:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.SqlServer:
                         backupStatus = FtpRestoreOnSql(restoreSet, queueDetail, restoreFileInfo);
                         break;
-                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.BUSY:
+                    case Zalviria.BAR.Common.Enumerations.RestoreDestination.Busy:
                         backupStatus = FtpRestoreOnBusy(restoreSet, queueDetail, restoreFileInfo);
                         break;
                 }
@@ -3916,20 +3914,20 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
                
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -4136,19 +4134,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -4319,19 +4317,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -4348,7 +4346,7 @@ namespace Zalviria.BAR.Services
         private bool FtpRestoreOnBusy(ERestoreSet restoreSet, EQueueDetail queueDetail,ERestoreFileInfo restoreFileInfo)
         {
             bool restoreStatus = false;
-            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.ACCESS)
+            if (restoreSet.Destination.DataSourceType == Zalviria.BAR.Common.Enumerations.DataSourceType.Access)
             {
                 restoreStatus = FtpRestoreOnBusyAccess(restoreSet, queueDetail, restoreFileInfo);
             }
@@ -4526,19 +4524,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -4707,19 +4705,19 @@ namespace Zalviria.BAR.Services
 
                 if (fileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.FAILED;
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     restoreStatus = false;
                 }
 
                 if (notfileCount == 0)
                 {
-                    queueDetail.Status = (byte)CopyStatus.SUCCESS;
+                    queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
                 }
             }
             catch (Exception ex)
             {
-                queueDetail.Status = (byte)CopyStatus.FAILED;
+                queueDetail.Status = (byte)QueueStatus.Failed;
                 restoreStatus = false;
                 restoreFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
@@ -4751,7 +4749,7 @@ namespace Zalviria.BAR.Services
                 {
                     // The using block disposes the queue BAL object once the list is read, before
                     // any job starts; each job opens its own BAL objects.
-                    processList = queueDetail.ListQueueDetail(ActionType.Restoration);
+                    processList = queueDetail.ListQueueDetail(ActionType.Restore);
                 }
                 foreach (var item in processList)
                 {
@@ -4800,25 +4798,25 @@ namespace Zalviria.BAR.Services
                 restoreSet = restoreSetBal.GetRestoreSet(queueDetail.SetID);
 
 
-                // SourceType is stored as a byte and compared against the SourceType enum values
+                // SourceType is stored as a byte and compared against the RestoreSource enum values
                 // cast to byte. A value with no case runs no restore, leaves restoreStatus false,
                 // and still goes through the failure e-mail and the move to history.
                 switch (queueDetail.SourceType)
                 {
                     // local
-                    case (byte)SourceType.LOCAL:
+                    case (byte)RestoreSource.Local:
                         restoreStatus = LocalRestore(restoreSet, queueDetail, restoreFileInfo);
                         break;
                     // shared
-                    case (byte)SourceType.SHARED:
+                    case (byte)RestoreSource.Shared:
                         restoreStatus = SharedRestore(restoreSet, queueDetail, restoreFileInfo);
                         break;
                     // google drive
-                    case (byte)SourceType.GOOGLE_DRIVE:                    
+                    case (byte)RestoreSource.Google:                    
                         restoreStatus = GoogleRestore(restoreSet, queueDetail, restoreFileInfo);
                         break;
                     //ftp
-                    case (byte)SourceType.FTP:                    
+                    case (byte)RestoreSource.FTP:                    
                         restoreStatus = FtpRestore(restoreSet, queueDetail, restoreFileInfo);
                         break;
                 }
@@ -4909,7 +4907,7 @@ namespace Zalviria.BAR.Services
         private void RestoresetSucceeded(string restoreName)
         {
             string reportMsg = string.Format("Data Restored successfully for {0} .", restoreName);
-            LogHelper.WriteLog(reportMsg, LogType.Event);
+            LogHelper.WriteLog(reportMsg, LogType.Information);
         }
         /// <summary>
         /// Only logs; nothing here changes the queue or history, which SendRestoreSet has already

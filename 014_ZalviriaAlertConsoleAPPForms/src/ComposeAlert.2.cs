@@ -153,23 +153,23 @@ namespace Zalviria.Alert.Console.APP.Forms
                         AlertSubType alertSubType = ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key;
                         // These subtypes require either the all-accounts or the group option, and
                         // at least one ticked row in the data grid.
-                        if (alertSubType == AlertSubType.Outstanding
-                            || alertSubType == AlertSubType.Returns
-                            || alertSubType == AlertSubType.Sales
-                            || alertSubType == AlertSubType.LowStock
-                            || alertSubType == AlertSubType.ExcessStock
-                            || alertSubType == AlertSubType.ItemWalkThrough
-                            || alertSubType == AlertSubType.BestPerforming
-                            || alertSubType == AlertSubType.WorstPerforming
-                            || alertSubType == AlertSubType.LowMargin)
+                        if (alertSubType == AlertSubType.PDC_Reminder
+                            || alertSubType == AlertSubType.Payment_Reminder
+                            || alertSubType == AlertSubType.Sales_Analysis
+                            || alertSubType == AlertSubType.Stock_Status
+                            || alertSubType == AlertSubType.Payment_Reminder_Group_Wise
+                            || alertSubType == AlertSubType.PDC_Reminder_Group_Wise
+                            || alertSubType == AlertSubType.Account_Ledger
+                            || alertSubType == AlertSubType.Service_Reminder
+                            || alertSubType == AlertSubType.Amount_Receivable)
                         {
                             if (!this.rbtnAllAccount.Checked && !this.rbtnGrpAccount.Checked)
                             {
-                                // Low stock, excess stock, and sales with the first analysis
-                                // option are item based, so the message names items instead of
+                                // Stock status, and sales analysis with the first analysis
+                                // option, are item based, so the message names items instead of
                                 // accounts.
-                                if (alertSubType == AlertSubType.LowStock || alertSubType == AlertSubType.ExcessStock
-                                  || (alertSubType == AlertSubType.Sales && this.cmbAnalysis.SelectedIndex == 0))
+                                if (alertSubType == AlertSubType.Stock_Status
+                                  || (alertSubType == AlertSubType.Sales_Analysis && this.cmbAnalysis.SelectedIndex == 0))
                                 {
                                     ShowWarning(Resources.ValidationItemNotSelected);
                                 }
@@ -181,7 +181,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                                 return false;
                             }
 
-                            if (alertSubType == AlertSubType.LowStock)
+                            if (alertSubType == AlertSubType.Stock_Status)
                             {
                                 if (this.cmbMaterialcenter.SelectedItem == null)
                                 {
@@ -191,7 +191,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                                 // A quantity is required and must be numeric unless the comparison
                                 // is NIL. The value is only parsed here; it is not kept.
-                                if (((KeyValuePair<StockQuantity, string>)this.cmbQuantity.SelectedItem).Key != StockQuantity.NIL)
+                                if (((KeyValuePair<StockQuantity, string>)this.cmbQuantity.SelectedItem).Key != StockQuantity.All)
                                 {
                                     if (string.IsNullOrWhiteSpace(this.txtQuantity.Text))
                                     {
@@ -242,8 +242,8 @@ namespace Zalviria.Alert.Console.APP.Forms
                                 }
                                 if (!isAccountExist)
                                 {
-                                    if (alertSubType == AlertSubType.LowStock || alertSubType == AlertSubType.ExcessStock
-                                          || (alertSubType == AlertSubType.Sales && this.cmbAnalysis.SelectedIndex == 0))
+                                    if (alertSubType == AlertSubType.Stock_Status
+                                          || (alertSubType == AlertSubType.Sales_Analysis && this.cmbAnalysis.SelectedIndex == 0))
                                     {
                                         ShowInformation(Resources.ValidationItemNotSelected);
                                     }
@@ -272,7 +272,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                         AlertSubType alert = ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key;
 
-                        if (alert == AlertSubType.Returns || alert == AlertSubType.Outstanding)
+                        if (alert == AlertSubType.Payment_Reminder || alert == AlertSubType.PDC_Reminder)
                         {
                             int num = 0;
                             if (!string.IsNullOrWhiteSpace(this.txtDay.Text))
@@ -287,10 +287,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                             }
                         }
 
-                        if (alert == AlertSubType.Returns)
+                        if (alert == AlertSubType.Payment_Reminder)
                         {
                             int num = 0;
-                            // For Returns, the day interval is required, because a blank value
+                            // For payment reminders, the day interval is required, because a blank value
                             // fails int.TryParse.
                             if (!int.TryParse(this.txtDayInterval.Text.Trim(), out num))
                             {
@@ -301,13 +301,13 @@ namespace Zalviria.Alert.Console.APP.Forms
                             }
                         }
 
-                        if (alert == AlertSubType.Sales)
+                        if (alert == AlertSubType.Sales_Analysis)
                         {
                             AnalysisRange range = ((KeyValuePair<AnalysisRange, string>)this.cmbAnalysisRange.SelectedItem).Key;
                             // A day-based sales range requires a day count greater than zero. For
                             // example "0" and "-3" are rejected, and a blank value gets its own
                             // message.
-                            if (range == AnalysisRange.Day)
+                            if (range == AnalysisRange.Days)
                             {
                                 int num = 0;
                                 if (!string.IsNullOrWhiteSpace(this.txtDaysToAnalysis.Text))
@@ -544,7 +544,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
         /// <summary>
         /// Returns false only when the user declines to save after being told that the selected
-        /// accounts have no mail IDs. Subtypes other than these three always return true without
+        /// accounts have no mail IDs. Subtypes other than these two always return true without
         /// asking.
         /// </summary>
         private bool IsAccountMailExist()
@@ -554,16 +554,16 @@ namespace Zalviria.Alert.Console.APP.Forms
 
             AlertSubType alertSubType = ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key;
 
-            if (alertSubType == AlertSubType.WorstPerforming || alertSubType == AlertSubType.Returns
-                || alertSubType == AlertSubType.Outstanding)
+            if (alertSubType == AlertSubType.Payment_Reminder
+                || alertSubType == AlertSubType.PDC_Reminder)
             {
                 string subGroupCode = GetSeltectedMasterCode();
                 long dataConfigurationId = ((EDataConfiguration)this.cmbDataConfiguration.SelectedItem).ID;
                 ApplicationType type = ((EDataConfiguration)this.cmbDataConfiguration.SelectedItem).ApplicationType;
                 string companyCode = string.Empty;
-                // JalnerexERP data identifies a company by its code, while other application types
+                // Busy data identifies a company by its code, while other application types
                 // identify it by its name.
-                if (type == ApplicationType.JalnerexERP)
+                if (type == ApplicationType.Busy)
                     companyCode = ((ECompany)this.cmbCompany.SelectedItem).Code;
                 else
                     companyCode = ((ECompany)this.cmbCompany.SelectedItem).Name;

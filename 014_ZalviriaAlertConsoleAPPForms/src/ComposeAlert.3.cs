@@ -21,17 +21,17 @@ namespace Zalviria.Alert.Console.APP.Forms
                 long currentConfig = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ID;
                 ApplicationType applicationType = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
                 AlertSubType alertType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
-                // The company key follows the application type, Code for COMPUTURN and Name for
+                // The company key follows the application type, Code for Busy and Name for
                 // the rest. The same rule decides which field is stored as the selected master
                 // code.
-                if (applicationType == ApplicationType.COMPUTURN) code = ((computurn.ECompany)cmbCompany.SelectedItem).Code;
+                if (applicationType == ApplicationType.Busy) code = ((computurn.ECompany)cmbCompany.SelectedItem).Code;
                 else code = ((computurn.ECompany)cmbCompany.SelectedItem).Name;
-                // Negative stock, batch expiry and the first analysis option of profitability work
-                // on stock items, and every other alert kind works on ledger accounts. The same
+                // Stock status and the first analysis option of sales analysis work on stock
+                // items, and every other alert kind works on ledger accounts. The same
                 // test appears in GetSeltectedMasterCode and SelectAccount, so they must stay in
                 // step.
-                if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
-                    (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                if (alertType == AlertSubType.Stock_Status ||
+                    (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
                     List<computurn.EItem> items = null;
                     // The data store is queried only while the Tag is empty. Otherwise the cached
                     // list, with its current ticks, is reused, so the Tag has to be cleared to
@@ -44,9 +44,9 @@ namespace Zalviria.Alert.Console.APP.Forms
                     if (MasterCode != null) {
                         if (MasterCode[0] == "0") items.ForEach(t => t.IsSelected = true);
                         else {
-                            // COMPUTURN sources match by numeric Code and other sources by Name,
+                            // Busy sources match by numeric Code and other sources by Name,
                             // which is the same key that GetSeltectedMasterCode writes out.
-                            if (applicationType == ApplicationType.COMPUTURN) items.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
+                            if (applicationType == ApplicationType.Busy) items.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
                             else items.ForEach(t => t.IsSelected = MasterCode.Contains(t.Name.ToString()));
                         }
                     }
@@ -71,7 +71,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     if (MasterCode != null) {
                         if (MasterCode[0] == "0") accounts.ForEach(t => t.IsSelected = true);
                         else {
-                            if (applicationType == ApplicationType.COMPUTURN) accounts.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
+                            if (applicationType == ApplicationType.Busy) accounts.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
                             else accounts.ForEach(t => t.IsSelected = MasterCode.Contains(t.Name.ToString()));
                         }
                     }
@@ -98,14 +98,14 @@ namespace Zalviria.Alert.Console.APP.Forms
             // or groups.
             if (rbtnAllAccount.Checked) {
                 if (rbtnAllAccount.Tag != null) {
-                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
-                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
-                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EItem>)rbtnAllAccount.Tag)
+                    if (alertType == AlertSubType.Stock_Status ||
+                        (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EItem>)rbtnAllAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
                         else masterCode = ((List<computurn.EItem>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
                     }
                     else {
-                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EAccount>)rbtnAllAccount.Tag)
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EAccount>)rbtnAllAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
                         else masterCode = ((List<computurn.EAccount>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
                     }
@@ -113,15 +113,15 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
             else {
                 if (rbtnGrpAccount.Tag != null) {
-                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
-                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
-                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EItemGroup>)rbtnGrpAccount.Tag)
+                    if (alertType == AlertSubType.Stock_Status ||
+                        (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EItemGroup>)rbtnGrpAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
                         else masterCode = ((List<computurn.EItemGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
 
                     }
                     else {
-                        if (applicationType == ApplicationType.COMPUTURN) masterCode = ((List<computurn.EAccountGroup>)rbtnGrpAccount.Tag)
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EAccountGroup>)rbtnGrpAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
                         else masterCode = ((List<computurn.EAccountGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
                     }
@@ -145,8 +145,8 @@ namespace Zalviria.Alert.Console.APP.Forms
             AlertSubType alertType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
             if (rbtnAllAccount.Checked) {
                 if (rbtnAllAccount.Tag != null) {
-                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
-                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                    if (alertType == AlertSubType.Stock_Status ||
+                        (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
                         List<computurn.EItem> items = (List<computurn.EItem>)rbtnAllAccount.Tag;
                         if (isSelected) items.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
                         else items.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
@@ -162,8 +162,8 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
             else {
                 if (rbtnGrpAccount.Tag != null) {
-                    if (alertType == AlertSubType.NEGATIVE_STOCK_ALERT || alertType == AlertSubType.BATCH_EXPIRES_ALERT ||
-                        (alertType == AlertSubType.PROFITABILITY_ANALYSIS_ALERT && cmbAnalysis.SelectedIndex == 0)) {
+                    if (alertType == AlertSubType.Stock_Status ||
+                        (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
                         List<computurn.EItemGroup> grpItems = (List<computurn.EItemGroup>)rbtnGrpAccount.Tag;
                         if (isSelected) grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
                         else grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);

@@ -217,7 +217,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 using (AlertManager manager = new AlertManager())
                 {
-                    alert = manager.Get(base.AlertID, isDraft);
+                    alert = manager.Get(this.AlertID, isDraft);
                 }
 
                 SetAlertType(this.cmbAlertType, alert.Type);
@@ -242,7 +242,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     this.AddAttachment(alert.Attachment.Split(new char[] { ',' }));
                 }
 
-                if (alert.Type == AlertType.Sms)
+                if (alert.Type == AlertType.SMS)
                 {
                     // Drafts keep recipients in a different stored form from sent alerts, so each
                     // has its own converter; GetData uses the matching List methods in reverse.
@@ -256,7 +256,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     LoadRtfDocument(alert.DocumentFile);
                 }
 
-                if (alert.Subtype != AlertSubType.None)
+                if (alert.Subtype != AlertSubType.Regular)
                 {
                     if (alert.DataConfigurationID > 0)
                     {
@@ -275,10 +275,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                             ECompany company = null;
                             companies = (IList<ECompany>)this.cmbCompany.DataSource;
 
-                            // Navision data sources store the company code and display "code -
+                            // Busy data sources store the company code and display "code -
                             // name"; other sources store and display the name alone, as GetData
                             // writes it.
-                            if (applicationType == ApplicationType.Navision)
+                            if (applicationType == ApplicationType.Busy)
                             {
                                 company = companies.Where(x => x.Code.Equals(alert.CompanyCode)).FirstOrDefault();
                                 this.cmbCompany.Text = company != null ? string.Format("{0} - {1}", company.Code, company.Name) : string.Empty;
@@ -302,7 +302,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         {
                             EMaterialCenter materialcenter = null;
 
-                            if (applicationType == ApplicationType.Navision)
+                            if (applicationType == ApplicationType.Busy)
                             {
                                 var materialCenters = (IList<EMaterialCenter>)this.cmbMaterialcenter.DataSource;
                                 materialcenter = materialCenters.Where(x => x.Code.Equals(alert.MaterialCenterCode)).FirstOrDefault();
@@ -324,7 +324,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                         // This subtype keeps its limit in the quantity box, while every other
                         // subtype uses the limit box; GetData reads the same box back.
-                        if (alert.Subtype == AlertSubType.MaximumStockPerPurshaseItem)
+                        if (alert.Subtype == AlertSubType.Stock_Status)
                         {
                             this.txtQuantity.Text = (!alert.Limit.HasValue) ? string.Empty : alert.Limit.ToString();
                         }
@@ -338,8 +338,8 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                         // Sales invoice and sales order alerts carry no account codes, so the
                         // account filter is left untouched for them.
-                        if (alert.Subtype != AlertSubType.SalesInvoice
-                            && alert.Subtype != AlertSubType.SalesOrder)
+                        if (alert.Subtype != AlertSubType.Pending_Sale_Order
+                            && alert.Subtype != AlertSubType.Pending_Purchase_Order)
                         {
                             this.MasterCode = alert.AccountCode.Split(',').ToList();
 
@@ -417,7 +417,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     this.txtFrom.Tag = alert.Group;
                 }
 
-                if (alert.Type == AlertType.Sms && this.cmbSmsConfiguration.DataSource != null)
+                if (alert.Type == AlertType.SMS && this.cmbSmsConfiguration.DataSource != null)
                 {
                     List<ESmsConfiguration> smsConfigurations = (List<ESmsConfiguration>)this.cmbSmsConfiguration.DataSource;
                     ESmsConfiguration smsConfig = smsConfigurations.Where(x => x.ID == alert.SmsConfigurationID).FirstOrDefault();
@@ -433,7 +433,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 this.chkStatus.Checked = alert.Enable;
                 this.btnNext.Text = Resources.TitleNext;
 
-                using (Template templateManager = new Template())
+                using (BAL.Template templateManager = new BAL.Template())
                 {
                     // The template is kept in a field so GetData can write its ID back into the
                     // alert.
@@ -441,7 +441,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 }
 
                 /*set data analysis*/
-                if (alert.Subtype == AlertSubType.DataAnalysis)
+                if (alert.Subtype == AlertSubType.Sales_Analysis)
                 {
                     this.SetAnalysisRange(this.cmbAnalysisRange, alert.AnalysisRange);
                     // Data analysis reuses Day for the number of days to analyse, overwriting the
@@ -492,7 +492,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             alert.Type = (AlertType)(byte)this.cmbAlertType.SelectedIndex;
             alert.SendEmailIndividually = this.chkSendIndividually.Checked;
 
-            if (alert.Type == AlertType.Sms)
+            if (alert.Type == AlertType.SMS)
             {
                 alert.To = (isDraft) ? ListMobileDraft(this.txtTo.Text) : ListMobile(this.txtTo.Text);
                 alert.SMS = this.rtxtBody.Text;
@@ -507,7 +507,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             alert.Subject = this.txtSubject.Text.Trim();
             alert.Attachment = this.GetAttachment();
             alert.PickDataEmail = this.chkPickDataemail.Checked;
-            alert.Subtype = (this.cmbAlertSubType.SelectedItem != null) ? ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key : AlertSubType.None;
+            alert.Subtype = (this.cmbAlertSubType.SelectedItem != null) ? ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key : AlertSubType.Regular;
             alert.SendStatusCopy = this.chkStatuCopy.Checked;
             alert.DocumentFile = string.Empty;
             alert.IncludePreviousFinancialYear = this.chkIncludePreviousFinancialYear.Checked;
@@ -515,7 +515,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
             // Only an edited alert keeps its document file and original creation date; a new one
             // is dated today with no document.
-            if (base.EditMode)
+            if (this.EditMode)
             {
                 alert.DocumentFile = this.DocumentFile;
                 alert.CreationDate = this.CreationDate;
@@ -533,7 +533,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     alert.DataConfigurationID = ((EDataConfiguration)this.cmbDataConfiguration.SelectedItem).ID;
 
                     var applicationType = ((EDataConfiguration)this.cmbDataConfiguration.SelectedItem).ApplicationType;
-                    if (applicationType == ApplicationType.Navision)
+                    if (applicationType == ApplicationType.Busy)
                     {
                         alert.CompanyCode = (this.cmbCompany.SelectedItem != null) ? ((ECompany)this.cmbCompany.SelectedItem).Code : null;
                         // With no material center selected the code is stored as "0", while a
@@ -547,8 +547,8 @@ namespace Zalviria.Alert.Console.APP.Forms
                         alert.MaterialCenterCode = (this.cmbMaterialcenter.SelectedItem != null) ? ((EMaterialCenter)this.cmbMaterialcenter.SelectedItem).Name : "0";
                     }
 
-                    alert.Subtype = (this.cmbAlertSubType.SelectedItem != null) ? ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key : AlertSubType.None;
-                    if (alert.Subtype == AlertSubType.MaximumStockPerPurshaseItem)
+                    alert.Subtype = (this.cmbAlertSubType.SelectedItem != null) ? ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key : AlertSubType.Regular;
+                    if (alert.Subtype == AlertSubType.Stock_Status)
                     {
                         if (string.IsNullOrWhiteSpace(this.txtQuantity.Text.Trim()))
                         {
@@ -622,9 +622,9 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                     // Account codes are written only for subtypes that use them, matching the
                     // check in SetData.
-                    if (alert.Subtype != AlertSubType.None
-                        && alert.Subtype != AlertSubType.SalesInvoice
-                        && alert.Subtype != AlertSubType.SalesOrder)
+                    if (alert.Subtype != AlertSubType.Regular
+                        && alert.Subtype != AlertSubType.Pending_Sale_Order
+                        && alert.Subtype != AlertSubType.Pending_Purchase_Order)
                     {
                         alert.AccountCode = this.GetSeltectedMasterCode();
                         alert.AccountByGroup = this.rbtnGrpAccount.Checked;
@@ -654,9 +654,9 @@ namespace Zalviria.Alert.Console.APP.Forms
             alert.ReplyTo = this.txtReplyTo.Text.Trim();
             if (this.txtFrom.Tag != null) alert.SmtpGroupID = ((ESmtpGroup)this.txtFrom.Tag).ID;
 
-            if (alert.Type == AlertType.Sms)
+            if (alert.Type == AlertType.SMS)
             {
-                alert.Subtype = (this.cmbAlertSubType.SelectedItem != null) ? ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key : AlertSubType.None;
+                alert.Subtype = (this.cmbAlertSubType.SelectedItem != null) ? ((KeyValuePair<AlertSubType, string>)this.cmbAlertSubType.SelectedItem).Key : AlertSubType.Regular;
                 // An SMS alert with no SMS configuration selected is stored with ID -1.
                 alert.SmsConfigurationID = (this.cmbSmsConfiguration.SelectedItem != null) ? ((ESmsConfiguration)this.cmbSmsConfiguration.SelectedItem).ID : (long)-1;
             }
@@ -667,7 +667,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
 
             /*create alert for data analysis*/
-            if (alert.Subtype == AlertSubType.DataAnalysis)
+            if (alert.Subtype == AlertSubType.Sales_Analysis)
             {
                 // Data analysis requires an analysis range to be selected; with none, the unboxing
                 // cast throws.
@@ -730,7 +730,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 string type = string.Format
                 (
-                    ((base.isDraft) ? Resources.DraftTitle : Resources.AlertTitle),
+                    ((this.isDraft) ? Resources.DraftTitle : Resources.AlertTitle),
                     Resources.EditText
                 );
 

@@ -49,9 +49,9 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 return;
             }
-            // The check that account email exists applies only to non-bulk email alerts that pick
-            // addresses from data. Bulk email and SMS skip it.
-            if (((KeyValuePair<AlertSubType, string>)(cmbAlertSubType.SelectedItem)).Key != AlertSubType.Bulkemail && ((KeyValuePair<AlertType, string>)
+            // The check that account email exists applies only to non-regular email alerts that pick
+            // addresses from data. Regular alerts and SMS skip it.
+            if (((KeyValuePair<AlertSubType, string>)(cmbAlertSubType.SelectedItem)).Key != AlertSubType.Regular && ((KeyValuePair<AlertType, string>)
                 (cmbAlertType.SelectedItem)).Key != AlertType.SMS)
             {
                 if (chkPickDataemail.Checked)
@@ -502,8 +502,6 @@ namespace Zalviria.Alert.Console.APP.Forms
                                         if (isDraft)
                                         {
                                             NewdataObject.IsDraft = true;
-                                            if (!EditMode)
-                                                NewdataObject.ScheduleType = ScheduleType.Later;
                                             // The draft ID is known only after Save, so the file
                                             // name is formed from it afterwards and then stored
                                             // with UpdateDocumentFile.
@@ -525,10 +523,8 @@ namespace Zalviria.Alert.Console.APP.Forms
                                     }
                                     else
                                     {
-                                        // A new alert saved from the prompt always becomes a draft
-                                        // scheduled for Later, whatever schedule was chosen.
+                                        // A new alert saved from the prompt always becomes a draft.
                                         NewdataObject.IsDraft = true;
-                                        NewdataObject.ScheduleType = ScheduleType.Later;
                                         draftId = manager.Save(NewdataObject);
                                         DocumentFile = string.Format(Resources.DocumentFile, Resources.DraftName, draftId);
                                         SaveRtfDocument();
@@ -592,7 +588,7 @@ namespace Zalviria.Alert.Console.APP.Forms
         }
 
         /// <summary>
-        /// Rearranges the data panel for the selected alert subtype. Bulk email uses no report
+        /// Rearranges the data panel for the selected alert subtype. A Regular alert uses no report
         /// data, so it disables the panel and requires typed recipients.
         /// </summary>
         private void cmbAlertSubType_SelectedIndexChanged(object sender, EventArgs e)
@@ -601,14 +597,14 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 if (cmbAlertSubType.SelectedItem == null)
                     return;
-                if (((KeyValuePair<AlertSubType, string>)(cmbAlertSubType.SelectedItem)).Key != AlertSubType.Bulkemail)
+                if (((KeyValuePair<AlertSubType, string>)(cmbAlertSubType.SelectedItem)).Key != AlertSubType.Regular)
                 {
                     // Reset first so each case below only sets what differs from the default
                     // layout.
                     ResetControl();
                     switch (((KeyValuePair<AlertSubType, string>)(cmbAlertSubType.SelectedItem)).Key)
                     {
-                        case AlertSubType.AccountingPrompts:
+                        case AlertSubType.Payment_Reminder:
                             rbtnAllAccount.Text = Resources.TextAccount;
                             lblLimit.Text = Resources.TextDueAmount;
                             lblBeforeAfter.Text = Resources.TextAfter;
@@ -620,7 +616,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                             txtDayInterval.Visible = true;
                             chkIncludePreviousFinancialYear.Visible = true;
                             break;
-                        case AlertSubType.CheckPrompts:
+                        case AlertSubType.Payment_Reminder_Group_Wise:
                             rbtnAllAccount.Enabled = false;
                             rbtnAllAccount.Text = Resources.TextAccount;
                             lblLimit.Text = Resources.TextDueAmount;
@@ -635,7 +631,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                             chkIncludePreviousFinancialYear.Visible = true;
                             chkSummaryOnly.Visible = true;
                             break;
-                        case AlertSubType.CreditNotePrompts:
+                        case AlertSubType.PDC_Reminder_Group_Wise:
                             rbtnAllAccount.Enabled = false;
                             rbtnAllAccount.Text = Resources.TextAccount;
                             lblLimit.Text = Resources.TextDueAmount;
@@ -648,7 +644,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                             lblDays1.Visible = false;
                             chkPickDataemail.Checked = false;
                             break;
-                        case AlertSubType.ChequePrompts:
+                        case AlertSubType.PDC_Reminder:
                             lblLimit.Text = Resources.TextAmount;
                             rbtnAllAccount.Text = Resources.TextAccount;
                             lblBeforeAfter.Text = Resources.TextBefore;
@@ -657,15 +653,15 @@ namespace Zalviria.Alert.Console.APP.Forms
                             lbldays.Visible = true;
                             lblDays1.Visible = false;
                             break;
-                        case AlertSubType.LedgerBalanceConfirmation:
+                        case AlertSubType.Account_Ledger:
                             rbtnAllAccount.Text = Resources.TextAccount;
                             lblLimit.Text = Resources.TextLedgerBalance;
                             chkIncludePreviousFinancialYear.Visible = true;
                             break;
                         // Transaction alerts take recipients from txtTo and hide the data grid,
                         // and data selection is disabled.
-                        case AlertSubType.TransactionAlert:
-                        case AlertSubType.TransactionModificationAlert:
+                        case AlertSubType.Pending_Sale_Order:
+                        case AlertSubType.Pending_Purchase_Order:
                             lblLimit.Text = Resources.TextAmount;
                             txtTo.Enabled = true;
                             linklTo.Enabled = true;
@@ -674,7 +670,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                             chkPickDataemail.Checked = false;
                             grpDataSelection.Enabled = false;
                             break;
-                        case AlertSubType.InventoryReorderAlert:
+                        case AlertSubType.Stock_Status:
                             rbtnAllAccount.Text = Resources.TextItem;
                             clmnStatus.Visible = false;
                             tableStock.Visible = true;
@@ -682,20 +678,20 @@ namespace Zalviria.Alert.Console.APP.Forms
                             tableFilter.Visible = false;
                             pnlMaterialCenter.Visible = true;
                             break;
-                        case AlertSubType.PriceList:
+                        case AlertSubType.Service_Reminder:
                             grpDataFilter.Enabled = false;
                             lblLimit.Visible = false;
                             txtLimit.Visible = false;
                             rbtnAllAccount.Text = Resources.TextItem;
                             clmnStatus.Visible = false;
                             break;
-                        case AlertSubType.SalesTemplate:
+                        case AlertSubType.Amount_Receivable:
                             grpDataFilter.Enabled = true;
                             rbtnAllAccount.Text = Resources.Account;
                             lblLimit.Text = Resources.TextAmount;
                             clmnStatus.Visible = true;
                             break;
-                        case AlertSubType.AnalysisGraph:
+                        case AlertSubType.Sales_Analysis:
                             cmbAnalysis.Visible = true;
                             tableFilter.Visible = false;
                             clmnStatus.Visible = false;

@@ -324,9 +324,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                 int left = this.Left + this.Width - fieldBrowser.Width - 10;
                 fieldBrowser.Location = new Point(left, top);
 
-                // The field browser opens with ShowForm and the flag false, and is not disposed
-                // here. This lets the user keep it open next to the body while inserting fields.
-                this.ShowForm<FieldBrowser>(fieldBrowser, false);
+                // The field browser opens as a window owned by this form, and is not disposed
+                // here. This lets the user keep it open next to the body while inserting fields;
+                // it inserts through its Owner, so it must be owned.
+                this.ShowForm<FieldBrowser>(fieldBrowser, true);
             }
             catch (BusinessException ex)
             {
@@ -763,10 +764,10 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                 cmbMaterialcenter.DataSource = null;
 
-                // Stock locations are loaded only for stock summary and stock detail alerts. For
+                // Stock locations are loaded only for stock status and sales analysis alerts. For
                 // other subtypes the location combo stays unbound.
-                if (((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key == AlertSubType.StockSummary
-                    || ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key == AlertSubType.StockDetail)
+                if (((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key == AlertSubType.Stock_Status
+                    || ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key == AlertSubType.Sales_Analysis)
                 {
                     if (this.cmbCompany.SelectedItem == null) return;
                     if (this.cmbDataConfiguration.SelectedItem == null) return;
@@ -855,7 +856,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 // With the quantity type None, the quantity box is emptied and made read-only, so
                 // no stale number is saved. Choosing another type makes it editable again, but its
                 // value is left unchanged.
-                if (stockQuantity == StockQuantity.None)
+                if (stockQuantity == StockQuantity.All)
                 {
                     this.txtQuantity.Text = string.Empty;
                     this.txtQuantity.ReadOnly = true;
@@ -1059,10 +1060,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                     LoadGroups();
                 }
 
-                // Item groups are shown and loaded only for stock detail with analysis index 1.
+                // Item groups are shown and loaded only for sales analysis with analysis index 1.
                 // This runs whether the radio was just checked or unchecked.
                 AlertSubType alertSubType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
-                if (alertSubType == AlertSubType.StockDetail && cmbAnalysis.SelectedIndex == 1)
+                if (alertSubType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 1)
                 {
                     cmbItemGroup.Visible = true;
                     lblItemGroup.Visible = true;

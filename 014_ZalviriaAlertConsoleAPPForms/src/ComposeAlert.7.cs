@@ -886,9 +886,9 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                 if (this.tcComposeAlert.SelectedTab == this.tcComposeAlert.TabPages["tpCompose"])
                 {
-                    // A type of NONE needs no accounts or groups, so the data tab is skipped and
+                    // A Regular alert needs no accounts or groups, so the data tab is skipped and
                     // the trigger tab opens directly.
-                    if (((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key != AlertSubType.NONE)
+                    if (((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key != AlertSubType.Regular)
                     {
                         this.tcComposeAlert.SelectTab(1);
                     }
@@ -969,9 +969,9 @@ namespace Zalviria.Alert.Console.APP.Forms
                 // tab 0, so this test fails and the user steps back only once.
                 if (this.tcComposeAlert.SelectedTab == this.tcComposeAlert.TabPages["tpTrigger"])
                 {
-                    // Going back mirrors going forward: a type of NONE returns past the skipped
+                    // Going back mirrors going forward: a Regular alert returns past the skipped
                     // data tab to the first tab.
-                    if (((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key != AlertSubType.NONE)
+                    if (((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key != AlertSubType.Regular)
                     {
                         this.tcComposeAlert.SelectTab(1);
                     }

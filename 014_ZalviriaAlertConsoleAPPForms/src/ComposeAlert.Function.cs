@@ -468,16 +468,15 @@ namespace Zalviria.Alert.Console.APP.Forms
                 AlertSubType alertSubTypeId = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
 
 
-                // Standard data sources identify a company by Code, all others by Name; the group
+                // Busy data sources identify a company by Code, all others by Name; the group
                 // lookups below depend on this choice.
-                if (appType == ApplicationType.Standard)
+                if (appType == ApplicationType.Busy)
                     companyCode = ((ECompany)cmbCompany.SelectedItem).Code;
                 else
                     companyCode = ((ECompany)cmbCompany.SelectedItem).Name;
 
-                // && binds tighter than ||, so this reads ProjectLC || (ProjectStatus && analysis
-                // index 1); ProjectLC always loads the item groups.
-                if (alertSubTypeId == AlertSubType.ProjectLC || alertSubTypeId == AlertSubType.ProjectStatus && cmbAnalysis.SelectedIndex == 1)
+                // Only party-wise sales analysis (analysis index 1) filters by item group.
+                if (alertSubTypeId == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 1)
                 {
                     List<EItemGroup> lstItems = bal.ListItemGroups(companyCode, dataConfigurationID).ToList().OrderBy(t => t.Name).ToList();
                     // A synthetic "All" entry with code 0 is placed first and selected by default.
@@ -502,16 +501,15 @@ namespace Zalviria.Alert.Console.APP.Forms
                 ApplicationType appType = ((EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
                 AlertSubType alertSubTypeId = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
 
-                if (appType == ApplicationType.Standard)
+                if (appType == ApplicationType.Busy)
                     companyCode = ((ECompany)cmbCompany.SelectedItem).Code;
                 else
                     companyCode = ((ECompany)cmbCompany.SelectedItem).Name;
 
-                // Item groups are used for ProjectLC, BillerTracker and ProjectStatus with
-                // analysis index 0; every other subtype lists account groups instead.
-                if (alertSubTypeId == AlertSubType.ProjectLC ||
-                    alertSubTypeId == AlertSubType.BillerTracker ||                    
-                    (alertSubTypeId == AlertSubType.ProjectStatus && cmbAnalysis.SelectedIndex == 0))
+                // Item groups are used for stock status and for sales analysis with analysis
+                // index 0; every other subtype lists account groups instead.
+                if (alertSubTypeId == AlertSubType.Stock_Status ||
+                    (alertSubTypeId == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0))
                 {
                     cmbItemGroup.Visible = false;
                     lblItemGroup.Visible = false;
@@ -528,7 +526,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         // selected without matching codes.
                         if (MasterCode[0] == "0")
                             lstWArehouse.ForEach(t => t.IsSelected = true);
-                        else if (appType == ApplicationType.Standard)
+                        else if (appType == ApplicationType.Busy)
                             lstWArehouse.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
                         else
                             lstWArehouse.ForEach(t => t.IsSelected = MasterCode.Contains(t.Name.ToString()));
@@ -562,7 +560,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     {
                         if (MasterCode[0] == "0")
                             lstUsers.ForEach(t => t.IsSelected = true);
-                        else if (appType == ApplicationType.Standard)
+                        else if (appType == ApplicationType.Busy)
                             lstUsers.ForEach(t => t.IsSelected = MasterCode.Contains(t.Code.ToString()));
                         else
                             lstUsers.ForEach(t => t.IsSelected = MasterCode.Contains(t.Name.ToString()));

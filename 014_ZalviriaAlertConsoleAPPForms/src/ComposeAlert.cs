@@ -329,7 +329,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 // Groups are loaded once, before any entry is checked, so every entry in To and Cc
                 // is compared against the same list.
                 List<EContactGroup> contactGroups=null;
-                using (ContactGroup cont = new ContactGroup())
+                using (BAL.ContactGroup cont = new BAL.ContactGroup())
                 {
                     contactGroups = cont.List(false);
                 }
@@ -344,10 +344,9 @@ namespace Zalviria.Alert.Console.APP.Forms
                 if (((KeyValuePair<AlertType, string>)this.cmbAlertType.SelectedItem).Key == AlertType.SMS)
                 {
 
-                    // The To list is not checked at all for the Analysis, Code39, MaterialCenter
-                    // and FIFO sub types, or when the address is picked from the data. Those
+                    // The To list is not checked when the address is picked from the data. Those
                     // alerts may be saved with an empty To box.
-                    if (subtype != AlertSubType.Analysis && subtype != AlertSubType.Code39 && subtype != AlertSubType.MaterialCenter && subtype != AlertSubType.FIFO && !chkPickDataemail.Checked)
+                    if (!chkPickDataemail.Checked)
                     {
 
                         long mob = 0;
@@ -391,7 +390,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                                         // Group codes are matched with ==, so the match is exact
                                         // and case-sensitive. An unknown code leaves contactGrp
                                         // null and fails validation.
-                                        EContactGroup contactGrp= contactGroups.Where(p => p.Code == groupName).FirstOrDefault();
+                                        EContactGroup contactGrp= contactGroups.Where(p => p.Name == groupName).FirstOrDefault();
 
                                         
                                             if (contactGrp == null)
@@ -428,7 +427,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 }
                 else
                 {
-                    if (subtype != AlertSubType.Analysis && subtype != AlertSubType.MaterialCenter && subtype !=AlertSubType.Code39 && subtype != AlertSubType.FIFO  && !chkPickDataemail.Checked)
+                    if (!chkPickDataemail.Checked)
                     {
                         if (string.IsNullOrWhiteSpace(this.txtTo.Text))
                         {
@@ -458,7 +457,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                                     // the loaded group list.
                                     if (groupName != Zalviria.Alert.Console.APP.Properties.Resources.AllContact)
                                     {
-                                            EContactGroup contactGrp = contactGroups.Where(p => p.Code == groupName).FirstOrDefault();
+                                            EContactGroup contactGrp = contactGroups.Where(p => p.Name == groupName).FirstOrDefault();
 
                                             if (contactGrp == null)
                                             {
@@ -494,7 +493,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                                         string groupName = temp.Replace("<", "").Replace(">", "");
                                         if (groupName != Zalviria.Alert.Console.APP.Properties.Resources.AllContact)
                                         {
-                                                EContactGroup contactGrp = contactGroups.Where(p => p.Code == groupName).FirstOrDefault();
+                                                EContactGroup contactGrp = contactGroups.Where(p => p.Name == groupName).FirstOrDefault();
 
                                                 if (contactGrp == null)
                                                 {

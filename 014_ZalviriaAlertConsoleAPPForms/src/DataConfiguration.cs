@@ -137,7 +137,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     }
                 }
             }
-            else if (databaseType == DatabaseType.SecurityFile)
+            else if (databaseType == DatabaseType.SqlServer_SecurityFile)
             {
                 if (string.IsNullOrWhiteSpace(this.txtDataPath.Text.Trim()))
                 {
@@ -313,7 +313,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     this.txtUserName.Text.Trim(),
                     this.txtPassword.Text.Trim());
             }
-            else if (eDataConfig.DatabaseType == DatabaseType.SecurityFile)
+            else if (eDataConfig.DatabaseType == DatabaseType.SqlServer_SecurityFile)
             {                
                 // Relies on ValidateData having rejected a null securityFileInfo for this type.
                 eDataConfig.Companies = securityFileInfo.Companies;
@@ -351,13 +351,13 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 this.txtDataPath.Text = eDataConfig.DatabaseStore;                
             }
-            else if (eDataConfig.DatabaseType == DatabaseType.Flat)
+            else if (eDataConfig.DatabaseType == DatabaseType.FileSystem)
             {
                 this.txtDataPath.Text = eDataConfig.DatabaseStore;               
             }
             else
             {
-                // Every type except Access and Flat is read back as "server;username;password".
+                // Every type except Access and FileSystem is read back as "server;username;password".
                 // The store must hold at least three parts or the indexing below throws, and a
                 // part that contains ';' moves the rest along by one.
                 string[] dbStoreArray = eDataConfig.DatabaseStore.Split(';');
@@ -543,7 +543,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     this.txtServerName.Text = string.Empty;
                 }
                 else if (((KeyValuePair<DatabaseType, string>)this.cmbDatabaseType.SelectedItem).Key ==
-                    DatabaseType.Flat)
+                    DatabaseType.FileSystem)
                 {
                     this.pnlAccess.Visible = false;
                     this.pnlSQL.Visible = true;
@@ -604,7 +604,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 // For the flat store no real connection is tried; success is reported as soon as
                 // validation passes.
                 if (((KeyValuePair<DatabaseType, string>)this.cmbDatabaseType.SelectedItem).Key ==
-                    DatabaseType.Flat)
+                    DatabaseType.FileSystem)
                 {
                     this.ShowInformation(Resources.DatabaseConnectionSucceed);
                     return;

@@ -65,7 +65,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
 
             int index = 0;
-            foreach (Common.Entites.EDataConfiguration eMachine in eMachines)
+            foreach (Zalviria.Alert.Common.Entites.EDataConfiguration eMachine in eMachines)
             {
                 this.dgvDataConfig.Rows.Add();
                 this.dgvDataConfig.Rows[index].Cells[this.clmnID.Index].Value = eMachine.ID;

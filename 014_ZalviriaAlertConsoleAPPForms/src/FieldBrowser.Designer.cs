@@ -54,37 +54,37 @@ namespace Zalviria.Alert.Console.APP.Forms
                 case AlertSubType.Regular:
                     AddFields(df.RegularFields);
                     break;
-                case AlertSubType.PaymentReminder:
+                case AlertSubType.Payment_Reminder:
                     AddFields(df.PaymentReminderFields);
                     break;
-                case AlertSubType.PDC:
+                case AlertSubType.PDC_Reminder:
                     AddFields(df.PDCFields);
                     break;
-                case AlertSubType.PaymentReminderGroupWise:
+                case AlertSubType.Payment_Reminder_Group_Wise:
                     AddFields(df.PaymentReminderGroupWiseFields);
                     break;
-                case AlertSubType.PDCReminderGroupWise:
+                case AlertSubType.PDC_Reminder_Group_Wise:
                     AddFields(df.PDCReminderGroupWiseFields);
                     break;
-                case AlertSubType.StockStatus:
+                case AlertSubType.Stock_Status:
                     AddFields(df.StockStatusFields);
                     break;
-                case AlertSubType.AccountLedger:
+                case AlertSubType.Account_Ledger:
                     AddFields(df.AccountLedgerFields);
                     break;
-                case AlertSubType.PendingSaleOrder:
+                case AlertSubType.Pending_Sale_Order:
                     AddFields(df.PendingSaleOrderFields);
                     break;
-                case AlertSubType.PendingPurchaseOrder:
+                case AlertSubType.Pending_Purchase_Order:
                     AddFields(df.PendingPurchaseOrderFields);
                     break;
-                case AlertSubType.SalesAnalysis:
+                case AlertSubType.Sales_Analysis:
                     AddFields(df.SalesAnalysisFields);
                     break;
-                case AlertSubType.ServiceReminder:
+                case AlertSubType.Service_Reminder:
                     AddFields(df.ServiceReminderFields);
                     break;
-                case AlertSubType.AmountReceivable:
+                case AlertSubType.Amount_Receivable:
                     AddFields(df.AmountReceivableFields);
                     break;
                 default:

@@ -66,7 +66,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             foreach (TreeNode node in rootNode.Nodes)
             {
                 KeyValuePair<long, List<EAccount>> account = (KeyValuePair<long, List<EAccount>>)node.Tag;
-                relavtAccounts = accounts.Where(s => s.GroupCode == account.Key).ToList();
+                relavtAccounts = accounts.Where(s => s.ParentGroup == account.Key).ToList();
                 account = new KeyValuePair<long, List<EAccount>>(account.Key, relavtAccounts);
                 node.Tag = account;
 
@@ -96,7 +96,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 relavtAccounts = chidNode.Value;
                 if (isSelected)
                 {
-                    relavtAccounts.Where(s => s.GroupCode == code).Select(s => s.IsSelected = true);
+                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = true);
                     rootNode.Tag = chidNode;
 
                     //select parent if child selected
@@ -106,7 +106,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 }
                 else
                 {
-                    relavtAccounts.Where(s => s.GroupCode == code).Select(s => s.IsSelected = false);
+                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = false);
                     rootNode.Tag = chidNode;
 
                     //select parent if child selected
@@ -124,7 +124,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 relavtAccounts = chidNode.Value;
                 if (isSelected)
                 {
-                    relavtAccounts.Where(s => s.GroupCode == code).Select(s => s.IsSelected = true);
+                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = true);
                     node.Tag = chidNode;
 
                     //select parent if child selected
@@ -134,7 +134,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 }
                 else
                 {
-                    relavtAccounts.Where(s => s.GroupCode == code).Select(s => s.IsSelected = false);
+                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = false);
                     node.Tag = chidNode;
 
                     //select parent if child selected
@@ -292,7 +292,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             long configurationID = ((EDataConfiguration)cmbDataConfigurationBusy.SelectedItem).ID;
             long groupID = ((EContactGroup)cmbContactGroup.SelectedItem).ID;
 
-            using (Contact contact = new Contact())
+            using (BAL.Contact contact = new BAL.Contact())
             {
                 rowCount = contact.Import(companyCode, configurationID, SelectedAccountCodes, groupID);
             }
@@ -311,7 +311,7 @@ namespace Zalviria.Alert.Console.APP.Forms
         private void LoadDataConfigurationBusy()
         {
             List<EDataConfiguration> configurations = null;
-            using (DataConfiguration configuration = new DataConfiguration())
+            using (BAL.DataConfiguration configuration = new BAL.DataConfiguration())
             {
                 configurations = configuration.ListconfigurationBusy();
             }
@@ -331,7 +331,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
         private void LoadContactGroups()
         {
-            ContactGroup group = new ContactGroup();
+            BAL.ContactGroup group = new BAL.ContactGroup();
             List<EContactGroup> groups = group.List(false);
 
             cmbContactGroup.DataSource = groups;
@@ -392,7 +392,7 @@ namespace Zalviria.Alert.Console.APP.Forms
         private void LoadDataConfigurationTally()
         {
             List<EDataConfiguration> configurations = null;
-            using (DataConfiguration configuration = new DataConfiguration())
+            using (BAL.DataConfiguration configuration = new BAL.DataConfiguration())
             {
                 configurations = configuration.ListconfigurationTally();
             }
@@ -455,7 +455,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             foreach (TreeNode node in rootNode.Nodes)
             {
                 KeyValuePair<string, List<EAccount>> account = (KeyValuePair<string, List<EAccount>>)node.Tag;
-                relavtAccounts = accounts.Where(s => s.GroupName == account.Key).ToList();
+                relavtAccounts = accounts.Where(s => s.ParentGroupName == account.Key).ToList();
                 account = new KeyValuePair<string, List<EAccount>>(account.Key, relavtAccounts);
                 node.Tag = account;
 

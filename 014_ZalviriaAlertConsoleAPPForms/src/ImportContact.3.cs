@@ -122,7 +122,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             // This branch sends the company Name. The Busy branch uses the company Code instead.
             long contactGroupId = ((EContactGroup)cmbContactGroup1.SelectedItem).ID;
 
-            using (Contact contact = new Contact())
+            using (BAL.Contact contact = new BAL.Contact())
             {
                 count = contact.Import(companyName, dataConfigurationId, SelectedAccountNames, contactGroupId);
             }

@@ -62,7 +62,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 // The cache keeps only accounts with a non-blank contact number. A later selection
                 // of this node therefore shows only those accounts, while this first load shows
                 // every fetched account.
-                accounts = AccountsBusy.Where(x => !string.IsNullOrWhiteSpace(x.ContactNo)).ToList();
+                accounts = AccountsBusy.Where(x => !string.IsNullOrWhiteSpace(x.Mobile)).ToList();
                 // The Tag is replaced with a filled list, so the next selection of this node takes
                 // the cached branch above.
                 e.Node.Tag = new KeyValuePair<long, List<EAccount>>(account.Key, accounts);
@@ -126,7 +126,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         // stray spaces from spoiling it, so "  ab " finds "XAB12".
                         string searchString = txtSearch.Text.ToLower().Trim();
                         // An account matches on either its name or its contact number.
-                        List<EAccount> accountsSearch = AccountsBusy.Where(x => x.Name.ToLower().Contains(searchString) || x.ContactNo.ToLower().Contains(searchString)).ToList();
+                        List<EAccount> accountsSearch = AccountsBusy.Where(x => x.Name.ToLower().Contains(searchString) || x.Mobile.ToLower().Contains(searchString)).ToList();
                         LoadAccountsBusy(accountsSearch);
                     }
                 }
@@ -437,7 +437,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 }
                 // The cache keeps only accounts with a non-blank contact number, so a later
                 // selection of this node shows only those.
-                accounts = AccountsTally.Where(x => !string.IsNullOrWhiteSpace(x.ContactNo)).ToList();
+                accounts = AccountsTally.Where(x => !string.IsNullOrWhiteSpace(x.Mobile)).ToList();
                 // The Tag is replaced with a filled list, so the next selection of this node takes
                 // the cached branch above.
                 e.Node.Tag = new KeyValuePair<string, List<EAccount>>(account.Key, accounts);
@@ -495,7 +495,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         // The match is case-insensitive on name or contact number, like the Busy
                         // search.
                         string searchString = txtSearch.Text.ToLower().Trim();
-                        List<EAccount> accountsSearch = AccountsTally.Where(x => x.Name.ToLower().Contains(searchString) || x.ContactNo.ToLower().Contains(searchString)).ToList();
+                        List<EAccount> accountsSearch = AccountsTally.Where(x => x.Name.ToLower().Contains(searchString) || x.Mobile.ToLower().Contains(searchString)).ToList();
                         LoadAccountsTally(accountsSearch);
                     }
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using Zalviria.Alert.Common;
 using Zalviria.Alert.Common.Caching;
@@ -174,7 +175,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 // Checked items take precedence over the selection. When nothing is checked and no
                 // row is selected, the handler returns, and the finally block still restores the
                 // cursor.
-                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems;
+                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems.Cast<ListViewItem>().ToList();
                 else
                 {
                     if (lvServices.SelectedItem == null) return;
@@ -275,7 +276,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 Cursor = Cursors.WaitCursor;
                 IList<ListViewItem> items = null;
                 // Same target rule as Diagnose: checked rows, otherwise the one selected row.
-                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems;
+                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems.Cast<ListViewItem>().ToList();
                 else
                 {
                     if (lvServices.SelectedItem == null) return;
@@ -329,7 +330,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 Cursor = Cursors.WaitCursor;
                 IList<ListViewItem> items = null;
-                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems;
+                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems.Cast<ListViewItem>().ToList();
                 else
                 {
                     if (lvServices.SelectedItem == null) return;
@@ -380,7 +381,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 Cursor = Cursors.WaitCursor;
                 IList<ListViewItem> items = null;
-                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems;
+                if (lvServices.CheckedItems.Count > 0) items = lvServices.CheckedItems.Cast<ListViewItem>().ToList();
                 else
                 {
                     if (lvServices.SelectedItem == null) return;

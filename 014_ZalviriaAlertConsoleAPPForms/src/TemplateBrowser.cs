@@ -117,12 +117,6 @@ namespace Zalviria.Alert.Console.APP.Forms
                 alertTypeNode.Tag = alertType.Key;
                 foreach (KeyValuePair<AEAlert.AlertSubType, string> subtype in alertSubtypes)
                 {
-                    // Generic categories are never shown, so no template of that subtype can be
-                    // browsed or picked here.
-                    if (subtype.Key == AEAlert.AlertSubType.Generic)
-                    {
-                        continue;
-                    }
                     TreeNode alertSubtypeNode = alertTypeNode.Nodes.Add(subtype.Value);
                     alertSubtypeNode.Tag = subtype.Key;
                     using (ABMA.Template bmaTemplate = new ABMA.Template())

@@ -71,6 +71,7 @@ namespace Zalviria.Data.Tally
             newStream = response.GetResponseStream();
             StreamReader sr = new StreamReader(newStream);
             string html = sr.ReadToEnd().ToString();
+            response.Close();
             return html;
         }
     }

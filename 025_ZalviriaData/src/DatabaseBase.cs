@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Globalization;
@@ -6,10 +7,11 @@ using System.Globalization;
 namespace Zalviria.Data
 {
     /// <summary>
-    /// ADO.NET plumbing shared by SqlLiteBase, AccessBase and SqlServerBase. Each instance keeps one
-    /// connection, opened on demand from ConnectionString and reopened when ConnectionString has
-    /// changed (except while a transaction is open). It is closed by DropCommand(command, true),
-    /// EndTransaction(transaction, commit, true) or Dispose.
+    /// ADO.NET plumbing shared by SqlLiteBase, AccessBase and SqlServerBase. Each command gets its own
+    /// connection, opened from the ConnectionString of that moment, so a query may run while the reader
+    /// of another is open; while a transaction of this instance is open, commands use its connection.
+    /// DropCommand(command, true) and EndTransaction(transaction, commit, true) close that connection;
+    /// Dispose closes every connection still open.
     /// </summary>
     public abstract class DatabaseBase<TConnection, TCommand, TDataReader, TTransaction> : IDisposable
         where TConnection : DbConnection
@@ -17,8 +19,7 @@ namespace Zalviria.Data
         where TDataReader : DbDataReader
         where TTransaction : DbTransaction
     {
-        private TConnection connection;
-        private string connectionStringInUse;
+        private readonly List<DbConnection> connections = new List<DbConnection>();
         private TTransaction transaction;
 
         #region Constructor and Destructor
@@ -30,7 +31,7 @@ namespace Zalviria.Data
         public void Dispose()
         {
             Dispose(true);
-            // Subclasses that override Dispose(bool) without calling it still get the connection closed.
+            // Subclasses that override Dispose(bool) without calling it still get the connections closed.
             CloseConnection();
             GC.SuppressFinalize(this);
         }
@@ -57,14 +58,11 @@ namespace Zalviria.Data
 
         protected TCommand CreateCommand(string commandText)
         {
-            TCommand command = (TCommand)GetConnection().CreateCommand();
-            command.CommandText = commandText;
-
             if (IsOpen(this.transaction))
-            {
-                command.Transaction = this.transaction;
-            }
+                return CreateCommand(commandText, this.transaction);
 
+            TCommand command = (TCommand)OpenConnection().CreateCommand();
+            command.CommandText = commandText;
             return command;
         }
 
@@ -103,20 +101,19 @@ namespace Zalviria.Data
 
         protected void DropCommand(TCommand command, bool closeConnection)
         {
-            if (command != null)
-            {
-                command.Dispose();
-            }
+            if (command == null)
+                return;
 
-            if (closeConnection)
-            {
-                CloseConnection();
-            }
+            DbConnection connection = command.Connection;
+            command.Dispose();
+
+            if (closeConnection && connection != null && !(IsOpen(this.transaction) && ReferenceEquals(connection, this.transaction.Connection)))
+                CloseConnection(connection);
         }
 
         protected TTransaction BeginTransaction()
         {
-            this.transaction = (TTransaction)GetConnection().BeginTransaction();
+            this.transaction = (TTransaction)OpenConnection().BeginTransaction();
             return this.transaction;
         }
 
@@ -130,6 +127,7 @@ namespace Zalviria.Data
         /// </summary>
         protected void EndTransaction(TTransaction transaction, bool commit, bool closeConnection)
         {
+            DbConnection connection = transaction == null ? null : transaction.Connection;
             try
             {
                 if (IsOpen(transaction))
@@ -152,9 +150,9 @@ namespace Zalviria.Data
                     this.transaction = null;
                 }
 
-                if (closeConnection)
+                if (closeConnection && connection != null)
                 {
-                    CloseConnection();
+                    CloseConnection(connection);
                 }
             }
         }
@@ -163,36 +161,28 @@ namespace Zalviria.Data
 
         #region Private Methods
 
-        private TConnection GetConnection()
+        private TConnection OpenConnection()
         {
-            if (this.connection != null && !IsOpen(this.transaction) && this.connectionStringInUse != this.ConnectionString)
-            {
-                CloseConnection();
-            }
+            TConnection connection = CreateConnection(this.ConnectionString);
+            connection.Open();
+            this.connections.Add(connection);
+            return connection;
+        }
 
-            if (this.connection == null)
-            {
-                this.connection = CreateConnection(this.ConnectionString);
-                this.connectionStringInUse = this.ConnectionString;
-            }
-
-            if (this.connection.State != ConnectionState.Open)
-            {
-                this.connection.Open();
-            }
-
-            return this.connection;
+        private void CloseConnection(DbConnection connection)
+        {
+            this.connections.Remove(connection);
+            connection.Dispose();
         }
 
         private void CloseConnection()
         {
-            if (this.connection != null)
+            foreach (DbConnection connection in this.connections)
             {
-                this.connection.Dispose();
-                this.connection = null;
-                this.connectionStringInUse = null;
+                connection.Dispose();
             }
 
+            this.connections.Clear();
             this.transaction = null;
         }
 

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading.Tasks;
 using TallyStandIn;
 using Xunit;
 using Zalviria.Data.Store;
@@ -112,9 +113,20 @@ namespace Zalviria.Data.Tests
                 Directory.Delete(folder, true);
             }
 
-            // SQL Server: the connection attempt of SqlClient fails, as no server listens there.
-            using (DataStoreManager dsm = new DataStoreManager { ApplicationType = DSApplicationType.Busy, DatabaseType = DSDatabaseType.SqlServer, DatabaseStore = "localhost,1;sa;none" })
-                Assert.ThrowsAny<SqlException>(() => dsm.TestDatabaseConnection());
+            // SQL Server: SqlClient's connection attempt fails on a port that answers but is no server.
+            TcpListener notAServer = new TcpListener(IPAddress.Loopback, 0);
+            notAServer.Start();
+            notAServer.AcceptTcpClientAsync().ContinueWith(t => t.Result.Close(), TaskContinuationOptions.OnlyOnRanToCompletion);
+            try
+            {
+                string store = string.Format("127.0.0.1,{0};sa;none", ((IPEndPoint)notAServer.LocalEndpoint).Port);
+                using (DataStoreManager dsm = new DataStoreManager { ApplicationType = DSApplicationType.Busy, DatabaseType = DSDatabaseType.SqlServer, DatabaseStore = store })
+                    Assert.ThrowsAny<SqlException>(() => dsm.TestDatabaseConnection());
+            }
+            finally
+            {
+                notAServer.Stop();
+            }
 
             // A query one engine lacks.
             using (DataStoreManager dsm = Tally("Demo Traders"))

@@ -100,6 +100,30 @@ namespace Zalviria.Data.Tests
                 }
             }
 
+            /// <summary>A query per row while the reader is open, each closing its own connection, as 021's List methods do.</summary>
+            public long SumOfCountsWhileReading()
+            {
+                SQLiteCommand cmd = null;
+                long sum = 0;
+                try
+                {
+                    cmd = CreateCommand("SELECT [ID] FROM [Alert]");
+                    using (SQLiteDataReader reader = ExecuteReader(cmd))
+                    {
+                        while (reader.Read())
+                        {
+                            GetValue<long>(reader, "ID");
+                            sum += Count();
+                        }
+                    }
+                }
+                finally
+                {
+                    DropCommand(cmd, true);
+                }
+                return sum;
+            }
+
             public void UseFile(string file)
             {
                 ConnectionString = "Data Source=" + file;
@@ -139,6 +163,7 @@ namespace Zalviria.Data.Tests
                 Assert.True(row.Item4);
                 Assert.Null(row.Item5);
                 Assert.Equal(2.5, store.Read(10).Item2);
+                Assert.Equal(16, store.SumOfCountsWhileReading());
             }
         }
 

@@ -58,15 +58,15 @@ namespace Zalviria.Data.Store.Busy
                         voucher.SeriesCode = GetValue<int>(reader, "SeriesCode");
                         // Drops the first two characters of the stored name. A name shorter than
                         // two characters throws ArgumentOutOfRangeException.
-                        voucher.Series = GetValue<string>(reader, "SeriesName").Substring(2);
+                        voucher.SeriesName = GetValue<string>(reader, "SeriesName").Substring(2);
                         voucher.Party = GetValue<string>(reader, "Party");
                         voucher.Godown = GetValue<string>(reader, "Godown");
-                        voucher.Type = GetValue<short>(reader, "VoucherType");
+                        voucher.Type = (byte)GetValue<short>(reader, "VoucherType");
                         voucher.TypeName = BusyUtility.GetVoucherName(voucher.Type, true);
                         voucher.Number = GetValue<string>(reader, "VoucherNumber");
                         voucher.Amount = GetValue<double>(reader, "Amount");
                         voucher.Narration = GetValue<string>(reader, "Narration1");
-                        voucher.Code = GetValue<int>(reader, "VoucherCode");
+                        voucher.VoucherCode = GetValue<int>(reader, "VoucherCode");
                         voucher.Date = GetValue<DateTime>(reader, "Date");
                         voucher.CreationTime = GetValue<DateTime>(reader, "CreationTime");
                         voucher.CreatedBy = GetValue<string>(reader, "CreatedBy");
@@ -81,16 +81,16 @@ namespace Zalviria.Data.Store.Busy
                         {
                             case 12:
                             case 13:
-                                voucher.Items = ListItemsLite(voucher.Code,(short)RecordType.INVSaleChallanUnpprovedItem);
-                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.Code,(short)RecordType.INVSaleChallanUnpprovedTax);
+                                voucher.Items = ListItemsLite(voucher.VoucherCode, (byte)RecordType.INVSaleChallanUnpprovedItem);
+                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.VoucherCode, (byte)RecordType.INVSaleChallanUnpprovedTax);
                                 break;
                             case 2:
                             case 3:
                             case 5:
                             case 9:
                             case 10:
-                                voucher.Items = ListItemsLite(voucher.Code, (short)RecordType.INVSalesUnpprovedItem);
-                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.Code, (short)RecordType.INVSalesUnpprovedTax);
+                                voucher.Items = ListItemsLite(voucher.VoucherCode, (byte)RecordType.INVSalesUnpprovedItem);
+                                voucher.VoucherTaxes = ListVoucherTaxLite(voucher.VoucherCode, (byte)RecordType.INVSalesUnpprovedTax);
                                 break;
                             case 14:
                             case 15:
@@ -98,7 +98,7 @@ namespace Zalviria.Data.Store.Busy
                             case 17:
                             case 18:
                             case 19:
-                                voucher.Transactions = ListTransactionLite(voucher.Code, (short)RecordType.ACCUnapprovedTransaction);
+                                voucher.Transactions = ListTransactionLite(voucher.VoucherCode, (byte)RecordType.ACCUnapprovedTransaction);
                                 break;
                         }
 

@@ -259,7 +259,7 @@ namespace Zalviria.Data.Store.Busy
                         //Mail address validation 
                         if (!string.IsNullOrWhiteSpace(contact.Email))
                         {
-                            if (contact.Email.IsValidEmail())
+                            if (RegexUtility.IsValidEmail(contact.Email))
                             {
                                 contacts.Add(contact);
                             }

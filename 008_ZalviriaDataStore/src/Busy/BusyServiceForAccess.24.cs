@@ -83,7 +83,7 @@ namespace Zalviria.Data.Store.Busy
                     {
                         report.CompanyName = Company.Name;
                         report.AccountName = GetMasterName((Byte)MasterType.Accounts, accountCode);
-                        report.AccountPrintName = GetMasterPrintName((short)MasterType.Accounts, accountCode);
+                        report.AccountPrintName = GetMasterPrintName((byte)MasterType.Accounts, accountCode);
                         report.OpeningBalance = GetAccountClosingBalanceMain(accountCode, financialYearStartDate.AddDays(-1));
                         report.FromDate = financialYearStartDate;
                         report.ToDate = DateTime.Now;

@@ -72,11 +72,11 @@ namespace Zalviria.Data.Store.Busy
         #region Methods
 
         #region Plumbing Methods
-        private String GetDatabase(Int16? financialYear)
+        private String GetDatabase(Int16? financialYear = null)
         {
             return this.GetDatabase(this.Company.Code, financialYear);
         }
-        private String GetDatabase(String companyCode, Int16? financialYear)
+        private String GetDatabase(String companyCode, Int16? financialYear = null)
         {
             String db = String.Empty;
             
@@ -783,7 +783,7 @@ namespace Zalviria.Data.Store.Busy
         /// </summary>
         private String GetUnitName(Int64 itemCode, DSUnitType unitType)
         {
-            return unitType == DSUnitType.MainUnit ?
+            return unitType == DSUnitType.Main ?
                 this.GetUnitNameMain(itemCode) :
                 this.GetUnitNameAlt(itemCode);
         }
@@ -829,7 +829,7 @@ namespace Zalviria.Data.Store.Busy
         /// </summary>
         private Double GetItemClosingStock(Int64 godownCode, Int64 code, DateTime date, DSUnitType unitType)
         {
-            return (unitType == DSUnitType.MainUnit) ?
+            return (unitType == DSUnitType.Main) ?
                 this.GetItemClosingStockMain(godownCode, code, date) :
                 this.GetItemClosingStockAlt(godownCode, code, date);
         }
@@ -896,7 +896,7 @@ namespace Zalviria.Data.Store.Busy
         /// </summary>
         private Double GetItemClosingStock(OleDbCommand cmd, OleDbTransaction trans, Int64 godownCode, Int64 code, DateTime date, DSUnitType unitType)
         {
-            return (unitType == DSUnitType.MainUnit) ?
+            return (unitType == DSUnitType.Main) ?
                 this.GetItemClosingStockMain(cmd, trans, godownCode, code, date) :
                 this.GetItemClosingStockAlt(cmd, trans, godownCode, code, date);
         }

@@ -434,7 +434,7 @@ namespace Zalviria.Data.Store.Busy
                 }
                 else
                 {
-                    cmd = this.CreateCommand(QueryHelperForSqlServer.GetLastVoucherAutoNumber());
+                    cmd = this.CreateCommand(QueryHelperForSqlServer.GetLastVoucherAutoNumber(false));
                     this.AddInParameter(cmd, "@seriesCode", SqlDbType.Int, seriesCode);
                     this.AddInParameter(cmd, "@voucherDate", SqlDbType.DateTime, date);
                 }

@@ -344,7 +344,7 @@ namespace Zalviria.Data.Store.Busy
         /// groupCode. Type 1 rows are treated as subgroups and expanded. All levels append to the
         /// same tempAccountCodes list, with count as the next index to examine.
         /// </summary>
-        private IList<Int64> GetAllAccountCode( Int64 groupCode, int count )
+        private IList<Int64> GetAllAccountCode( Int64 groupCode, int count = 0 )
         {
             SqlCommand command = null;
             IList<EDSMasterLite> accountLites = null;

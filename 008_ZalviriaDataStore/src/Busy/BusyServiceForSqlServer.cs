@@ -76,7 +76,7 @@ namespace Zalviria.Data.Store.Busy
 
         #region Internal Methods
 
-        private string GetDatabase(short? financialYear)
+        private string GetDatabase(short? financialYear = null)
         {
             return GetDatabase(Company.Code, financialYear);
         }

@@ -195,7 +195,7 @@ namespace Zalviria.Data.Store.Busy {
         /// </summary>
         /// <param name="type">Voucher type.</param>
         /// <param name="shortName">Value that indicates wheter to return the short name.</param>
-        public static string GetVoucherName(short type, bool shortName = true) {
+        public static string GetVoucherName(this short type, bool shortName = true) {
             // Types 6 and 7, and any other unlisted type, give an empty string.
             string voucherName = string.Empty;
             switch (type) {

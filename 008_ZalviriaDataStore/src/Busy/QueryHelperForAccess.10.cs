@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -33,7 +34,7 @@ namespace Zalviria.Data.Store.Busy
             builder.Append("WHERE");
             // This subquery is correlated on C1 and must return at most one row per call number,
             // because Access rejects a scalar subquery that returns several.
-            builder.AppendFormat(" [vchtype] = {0} AND [RecType] = {1} and ", (byte)VoucherType.Call, (byte)CallSubVoucherType.Call);
+            builder.AppendFormat(" [vchtype] = {0} AND [RecType] = {1} and ", (byte)VoucherType.Call, (byte)RecordType.CallTransaction);
             builder.Append("       c1=T11.C1 ) as [ContactOrPartyName], ");
             builder.Append("       T11.[C1] as [CallNo] , ");
             builder.Append("       T11.[VCHCODE] as [VoucherCode], ");
@@ -70,7 +71,7 @@ namespace Zalviria.Data.Store.Busy
             // Both ends of the date range are inclusive. Under a positional provider such as OLE
             // DB, parameters bind in text order: @endDate, @startDate, then @executive.
             builder.AppendFormat(" T11.[vchtype] = {0} AND ", 30);
-            builder.AppendFormat(" T11.[RecType] = {0} AND ", (byte)CallSubVoucherType.Call);
+            builder.AppendFormat(" T11.[RecType] = {0} AND ", (byte)RecordType.CallTransaction);
             builder.Append("       (T11.[DATE] <= @endDate and T11.[Date] >= @startDate) AND ");
             builder.Append("        (T11.[cm3]= @executive) ");
             // srno breaks ties between rows of the same voucher, so the order is repeatable.
@@ -251,7 +252,7 @@ namespace Zalviria.Data.Store.Busy
             builder.AppendFormat(" WHEN 2 THEN (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0})", (byte)MasterType.Ledger);
             builder.Append("       else null END ) from Tran11 ");
             builder.Append("WHERE");
-            builder.AppendFormat(" [vchtype] = {0} AND [RecType] = {1} and ", (byte)VoucherType.Call, (byte)CallSubVoucherType.Call);
+            builder.AppendFormat(" [vchtype] = {0} AND [RecType] = {1} and ", (byte)VoucherType.Call, (byte)RecordType.CallTransaction);
             builder.Append("       c1=T11.C1 ) as [ContactOrPartyName], ");
             builder.Append("       T11.[C1] as [CallNo] , ");
             builder.Append("       T11.[VCHCODE] as [VoucherCode], ");
@@ -285,7 +286,7 @@ namespace Zalviria.Data.Store.Busy
             // allocation test in GetAllocatedCallInfo.
             builder.AppendFormat(" (T11.[vchtype] = {0} OR (T11.VCHTYPE = 1 AND T11.I2 = 30)) AND ", 30);
             builder.Append("       (T11.[DATE] <= @endDate and T11.[Date] >= @startDate) AND ");
-            builder.AppendFormat(" (T11.RECTYPE = {0} OR T11.RECTYPE = 31 ) and  ", (byte)CallSubVoucherType.Call);
+            builder.AppendFormat(" (T11.RECTYPE = {0} OR T11.RECTYPE = 31 ) and  ", (byte)RecordType.CallTransaction);
             builder.Append("       (T11.[cm3]= @executive) and ");
             // A call is left out once any voucher type 32 row with I1 = 1 exists for its C1,
             // whatever that row's date. NOT IN returns no rows at all if that subquery yields a

@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System.Collections.Generic;
 using System.Text;
 
@@ -151,7 +152,7 @@ namespace Zalviria.Data.Store.Busy
             // itemCode is a long and is written into the text as a plain number, so it needs no
             // quoting or parameter.
             queryBuilder.AppendFormat(" M1.[Code] = {0} AND ", itemCode);
-            queryBuilder.AppendFormat(" M1.[MasterType] = {0}  ", (byte)BDMasterType.ProductCode);
+            queryBuilder.AppendFormat(" M1.[MasterType] = {0}  ", (byte)MasterType.Item);
 
             // Opening stock per item and godown, summed from Tran4 with no date limit.
             StringBuilder opStkBuilder = new StringBuilder();
@@ -175,7 +176,7 @@ namespace Zalviria.Data.Store.Busy
             runningStkBuilder.Append("FROM");
             runningStkBuilder.Append("       [TRAN2] T ");
             runningStkBuilder.Append("WHERE");
-            runningStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.ProductTransaction);
+            runningStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
             // The status date is inclusive, so movements dated on @statusDate count towards the
             // closing stock.
             runningStkBuilder.AppendFormat(" T.[Date] <= DATEVALUE(@statusDate) AND ");
@@ -216,7 +217,7 @@ namespace Zalviria.Data.Store.Busy
             itStkQueryBuilder.Append("WHERE");
             // Every AreaCode master is listed, including godowns with no stock, because both stock
             // joins are LEFT JOINs.
-            itStkQueryBuilder.AppendFormat(" M1.[MasterType] = {0} ", (byte)BDMasterType.AreaCode);
+            itStkQueryBuilder.AppendFormat(" M1.[MasterType] = {0} ", (byte)MasterType.MaterialCenter);
 
             StringBuilder stkQueryBuilder = new StringBuilder();
             stkQueryBuilder.Append("SELECT");
@@ -277,7 +278,7 @@ namespace Zalviria.Data.Store.Busy
             runningStkBuilder.Append("FROM");
             runningStkBuilder.Append("       [TRAN2] T ");
             runningStkBuilder.Append("WHERE");
-            runningStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.ProductTransaction);
+            runningStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
             // Strictly before @startDate, so that movements on the start date fall into the
             // incoming or outgoing totals rather than the opening.
             runningStkBuilder.AppendFormat(" T.[Date] < DATEVALUE(@startDate) AND ");
@@ -297,7 +298,7 @@ namespace Zalviria.Data.Store.Busy
             // Rows of value zero count as incoming here. Outgoing below takes only values below
             // zero, so every row lands in exactly one of the two.
             incomingStkBuilder.AppendFormat(" T.[Value{0}] >= 0 AND ", unitType == Enumerations.DSUnitType.Alt ? 2 : 1);
-            incomingStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.ProductTransaction);
+            incomingStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
             incomingStkBuilder.AppendFormat(" T.[MasterCode1] = {0} AND ", itemCode);
             incomingStkBuilder.AppendFormat(" (T.[Date] >= DATEVALUE(@startDate) AND T.[Date] <= DATEVALUE(@endDate)) ");
             incomingStkBuilder.Append("GROUP BY");
@@ -315,7 +316,7 @@ namespace Zalviria.Data.Store.Busy
             // Outgoing totals stay negative, which is why the closing stock below adds them
             // instead of subtracting.
             outStkBuilder.AppendFormat(" T.[Value{0}] < 0 AND ", unitType == Enumerations.DSUnitType.Alt ? 2 : 1);
-            outStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.ProductTransaction);
+            outStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
             outStkBuilder.AppendFormat(" T.[MasterCode1] = {0} AND ", itemCode);
             outStkBuilder.AppendFormat(" (T.[Date] >= DATEVALUE(@startDate) AND T.[Date] <= DATEVALUE(@endDate)) ");
             outStkBuilder.Append("GROUP BY");
@@ -363,7 +364,7 @@ namespace Zalviria.Data.Store.Busy
             itemMonthStkQuery.AppendFormat(" ({0}) T2O ", outStkBuilder);
             itemMonthStkQuery.Append("       ON T2O.[MasterCode1] = M1.[Code] ");
             itemMonthStkQuery.Append("WHERE");
-            itemMonthStkQuery.AppendFormat(" M1.[MasterType] = {0} ", (byte)BDMasterType.AreaCode);
+            itemMonthStkQuery.AppendFormat(" M1.[MasterType] = {0} ", (byte)MasterType.MaterialCenter);
 
             StringBuilder stkQueryBuilder = new StringBuilder();
             stkQueryBuilder.Append("SELECT");
@@ -438,7 +439,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("WHERE");
             // The enum is cast to byte and written as a number. The outer query returns one row
             // per Master1 row with that code.
-            queryBuilder.AppendFormat("       M1.Code={0}) D ", (byte)GroupCode.CashGroup);
+            queryBuilder.AppendFormat("       M1.Code={0}) D ", (byte)MasterBankCash.CashAccount);
 
             return queryBuilder.ToString();
         }
@@ -479,7 +480,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Master1] M1 ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat("       M1.Code={0}) D", (byte)GroupCode.BankGroup);
+            queryBuilder.AppendFormat("       M1.Code={0}) D", (byte)MasterBankCash.BankAccount);
 
             return queryBuilder.ToString();
         }
@@ -539,8 +540,8 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("      ON (S1.Mastercode1 = M.Code) ");
             queryBuilder.Append(" ) ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)DSRecordType.AssestLiabilityAccount);
-            queryBuilder.AppendFormat(" M.[MasterType] = {0} ", (byte)BDMasterType.GroupCode);
+            queryBuilder.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)HelpRecordType.Party);
+            queryBuilder.AppendFormat(" M.[MasterType] = {0} ", (byte)MasterType.Account);
             queryBuilder.Append("       ) D ");
             queryBuilder.Append("WHERE");
             // Only negative balances are summed, so -300 adds to the receivable total. When no
@@ -592,8 +593,8 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("      ON (S1.Mastercode1 = M.Code) ");
             queryBuilder.Append(" ) ");
             queryBuilder.Append("WHERE");
-            queryBuilder.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)DSRecordType.AssestLiabilityAccount);
-            queryBuilder.AppendFormat(" M.[MasterType] = {0} ", (byte)BDMasterType.GroupCode);
+            queryBuilder.AppendFormat("        M.I10 = 0 and  H1.RecType={0} and ", (short)HelpRecordType.Party);
+            queryBuilder.AppendFormat(" M.[MasterType] = {0} ", (byte)MasterType.Account);
             queryBuilder.Append("       ) D ");
             queryBuilder.Append("WHERE");
             queryBuilder.Append("        Amount>0");
@@ -719,7 +720,7 @@ namespace Zalviria.Data.Store.Busy
             runningStkBuilder.Append("FROM");
             runningStkBuilder.Append("       [TRAN2] T ");
             runningStkBuilder.Append("WHERE");
-            runningStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)DSRecordType.ProductTransaction);
+            runningStkBuilder.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Item);
             runningStkBuilder.AppendFormat(" T.[Date] <= DATEVALUE(@statusDate) ");
             runningStkBuilder.Append("GROUP BY");
             runningStkBuilder.Append("       T.[MasterCode1] ");
@@ -743,7 +744,7 @@ namespace Zalviria.Data.Store.Busy
             itStkQueryBuilder.AppendFormat(" ({0}) T2 ", runningStkBuilder);
             itStkQueryBuilder.Append("       ON T2.[MasterCode1] = M1.[Code] ");
             itStkQueryBuilder.Append("WHERE");
-            itStkQueryBuilder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)BDMasterType.ProductCode);
+            itStkQueryBuilder.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
             // Products without Tran4 or TRAN2 rows still appear, through the LEFT JOINs, with a
             // closing stock of 0.
             itStkQueryBuilder.Append("       M1.[B21] = 0 ");
@@ -787,7 +788,7 @@ namespace Zalviria.Data.Store.Busy
             // The order rows must have Method 1, RECTYPE 4 and be dated on or before @date. Their
             // type must be IndentReceiptPO, or type 1 with vchcode -1100.
             queryBuilder.Append("       Tr3.[Method] = 1 AND ");
-            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1100)) AND ", (byte)VoucherType.IndentReceiptPO);
+            queryBuilder.AppendFormat(" (Tr3.[VCHTYPE]={0} or (Tr3.vchtype=1 and Tr3.vchcode=-1100)) AND ", (byte)VoucherType.PurchaseOrder);
             queryBuilder.Append("      Tr3.[Date] <= DATEVALUE(@date) AND ");
             queryBuilder.Append("      Tr3.[RECTYPE] = 4 AND ");
             queryBuilder.Append("      T3.[Date] <= DATEVALUE(@date)  ");

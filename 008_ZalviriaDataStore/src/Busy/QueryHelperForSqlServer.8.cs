@@ -1,3 +1,4 @@
+using Zalviria.Data.Store.Enumerations;
 using System;
 
 using System.Collections.Generic;
@@ -52,7 +53,7 @@ namespace Zalviria.Data.Store.Busy
             queryString.Append("FROM");
             queryString.Append("       [Master1] M1 ");
             queryString.Append("WHERE");
-            queryString.AppendFormat("       M1.Code={0}) D ", (byte)MasterType.Cash);
+            queryString.AppendFormat("       M1.Code={0}) D ", (byte)MasterBankCash.CashAccount);
 
 
             return queryString.ToString();
@@ -99,7 +100,7 @@ namespace Zalviria.Data.Store.Busy
             queryString.Append("FROM");
             queryString.Append("       [Master1] M1 ");
             queryString.Append("WHERE");
-            queryString.AppendFormat("       M1.Code={0}) D", (byte)MasterType.BankAccount);
+            queryString.AppendFormat("       M1.Code={0}) D", (byte)MasterBankCash.BankAccount);
          
 
             return queryString.ToString();
@@ -350,7 +351,7 @@ namespace Zalviria.Data.Store.Busy
             stockRunningBalAmt.Append("FROM");
             stockRunningBalAmt.Append("       [TRAN2] T ");
             stockRunningBalAmt.Append("WHERE");
-            stockRunningBalAmt.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.PhysicalStock);
+            stockRunningBalAmt.AppendFormat(" T.[RecType] = {0} AND ", (short)RecordType.Stock);
             stockRunningBalAmt.AppendFormat(" T.[Date] <= @date ");
             stockRunningBalAmt.Append("GROUP BY");
             stockRunningBalAmt.Append("       T.[MasterCode1] ");

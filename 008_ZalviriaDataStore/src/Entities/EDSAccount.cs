@@ -48,6 +48,8 @@ namespace Zalviria.Data.Store.Entities
 			set { mID = value; }
 		}
 		#endregion
+		public string AccountName { get; set; }
+		public string AccountPrintName { get; set; }
 	}
 	#endregion CLASS: EDSAccount
 }

@@ -138,5 +138,9 @@ namespace Zalviria.Data.Store.Entities
 
         IList<EDSItemParameter> m_Parameters;
         public IList<EDSItemParameter> Parameters { get { return m_Parameters; } set { m_Parameters = value; } }        
+        public string ItemName { get; set; }
+        public string ItemPrintName { get; set; }
+        public string UnitName { get; set; }
+        public string UnitPrintName { get; set; }
     }
 }

@@ -82,5 +82,11 @@ namespace Zalviria.Data.Store.Entities
                 this.m_Date = value;
             }
         }
+        public string TypeName { get; set; }
+        public string CreatedBy { get; set; }
+        public string RejectedBy { get; set; }
+        public DateTime RejectionDate { get; set; }
+        public string RejectionReason { get; set; }
+        public bool RejectionStatus { get; set; }
     }
 }

@@ -80,5 +80,8 @@ namespace Zalviria.Data.Store.Entities
     public long PL1 { get; set; }
 
     public string SeNo { get; set; }
+    public bool B10 { get; set; }
+    public bool B14 { get; set; }
+    public long CM10 { get; set; }
   }
 }

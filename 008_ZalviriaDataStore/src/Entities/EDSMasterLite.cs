@@ -13,5 +13,6 @@ namespace Zalviria.Data.Store.Entities
     public long Group { get; set; }
     public string Mobile { get; set; }
     public string Email { get; set; }
+    public long Stamp { get; set; }
   }
 }

@@ -481,5 +481,53 @@ namespace Zalviria.Data.Store.Entities
             set { _Rectype = value; }
         }
         #endregion
+
+        private double _D1;
+
+        public double D1
+        {
+            get { return _D1; }
+            set { _D1 = value; }
+        }
+
+        private int _I7;
+
+        public int I7
+        {
+            get { return _I7; }
+            set { _I7 = value; }
+        }
+
+        private int _I13;
+
+        public int I13
+        {
+            get { return _I13; }
+            set { _I13 = value; }
+        }
+
+        private int _I18;
+
+        public int I18
+        {
+            get { return _I18; }
+            set { _I18 = value; }
+        }
+
+        private int _I24;
+
+        public int I24
+        {
+            get { return _I24; }
+            set { _I24 = value; }
+        }
+
+        private int _I25;
+
+        public int I25
+        {
+            get { return _I25; }
+            set { _I25 = value; }
+        }
     }
 }

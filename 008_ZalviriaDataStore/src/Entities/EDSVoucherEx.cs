@@ -1,5 +1,6 @@
 using Zalviria.Data.Store.Enumerations;
 using System;
+using System.Collections.Generic;
 namespace Zalviria.Data.Store.Entities
 {
     /// <summary>
@@ -78,5 +79,109 @@ namespace Zalviria.Data.Store.Entities
             set { _UserName = value; }
         }
         #endregion
+
+        private string _TypeName;
+
+        public string TypeName
+        {
+            get { return _TypeName; }
+            set { _TypeName = value; }
+        }
+
+        private string _Party;
+
+        public string Party
+        {
+            get { return _Party; }
+            set { _Party = value; }
+        }
+
+        private string _Godown;
+
+        public string Godown
+        {
+            get { return _Godown; }
+            set { _Godown = value; }
+        }
+
+        private double _Amount;
+
+        public double Amount
+        {
+            get { return _Amount; }
+            set { _Amount = value; }
+        }
+
+        private DateTime _CreationTime;
+
+        public DateTime CreationTime
+        {
+            get { return _CreationTime; }
+            set { _CreationTime = value; }
+        }
+
+        private string _CreatedBy;
+
+        public string CreatedBy
+        {
+            get { return _CreatedBy; }
+            set { _CreatedBy = value; }
+        }
+
+        private string _RejectedBy;
+
+        public string RejectedBy
+        {
+            get { return _RejectedBy; }
+            set { _RejectedBy = value; }
+        }
+
+        private DateTime _RejectionDate;
+
+        public DateTime RejectionDate
+        {
+            get { return _RejectionDate; }
+            set { _RejectionDate = value; }
+        }
+
+        private string _RejectionReason;
+
+        public string RejectionReason
+        {
+            get { return _RejectionReason; }
+            set { _RejectionReason = value; }
+        }
+
+        private bool _RejectionStatus;
+
+        public bool RejectionStatus
+        {
+            get { return _RejectionStatus; }
+            set { _RejectionStatus = value; }
+        }
+
+        private IList<EDSItem> _Items;
+
+        public IList<EDSItem> Items
+        {
+            get { return _Items; }
+            set { _Items = value; }
+        }
+
+        private IList<EDSVoucherTax> _VoucherTaxes;
+
+        public IList<EDSVoucherTax> VoucherTaxes
+        {
+            get { return _VoucherTaxes; }
+            set { _VoucherTaxes = value; }
+        }
+
+        private IList<EDSAccount> _Transactions;
+
+        public IList<EDSAccount> Transactions
+        {
+            get { return _Transactions; }
+            set { _Transactions = value; }
+        }
     }
 }

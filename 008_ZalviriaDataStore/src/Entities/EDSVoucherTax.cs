@@ -21,5 +21,29 @@ namespace Zalviria.Data.Store.Entities
         public int SerialNo { get { return _SerialNo; } set { _SerialNo = value; } }
         public Double? Rate { get { return _Rate; } set { _Rate = value; } }
         public Double Amount { get { return _Amount; } set { _Amount = value; } }
+
+        private string _BillSundryName;
+
+        public string BillSundryName
+        {
+            get { return _BillSundryName; }
+            set { _BillSundryName = value; }
+        }
+
+        private string _BillSundryPrintName;
+
+        public string BillSundryPrintName
+        {
+            get { return _BillSundryPrintName; }
+            set { _BillSundryPrintName = value; }
+        }
+
+        private short _TaxNature;
+
+        public short TaxNature
+        {
+            get { return _TaxNature; }
+            set { _TaxNature = value; }
+        }
     }
 }

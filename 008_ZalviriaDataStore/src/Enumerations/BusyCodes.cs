@@ -75,6 +75,8 @@ namespace Zalviria.Data.Store.Enumerations
         CreditNote = 18,
         Payment = 19,
         CallReceipt = 29,
+        // Call report vouchers (BusyConstants VOUCHER_Type_Report).
+        Call = 32,
         SE = 32,
         // Not a voucher kept in Tran1: only marks the day book in PrepareMessage.
         DayBook = 250,

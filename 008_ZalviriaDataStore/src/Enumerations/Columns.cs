@@ -56,7 +56,8 @@ namespace Zalviria.Data.Store.Enumerations
     {
         Access,
         SqlServer,
-        FileSystem
+        FileSystem,
+        SqlServer_SecurityFile
     }
 
     /// <summary>

@@ -1,19 +1,28 @@
-using Zalviria.BAR.Common.Enumerations;
+using System;
 using Zalviria.BAR.Console.APP.Properties;
 using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.BAR.Console.APP.Forms
 {
     /// <summary>
-    /// MINIMAL SHELL so that the main window compiles: the About window (issue 8).
-    /// Replace this file with the real form.
+    /// The program's name, version and licence edition.
     /// </summary>
-    internal class About : FormBase
+    internal partial class About : FormBase
     {
         public About()
             : base(Resources.ApplicationTitle)
         {
-            Text = "About";
+            InitializeComponent();
+
+            this.Text = string.Format("About {0}", Resources.ApplicationTitle);
+            this.lblTitle.Text = Resources.ApplicationTitle;
+            this.lblVersion.Text = string.Format(Resources.ApplicationVersion, ProductVersion);
+            this.lblEdition.Text = string.Format(Resources.LicenseText, BAL.ApplicationManager.LicenseEdition);
+        }
+
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            Close();
         }
     }
 }

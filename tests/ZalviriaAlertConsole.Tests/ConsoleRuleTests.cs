@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+using Zalviria.Alert.Common.Entites;
+using Zalviria.Alert.Common.Enumerations;
+using BAL = Zalviria.Alert.Console.BAL;
+
+namespace ZalviriaAlertConsole.Tests
+{
+    /// <summary>
+    /// The rules the jobs rest on: recipients of an alert, the subtypes and their mail-merge
+    /// fields, and the checks of an Excel import.
+    /// </summary>
+    [Collection("console")]
+    public class ConsoleRuleTests
+    {
+        public ConsoleRuleTests(ConsoleFixture fixture)
+        {
+        }
+
+        /// <summary>
+        /// To takes addresses and known groups in angle brackets; anything else is refused with
+        /// its message.
+        /// </summary>
+        [Fact]
+        public void RecipientsMustBeAddressesOrKnownGroups()
+        {
+            using (BAL.ContactGroup bal = new BAL.ContactGroup())
+            {
+                bal.Save(new EContactGroup { Name = "Retail", Status = true });
+            }
+            using (Ui ui = new Ui())
+            {
+                Form compose = ui.Open(Ui.New("ComposeAlert", 0L, false));
+                TextBox to = Ui.Get<TextBox>(compose, "txtTo");
+                Ui.Get<TextBox>(compose, "txtSubject").Text = "Hello";
+                Ui.Get<RichTextBox>(compose, "rtxtBody").Text = "Hello";
+
+                to.Text = "a@example.com, <Retail>, <All Contacts>";
+                Assert.True((bool)Ui.Call(compose, "ValidateMail"));
+
+                to.Text = "a@example.com, not-an-address";
+                Assert.False((bool)Ui.Call(compose, "ValidateMail"));
+                Assert.Equal("E-mail address is not valid.", ui.Messages.Last());
+
+                to.Text = "<Wholesale>";
+                Assert.False((bool)Ui.Call(compose, "ValidateMail"));
+                Assert.Equal("Group is not valid.", ui.Messages.Last());
+
+                ui.Answer = "No";
+                compose.Close();
+            }
+        }
+
+        /// <summary>
+        /// The compose window offers the back end's subtypes, and the field browser has the
+        /// placeholders of each of them.
+        /// </summary>
+        [Fact]
+        public void EverySubtypeIsOfferedWithItsFields()
+        {
+            using (BAL.AlertManager bal = new BAL.AlertManager())
+            {
+                Assert.Equal(Enum.GetValues(typeof(AlertSubType)).Cast<AlertSubType>(), bal.AlertSubType.Select(t => t.Key));
+                Assert.Equal(new[] { AlertType.Email, AlertType.SMS }, bal.Alertype.Select(t => t.Key));
+            }
+            using (Ui ui = new Ui())
+            {
+                foreach (AlertSubType subtype in Enum.GetValues(typeof(AlertSubType)))
+                {
+                    Form fields = ui.Open(Ui.New("FieldBrowser", subtype, false));
+                    List<string> tokens = Ui.Get<ListView>(fields, "lvFields").Items.Cast<ListViewItem>().Select(t => t.SubItems[1].Text).ToList();
+                    Assert.NotEmpty(tokens);
+                    Assert.All(tokens, t => Assert.Matches("^<\\$[A-Za-z]+>$", t));
+                    fields.Close();
+                }
+            }
+            Assert.Contains("<$PendingAmount>", new BAL.DataField().PaymentReminderFields.Values);
+            Assert.Contains("<$MaterialCenter>", new BAL.DataField().StockStatusFields.Values);
+        }
+
+        [Fact]
+        public void ExcelImportNeedsAnExistingFile()
+        {
+            using (Ui ui = new Ui())
+            {
+                Form import = ui.Open(Ui.New("ImportContact"));
+                string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xlsx");
+
+                Assert.False((bool)Ui.Call(import, "ValidateDataExcel"));
+                Assert.Equal("File path is not specified.", ui.Messages.Last());
+
+                Ui.Get<TextBox>(import, "txtPath").Text = missing;
+                Assert.False((bool)Ui.Call(import, "ValidateDataExcel"));
+                Assert.Equal(string.Format("Could not find the file \"{0}\".", missing), ui.Messages.Last());
+
+                ui.Answer = "Yes";
+                import.Close();
+            }
+        }
+    }
+}
