@@ -53,6 +53,7 @@ namespace ZalviriaAlertConsole.Tests
             this.host.AddServiceEndpoint(typeof(IDataService), binding, string.Empty);
             this.host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
             this.host.Open();
+            System.Net.ServicePointManager.DefaultConnectionLimit = 50;
 
             this.Url = url;
             this.PointConsoleAtService();

@@ -149,25 +149,39 @@ namespace ZalviriaAlertConsole.Tests
             }
         }
 
+        /// <summary>
+        /// A Tally store is tested by the window itself (its address is only checked); saved, the
+        /// configuration lists the companies of the Tally stand-in.
+        /// </summary>
         [Fact]
-        public void DataConfigurationIsSavedAndItsConnectionTested()
+        public void DataConfigurationIsTestedSavedAndUsed()
         {
             int port = ConsoleFixture.FreePort();
             using (TallyServer tally = new TallyServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TallyData.xml"), port))
-            using (BAL.DataConfiguration bal = new BAL.DataConfiguration())
-            using (BAL.DataStoreExplorer explorer = new BAL.DataStoreExplorer())
+            using (Ui ui = new Ui())
             {
                 tally.Start();
-                EDataConfiguration configuration = new EDataConfiguration { Desc = "Shop books", ApplicationType = ApplicationType.Tally, DatabaseType = DatabaseType.FileSystem, DatabaseStore = string.Format("http://127.0.0.1:{0}/", port) };
-                configuration.ID = bal.Save(configuration);
+                Form form = ui.Open(Ui.New("DataConfiguration", 0L));
+                Ui.Get<TextBox>(form, "txtDescription").Text = "Shop books";
+                ComboBox applications = Ui.Get<ComboBox>(form, "cmbApplicationType");
+                applications.SelectedIndex = applications.Items.Cast<KeyValuePair<ApplicationType, string>>().ToList().FindIndex(t => t.Key == ApplicationType.Tally);
+                ComboBox databases = Ui.Get<ComboBox>(form, "cmbDatabaseType");
+                databases.SelectedIndex = databases.Items.Cast<KeyValuePair<DatabaseType, string>>().ToList().FindIndex(t => t.Key == DatabaseType.FileSystem);
+                Ui.Get<TextBox>(form, "txtServerName").Text = string.Format("http://127.0.0.1:{0}/", port);
 
-                Assert.True(bal.IsDescriptionExist("Shop books"));
-                Assert.Contains(bal.ListconfigurationTally(), t => t.ID == configuration.ID);
-                Assert.True(explorer.TestDatabaseConnection(configuration));
-                Assert.Equal("Demo Traders", explorer.ListCompanies(configuration.ID).Single().Name);
+                Ui.Call(form, "linklblTestConnection_LinkClicked", null, new LinkLabelLinkClickedEventArgs(null));
+                Assert.Equal("The connection to the database succeeded.", ui.Messages.Last());
+                Ui.Click(form, "btnSave_Click");
+                Assert.Equal("Data configuration \"Shop books\" has been saved successfully.", ui.Messages.Last());
 
-                bal.Delete(configuration.ID);
-                Assert.Null(bal.Get(configuration.ID));
+                using (BAL.DataConfiguration bal = new BAL.DataConfiguration())
+                using (BAL.DataStoreExplorer explorer = new BAL.DataStoreExplorer())
+                {
+                    EDataConfiguration saved = bal.ListconfigurationTally().Single(t => t.Desc == "Shop books");
+                    Assert.Equal("Demo Traders", explorer.ListCompanies(saved.ID).Single().Name);
+                    bal.Delete(saved.ID);
+                    Assert.False(bal.IsDescriptionExist("Shop books"));
+                }
             }
         }
 

@@ -64,8 +64,8 @@ namespace ZalviriaAlertConsole.Tests
         {
             using (BAL.AlertManager bal = new BAL.AlertManager())
             {
-                Assert.Equal(Enum.GetValues(typeof(AlertSubType)).Cast<AlertSubType>(), bal.AlertSubType.Select(t => t.Key));
-                Assert.Equal(new[] { AlertType.Email, AlertType.SMS }, bal.Alertype.Select(t => t.Key));
+                Assert.Equal(Enum.GetNames(typeof(AlertSubType)), bal.AlertSubType.Select(t => t.Key.ToString()));
+                Assert.Equal(new[] { "Email", "SMS" }, bal.Alertype.Select(t => t.Key.ToString()));
             }
             using (Ui ui = new Ui())
             {

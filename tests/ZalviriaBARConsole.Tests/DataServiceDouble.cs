@@ -16,7 +16,7 @@ namespace Zalviria.BAR.Console.Tests
     /// the sets in memory and the calls that the console makes recorded. The console's cache is
     /// pointed at it.
     /// </summary>
-    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, UseSynchronizationContext = false)]
     public class DataServiceDouble : IDataServices, IDisposable
     {
         private readonly ServiceHost host;

@@ -35,6 +35,8 @@ namespace ZalviriaBARConsoleWindows.Tests
             return Rows(manager, "dgvSmtpConfiguration").SingleOrDefault(r => (string)r.Cells["clmnEmail"].Value == email);
         }
 
+        private static DateTime runTime = DateTime.Today.AddHours(1);
+
         private static Form OpenEditor(Ui ui, string email, string server, int port)
         {
             Form editor = ui.Open(Ui.New("SmtpConfigurationEditor", 0L));
@@ -64,13 +66,15 @@ namespace ZalviriaBARConsoleWindows.Tests
         }
 
         /// <summary>
-        /// Writes a run of today as the back end's workers do when a job ends.
+        /// Writes a run of today as the back end's workers do when a job ends (a set's runs are
+        /// told apart by their time).
         /// </summary>
         private static void SaveRun(long setID, ActionType action, QueueStatus status)
         {
+            runTime = runTime.AddSeconds(1);
             using (ServicesHistory history = new ServicesHistory())
             {
-                history.Save(new EHistory { SetID = setID, ActionType = (byte)action, Date = DateTime.Now, Status = (byte)status, Files = new List<EHistoryFiles>() });
+                history.Save(new EHistory { SetID = setID, ActionType = (byte)action, Date = runTime, Status = (byte)status, Files = new List<EHistoryFiles>() });
             }
         }
 

@@ -70,7 +70,7 @@ namespace ZalviriaBARConsoleWindows.Tests
         }
 
         /// <summary>
-        /// An unlicensed machine shows the Community edition; activation goes to the placeholder
+        /// An unlicensed machine (Community edition) shows as not licensed; activation goes to the placeholder
         /// licence server, which cannot be reached, so the edition stays Community.
         /// </summary>
         [Fact]
@@ -79,7 +79,7 @@ namespace ZalviriaBARConsoleWindows.Tests
             using (Ui ui = new Ui())
             using (Form form = ui.Open(Ui.New("ApplicationLicense")))
             {
-                Assert.Equal("Community", Ui.Get<Label>(form, "lblEditionValue").Text);
+                Assert.Equal(Ui.Resource("LicenseTextNone"), Ui.Get<Label>(form, "lblEditionValue").Text);
                 Assert.Equal(ExceptionCodes.ACTIVATE_PRODUCT_EXCEPTION_MSG, Ui.Get<Label>(form, "lblStatusValue").Text);
 
                 Ui.Click(form, "btnActivate_Click");
@@ -98,7 +98,7 @@ namespace ZalviriaBARConsoleWindows.Tests
             {
                 Assert.Equal(Ui.Resource("ApplicationTitle"), Ui.Get<Label>(form, "lblTitle").Text);
                 Assert.Equal(string.Format(Ui.Resource("ApplicationVersion"), form.ProductVersion), Ui.Get<Label>(form, "lblVersion").Text);
-                Assert.Equal(string.Format(Ui.Resource("LicenseText"), "Community"), Ui.Get<Label>(form, "lblEdition").Text);
+                Assert.Equal(Ui.Resource("LicenseTextNone"), Ui.Get<Label>(form, "lblEdition").Text);
             }
         }
     }

@@ -48,7 +48,7 @@ namespace ZalviriaBARServices.Tests
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Zalviria\BAR"))
             {
                 key.SetValue("DatabasePath", DataPath);
-                key.SetValue("ConnectionString", "Data Source={0}/BAR.s3db");
+                key.SetValue("ConnectionString", "Data Source={0}/BAR.s3db;Enlist=False");
                 key.SetValue("Product", "BAR Test");
             }
 
@@ -314,6 +314,7 @@ namespace ZalviriaBARServices.Tests
                 if (!server.HasExited) server.Kill();
                 server.WaitForExit();
             }
+            Directory.Delete(Root, true);
         }
     }
 

@@ -107,6 +107,9 @@ namespace ZalviriaBARServices.Tests
             Assert.Equal("/restored", restored.Destination.DestinationPath);
             Assert.Equal("Ledger back (1)", fixture.Call(s => s.GetNewRestoreSetDescription(restoreID)));
             Assert.True(fixture.Call(s => s.DeleteRestoreSet(restoreID)));
+
+            fixture.Call(s => s.ClearHistory(ActionType.Backup));
+            Assert.Empty(fixture.Call(s => s.ListHistory(DateTime.Today.AddYears(-1), DateTime.Today)));
         }
 
         [Fact]
@@ -148,10 +151,12 @@ namespace ZalviriaBARServices.Tests
             EHistory history = fixture.RunBackup(backup);
 
             Assert.Equal((byte)QueueStatus.Passed, history.Status);
-            string archive = Directory.GetFiles(Directory.GetDirectories(destination).Single()).Single();
+            string runFolder = Directory.GetDirectories(destination).Single();
+            Assert.Matches(@"^\d{4}-\d{2}-\d{2}-\d{2}-\d{2}-\d{2}$", Path.GetFileName(runFolder));
+            string archive = Directory.GetFiles(runFolder).Single();
             Assert.Equal("Daily.Bar", Path.GetFileName(archive));
             Assert.Equal(content, Unzip(archive, "ledger.dat"));
-            Assert.StartsWith("Daily-", history.Files.Single().BARFileName);
+            Assert.Equal("ledger.dat", history.Files.Single().FileName);
             Assert.DoesNotContain(fixture.Call(s => s.ListQueueDetail(DateTime.Today, DateTime.Today)), q => q.SetID == backup.ID);
             BARServiceFixture.WaitFor(() => fixture.Mails().Length > mails, 10);
             Assert.Contains(fixture.Mails(), m => m.Contains("owner@example.com"));
@@ -199,7 +204,7 @@ namespace ZalviriaBARServices.Tests
                 new EBackupDestination { DestinationType = BackupDestination.Google, GoogleDriveSecurityKey = BARServiceFixture.RefreshToken, GoogleDriveFolder = string.Empty });
 
             Assert.Equal((byte)QueueStatus.Passed, fixture.RunBackup(backup).Status);
-            Assert.NotEmpty(Directory.GetFiles(fixture.DrivePath, "Cloud-*", SearchOption.AllDirectories));
+            Assert.Contains(Directory.GetFiles(fixture.DrivePath, "*.meta").Select(File.ReadAllText), m => m.Contains("Title=Cloud-"));
 
             string target = fixture.NewFolder("from-drive");
             EHistory history = fixture.RunRestore(RestoreSet("Cloud back",
@@ -241,12 +246,13 @@ namespace ZalviriaBARServices.Tests
             backup.AutoDelete = true;
             backup.DeletionPeriod = 0;
 
-            string first = fixture.RunBackup(backup).Files.Single().BARFileName;
+            fixture.RunBackup(backup);
+            string first = Directory.GetFiles(destination).Single();
             File.WriteAllBytes(source, new byte[] { 2 });
-            string second = fixture.RunBackup(backup).Files.Single().BARFileName;
+            fixture.RunBackup(backup);
 
-            Assert.Equal(new[] { second }, Directory.GetFiles(destination).Select(Path.GetFileName).ToArray());
-            Assert.NotEqual(first, second);
+            Assert.False(File.Exists(first));
+            Assert.Single(Directory.GetFiles(destination));
 
             string target = fixture.NewFolder("restored");
             EHistory history = fixture.RunRestore(RestoreSet("Notes back", new ERestoreSource { SourceType = RestoreSource.Local, SourcePath = destination, SourceFilePattern = "Notes" }, target));

@@ -17,7 +17,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             this.Text = string.Format("About {0}", Resources.ApplicationTitle);
             this.lblTitle.Text = Resources.ApplicationTitle;
             this.lblVersion.Text = string.Format(Resources.ApplicationVersion, ProductVersion);
-            this.lblEdition.Text = string.Format(Resources.LicenseText, BAL.ApplicationManager.LicenseEdition);
+            this.lblEdition.Text = ApplicationLicense.EditionText();
         }
 
         private void btnOK_Click(object sender, EventArgs e)

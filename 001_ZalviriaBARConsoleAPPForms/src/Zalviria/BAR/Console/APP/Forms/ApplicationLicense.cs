@@ -51,9 +51,22 @@ namespace Zalviria.BAR.Console.APP.Forms
 
         #region Methods
 
+        /// <summary>
+        /// The edition as the status bar words it: not licensed, a trial, or licensed.
+        /// </summary>
+        internal static string EditionText()
+        {
+            string edition = BAL.ApplicationManager.LicenseEdition;
+            if (edition.Equals("None", StringComparison.InvariantCultureIgnoreCase))
+                return Resources.LicenseTextNone;
+            if (edition.EndsWith("Trial", StringComparison.InvariantCultureIgnoreCase))
+                return string.Format(Resources.LicenseTextTrial, edition.Replace("Trial", ""));
+            return string.Format(Resources.LicenseText, edition);
+        }
+
         private void LoadData()
         {
-            lblEditionValue.Text = BAL.ApplicationManager.LicenseEdition;
+            lblEditionValue.Text = EditionText();
             txtMachineCode.Text = MachineInfo.Code;
 
             using (BAL.ApplicationManager applicationManager = new BAL.ApplicationManager())
@@ -149,7 +162,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                 Activate();
                 DataUpdated = true;
                 LoadData();
-                ShowInformation(string.Format(ACTIVATED_TEXT, Resources.ApplicationTitle, lblEditionValue.Text));
+                ShowInformation(string.Format(ACTIVATED_TEXT, Resources.ApplicationTitle, BAL.ApplicationManager.LicenseEdition));
             }
             catch (LicenseException ex)
             {

@@ -37,7 +37,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 Resources.ApplicationCopyright,
                 string.Format(Resources.LicenseText, BAL.ApplicationManager.LicenseEdition),
                 BAL.ApplicationManager.CustomerCode,
-                string.Format(Resources.MachineInfo, MachineInfo.Name, MachineInfo.Windows.Desc),
+                string.Format(Resources.MachineInfo, MachineInfo.Name, Environment.OSVersion.VersionString),
             })
             {
                 Label label = new Label();

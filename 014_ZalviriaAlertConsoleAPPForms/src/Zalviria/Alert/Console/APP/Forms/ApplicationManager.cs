@@ -284,7 +284,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
         private void LoadStatusBar()
         {
-            this.sslblMachineInfo.Text = string.Format(Resources.MachineInfo, MachineInfo.Name, MachineInfo.Windows.Desc);
+            this.sslblMachineInfo.Text = string.Format(Resources.MachineInfo, MachineInfo.Name, Environment.OSVersion.VersionString);
             using (BAL.ApplicationManager manager = new BAL.ApplicationManager())
             {
                 KeyValuePair<bool, string> license = manager.CheckApplicationLicense(true);
