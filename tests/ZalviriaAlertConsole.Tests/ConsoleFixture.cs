@@ -53,10 +53,13 @@ namespace ZalviriaAlertConsole.Tests
             this.host.AddServiceEndpoint(typeof(IDataService), binding, string.Empty);
             this.host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
             this.host.Open();
-            System.Net.ServicePointManager.DefaultConnectionLimit = 50;
 
             this.Url = url;
             this.PointConsoleAtService();
+
+            // As the console's Program does: no WinForms synchronization context on the thread
+            // that calls the service (Mono's WCF client can deadlock on it).
+            WindowsFormsSynchronizationContext.AutoInstall = false;
         }
 
         public string Url { get; private set; }

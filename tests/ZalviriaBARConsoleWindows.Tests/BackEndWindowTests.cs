@@ -123,6 +123,12 @@ namespace ZalviriaBARConsoleWindows.Tests
 
                 using (Form form = ui.Open(Ui.New("History", ActionType.Restore)))
                 {
+                    using (var h = new Zalviria.BAR.Console.BAL.History())
+                    {
+                        var l = h.ListHistory(ActionType.Restore, DateTime.Today.AddMonths(-1), DateTime.Today);
+                        var l2 = h.ListHistory(back, true, ActionType.Restore, DateTime.Today.AddMonths(-1), DateTime.Today);
+                        throw new Exception("DBG back=" + back + " " + (l == null ? "null" : l.Count.ToString()) + " " + l2.Count + " msgs=" + string.Join("|", ui.Messages));
+                    }
                     Assert.Equal("Back", Assert.Single(Rows(form, "dgvHistory")).Cells["clmnName"].Value);
                 }
             }

@@ -54,6 +54,9 @@ namespace ZalviriaBARConsoleWindows.Tests
                 ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max
             }, "");
             this.host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
+            // As in the Windows service, calls are not posted to the thread that opened the host
+            // (here a test thread whose windows call the service and wait).
+            this.host.Description.Behaviors.Find<ServiceBehaviorAttribute>().UseSynchronizationContext = false;
             this.host.Open();
             ConsoleCache.Instance.Services.First(t => t.Key == ConsoleCache.Instance.DataServiceName).Value = url;
             this.Url = url;

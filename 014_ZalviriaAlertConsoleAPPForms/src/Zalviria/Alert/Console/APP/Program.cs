@@ -29,6 +29,11 @@ namespace Zalviria.Alert.Console.APP
                     Application.EnableVisualStyles();
                     Application.SetCompatibleTextRenderingDefault(false);
 
+                    // The service calls run synchronously on the UI thread; under Mono a WCF call
+                    // made there can wait forever for a completion posted to the WinForms
+                    // synchronization context, so the UI thread keeps none.
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+
                     SplashApplicationContext applicationContext = new SplashApplicationContext(new ApplicationManager(), new Splash(), 5);
 
                     Application.Run(applicationContext);
