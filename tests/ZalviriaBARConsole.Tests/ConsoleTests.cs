@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using Zalviria.BAR.Common.Entities;
@@ -32,6 +35,51 @@ namespace Zalviria.BAR.Console.Tests
                 new EBackupSet { ID = 3, Name = "B", Enabled = true, TriggerType = TriggerType.Automatic, CreationDate = new DateTime(2024, 1, 1) },
             };
             service.RestoreSets = new List<ERestoreSet> { new ERestoreSet { ID = 7, Name = "R", Enabled = true, CreationDate = new DateTime(2024, 1, 1) } };
+        }
+
+        private static readonly BlockingCollection<Action> uiWork = new BlockingCollection<Action>();
+
+        /// <summary>
+        /// Windows are made and used on one thread, as in the program. Mono's WCF client can wait
+        /// forever for a reply that it posts to the window thread's synchronization context while
+        /// that thread waits for the call, so the thread has none.
+        /// </summary>
+        static ConsoleTests()
+        {
+            var thread = new Thread(() =>
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = false;
+                foreach (Action work in uiWork.GetConsumingEnumerable()) work();
+            }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+        }
+
+        private static void OnUiThread(Action<Form> test)
+        {
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                uiWork.Add(() =>
+                {
+                    try
+                    {
+                        using (var form = NewMainWindow())
+                            test(form);
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                    finally
+                    {
+                        done.Set();
+                    }
+                });
+                done.Wait();
+            }
+            if (error != null)
+                ExceptionDispatchInfo.Capture(error).Throw();
         }
 
         private static Form NewMainWindow()
@@ -65,7 +113,7 @@ namespace Zalviria.BAR.Console.Tests
         [Fact]
         public void BackupSetList_FollowsTheFilterAndTheOrder()
         {
-            using (var form = NewMainWindow())
+            OnUiThread(form =>
             {
                 var list = Field<ListView>(form, "lvBackupSet");
 
@@ -80,13 +128,13 @@ namespace Zalviria.BAR.Console.Tests
                 Assert.Equal(new[] { "C" }, Names(list));
                 Assert.Equal("Automatic: 1", Field<ToolStripStatusLabel>(form, "sslbScheduledBackup").Text);
                 Assert.Equal("Manual: 0", Field<ToolStripStatusLabel>(form, "sslblInstantBackup").Text);
-            }
+            });
         }
 
         [Fact]
         public void CopyOfABackupSet_IsNamedFromTheSourceSetAndSavedAsNew()
         {
-            using (var form = NewMainWindow())
+            OnUiThread(form =>
             {
                 var list = Field<ListView>(form, "lvBackupSet");
                 Call(form, "ListBackupSet");
@@ -97,13 +145,13 @@ namespace Zalviria.BAR.Console.Tests
                 Assert.Contains("GetNewBackupSetDescription 3", service.Calls);
                 Assert.Equal(0, service.SavedBackupSet.ID);
                 Assert.Equal("B (1)", service.SavedBackupSet.Name);
-            }
+            });
         }
 
         [Fact]
         public void EnablingAndDisabling_SendsTheNewStatusForBothKindsOfSet()
         {
-            using (var form = NewMainWindow())
+            OnUiThread(form =>
             {
                 Call(form, "tsItemEnabledBackupSets_Click", form, EventArgs.Empty);
                 var backupList = Field<ListView>(form, "lvBackupSet");
@@ -122,13 +170,13 @@ namespace Zalviria.BAR.Console.Tests
 
                 Assert.Equal(new[] { "UpdateRestoreSetStatus 7 False", "UpdateRestoreSetStatus 7 True" },
                     service.Calls.Where(t => t.StartsWith("UpdateRestoreSetStatus")).ToArray());
-            }
+            });
         }
 
         [Fact]
         public void Dashboard_SplitsQueueAndHistoryByActionAndStatus()
         {
-            using (var form = NewMainWindow())
+            OnUiThread(form =>
             {
                 Call(form, "RefreshQueue", new List<EQueueDetail>
                 {
@@ -149,7 +197,7 @@ namespace Zalviria.BAR.Console.Tests
                 Assert.Equal("Succeeded", Field<TabPage>(form, "tpPassedBackup").Text);
                 Assert.Equal("Failed", Field<TabPage>(form, "tpFailedRestore").Text);
                 Assert.Equal("Succeeded (1)", Field<TabPage>(form, "tpPassedRestore").Text);
-            }
+            });
         }
 
         [Fact]
@@ -157,7 +205,7 @@ namespace Zalviria.BAR.Console.Tests
         {
             // The guide ships in Sys beside the program; here the program is the test host.
             Cache.Instance.AddItem("ConfigurationGuide", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sys", "ConfigurationGuide.xml"));
-            using (var form = NewMainWindow())
+            OnUiThread(form =>
             {
                 Call(form, "LoadConfigurationGuide");
 
@@ -166,7 +214,7 @@ namespace Zalviria.BAR.Console.Tests
                 Assert.Equal("Database setup", tree.Nodes[0].Nodes[0].Text);
                 Call(form, "trvConfigurationGuide_AfterSelect", tree, new TreeViewEventArgs(tree.Nodes[1]));
                 Assert.StartsWith("Tools > SMTP Configuration", Field<TextBox>(form, "txtConfigurationGuide").Text);
-            }
+            });
         }
 
         [Fact]

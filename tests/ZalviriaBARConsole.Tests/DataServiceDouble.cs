@@ -49,7 +49,8 @@ namespace Zalviria.BAR.Console.Tests
 
         public void Dispose()
         {
-            host.Close();
+            // Closing would wait for the connections that the console's calls keep alive.
+            host.Abort();
         }
 
         public List<EBackupSet> ListBackupSet() { Calls.Add("ListBackupSet"); return BackupSets; }

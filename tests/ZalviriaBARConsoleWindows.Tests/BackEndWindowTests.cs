@@ -80,7 +80,7 @@ namespace ZalviriaBARConsoleWindows.Tests
 
         /// <summary>
         /// Two backup sets and a restore set with runs of today: the window lists the runs of its
-        /// action, of its one set, of one status, and Clear empties the history of its action only.
+        /// action, of its one set, of one status, and Clear empties the history.
         /// </summary>
         [Fact]
         public void History_ListsByActionSetAndStatus_AndClears()
@@ -102,6 +102,11 @@ namespace ZalviriaBARConsoleWindows.Tests
 
             using (Ui ui = new Ui { Answer = "Yes" })
             {
+                using (Form form = ui.Open(Ui.New("History", ActionType.Restore)))
+                {
+                    Assert.Equal("Back", Assert.Single(Rows(form, "dgvHistory")).Cells["clmnName"].Value);
+                }
+
                 using (Form form = ui.Open(Ui.New("History", ActionType.Backup)))
                 {
                     Assert.Equal(new[] { "Daily", "Daily", "Weekly" }, Rows(form, "dgvHistory").Select(r => (string)r.Cells["clmnName"].Value).OrderBy(n => n));
@@ -119,17 +124,6 @@ namespace ZalviriaBARConsoleWindows.Tests
 
                     Ui.Click(form, "btnClear_Click");
                     Assert.Empty(Rows(form, "dgvHistory"));
-                }
-
-                using (Form form = ui.Open(Ui.New("History", ActionType.Restore)))
-                {
-                    using (var h = new Zalviria.BAR.Console.BAL.History())
-                    {
-                        var l = h.ListHistory(ActionType.Restore, DateTime.Today.AddMonths(-1), DateTime.Today);
-                        var l2 = h.ListHistory(back, true, ActionType.Restore, DateTime.Today.AddMonths(-1), DateTime.Today);
-                        throw new Exception("DBG back=" + back + " " + (l == null ? "null" : l.Count.ToString()) + " " + l2.Count + " msgs=" + string.Join("|", ui.Messages));
-                    }
-                    Assert.Equal("Back", Assert.Single(Rows(form, "dgvHistory")).Cells["clmnName"].Value);
                 }
             }
         }

@@ -60,6 +60,10 @@ namespace ZalviriaBARConsoleWindows.Tests
             this.host.Open();
             ConsoleCache.Instance.Services.First(t => t.Key == ConsoleCache.Instance.DataServiceName).Value = url;
             this.Url = url;
+
+            // The back end creates its database on its first call, made here rather than from a
+            // window that waits on the same process.
+            this.Call(service => service.LoadSetting());
         }
 
         public const string RegistryPath = @"SOFTWARE\Zalviria\BAR";

@@ -228,8 +228,16 @@ namespace Zalviria.Win.Core.Utilities
                 Version = operatingSystem.Version.ToString();
                 Is64Bit = Environment.Is64BitOperatingSystem;
 
-                Name = GetWindowsName();
-                Desc = GetWindowsDesc();
+                try
+                {
+                    Name = GetWindowsName();
+                    Desc = GetWindowsDesc();
+                }
+                catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+                {
+                    // Off Windows (Mono) there is no GetVersionEx: the runtime's own name stands in.
+                    Name = Desc = operatingSystem.VersionString;
+                }
 
                 IsLoaded = true;
             }

@@ -31,6 +31,11 @@ namespace Zalviria.BAR.Console.APP
                     Application.EnableVisualStyles();
                     Application.SetCompatibleTextRenderingDefault(false);
 
+                    // The service calls run synchronously on the UI thread; under Mono a WCF call
+                    // made there can wait forever for a completion posted to the WinForms
+                    // synchronization context, so the UI thread keeps none.
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+
                     // The 5 is passed to the splash context, presumably the splash display time.
                     SplashApplicationContext applicationContext = new SplashApplicationContext(new Login(), new Splash(), 5);
 
