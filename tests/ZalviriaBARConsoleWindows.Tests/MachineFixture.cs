@@ -54,16 +54,13 @@ namespace ZalviriaBARConsoleWindows.Tests
                 ReaderQuotas = System.Xml.XmlDictionaryReaderQuotas.Max
             }, "");
             this.host.Description.Behaviors.Find<ServiceDebugBehavior>().IncludeExceptionDetailInFaults = true;
-            // As in the Windows service, calls are not posted to the thread that opened the host
-            // (here a test thread whose windows call the service and wait).
-            this.host.Description.Behaviors.Find<ServiceBehaviorAttribute>().UseSynchronizationContext = false;
             this.host.Open();
             ConsoleCache.Instance.Services.First(t => t.Key == ConsoleCache.Instance.DataServiceName).Value = url;
             this.Url = url;
 
-            // The back end creates its database on its first call, made here rather than from a
-            // window that waits on the same process.
-            this.Call(service => service.LoadSetting());
+            // The windows call the back end in this same process and wait for it; Mono's WCF client
+            // would post the reply to a Windows Forms context of the waiting thread.
+            System.Windows.Forms.WindowsFormsSynchronizationContext.AutoInstall = false;
         }
 
         public const string RegistryPath = @"SOFTWARE\Zalviria\BAR";

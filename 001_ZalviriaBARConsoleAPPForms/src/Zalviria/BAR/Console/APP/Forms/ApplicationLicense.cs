@@ -103,7 +103,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             string date = DateTime.UtcNow.ToString(Cache.Instance.DateFormat, System.Globalization.CultureInfo.InvariantCulture);
             string common = string.Format("Date=\"{0}\" Product=\"{1}\" Edition=\"{2}\" Version=\"{3}\" MachineKey=\"{4}\" MachineIP=\"{5}\" MachineOS=\"{6}\"",
                 date, PRODUCT_CODE, rbtnTrial.Checked ? Edition.SyncTrial : Edition.SyncLicense, Application.ProductVersion,
-                SecurityElement.Escape(MachineInfo.Code), SecurityElement.Escape(MachineInfo.Name), SecurityElement.Escape(Environment.OSVersion.VersionString));
+                SecurityElement.Escape(MachineInfo.Code), SecurityElement.Escape(MachineInfo.Name), SecurityElement.Escape(MachineInfo.Windows.Desc));
 
             if (rbtnTrial.Checked)
                 return string.Format("<ActivateTrial {0} />", common);
