@@ -38,9 +38,9 @@ namespace Zalviria.Alert.Services.BAL
                 }
                 else
                 {
-                    // Any '#' already in the note also splits, so "Paid #12" becomes two lines. A
-                    // null note throws here and surfaces as error 753 from the caller.
-                    accountNotes = accountNote.Replace("\r\n", "#").Split('#').ToList<string>();
+                    // Any '#' already in the note also splits, so "Paid #12" becomes two lines. An
+                    // account without notes (Tally keeps none) has no lines.
+                    accountNotes = (accountNote ?? string.Empty).Replace("\r\n", "#").Split('#').ToList<string>();
                     for (int i = 1; i <= accountNotes.Count; i++)
                     {
                         message = message.Replace(string.Format("<$NoteLine{0}>", i), accountNotes[i - 1]);
@@ -61,7 +61,7 @@ namespace Zalviria.Alert.Services.BAL
                 }
                 else
                 {
-                    accountNotes = accountNote.Replace("\r\n", "#").Split('#').ToList<string>();
+                    accountNotes = (accountNote ?? string.Empty).Replace("\r\n", "#").Split('#').ToList<string>();
                     for (int i = 1; i <= accountNotes.Count; i++)
                     {
                         message = message.Replace(string.Format("&lt;$NoteLine{0}&gt;", i), accountNotes[i - 1]);

@@ -184,6 +184,45 @@ namespace ZalviriaAlertServices.Tests
             Assert.Equal(1, fixture.Call(s => s.ListSmtpUsage(freeID, DateTime.Today, DateTime.Today)).Single().Count);
         }
 
+        /// <summary>
+        /// An account-ledger alert whose recipients come from the accounting data (the Tally
+        /// stand-in): the party with an address gets its ledger as an HTML attachment.
+        /// </summary>
+        [Fact]
+        public void LedgerReportFromTheAccountingDataIsMailedToTheParty()
+        {
+            // The installed service keeps its generated reports in Temp beside the program.
+            Directory.CreateDirectory(Path.Combine(System.Windows.Forms.Application.StartupPath, "Temp"));
+            int tallyPort = AlertServiceFixture.FreePort();
+            SmtpListener smtp = new SmtpListener();
+            using (TallyServer tally = new TallyServer(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TallyData.xml"), tallyPort))
+            using (smtp)
+            {
+                tally.Start();
+                long configurationID = fixture.Call(s => s.SaveDataConfiguration(new EDataConfiguration { Desc = "Ledgers", ApplicationType = ApplicationType.Tally, DatabaseType = DatabaseType.FileSystem, DatabaseStore = string.Format("http://127.0.0.1:{0}/", tallyPort) }));
+                long smtpGroupID = fixture.Call(s => s.SaveSMTPGroup(new ESmtpGroup { Name = "Accounts", DisplayName = "Accounts", Status = true }));
+                fixture.Call(s => s.SaveSMTPConfiguration(new ESmtpConfiguration { UseSSL = false, Email = "accounts@example.com", Server = "127.0.0.1", Port = smtp.Port, DailyOutgoingQuota = 240, GroupID = smtpGroupID }));
+                long id = fixture.Call(s => s.Save(new EEmailAlert
+                {
+                    Description = "Ledgers", Subtype = AlertSubType.Account_Ledger, PickDataEmail = true, AccountByGroup = true, AccountCode = "Sundry Debtors",
+                    DataConfigurationID = configurationID, CompanyCode = "Demo Traders", To = string.Empty, Cc = string.Empty, Attachment = string.Empty,
+                    Subject = "Your ledger", DocumentFile = fixture.WriteDocument("Ledger enclosed"), SmtpGroupID = smtpGroupID, CreationDate = DateTime.Now
+                }));
+
+                new AlertMakerService().AddToQueueInstantly(id);
+                Assert.Equal("Alpha Stores [alpha@example.com]", fixture.Call(s => s.ListQueue()).Single(t => t.Description == "Ledgers").Email);
+
+                new AlertSenderService().SendAlertFromQueueProcess();
+                AlertServiceFixture.WaitFor(() => fixture.Call(s => s.ListQueue()).All(t => t.Description != "Ledgers") && smtp.Mails.Count > 0, 60);
+
+                SmtpListener.Mail mail = smtp.Mails.Single();
+                Assert.Equal(new[] { "alpha@example.com" }, mail.To);
+                Assert.Contains("Ledger enclosed", mail.Data);
+                Assert.Contains("AccountLedger_", mail.Data);
+                Assert.Contains("text/html", mail.Data);
+            }
+        }
+
         [Fact]
         public void QueuedSmsIsSentByHttpGet()
         {

@@ -236,6 +236,49 @@ namespace Zalviria.BAR.Console.Tests
         }
 
         /// <summary>
+        /// A new set is filled in the editor that the main window opens, page by page; Finish on
+        /// the last page saves it to the back end, closes the editor and refreshes the list.
+        /// </summary>
+        [Fact]
+        public void NewSet_IsFilledPageByPageInTheEditorAndSaved()
+        {
+            string folder = Path.Combine(machine.Root, "editor-source");
+            Directory.CreateDirectory(folder);
+
+            using (Ui ui = new Ui())
+            using (Form form = Open(ui))
+            {
+                Ui.Click(form, "cmnuAddBackup_Click");
+                Form editor = Application.OpenForms.Cast<Form>().Single(t => t.GetType().Name == "BackupSet");
+                Ui.Get<TextBox>(editor, "txtDescription").Text = "From the editor";
+                Ui.Get<TabControl>(editor, "tcSource").SelectedTab = Ui.Get<TabPage>(editor, "tpFolder");
+                Ui.Get<TextBox>(editor, "txtFolderPath").Text = folder;
+                Ui.Get<TextBox>(editor, "txtLocalDriveDestinationPath").Text = machine.Root;
+                Ui.Get<RadioButton>(editor, "rbtnManual").Checked = true;
+
+                TabControl pages = Ui.Get<TabControl>(editor, "tcBackupSet");
+                for (int page = 1; page <= 4; page++)
+                {
+                    Ui.Click(editor, "btnNext_Click");
+                    Assert.Equal(page, pages.SelectedIndex);
+                }
+                Ui.Click(editor, "btnNext_Click");
+
+                Assert.Empty(ui.Messages);
+                Assert.False(editor.Visible);
+                Assert.Contains("From the editor", Names(form, "lvBackupSet"));
+            }
+            EBackupSet saved;
+            using (var bal = new BAL.BackupSet())
+                saved = bal.Load(BackEndSet("From the editor").ID);
+            Assert.Equal(BackupSource.Folder, saved.Source.SourceType);
+            Assert.Equal(folder, saved.Source.SourcePath);
+            Assert.Equal(BackupDestination.Local, saved.Destination.DestinationType);
+            Assert.Equal(machine.Root, saved.Destination.DestinationPath);
+            Assert.Equal(TriggerType.Manual, saved.TriggerType);
+        }
+
+        /// <summary>
         /// An exported set comes back from its file; under a name in use, No keeps both.
         /// </summary>
         [Fact]
