@@ -330,9 +330,8 @@ namespace Zalviria.BAR.Console.APP.Forms
                         var _tagSplitup = _tagValue.Split(',');
 
                         var _dataSourceType = DataSourceType.Access;
-                        // If the first part of the tag is not an enum name, TryParse overwrites
-                        // the variable with the enum's zero value, so the MSAccess set just above
-                        // does not survive a failed parse.
+                        // If the first part of the tag is not an enum name, TryParse sets the
+                        // variable to the enum's zero value, Access, the same as the default above.
                         Enum.TryParse(_tagSplitup[0], out _dataSourceType);
                         _set.Source.DataSourceType = _dataSourceType;
                         if (_dataSourceType == DataSourceType.Access)
@@ -420,7 +419,7 @@ namespace Zalviria.BAR.Console.APP.Forms
         }
         private BackupSource GetBackupSource()
         {
-            // Falls back to FILE when none of the four tabs is selected.
+            // Falls back to File when none of the four tabs is selected.
             var _source = BackupSource.File;
             if (tcSource.SelectedTab == tpFinance)
             {
@@ -442,7 +441,7 @@ namespace Zalviria.BAR.Console.APP.Forms
         }
         private BackupDestination GetBackupDestination()
         {
-            // Falls back to LOCALDRIVE when none of the known tabs is selected.
+            // Falls back to Local when none of the known tabs is selected.
             BackupDestination _destination = BackupDestination.Local;
             if (tcDestination.SelectedTab == tpLocalDrive)
             {
@@ -468,7 +467,7 @@ namespace Zalviria.BAR.Console.APP.Forms
         }
         private ScheduleType GetScheduleType()
         {
-            // Falls back to DAILY when no option is checked.
+            // Falls back to Daily when no option is checked.
             ScheduleType _schedule = ScheduleType.Daily;
             if (rbtnDaily.Checked)
             {

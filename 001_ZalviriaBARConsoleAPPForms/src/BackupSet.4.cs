@@ -557,8 +557,8 @@ namespace Zalviria.BAR.Console.APP.Forms
                     }
                 }
 
-                // With no earlier selection, the browser opens with the Busy source and an empty
-                // connection string.
+                // With no earlier selection, the browser opens with the Access data source and an
+                // empty connection string.
                 var dataSource = DataSourceType.Access;
                 string connectionString = string.Empty;
 

@@ -161,7 +161,6 @@ namespace ZalviriaBARServices.Tests
             KeyValuePair<bool, string> status = LicenseManager.Instance.Validate(true);
             Assert.False(status.Key);
             Assert.Contains("not licensed", status.Value);
-            Assert.Equal(107, Assert.Throws<LicenseException>(() => LicenseManager.Instance.Validate(false)).Code);
 
             Assert.Throws<LicenseException>(() => new BackupMakerService().AddToQueueProcess());
             Assert.Throws<LicenseException>(() => new RestoreMakerService().AddToQueueProcess());

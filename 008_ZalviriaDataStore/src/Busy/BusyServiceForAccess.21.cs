@@ -658,11 +658,13 @@ namespace Zalviria.Data.Store.Busy
 
                 SetConnectionString(GetDatabase(GetFinancialYear()));
 
-                // The allowed master types and the rejected flag go into the query text. Only the
-                // dates are bound, start before end.
+                // The rejected flag shapes the query text. The dates are bound, start before end,
+                // then each allowed master type.
                 command = CreateCommand(QueryHelperForAccess.ListUnapprovedMaster(masterTypes, includeRejected));
                 AddInParameter(command, "@startDate", OleDbType.DBDate, startDate);
                 AddInParameter(command, "@endDate", OleDbType.DBDate, endDate);
+                for (int i = 0; i < masterTypes.Count; i++)
+                    AddInParameter(command, "@masterType" + i, OleDbType.Integer, masterTypes[i]);
 
                 using (OleDbDataReader reader = ExecuteReader(command))
                 {

@@ -47,7 +47,10 @@ namespace Zalviria.Data.Store.Busy
                 // match the placeholder order in the query text, here and in every command below.
                 AddInParameter(command, "@startDate", OleDbType.DBDate, startDate);
                 AddInParameter(command, "@endDate", OleDbType.DBDate, endDate);
-                AddInParameter(command, "@voucherType", OleDbType.TinyInt, voucherType);
+                if (voucherType > 0)
+                    AddInParameter(command, "@voucherType", OleDbType.TinyInt, voucherType);
+                for (int i = 0; i < approvalSeries.Count; i++)
+                    AddInParameter(command, "@series" + i, OleDbType.Integer, approvalSeries[i]);
 
                 using (var reader = ExecuteReader(command))
                 {

@@ -37,10 +37,13 @@ namespace Zalviria.Data.Store.Busy
                 SetConnectionString(this.GetDatabase());
                 long seriesGroupCode = GetMasterSeriesGroupCode(username);
 
-                // The group code is baked into the query text rather than bound as a parameter, so
-                // it has to be known before the command is built.
+                // Whether the query filters on the group code depends on the code, so it has to be
+                // known before the command is built; it is then bound after the master type.
                 SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.ListGodowns(this.Company.Version, seriesGroupCode));
+                base.AddInParameter(command, "@masterType", OleDbType.Integer, (byte)MasterType.Godown);
+                if (seriesGroupCode > 0)
+                    base.AddInParameter(command, "@masterSeriesGroupCode", OleDbType.Integer, seriesGroupCode);
 
                 using (OleDbDataReader reader = base.ExecuteReader(command))
                 {
@@ -131,6 +134,9 @@ namespace Zalviria.Data.Store.Busy
 
                 SetConnectionString(this.GetDatabase(this.GetFinancialYear()));
                 command = base.CreateCommand(QueryHelperForAccess.ListSeries(this.Company.Version, seriesGroupCode));
+                base.AddInParameter(command, "@masterType", OleDbType.Integer, (byte)MasterType.Series);
+                if (seriesGroupCode > 0)
+                    base.AddInParameter(command, "@voucherSeriesGroupCode", OleDbType.Integer, seriesGroupCode);
 
                 using (OleDbDataReader reader = base.ExecuteReader(command))
                 {
@@ -600,10 +606,13 @@ namespace Zalviria.Data.Store.Busy
                 base.AddInParameter(command, "@userID", OleDbType.Integer, userID);
                 base.ExecuteQuery(command);
 
-                // The selection type and codes are written into the query text; only the user ID
-                // is bound as a parameter.
+                // The selection type picks the column the codes are matched against; the user ID,
+                // the master type and each code are bound, in that order.
                 command = base.CreateCommand(QueryHelperForAccess.InsertIntoAccountDownload(selectionType, masterCodes));
                 base.AddInParameter(command, "@userID", OleDbType.Integer, userID);
+                base.AddInParameter(command, "@masterType", OleDbType.Integer, (byte)MasterType.Account);
+                for (int i = 0; i < masterCodes.Count; i++)
+                    base.AddInParameter(command, "@code" + i, OleDbType.Integer, masterCodes[i]);
                 base.ExecuteQuery(command);
             }
             finally
@@ -630,6 +639,9 @@ namespace Zalviria.Data.Store.Busy
 
                 command = base.CreateCommand(QueryHelperForAccess.InsertIntoItemDownload(selectionType, masterCodes));
                 base.AddInParameter(command, "@userID", OleDbType.Integer, userID);
+                base.AddInParameter(command, "@masterType", OleDbType.Integer, (byte)MasterType.Item);
+                for (int i = 0; i < masterCodes.Count; i++)
+                    base.AddInParameter(command, "@code" + i, OleDbType.Integer, masterCodes[i]);
                 base.ExecuteQuery(command);
             }
             finally

@@ -840,9 +840,11 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                // godownCode is passed to the query builder, not bound as a parameter, so the
-                // query text itself varies with the godown.
+                // A godownCode of 0 or less leaves the godown filter out of the query text;
+                // a greater one is bound first.
                 cmd = this.CreateCommand(QueryHelperForAccess.GetItemClosingStockMain(godownCode));
+                if (godownCode > 0)
+                    this.AddInParameter(cmd, "@godownCode", OleDbType.Integer, godownCode);
                 this.AddInParameter(cmd, "@code", OleDbType.Integer, code);
                 this.AddInParameter(cmd, "@date", OleDbType.DBDate, date);
 
@@ -871,6 +873,8 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 cmd = this.CreateCommand(QueryHelperForAccess.GetItemClosingStockAlt(godownCode));
+                if (godownCode > 0)
+                    this.AddInParameter(cmd, "@godownCode", OleDbType.Integer, godownCode);
                 this.AddInParameter(cmd, "@code", OleDbType.Integer, code);
                 this.AddInParameter(cmd, "@date", OleDbType.DBDate, date);
 

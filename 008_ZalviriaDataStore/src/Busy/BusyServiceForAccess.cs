@@ -43,6 +43,8 @@ namespace Zalviria.Data.Store.Busy
             double closingStock = 0;
             cmd = CreateCommand(QueryHelperForAccess.GetItemClosingStockMain(godownCode));
 
+            if (godownCode > 0)
+                AddInParameter(cmd, "@godownCode", OleDbType.Integer, godownCode);
             AddInParameter(cmd, "@code", OleDbType.Integer, code);
             AddInParameter(cmd, "@date", OleDbType.DBDate, date);
 
@@ -71,6 +73,8 @@ namespace Zalviria.Data.Store.Busy
             double closingStock = 0;
             cmd = CreateCommand(QueryHelperForAccess.GetItemClosingStockAlt(godownCode));
 
+            if (godownCode > 0)
+                AddInParameter(cmd, "@godownCode", OleDbType.Integer, godownCode);
             AddInParameter(cmd, "@code", OleDbType.Integer, code);
             AddInParameter(cmd, "@date", OleDbType.DBDate, date);
 

@@ -27,6 +27,7 @@ namespace Zalviria.Data.Store.Busy
             try
             {
                 cmd = this.CreateCommand(QueryHelperForSqlServer.GetItemClosingStockAlt(godownCode));
+                this.AddInParameter(cmd, "@godownCode", SqlDbType.Int, godownCode);
                 this.AddInParameter(cmd, "@code", SqlDbType.Int, code);
                 this.AddInParameter(cmd, "@date", SqlDbType.DateTime, date);
 
@@ -55,6 +56,7 @@ namespace Zalviria.Data.Store.Busy
         {
             double closingStock = 0;
             cmd = this.CreateCommand(QueryHelperForSqlServer.GetItemClosingStockMain(godownCode), trans);
+            this.AddInParameter(cmd, "@godownCode", SqlDbType.Int, godownCode);
             this.AddInParameter(cmd, "@code", SqlDbType.Int, code);
             this.AddInParameter(cmd, "@date", SqlDbType.DateTime, date);
 
@@ -73,6 +75,7 @@ namespace Zalviria.Data.Store.Busy
         {
             double closingStock = 0;
             cmd = this.CreateCommand(QueryHelperForSqlServer.GetItemClosingStockAlt(godownCode), trans);
+            this.AddInParameter(cmd, "@godownCode", SqlDbType.Int, godownCode);
             this.AddInParameter(cmd, "@code", SqlDbType.Int, code);
             this.AddInParameter(cmd, "@date", SqlDbType.DateTime, date);
 

@@ -860,8 +860,10 @@ namespace Zalviria.Data.Store.Busy
 
             try
             {
-                // godownCode shapes the SQL text itself rather than being passed as a parameter.
+                // A godownCode of 0 or less leaves the godown filter out of the SQL text; SQL Server
+                // binds by name, so @godownCode is bound either way.
                 command = CreateCommand(QueryHelperForSqlServer.GetItemClosingStockMain(godownCode));
+                AddInParameter(command, "@godownCode", SqlDbType.Int, godownCode);
                 AddInParameter(command, "@code", SqlDbType.Int, code);
                 AddInParameter(command, "@date", SqlDbType.DateTime, date);
 

@@ -1,6 +1,7 @@
 using Zalviria.Data.Store.Enumerations;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 
 namespace Zalviria.Data.Store.Busy
@@ -10,7 +11,8 @@ namespace Zalviria.Data.Store.Busy
     /// QueryHelperForSqlServer held. The text follows the SQL Server query of the same name, in
     /// Access spelling: joins nested in brackets, AS before every alias, IIF(ISNULL()) and
     /// DATEVALUE() in place of ISNULL() and CONVERT(). OLE DB binds parameters by position, so each
-    /// query names its parameters in the order in which the callers add them.
+    /// query names its parameters in the order in which the callers add them; a name written more
+    /// than once is one parameter, added once where it first appears.
     /// </summary>
     internal partial class QueryHelperForAccess
     {
@@ -155,30 +157,32 @@ namespace Zalviria.Data.Store.Busy
         }
 
         /// <summary>
-        /// Godowns (material centres) with the column layout of the other master lists. A
-        /// masterSeriesGroupCode of 0 or less adds no filter.
+        /// Godowns (material centres) with the column layout of the other master lists. The caller
+        /// binds @masterType; a masterSeriesGroupCode of 0 or less adds no filter, a greater one
+        /// is bound next as @masterSeriesGroupCode.
         /// </summary>
         public static string ListGodowns(string version, long masterSeriesGroupCode)
         {
             string filter = masterSeriesGroupCode > 0
-                ? string.Format(" AND M1.[MasterSeriesGrp] LIKE '%{0}%' ", masterSeriesGroupCode)
+                ? " AND M1.[MasterSeriesGrp] LIKE '%' & @masterSeriesGroupCode & '%' "
                 : string.Empty;
-            return ListMasters(version, (byte)MasterType.Godown, filter);
+            return ListMasters(version, filter);
         }
 
         /// <summary>
-        /// Voucher series with the column layout of the other master lists. A
-        /// voucherSeriesGroupCode of 0 or less adds no filter.
+        /// Voucher series with the column layout of the other master lists. The caller binds
+        /// @masterType; a voucherSeriesGroupCode of 0 or less adds no filter, a greater one is
+        /// bound next as @voucherSeriesGroupCode.
         /// </summary>
         public static string ListSeries(string version, long voucherSeriesGroupCode)
         {
             string filter = voucherSeriesGroupCode > 0
-                ? string.Format(" AND M1.[Code] IN (SELECT [MasterCode2] FROM [Tran10] WHERE [RecType] = 7 AND [MasterCode1] = {0}) ", voucherSeriesGroupCode)
+                ? " AND M1.[Code] IN (SELECT [MasterCode2] FROM [Tran10] WHERE [RecType] = 7 AND [MasterCode1] = @voucherSeriesGroupCode) "
                 : string.Empty;
-            return ListMasters(version, (byte)MasterType.Series, filter);
+            return ListMasters(version, filter);
         }
 
-        private static string ListMasters(string version, byte masterType, string filter)
+        private static string ListMasters(string version, string filter)
         {
             StringBuilder query = new StringBuilder();
             query.Append("SELECT");
@@ -208,7 +212,7 @@ namespace Zalviria.Data.Store.Busy
             query.Append("    (SELECT [B3], [L1], [L18] FROM [Config] WHERE [RecType] = 1) AS C ");
             query.Append(" ON C.[L1] = M1.[Code] ");
             query.Append("WHERE");
-            query.AppendFormat("       M1.[MasterType] = {0} ", masterType);
+            query.Append("       M1.[MasterType] = @masterType ");
             query.Append(filter);
             return query.ToString();
         }
@@ -261,8 +265,9 @@ namespace Zalviria.Data.Store.Busy
         }
 
         /// <summary>
-        /// Closing stock in the main unit, written for one godown (or every godown when
-        /// godownCode is 0 or less). The caller binds @code and @date.
+        /// Closing stock in the main unit, of one godown (or of every godown when godownCode is 0
+        /// or less). The caller binds @godownCode when godownCode is greater than 0, then @code
+        /// and @date.
         /// </summary>
         public static string GetItemClosingStockMain(long godownCode)
         {
@@ -288,7 +293,7 @@ namespace Zalviria.Data.Store.Busy
             query.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
             query.AppendFormat(" T2.[RecType] = {0} AND ", (short)RecordType.Stock);
             if (godownCode > 0)
-                query.AppendFormat(" T2.[MasterCode2] = {0} AND ", godownCode);
+                query.Append(" T2.[MasterCode2] = @godownCode AND ");
             query.Append("       T2.[MasterCode1] = @code AND ");
             query.Append("       T2.[Date] <= @date ");
             query.Append(" UNION ALL ");
@@ -302,7 +307,7 @@ namespace Zalviria.Data.Store.Busy
             query.Append("WHERE");
             query.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
             if (godownCode > 0)
-                query.AppendFormat(" T4.[MasterCode2] = {0} AND ", godownCode);
+                query.Append(" T4.[MasterCode2] = @godownCode AND ");
             query.Append("       T4.[MasterCode1] = @code ");
             return query.ToString();
         }
@@ -388,23 +393,25 @@ namespace Zalviria.Data.Store.Busy
 
         /// <summary>
         /// Selection type 1 matches the codes against the parent group, any other value against
-        /// the account code. masterCodes must not be empty.
+        /// the account code. The caller binds @userID, @masterType, then each of masterCodes,
+        /// which must not be empty.
         /// </summary>
         public static string InsertIntoAccountDownload(byte selectionType, IList<long> masterCodes)
         {
-            return InsertIntoDownload("[Peddle_AccountDownload]", (byte)MasterType.Account, selectionType == 1, masterCodes);
+            return InsertIntoDownload("[Peddle_AccountDownload]", selectionType == 1, masterCodes);
         }
 
         /// <summary>
         /// Selection type 3 matches the codes against the parent group, any other value against
-        /// the item code. masterCodes must not be empty.
+        /// the item code. The caller binds @userID, @masterType, then each of masterCodes, which
+        /// must not be empty.
         /// </summary>
         public static string InsertIntoItemDownload(byte selectionType, IList<long> masterCodes)
         {
-            return InsertIntoDownload("[Peddle_ItemDownload]", (byte)MasterType.Item, selectionType == 3, masterCodes);
+            return InsertIntoDownload("[Peddle_ItemDownload]", selectionType == 3, masterCodes);
         }
 
-        private static string InsertIntoDownload(string table, byte masterType, bool byGroup, IList<long> masterCodes)
+        private static string InsertIntoDownload(string table, bool byGroup, IList<long> masterCodes)
         {
             StringBuilder query = new StringBuilder();
             query.AppendFormat("INSERT INTO {0} ( ", table);
@@ -418,8 +425,8 @@ namespace Zalviria.Data.Store.Busy
             query.Append("FROM ");
             query.Append("       [Master1] ");
             query.Append("WHERE ");
-            query.AppendFormat("       [MasterType] = {0} ", masterType);
-            query.AppendFormat(" AND {0} IN ({1}) ", byGroup ? "[ParentGrp]" : "[Code]", string.Join(",", masterCodes));
+            query.Append("       [MasterType] = @masterType ");
+            query.AppendFormat(" AND {0} IN ({1}) ", byGroup ? "[ParentGrp]" : "[Code]", Parameters("@code", masterCodes.Count));
             return query.ToString();
         }
 
@@ -560,7 +567,8 @@ namespace Zalviria.Data.Store.Busy
 
         /// <summary>
         /// Unapproved masters created between @startDate and @endDate (whole days), with their
-        /// creation row and the latest rejection, if any. masterTypes must not be empty.
+        /// creation row and the latest rejection, if any. The caller binds the two dates, then
+        /// each of masterTypes, which must not be empty.
         /// </summary>
         public static string ListUnapprovedMaster(List<long> masterTypes, bool includeRejected)
         {
@@ -604,7 +612,7 @@ namespace Zalviria.Data.Store.Busy
             query.AppendFormat("    AND CL.[Type] = {0} ", (short)ApprovalCode.Master);
             query.Append("    AND M1.[ApprovalStatus] = 2 ");
             query.Append("    AND DATEVALUE(M1.[CreationTime]) >= @startDate AND DATEVALUE(M1.[CreationTime]) <= @endDate ");
-            query.AppendFormat("    AND M1.[MasterType] IN ({0}) ", string.Join(",", masterTypes));
+            query.AppendFormat("    AND M1.[MasterType] IN ({0}) ", Parameters("@masterType", masterTypes.Count));
             if (!includeRejected)
                 query.Append("    AND M1.[RejectionStatus] = 0 ");
             query.Append("ORDER BY");
@@ -614,8 +622,9 @@ namespace Zalviria.Data.Store.Busy
 
         /// <summary>
         /// Unapproved vouchers of the given series dated between @startDate and @endDate, with
-        /// their creation row and the latest rejection, if any. A voucherType of 0 lists every
-        /// type; otherwise the caller also binds @voucherType. approvalSeries must not be empty.
+        /// their creation row and the latest rejection, if any. The caller binds the two dates,
+        /// then @voucherType unless voucherType is 0 (every type), then each of approvalSeries,
+        /// which must not be empty.
         /// </summary>
         public static string ListUnapprovedVoucher(byte voucherType, List<long> approvalSeries, bool includeRejected)
         {
@@ -675,12 +684,20 @@ namespace Zalviria.Data.Store.Busy
             query.Append("       T1.[Date] >= @startDate AND T1.[Date] <= @endDate ");
             if (voucherType > 0)
                 query.Append("    AND T1.[VchType] = @voucherType ");
-            query.AppendFormat("    AND T1.[VchSeriesCode] IN ({0}) ", string.Join(",", approvalSeries));
+            query.AppendFormat("    AND T1.[VchSeriesCode] IN ({0}) ", Parameters("@series", approvalSeries.Count));
             if (!includeRejected)
                 query.Append("    AND T1.[RejectionStatus] = 0 ");
             query.Append("ORDER BY");
             query.Append("       T1.[Date], T1.[VchNo], T1.[VchCode] ");
             return query.ToString();
+        }
+
+        /// <summary>
+        /// Placeholders "@name0, @name1, ..." for an IN list of count values.
+        /// </summary>
+        private static string Parameters(string name, int count)
+        {
+            return string.Join(", ", Enumerable.Range(0, count).Select(t => name + t));
         }
 
         /// <summary>

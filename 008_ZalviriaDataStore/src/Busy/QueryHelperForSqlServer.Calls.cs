@@ -6,14 +6,14 @@ namespace Zalviria.Data.Store.Busy
 {
     /// <summary>
     /// Query text that BusyServiceForSqlServer asks for in a form the other pieces of this class
-    /// do not hold: the closing stock with the godown written into the text, and the warning and
+    /// do not hold: the closing stock with or without the godown filter, and the warning and
     /// alarm configuration.
     /// </summary>
     internal partial class QueryHelperForSqlServer
     {
         /// <summary>
         /// Closing stock in the main unit. A godownCode of 0 or less counts every godown.
-        /// The caller binds @code and @date.
+        /// The caller binds @godownCode, @code and @date.
         /// </summary>
         public static string GetItemClosingStockMain(long godownCode)
         {
@@ -22,7 +22,7 @@ namespace Zalviria.Data.Store.Busy
 
         /// <summary>
         /// Closing stock in the alternate unit. A godownCode of 0 or less counts every godown.
-        /// The caller binds @code and @date.
+        /// The caller binds @godownCode, @code and @date.
         /// </summary>
         public static string GetItemClosingStockAlt(long godownCode)
         {
@@ -44,7 +44,7 @@ namespace Zalviria.Data.Store.Busy
             query.AppendFormat(" T2.[RecType] = {0} AND ", (short)RecordType.Stock);
             if (godownCode > 0)
             {
-                query.AppendFormat(" T2.[MasterCode2] = {0} AND ", godownCode);
+                query.Append(" T2.[MasterCode2] = @godownCode AND ");
             }
             query.Append("       T2.[MasterCode1] = @code AND ");
             query.Append("       T2.[Date] <= @date ");
@@ -60,7 +60,7 @@ namespace Zalviria.Data.Store.Busy
             query.AppendFormat(" M1.[MasterType] = {0} AND ", (byte)MasterType.Item);
             if (godownCode > 0)
             {
-                query.AppendFormat(" T4.[MasterCode2] = {0} AND ", godownCode);
+                query.Append(" T4.[MasterCode2] = @godownCode AND ");
             }
             query.Append("       T4.[MasterCode1] = @code ");
             return query.ToString();
