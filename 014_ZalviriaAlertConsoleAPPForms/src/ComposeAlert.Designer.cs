@@ -205,6 +205,12 @@ namespace Zalviria.Alert.Console.APP.Forms
             this.tpTrigger.Text = "Trigger";
             this.tpMisc.Name = "tpMisc";
             this.tpMisc.Text = "Miscellaneous";
+            // Anchored controls keep the distances to the edges that their page has when they are
+            // placed, so the tab control, its pages and the data panel get their sizes first.
+            this.tcComposeAlert.Size = new Size(820, 615);
+            this.tpCompose.Size = new Size(812, 589);
+            this.tpData.Size = new Size(812, 589);
+            this.tpTrigger.Size = new Size(812, 589);
             Place(this.btnBack, 640, 8, 80, 26).Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnBack.Name = "btnBack";
             this.btnBack.Text = Properties.Resources.TitleBack;
@@ -371,6 +377,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             // 
             this.pnlData.Dock = DockStyle.Fill;
             this.pnlData.Name = "pnlData";
+            this.pnlData.Size = new Size(812, 589);
             this.tableData.Dock = DockStyle.Fill;
             this.tableData.ColumnCount = 2;
             this.tableData.RowCount = 2;
@@ -652,10 +659,10 @@ namespace Zalviria.Alert.Console.APP.Forms
             this.cmbTimePeriod.Name = "cmbTimePeriod";
             this.cmbTimePeriod.SelectedIndexChanged += new System.EventHandler(this.cmbTimePeriod_SelectedIndexChanged);
             Caption(this.lblStartDate, "Start date", 0, 0, 80);
-            Place(this.dtpStartDate, 0, 0, 150, 21);
+            Place(this.dtpStartDate, 0, 0, 210, 21);
             this.dtpStartDate.Name = "dtpStartDate";
             Caption(this.lblEnddate, "End date", 0, 0, 80);
-            Place(this.dtpEndDate, 0, 0, 150, 21);
+            Place(this.dtpEndDate, 0, 0, 210, 21);
             this.dtpEndDate.Name = "dtpEndDate";
             this.tableScheduleRange.Controls.AddRange(new Control[] { this.lblTimePeriod, this.cmbTimePeriod, this.lblStartDate, this.dtpStartDate, this.lblEnddate, this.dtpEndDate });
             this.tpTrigger.Controls.AddRange(new Control[] { this.grpTriggerType, this.grpSchedulePattern, this.grpScheduleRange });

@@ -146,6 +146,11 @@ namespace Zalviria.Alert.Console.APP.Forms
             this.tpTally.Name = "tpTally";
             this.tpTally.Text = "Tally";
             this.tpTally.Padding = new Padding(6);
+            // Anchored controls keep the distances to the edges that their page has when they are
+            // placed, so the pages get their sizes first.
+            this.tpExcel.Size = new Size(892, 549);
+            this.tpBusy.Size = new Size(892, 549);
+            this.tpTally.Size = new Size(892, 549);
             // 
             // buttons
             // 

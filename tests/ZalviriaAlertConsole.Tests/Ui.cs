@@ -77,6 +77,14 @@ namespace ZalviriaAlertConsole.Tests
             }
         }
 
+        /// <summary>
+        /// Whether the control lies wholly inside the client area of the window or page around it.
+        /// </summary>
+        public static bool Inside(Control area, Control control)
+        {
+            return area.RectangleToScreen(area.ClientRectangle).Contains(control.Parent.RectangleToScreen(control.Bounds));
+        }
+
         public static void Click(object target, string handler)
         {
             Call(target, handler, null, EventArgs.Empty);

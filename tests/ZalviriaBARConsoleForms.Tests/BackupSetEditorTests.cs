@@ -104,6 +104,26 @@ namespace Zalviria.BAR.Console.APP.Tests
             }
         }
 
+        /// <summary>
+        /// Back and Next (Finish on the last page) lie inside the editor, the anchored schedule
+        /// and company list inside their pages.
+        /// </summary>
+        [Fact]
+        public void TheButtonsAndPagesLieInsideTheEditor()
+        {
+            using (Ui ui = new Ui())
+            {
+                BackupSet form = ui.Open(new BackupSet(0));
+                Ui.Get<TabControl>(form, "tcBackupSet").SelectedIndex = 4;
+                Assert.Equal(Ui.Resource("TitleFinish"), Ui.Get<Button>(form, "btnNext").Text);
+                Assert.True(Ui.Inside(form, Ui.Get<Button>(form, "btnNext")));
+                Assert.True(Ui.Inside(form, Ui.Get<Button>(form, "btnBack")));
+                Assert.True(Ui.Inside(Ui.Get<TabPage>(form, "tpTrigger"), Ui.Get<Panel>(form, "pnlSchedulePattern")));
+                Assert.True(Ui.Inside(Ui.Get<TabPage>(form, "tpFinance"), Ui.Get<DataGridView>(form, "dgvBusyCompanies")));
+                Ui.Close(form);
+            }
+        }
+
         [Fact]
         public void TheScheduleNeedsValidTimesOnTheCheckedFrequency()
         {

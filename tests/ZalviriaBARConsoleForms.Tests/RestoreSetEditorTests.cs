@@ -68,6 +68,25 @@ namespace Zalviria.BAR.Console.APP.Tests
         }
 
         /// <summary>
+        /// Back and Next (Finish on the last page) lie inside the editor, the anchored schedule
+        /// inside its page.
+        /// </summary>
+        [Fact]
+        public void TheButtonsAndPagesLieInsideTheEditor()
+        {
+            using (Ui ui = new Ui())
+            {
+                RestoreSet form = ui.Open(new RestoreSet(0));
+                Ui.Get<TabControl>(form, "tcRestoreSet").SelectedIndex = 4;
+                Assert.Equal(Ui.Resource("TitleFinish"), Ui.Get<Button>(form, "btnNext").Text);
+                Assert.True(Ui.Inside(form, Ui.Get<Button>(form, "btnNext")));
+                Assert.True(Ui.Inside(form, Ui.Get<Button>(form, "btnBack")));
+                Assert.True(Ui.Inside(Ui.Get<TabPage>(form, "tpTrigger"), Ui.Get<Panel>(form, "pnlSchedulePattern")));
+                Ui.Close(form);
+            }
+        }
+
+        /// <summary>
         /// The SQL Server and company-data destinations are filled through their browsers, and
         /// GetData turns what they hand back into the destination's fields.
         /// </summary>

@@ -190,6 +190,12 @@ namespace Zalviria.BAR.Console.APP.Forms
             this.tcBackupSet.SuspendLayout();
             this.SuspendLayout();
 
+            // Anchored controls keep the distances to the edges that their parent has when they are
+            // added, so the pages holding them get the wizard's page size first, and Back and Next
+            // are added once the split container has its size.
+            this.tpTrigger.Size = new Size(602, 394);
+            this.tpFinance.Size = new Size(594, 368);
+
             // General page
             AddRow(this.tpGeneral, 15, this.lblName, "Name:", this.txtDescription);
             this.chkEnabled.SetBounds(150, 45, 300, 20);
@@ -367,11 +373,11 @@ namespace Zalviria.BAR.Console.APP.Forms
             this.scBackupSet.FixedPanel = FixedPanel.Panel2;
             this.scBackupSet.IsSplitterFixed = true;
             this.scBackupSet.Panel1.Controls.Add(this.tcBackupSet);
-            this.scBackupSet.Panel2.Controls.AddRange(new Control[] { this.btnBack, this.btnNext });
 
             this.ClientSize = new Size(610, 470);
             this.scBackupSet.Size = this.ClientSize;
             this.scBackupSet.SplitterDistance = 420;
+            this.scBackupSet.Panel2.Controls.AddRange(new Control[] { this.btnBack, this.btnNext });
             this.Controls.Add(this.scBackupSet);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;

@@ -192,6 +192,11 @@ namespace Zalviria.BAR.Console.APP.Forms
             this.tcRestoreSet.SuspendLayout();
             this.SuspendLayout();
 
+            // Anchored controls keep the distances to the edges that their parent has when they are
+            // added, so the pages holding them get the wizard's page size first, and Back and Next
+            // are added once the split container has its size.
+            this.tpTrigger.Size = new Size(602, 394);
+
             // General page
             AddRow(this.tpGeneral, 15, this.label5, "Name:", this.txtDescription);
             this.chkEnabled.SetBounds(150, 45, 300, 20);
@@ -354,11 +359,11 @@ namespace Zalviria.BAR.Console.APP.Forms
             this.scRestoreSet.FixedPanel = FixedPanel.Panel2;
             this.scRestoreSet.IsSplitterFixed = true;
             this.scRestoreSet.Panel1.Controls.Add(this.tcRestoreSet);
-            this.scRestoreSet.Panel2.Controls.AddRange(new Control[] { this.btnBack, this.btnNext });
 
             this.ClientSize = new Size(610, 470);
             this.scRestoreSet.Size = this.ClientSize;
             this.scRestoreSet.SplitterDistance = 420;
+            this.scRestoreSet.Panel2.Controls.AddRange(new Control[] { this.btnBack, this.btnNext });
             this.Controls.Add(this.scRestoreSet);
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;

@@ -190,6 +190,9 @@ namespace Zalviria.Alert.Console.APP.Forms
             TabPage tpGateway = new TabPage("Gateway");
             SplitContainer scGateway = new SplitContainer();
             scGateway.Dock = DockStyle.Fill;
+            // Sized first: the default-sized container would cut the distance short, then widen it
+            // with the page.
+            scGateway.Size = new Size(972, 538);
             scGateway.SplitterDistance = 200;
             this.lstAlertFolder.Dock = DockStyle.Fill;
             this.lstAlertFolder.IntegralHeight = false;
