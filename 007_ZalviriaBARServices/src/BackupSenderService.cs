@@ -1365,7 +1365,7 @@ namespace Zalviria.BAR.Services
                     Settings settingsBAL = new Settings();
                     var settings = settingsBAL.Load();
 
-                    isCreated = ZipHelper.AddToArchive(softwareTempLocation, string.Empty, true, settings.GoogleFileSize, backupSet.Extension, out outputZipFile, backupFileInfo);
+                    isCreated = ZipHelper.AddToArchive(softwareTempLocation, string.Empty, true, settings.FtpFileSize, backupSet.Extension, out outputZipFile, backupFileInfo);
 
                     if (isCreated)
                     {
@@ -1663,7 +1663,7 @@ namespace Zalviria.BAR.Services
                     Settings settingsBAL = new Settings();
                     var settings = settingsBAL.Load();
 
-                    isCreated = ZipHelper.AddToArchive(softwareTempLocation, string.Empty, true, settings.GoogleFileSize, backupSet.Extension, out outputZipFile, backupFileInfo);
+                    isCreated = ZipHelper.AddToArchive(softwareTempLocation, string.Empty, true, settings.EmailFileSize, backupSet.Extension, out outputZipFile, backupFileInfo);
 
                     if (isCreated)
                     {

@@ -920,9 +920,10 @@ namespace Zalviria.BAR.Services
                         restoreStatus = false;
                     }
 
-                    // SUCCESS needs notfileCount to be zero. A single skipped or missing file
-                    // leaves Status unchanged and the return value false.
-                    if (notfileCount == 0)
+                    // SUCCESS needs a restored file and notfileCount to be zero. With files
+                    // restored, a single skipped or missing file leaves Status unchanged and the
+                    // return value false.
+                    else if (notfileCount == 0)
                     {
                         queueDetail.Status = (byte)QueueStatus.Passed;
                         restoreStatus = true;
@@ -2841,7 +2842,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -3918,7 +3919,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;

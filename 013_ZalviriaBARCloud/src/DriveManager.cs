@@ -760,15 +760,13 @@ namespace Zalviria.BAR.Cloud
                             {
                                 var result = ComparePatternString(item.OriginalFilename, sourceFilePattern);
 
+                                // The newest match is downloaded with the other parts of its
+                                // archive (the same name with .z01, .z02 ...).
                                 if (result)
                                 {
-                                    status = DownloadAndWriteFile(item, item.OriginalFilename, tempPath, out tempBarFilePath);
+                                    status = DownloadAndWriteFile(list.Where(x => Path.GetFileNameWithoutExtension(x.OriginalFilename) == Path.GetFileNameWithoutExtension(item.OriginalFilename)).ToList(), item.OriginalFilename, tempPath, out tempBarFilePath);
+                                    break;
                                 }
-
-                                // The break is outside the match test, so only the most recently
-                                // modified file is tried; if it does not match, nothing is
-                                // downloaded.
-                                break;
                             }
                         }
                     }

@@ -21,6 +21,7 @@ namespace Zalviria.BAR.Common.Utilities
         private static string ftpDatewiseFolder = string.Empty;
         private static bool dateWisefolder = false;
         private static string uploadUrl = string.Empty; 
+        private static DateTime uploadDateTime = DateTime.MinValue;
 
         #region private functions
 
@@ -440,12 +441,25 @@ namespace Zalviria.BAR.Common.Utilities
                                 break;
                             }
                         }
+
+                        // File and folder backups lie in the date folder itself, as <pattern>.z01 ...
+                        // <pattern>.<extension>.
+                        if (files == null)
+                        {
+                            folderPath = tempFolder;
+                            files = childFolders.Where(c => Path.GetFileNameWithoutExtension(c).Equals(sourceFilePattern)).ToArray();
+                            tempMachinePath = Path.Combine(tempPath, sourceFilePattern);
+                        }
                     }
                     else
                     {
                         lastUpFolder = GetLastUpdatedFolder(allFiles, sourceFilePattern);
-                        folderPath = sourceFolder + "/" + lastUpFolder;
-                        files = GetFiles(sourceServer, sourceUsername, sourcePassword, folderPath);
+                        // File and folder backups lie flat, as <name>-<stamp>.z01 ...
+                        // <name>-<stamp>.<extension>; the others in a folder <name>-<stamp>. When
+                        // nothing matches the pattern, no file is taken.
+                        bool flatParts = lastUpFolder.Length == 0 || Path.HasExtension(lastUpFolder);
+                        folderPath = flatParts ? sourceFolder : sourceFolder + "/" + lastUpFolder;
+                        files = flatParts ? allFiles.Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileNameWithoutExtension(lastUpFolder)).ToArray() : GetFiles(sourceServer, sourceUsername, sourcePassword, folderPath);
                         tempMachinePath = Path.Combine(tempPath, lastUpFolder);
                     }
 
@@ -591,8 +605,11 @@ namespace Zalviria.BAR.Common.Utilities
                 string ftpUploadLocation = backupSet.Destination.FTPFolder ?? string.Empty;
 
                 #region create folder block
-                if (string.IsNullOrWhiteSpace(folderName))
+                // The first part of each run (its own CurrentDateTime) makes the run's folders.
+                if (string.IsNullOrWhiteSpace(folderName) || uploadDateTime != CurrentDateTime)
                 {
+                    uploadDateTime = CurrentDateTime;
+                    dateWisefolder = false;
                     if (backupSet.Destination.FileStructure == FileStructure.Date_Wise_Folder)
                     {
                         ftpDatewiseFolder = CurrentDateTime.ToString("yyyy-MM-dd-HH-mm-ss");
@@ -782,15 +799,12 @@ namespace Zalviria.BAR.Common.Utilities
                     string tempParsedDateTime = destFilename.Substring(destFilename.IndexOf('-') + 1);
                     destFolderName = tempParsedDateTime.Substring(0, tempParsedDateTime.LastIndexOf('-'));
 
-                    bool isFolderCreated = CreateDirectoryOnFtp(destFolderName, ftpServer, ftpUsername, ftpPassword, ftpUploadLocation);
+                    CreateDirectoryOnFtp(destFolderName, ftpServer, ftpUsername, ftpPassword, ftpUploadLocation);
 
-                    if (isFolderCreated)
-                    {
-                        string tempFileName = Path.GetFileName(zipFile);
-                        string uploadedFilepattern = tempFileName.Substring(0, tempFileName.IndexOf('-'));
+                    string tempFileName = Path.GetFileName(zipFile);
+                    string uploadedFilepattern = tempFileName.Substring(0, tempFileName.IndexOf('-')) + Path.GetExtension(zipFile);
 
-                        url = string.Format("ftp://{0}{1}/{2}/{3}", ftpServer, ftpUploadLocation, destFolderName, uploadedFilepattern);
-                    }
+                    url = string.Format("ftp://{0}{1}/{2}/{3}", ftpServer, ftpUploadLocation, destFolderName, uploadedFilepattern);
                 }
                 else
                 {
