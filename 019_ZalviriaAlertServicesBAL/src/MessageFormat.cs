@@ -11,10 +11,10 @@ using Zalviria.Win.Core.Exceptions;
 namespace Zalviria.Alert.Services.BAL
 {
     /// <summary>
-    /// Fills alert templates with values, one static method per alert kind. E-mail templates carry
-    /// literal "&lt;$Name&gt;" placeholders while SMS templates carry the HTML-escaped
-    /// "&amp;lt;$Name&amp;gt;" form, except in Regular and UpdateContactName, where the two forms
-    /// are swapped. Every failure is logged and rethrown as BusinessException 753.
+    /// Fills alert templates with values, one static method per alert kind. E-mail messages (HTML
+    /// made from the RTF) carry the HTML-escaped "&amp;lt;$Name&amp;gt;" placeholders while SMS
+    /// texts carry the literal "&lt;$Name&gt;" form. Every failure is logged and rethrown as
+    /// BusinessException 753.
     /// </summary>
     public class MessageFormat
     {
@@ -30,7 +30,7 @@ namespace Zalviria.Alert.Services.BAL
         {
             string messageBody = string.Empty;
             List<string> accountNotes = null;
-            if (alertType == AlertType.Email)
+            if (alertType == AlertType.SMS)
             {
                 if (message.Contains("<$Note>"))
                 {
@@ -141,7 +141,7 @@ namespace Zalviria.Alert.Services.BAL
             try
             {
                 string totalQuantity = Utility.RoundOff2Decimal(stockStatus.TotalQuantity);
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "STOCK STATUS").Replace("<$MaterialCenter>", string.Format("{0}", stockStatus.GodownName)).Replace("<$Company>", stockStatus.CompanyName).
                                   Replace("<$StatusAsOn>", string.Format("{0}", DateTime.Now.ToString(Utility.DateFormat))).Replace("<$TotalQuantity>", string.Format("{0}", totalQuantity));
@@ -175,7 +175,7 @@ namespace Zalviria.Alert.Services.BAL
                 string closingBalance = Utility.ConvertoDebitCredit(accountLedger.ClosingBalance);
                 string totalDebit = Utility.ConvertoDebitCredit(accountLedger.TotalDebit);
                 string totalCredit = Utility.ConvertoDebitCredit(accountLedger.TotalCredit);
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "ACCOUNT LEDGER").Replace("<$Company>", accountLedger.CompanyName).Replace("<$Party>", string.Format("{0}", accountName)).Replace("<$StatusAsOn>", string.Format("{0}", statusAsOn)).
                                   Replace("<$TotalCredit>", string.Format("{0}", totalCredit)).Replace("<$TotalDebit>", string.Format("{0}", totalDebit)).
@@ -215,7 +215,7 @@ namespace Zalviria.Alert.Services.BAL
                 string dueAmount = Utility.ConvertoDebitCredit(billreceivable.PendingAmount);
                 string onAccount = Utility.ConvertoDebitCredit(billreceivable.AccountBalance);
                 string ledgerBalance = Utility.ConvertoDebitCredit(billreceivable.LedgerBalance);
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "BILLS RECEIVABLE").Replace("<$Company>", billreceivable.CompanyName).Replace("<$Party>", string.Format("{0}", accountName)).Replace("<$StatusAsOn>", string.Format("{0}", statusAsOn)).
                                   Replace("<$PendingAmount>", string.Format("{0}", totalPendingAmount)).Replace("<$DueAmount>", string.Format("{0}", dueAmount)).
@@ -254,7 +254,7 @@ namespace Zalviria.Alert.Services.BAL
                 string onAccount = Utility.ConvertoDebitCredit(billreceivable.AccountBalance);
                 string ledgerBalance = Utility.ConvertoDebitCredit(billreceivable.LedgerBalance);
 
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "BILLS RECEIVABLE").Replace("<$Company>", billreceivable.CompanyName).Replace("<$Group>", string.Format("{0}", accountName)).Replace("<$StatusAsOn>", string.Format("{0}", statusAsOn)).
                                   Replace("<$TotalPendingAmount>", string.Format("{0}", totalPendingAmount)).Replace("<$TotalDueAmount>", string.Format("{0}", dueAmount));
@@ -301,7 +301,7 @@ namespace Zalviria.Alert.Services.BAL
                     chequeNo = string.Empty;
 
                 string pdcAmount = Utility.ConvertoDebitCredit(total);
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "POST DATED CHEQUE").Replace("<$Company>", account.CompanyName).Replace("<$ChequeNo>", chequeNo).
                                   Replace("<$Party>", string.Format("{0}", account.Name)).Replace("<$Date>", string.Format("{0}", cheques[0].Date.ToString(Utility.DateFormat))).
@@ -337,7 +337,7 @@ namespace Zalviria.Alert.Services.BAL
                     total += cheque.Amount;
                 }
                 string pdcAmount = Utility.ConvertoDebitCredit(total);
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "POST DATED CHEQUE").Replace("<$Company>", (cheques.Count > 0) ? cheques[0].Company : "Comp").Replace("<$Group>", (cheques.Count > 0) ? cheques[0].GroupName : "GRp").
                                   Replace("<$TotalPDCAmount>", string.Format("{0}", pdcAmount));
@@ -364,7 +364,7 @@ namespace Zalviria.Alert.Services.BAL
                 string totalPendingQuantity = Utility.RoundOff2Decimal(pendingSaleOrders.TotalPendingQuantity);
                 string totalPendingAmount = Utility.ConvertoDebitCredit(pendingSaleOrders.TotalPendingAmount);
 
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "PENDING SALE ORDERS").Replace("<$Company>", pendingSaleOrders.CompanyName).Replace("<$StatusAsOn>", string.Format("{0}", statusAsOn)).
                                   Replace("<$PendingQuantity>", string.Format("{0}", totalPendingQuantity)).Replace("<$PendingAmount>", string.Format("{0}", totalPendingAmount));
@@ -390,7 +390,7 @@ namespace Zalviria.Alert.Services.BAL
                 string statusAsOn = pendingPurchaseOrders.ToDate.ToString(Utility.DateFormat);
                 string totalPendingQuantity = Utility.RoundOff2Decimal(pendingPurchaseOrders.TotalPendingQuantity);
                 string totalPendingAmount = Utility.ConvertoDebitCredit(pendingPurchaseOrders.TotalPendingAmount);
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "PENDING PURCHASE ORDERS").Replace("<$Company>", pendingPurchaseOrders.CompanyName).Replace("<$StatusAsOn>", string.Format("{0}", statusAsOn)).
                                   Replace("<$PendingQuantity>", string.Format("{0}", totalPendingQuantity)).Replace("<$PendingAmount>", string.Format("{0}", totalPendingAmount));
@@ -417,7 +417,7 @@ namespace Zalviria.Alert.Services.BAL
                 // 12.50, assuming RoundOff2Decimal keeps two places.
                 string totalQuantity = Utility.RoundOff2Decimal((saleAnalysisType.TotalQuantity < 0) ? saleAnalysisType.TotalQuantity * -1 : saleAnalysisType.TotalQuantity);
                 string totalAmount = Utility.RoundOff2Decimal((saleAnalysisType.TotalAmount < 0) ? saleAnalysisType.TotalAmount * -1 : saleAnalysisType.TotalAmount);
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "SALES ANALYSIS").Replace("<$Company>", saleAnalysisType.CompanyName).Replace("<$StatusAsOn>", string.Format("{0}", DateTime.Now.ToString(Utility.DateFormat))).
                                   Replace("<$TotalQuantity>", string.Format("{0}", totalQuantity)).Replace("<$TotalAmount>", string.Format("{0}", (showAmount ? totalAmount : "0")));
@@ -457,7 +457,7 @@ namespace Zalviria.Alert.Services.BAL
             string messageBody = string.Empty;
             try
             {
-                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.Email)
+                if (alertType == Zalviria.Alert.Common.Enumerations.AlertType.SMS)
                 {
                     messageBody = message.Replace("<$Header>", "AMOUNT RECEIVABLE").Replace("<$Company>", account.CompanyName).Replace("<$Party>", string.Format("{0}", account.Name)).Replace("<$StatusAsOn>", string.Format("{0}", DateTime.Now.ToString(Utility.DateFormat))).Replace("<$Amount>", string.Format("{0}", Utility.RoundOff2Decimal(Convert.ToDouble(amount))));
                 }

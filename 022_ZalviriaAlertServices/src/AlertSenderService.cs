@@ -1588,11 +1588,19 @@ namespace Zalviria.Alert.Services
                 AlternateView plainView = GetPlainView(htmlWithResources);
                 // The plain view is added before the HTML view. Mail clients normally show the
                 // last alternative they support, so HTML is preferred and plain text is the
-                // fallback.
-                Msg.AlternateViews.Add(plainView);
+                // fallback. Beside attachments Mono writes the part holding the views only for a
+                // message with a body, so there the plain text goes in as the body, which both
+                // runtimes send as the first view.
+                if (Msg.Attachments.Count > 0)
+                {
+                    Msg.Body = new StreamReader(plainView.ContentStream).ReadToEnd();
+                    Msg.BodyEncoding = Encoding.UTF8;
+                }
+                else
+                {
+                    Msg.AlternateViews.Add(plainView);
+                }
                 Msg.AlternateViews.Add(htmlView);
-
-                Msg.IsBodyHtml = true;
 
                 using (SmtpClient smtpClient = new SmtpClient(smtpConfiguration.Server))
                 {

@@ -3,14 +3,17 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Caching;
 using System.Threading;
 using Xunit;
 using Zalviria.Alert.Common.Entites;
 using Zalviria.Alert.Common.Enumerations;
 using Zalviria.Alert.Services;
 using Zalviria.Alert.Services.BAL;
+using Zalviria.Alert.Services.Common.Caching;
 using Zalviria.Alert.Services.Common.Utilities;
 using Zalviria.Data.Store.Entities;
+using Zalviria.Win.Core.Caching;
 
 namespace ZalviriaAlertServices.Tests
 {
@@ -112,15 +115,30 @@ namespace ZalviriaAlertServices.Tests
             fixture.Call(s => s.CancelQueue(AlertType.Email, detail.ID));
         }
 
+        /// <summary>
+        /// The service's settings stay cached through a memory-pressure trim, such as Mono's
+        /// monitor runs every few seconds when free memory is high.
+        /// </summary>
+        [Fact]
+        public void SettingsOutlastATrimOfTheCache()
+        {
+            Assert.Equal(fixture.DataPath, Cache.Instance.DatabasePath);
+            MemoryCache cache = (MemoryCache)typeof(CacheBase).GetField("cache", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Cache.Instance);
+
+            cache.Trim(100);
+
+            Assert.True(Cache.Instance.Contains(() => Cache.Instance.DatabasePath));
+        }
+
         [Fact]
         public void PlaceholdersAreFilledInEmailAndSmsForm()
         {
             EDSAccountLite1 account = new EDSAccountLite1 { Name = "Acme", CompanyName = "Books Ltd", Notes = "call first\r\nno cash" };
 
             Assert.Equal("Acme owes 1,234.50 to Books Ltd: call first|no cash|",
-                MessageFormat.AmountReceivable(AlertType.Email, account, 1234.5, "<$Party> owes <$Amount> to <$Company>: <$NoteLine1>|<$NoteLine2>|<$NoteLine3>"));
-            Assert.Equal("Acme owes 1,234.50",
-                MessageFormat.AmountReceivable(AlertType.SMS, account, 1234.5, "&lt;$Party&gt; owes &lt;$Amount&gt;"));
+                MessageFormat.AmountReceivable(AlertType.SMS, account, 1234.5, "<$Party> owes <$Amount> to <$Company>: <$NoteLine1>|<$NoteLine2>|<$NoteLine3>"));
+            Assert.Equal("Acme owes 1,234.50: call first",
+                MessageFormat.AmountReceivable(AlertType.Email, account, 1234.5, "&lt;$Party&gt; owes &lt;$Amount&gt;: &lt;$NoteLine1&gt;"));
             Assert.Equal("Dear Bo", MessageFormat.UpdateContactName(new EQueueSms { Name = "Bo" }, "Dear <$ContactName>"));
         }
     }

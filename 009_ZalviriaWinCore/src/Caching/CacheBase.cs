@@ -95,9 +95,10 @@ namespace Zalviria.Win.Core.Caching
                     cache.Remove(key);
                 }
 
-                // With no absolute expiry, entries still leave under memory pressure. A null value
-                // throws.
-                cache.Add(key, value, DateTimeOffset.MaxValue);
+                // Not removable, so no memory-pressure trim drops an entry before it is removed or
+                // replaced here (Mono's monitor reads free memory as pressure and trims a cache
+                // every few seconds when memory is plentiful). A null value throws.
+                cache.Add(key, value, new CacheItemPolicy { Priority = CacheItemPriority.NotRemovable });
             }
         }
 
