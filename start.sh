@@ -25,7 +25,9 @@ service() { # project exe product database-file start|stop
   settings "$3" "$4"
   [ -f "$DATA/$3/$4" ] || cp "$(dirname "$1")/bin/Debug/Sys/$4" "$DATA/$3/$4"
   mkdir -p /usr/lib/mono/4.5/Temp
-  (cd "$(dirname "$1")/bin/Debug" && mono-service -l:$lock -d:. "$2")
+  # In a session of its own, as under a service manager: ending the starter's terminal, job or
+  # process group does not end the service.
+  (cd "$(dirname "$1")/bin/Debug" && setsid mono-service -l:$lock -d:. "$2")
 }
 
 case "$1" in
