@@ -13,9 +13,15 @@ namespace Zalviria.Data.SqlLite
         {
         }
 
+        /// <summary>
+        /// In write-ahead-log mode. Each command has a connection of its own, so a query run while
+        /// the reader of another is open (a history row's files) needs a second read lock; in the
+        /// rollback-journal mode a writer committing between the two blocks it, and both wait out
+        /// the busy timeout and fail with "database is locked".
+        /// </summary>
         protected override SQLiteConnection CreateConnection(string connectionString)
         {
-            return new SQLiteConnection(connectionString);
+            return new SQLiteConnection(new SQLiteConnectionStringBuilder(connectionString) { JournalMode = SQLiteJournalModeEnum.Wal }.ConnectionString);
         }
 
         /// <summary>
