@@ -108,6 +108,8 @@ namespace Zalviria.BAR.Console.Tests
         private static void AnswerFileDialog(Ui ui, Form form, string field, string path)
         {
             FileDialog fileDialog = Ui.Get<FileDialog>(form, field);
+            // Mono's dialog otherwise opens in the folder it last used, and spins if that is gone.
+            fileDialog.InitialDirectory = Path.GetDirectoryName(path);
             ui.Dialog = dialog =>
             {
                 ui.Dialog = null;
