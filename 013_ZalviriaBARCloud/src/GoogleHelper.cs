@@ -59,8 +59,8 @@ namespace Zalviria.BAR.Cloud
 			newFile.MimeType = "application/vnd.google-apps.folder";
 			Google.Apis.Drive.v2.Data.File googleFile = null;
 			// A blank parent name creates the folder with no parent. A parent name that is given
-			// but not found throws instead. Every call inserts a new folder, even when one with
-			// the same title exists.
+			// but not found throws instead. Every call inserts a new folder; the uploads keep the
+			// one made for a run and put every part of that run in it.
 			if (!string.IsNullOrWhiteSpace(parentFolder))
 			{
 				googleFile = GetParentFolderInfo(service, parentFolder);
@@ -229,7 +229,9 @@ namespace Zalviria.BAR.Cloud
 				// '-' makes Substring(0, -1) throw.
 				string strDate = folderName.Substring(folderName.IndexOf('-') + 1);
 				string fileName = strDate.Substring(0, strDate.LastIndexOf('-'));
-				dateWisefolderFile = CreateDateWiseDirectory(service, fileName, DestinationFolder);
+				// The parts of one run share its date, so they go into the folder made for the first.
+				if (dateWisefolderFile == null || dateWisefolderFile.Title != fileName)
+					dateWisefolderFile = CreateDateWiseDirectory(service, fileName, DestinationFolder);
 				if (dateWisefolderFile != null)
 				{
 					FolderID = dateWisefolderFile.Id;

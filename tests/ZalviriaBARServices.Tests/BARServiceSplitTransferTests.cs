@@ -167,6 +167,27 @@ namespace ZalviriaBARServices.Tests
             Assert.Empty(Directory.GetFiles(nothing));
         }
 
+        [Fact]
+        public void SplitDateWiseDriveBackupKeepsItsPartsInOneFolderAndIsRestoredWhole()
+        {
+            byte[] content = BARServiceFixture.RandomBytes(2500000, 17);
+            string source = Path.Combine(fixture.NewFolder("dated-drive"), "dated.dat");
+            File.WriteAllBytes(source, content);
+            EBackupSet backup = JobSet("DatedParts", BackupSource.File, source, new EBackupDestination { DestinationType = BackupDestination.Google, GoogleDriveSecurityKey = BARServiceFixture.RefreshToken, GoogleDriveFolder = string.Empty, FileStructure = FileStructure.Date_Wise_Folder });
+
+            Assert.Equal((byte)QueueStatus.Passed, fixture.RunBackup(backup).Status);
+            string[] parents = Directory.GetFiles(fixture.DrivePath, "*.meta").Select(File.ReadAllLines).Where(m => m[0].StartsWith("Title=DatedParts-")).Select(m => m.Single(l => l.StartsWith("Parents="))).ToArray();
+            Assert.Equal(3, parents.Length);
+            Assert.Single(parents.Distinct());
+
+            string target = fixture.NewFolder("dated-drive-back");
+            EHistory history = fixture.RunRestore(BARServiceJobTests.RestoreSet("DatedParts back",
+                new ERestoreSource { SourceType = RestoreSource.Google, GoogleDriveSecurityKey = BARServiceFixture.RefreshToken, GoogleDriveFolder = string.Empty, FileStructure = FileStructure.Date_Wise_Folder, SourceFilePattern = "DatedParts" }, target));
+
+            Assert.Equal((byte)QueueStatus.Passed, history.Status);
+            Assert.Equal(content, File.ReadAllBytes(Path.Combine(target, "dated.dat")));
+        }
+
         private static EBackupSet JobSet(string name, BackupSource type, string path, EBackupDestination destination)
         {
             return BARServiceJobTests.BackupSet(name, new EBackupSource { SourceType = type, SourcePath = path }, destination);
