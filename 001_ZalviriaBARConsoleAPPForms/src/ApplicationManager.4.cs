@@ -58,7 +58,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                 {
                     LogHelper.WriteLog(ex);
 
-                    ShowErrorEx(ex.InnerException.Message, ex.InnerException.StackTrace);
+                    ShowErrorEx((ex.InnerException ?? ex).Message, (ex.InnerException ?? ex).StackTrace);
                 });
             }
         }
