@@ -306,7 +306,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     // The tag is expected to hold "type,value". The part before the first comma
                     // names the DataSourceType, and the second part is either the Access data
                     // folder or a connection string.
-                    string[] paths = ((string)dgvBusyCompanies.Tag).Split(new char[] { ',' });
+                    string[] paths = ((string)dgvBusyCompanies.Tag).Split(new char[] { ',' }, 2);
                     // If parsing fails, dataSourceType keeps the enum's default value, and the
                     // else branch treats the second part as a connection string.
                     DataSourceType dataSourceType; Enum.TryParse<DataSourceType>(paths[0], out dataSourceType);
