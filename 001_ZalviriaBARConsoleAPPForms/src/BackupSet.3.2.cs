@@ -464,9 +464,9 @@ namespace Zalviria.BAR.Console.APP.Forms
             if (schedules == null) return;
 
             Monthly = new List<ESchedule>();
-            // The row count follows the current month, not a fixed 31. In a 28-day February, dates
-            // 29 to 31 get no rows, so stored schedules on those dates are not shown.
-            int daysInMonth = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+            // The row count is a fixed 31, whatever the current month, so stored schedules on
+            // dates 29 to 31 always get rows.
+            int daysInMonth = 31;
             for (int date = 1; date <= daysInMonth; date++)
             {
                 ESchedule schedule = (from sch in schedules
