@@ -443,15 +443,15 @@ namespace Zalviria.BAR.Console.APP.Forms
         }
 
         /// <summary>
-        /// Builds one entry per day of the month the code is run in, not of any stored month. On a
-        /// 28-day February, stored dates 29 to 31 get no entry.
+        /// Builds one entry for each date from 1 to 31, so stored dates 29 to 31 keep their entry
+        /// in every month.
         /// </summary>
         void SetMonthDates(List<ESchedule> schedules)
         {
             if (schedules == null) return;
 
             Monthly = new List<ESchedule>();
-            int noOfDays = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+            int noOfDays = 31;
             for (int date = 1; date <= noOfDays; date++)
             {
                 // Matching is by exact string, so a date must be stored as "1" to "31" with no
