@@ -479,7 +479,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     // The Tag is written by companyBrowser_DataChanged as "<DataSource name>,<data
                     // directory or connection string>". Part 0 is the enum name. Part 1 is the
                     // directory for MS_Access_2003 and the connection string otherwise.
-                    string[] databaseSettings = ((string)dgvBusyCompanies.Tag).Split(',');
+                    string[] databaseSettings = ((string)dgvBusyCompanies.Tag).Split(new char[] { ',' }, 2);
                     dbDataSource = WinUtility.ParseEnum<DataSourceType>(databaseSettings[0]);
                     if (dbDataSource == DataSourceType.MS_Access_2003)
                     {
