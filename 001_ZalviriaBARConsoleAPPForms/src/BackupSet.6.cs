@@ -520,7 +520,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                 {
                     if (!string.IsNullOrWhiteSpace(email.Trim()))
                     {
-                        if (!RegexUtility.IsValidEmail(email))
+                        if (!RegexUtility.IsValidEmail(email.Trim()))
                         {
                             ShowWarning(Resources.ValidationEmailNotValid);
                             tcBackupSet.SelectedTab = tpDestination;
