@@ -366,11 +366,13 @@ namespace Zalviria.BAR.Console.APP.Forms
             {
                 LogHelper.WriteLog(exception);
                 this.ShowError(exception);
+                return false;
             }
             catch (Exception exception)
             {
                 LogHelper.WriteLog(exception);
                 this.ShowError(exception);
+                return false;
             }
 
             return true;
@@ -521,7 +523,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                         // other type it is stored as the connection string. When the Tag is null,
                         // none of the business-data fields are set.
                         string data = (string)this.txtDestinationBusy.Tag;
-                        string[] dataSplit = data.Split(',');
+                        string[] dataSplit = data.Split(new[] { ',' }, 2);
                         DataSourceType type;
                         // The result of TryParse is not checked. When the first part is not a
                         // DataSourceType name, type keeps default(DataSourceType).
