@@ -468,10 +468,9 @@ namespace Zalviria.BAR.Console.APP.Forms
 
             if (schedules == null) return;
             Monthly = new List<ESchedule>();
-            // The rows cover the days of the month the dialog is opened in, not a fixed 31. Opened
-            // in a 30-day month, dates 1 to 30 get rows and a stored date 31 has no row to appear
-            // on.
-            int daysCount = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+            // The rows cover every date a month can have, 1 to 31, whatever month the dialog is
+            // opened in.
+            int daysCount = 31;
             for (int date = 1; date <= daysCount; date++)
             {
                 // Dates are compared as text, so a stored "01" does not match day 1.
@@ -548,7 +547,8 @@ namespace Zalviria.BAR.Console.APP.Forms
         {
             Type type = openFileDialog.GetType();
             FieldInfo field = type.GetField("File");
-            field.SetValue(openFileDialog, (Environment.SpecialFolder)18);
+            if (field != null)
+                field.SetValue(openFileDialog, (Environment.SpecialFolder)18);
             if (openFileDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 return openFileDialog.FileName;
