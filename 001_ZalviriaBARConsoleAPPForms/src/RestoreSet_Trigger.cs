@@ -234,12 +234,11 @@ namespace Zalviria.BAR.Console.APP.Forms
             if (schedules == null) return;
             this.Monthly = new List<ESchedule>();
 
-            // Builds one row per day of the current calendar month, so the row count runs from 28
-            // to 31 depending on today's date. A stored date past that count gets no row, for
-            // example date 31 while the form is opened in a 30-day month.
-            var daysInCurrentMonth = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+            // Builds one row for each date a month can have, 1 to 31, whatever month the form is
+            // opened in.
+            var daysInMonth = 31;
 
-            for (int date = 1; date <= daysInCurrentMonth; date++)
+            for (int date = 1; date <= daysInMonth; date++)
             {
                 // Dates are matched as strings, so a stored MonthDate must be written with no
                 // leading zero, "5" and not "05", or it will not match and that day shows as
@@ -523,14 +522,14 @@ namespace Zalviria.BAR.Console.APP.Forms
         /// <summary>
         /// Points the dialog at the network folder root by writing a field named "File" through
         /// reflection before showing it. GetField with no binding flags finds only public members,
-        /// so if no such field exists fieldInfo is null and SetValue throws. Returns an empty
-        /// string when the dialog is not confirmed with OK.
+        /// so if no such field exists fieldInfo is null and the dialog opens at its default folder.
+        /// Returns an empty string when the dialog is not confirmed with OK.
         /// </summary>
         private static string GetNetworkFoldersFileName(OpenFileDialog openFileDialog)
         {
             Type type = openFileDialog.GetType();
             System.Reflection.FieldInfo fieldInfo = type.GetField("File");
-            fieldInfo.SetValue(openFileDialog, NetworkFolderRoot);
+            if (fieldInfo != null) fieldInfo.SetValue(openFileDialog, NetworkFolderRoot);
             DialogResult dialogResult = openFileDialog.ShowDialog();
             if (dialogResult == DialogResult.OK)
             {
