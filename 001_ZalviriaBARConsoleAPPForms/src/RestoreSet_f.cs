@@ -570,11 +570,9 @@ namespace Zalviria.BAR.Console.APP.Forms
                     return;
                 }
 
-                // The check is run on the parent of the entered path, not the path itself. For
-                // \\srv\share\data it checks \\srv\share. For \\srv\share\data\ it checks
-                // \\srv\share\data. For a bare \\srv\share there is no parent, so Directory.Exists
-                // gets null and this reports the path as missing.
-                if (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(txtSourceFilePathShared.Text.Trim())))
+                // The check is run on the entered path itself, so a bare \\srv\share is checked
+                // as the share root.
+                if (!System.IO.Directory.Exists(txtSourceFilePathShared.Text.Trim()))
                 {
                     ShowError(Resources.ValidationSharedNetworkPathNotExist);
                     return;
