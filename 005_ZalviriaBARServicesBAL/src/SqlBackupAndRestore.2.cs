@@ -119,8 +119,13 @@ namespace Zalviria.BAR.Services.BAL
                     StringSplitOptions.RemoveEmptyEntries);
                 foreach (string database in aryDatabaseNames)
                 {
-                    // A new connection is opened for each database. Only the last one is closed in
-                    // finally, because con is overwritten on every pass.
+                    // A new connection is opened for each database. The one from the previous pass
+                    // is closed first, and the last one is closed in finally.
+                    if (con != null)
+                    {
+                        con.Close();
+                        con.Dispose();
+                    }
                     con = new SqlConnection(backupSet.Source.ConnectionString);
                     con.Open();
                     // Each database gets its own working folder, stamped to the millisecond. Two
@@ -274,8 +279,11 @@ namespace Zalviria.BAR.Services.BAL
                 // The cleanup works on backupPath, which is the folder of the database that was
                 // running when the SQL error happened. Folders of databases that finished earlier
                 // are left alone.
-                SharedNetworkHelper.ClearDirectory(backupPath, true);
-                Directory.Delete(backupPath, true);
+                if (!string.IsNullOrEmpty(backupPath))
+                {
+                    SharedNetworkHelper.ClearDirectory(backupPath, true);
+                    Directory.Delete(backupPath, true);
+                }
                 backupFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
             }
@@ -475,8 +483,11 @@ namespace Zalviria.BAR.Services.BAL
                 queueDetail.Status = (byte)EBackupStatus.Fail;
                 // In this method the folder cleanup runs for non-SQL exceptions. SQL errors only
                 // set the error message.
-                SharedNetworkHelper.ClearDirectory(databaseBackupPath, true);
-                Directory.Delete(databaseBackupPath, true);
+                if (!string.IsNullOrEmpty(databaseBackupPath))
+                {
+                    SharedNetworkHelper.ClearDirectory(databaseBackupPath, true);
+                    Directory.Delete(databaseBackupPath, true);
+                }
                 backupFileInfo.Error = ex.Message;
                 LogHelper.WriteLog(ex);
             }
@@ -798,7 +809,7 @@ namespace Zalviria.BAR.Services.BAL
 
                     string useCmdtxt = "DROP DATABASE {0};";
                     useCmdtxt = string.Format(useCmdtxt,
-                       QuoteIdentifier(System.IO.Path.GetFileNameWithoutExtension(databaseName)));
+                       QuoteIdentifier(databaseName));
                     cmd = new SqlCommand();
                     cmd.CommandText = useCmdtxt;
                     ExecuteCommand(con, cmd);
