@@ -144,7 +144,7 @@ namespace Zalviria.BAR.Services.DAL
 					RunDatabaseScript(GetDatabaseScript(oldVersion.Value));
 					break;
 				default:
-					break;
+					return;
 			}
 
 			oldVersion = null;
