@@ -2004,9 +2004,9 @@ namespace Zalviria.BAR.Services.DAL
       sb.Append("    Hi.[DestinationLocation],");
       sb.Append("    Hi.[Date], ");
       sb.Append("    Hi.[Status], ");
-      sb.Append("    Hi.[ExecutionType], ");
+      sb.Append("    Hi.[TriggerType], ");
       sb.Append("    Hi.[Error], ");
-      sb.Append("    Hi.[Type]  ");
+      sb.Append("    Hi.[ActionType]  ");
       sb.Append("FROM");
       sb.Append("    [History] Hi ");
       sb.Append("INNER JOIN");
@@ -2038,9 +2038,9 @@ namespace Zalviria.BAR.Services.DAL
       sb.Append("    Hi.[DestinationLocation],");
       sb.Append("    Hi.[Date], ");
       sb.Append("    Hi.[Status], ");
-      sb.Append("    Hi.[ExecutionType], ");
+      sb.Append("    Hi.[TriggerType], ");
       sb.Append("    Hi.[Error], ");
-      sb.Append("    Hi.[Type]  ");
+      sb.Append("    Hi.[ActionType]  ");
       sb.Append("FROM");
       sb.Append("    [History] Hi ");
       sb.Append("INNER JOIN");
