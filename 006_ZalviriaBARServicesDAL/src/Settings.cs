@@ -56,16 +56,19 @@ namespace Zalviria.BAR.Services.DAL
         public bool Save(ESettings settings)
         {
             SQLiteCommand cmd = null;
+            SQLiteTransaction transaction = null;
             bool returnCode = false;
 
             try
             {
                 // Saving replaces rather than updates: every stored row is removed first so the
-                // table holds only the row inserted below. The delete runs as its own command, so
-                // if the insert then fails the previous options are already gone and Load returns
-                // an entity with default values.
-                Delete();
-                cmd = CreateCommand(QueryHelper.InsertSettings());
+                // table holds only the row inserted below. The delete and the insert share one
+                // transaction, so if the insert fails the previous options are kept.
+                cmd = CreateCommand(QueryHelper.DeleteSettings());
+                transaction = cmd.Connection.BeginTransaction();
+                cmd.Transaction = transaction;
+                ExecuteQuery(cmd);
+                cmd.CommandText = QueryHelper.InsertSettings();
 
                 AddInParameter(cmd, "@TempFolderPath", DbType.String, settings.TempFolderPath);
                 AddInParameter(cmd, "@ftpFileSize", DbType.Int32, settings.FtpFileSize);
@@ -75,20 +78,25 @@ namespace Zalviria.BAR.Services.DAL
                 AddInParameter(cmd, "@googleFileChunkSize", DbType.Int32, settings.GoogleFileChunkSize);
 
                 ExecuteQuery(cmd);
+                transaction.Commit();
                 returnCode = true;
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
                 // The original exception is logged here and not passed on; callers see only the
-                // DatabaseException with the SaveSettings code. A failure inside Delete reaches
-                // this handler too, so it is logged twice and reported as a save error.
+                // DatabaseException with the SaveSettings code. A failure of the delete reaches
+                // this handler too and is reported as a save error.
                 throw new DatabaseException(ExceptionCodes.DAL_SAVE_APPLICATION_OPTIONS_SETTINGS_EXCEPTION_CODE, "Error saving application options settings to database.");
             }
             finally
             {
                 // Runs on success and on failure; cmd is still null when CreateCommand threw, so
                 // DropCommand is handed null in that case.
+                if (transaction != null)
+                {
+                    transaction.Dispose();
+                }
                 DropCommand(cmd,true);
             }
 
