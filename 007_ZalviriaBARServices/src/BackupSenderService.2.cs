@@ -1012,15 +1012,18 @@ namespace Zalviria.BAR.Services
                     }
                     finally
                     {
-                        foreach (EQueueDetailFiles details in queueDetail.Files)
+                        if (success == 0)
                         {
-                            foreach (KeyValuePair<string, string> tempDestBarFile in details.TempDestBarFiles)
+                            foreach (EQueueDetailFiles details in queueDetail.Files)
                             {
-                                details.FileName = tempDestBarFile.Key;
-                                details.Error = string.Format("The remote name could not be resolved: \"{0}\".", backupSet.Destination.FTPUsername);
-                                details.Deleted = false;
-                                File.Delete(tempDestBarFile.Value);
-                                failure++;
+                                foreach (KeyValuePair<string, string> tempDestBarFile in details.TempDestBarFiles)
+                                {
+                                    details.FileName = tempDestBarFile.Key;
+                                    details.Error = string.Format("The remote name could not be resolved: \"{0}\".", backupSet.Destination.FTPUsername);
+                                    details.Deleted = false;
+                                    File.Delete(tempDestBarFile.Value);
+                                    failure++;
+                                }
                             }
                         }
                     }
@@ -1153,6 +1156,7 @@ namespace Zalviria.BAR.Services
                     foreach (EQueueDetailFiles details in queueDetail.Files)
                     {
                         EQueueDetailFiles varqueueDetailFiles = details;
+                        queueDetailFiles = varqueueDetailFiles;
                         foreach (KeyValuePair<string, string> tempDestBarFile in queueDetailFiles.TempDestBarFiles)
                         {
                             if (!string.IsNullOrWhiteSpace(tempDestBarFile.Value))
@@ -1897,17 +1901,17 @@ namespace Zalviria.BAR.Services
                             }
                         }
                     }
+                }
 
-                    if (failure > 0)
-                    {
-                        queueDetail.Status = (byte)BackupStatus.Failure;
-                        isBackup = false;
-                    }
-                    else
-                    {
-                        queueDetail.Status = (byte)BackupStatus.Success;
-                        isBackup = true;
-                    }
+                if (failure > 0)
+                {
+                    queueDetail.Status = (byte)BackupStatus.Failure;
+                    isBackup = false;
+                }
+                else
+                {
+                    queueDetail.Status = (byte)BackupStatus.Success;
+                    isBackup = true;
                 }
             }
             catch (Exception ex)
@@ -2039,6 +2043,7 @@ namespace Zalviria.BAR.Services
                             foreach (EQueueDetailFiles details in queueDetail.Files)
                             {
                                 EQueueDetailFiles varqueueDetailFiles = details;
+                                queueDetailFiles = varqueueDetailFiles;
                                 foreach (KeyValuePair<string, string> tempDestBarFile in queueDetailFiles.TempDestBarFiles)
                                 {
                                     if (!string.IsNullOrWhiteSpace(tempDestBarFile.Value))
@@ -2117,15 +2122,18 @@ namespace Zalviria.BAR.Services
                     }
                     finally
                     {
-                        foreach (EQueueDetailFiles details in queueDetail.Files)
+                        if (success == 0)
                         {
-                            foreach (KeyValuePair<string, string> tempDestBarFile in details.TempDestBarFiles)
+                            foreach (EQueueDetailFiles details in queueDetail.Files)
                             {
-                                details.FileName = tempDestBarFile.Key;
-                                details.Error = string.Format("The remote name could not be resolved: \"{0}\".", backupSet.Destination.FTPUsername);
-                                details.Deleted = false;
-                                File.Delete(tempDestBarFile.Value);
-                                failure++;
+                                foreach (KeyValuePair<string, string> tempDestBarFile in details.TempDestBarFiles)
+                                {
+                                    details.FileName = tempDestBarFile.Key;
+                                    details.Error = string.Format("The remote name could not be resolved: \"{0}\".", backupSet.Destination.FTPUsername);
+                                    details.Deleted = false;
+                                    File.Delete(tempDestBarFile.Value);
+                                    failure++;
+                                }
                             }
                         }
                     }
@@ -2259,6 +2267,7 @@ namespace Zalviria.BAR.Services
                     foreach (EQueueDetailFiles details in queueDetail.Files)
                     {
                         EQueueDetailFiles varqueueDetailFiles = details;
+                        queueDetailFiles = varqueueDetailFiles;
                         foreach (KeyValuePair<string, string> tempDestBarFile in queueDetailFiles.TempDestBarFiles)
                         {
                             if (!string.IsNullOrWhiteSpace(tempDestBarFile.Value))
@@ -2543,7 +2552,7 @@ namespace Zalviria.BAR.Services
                     queueDetail.Status = (byte)BackupStatus.Failure;
                     isBackup = false;
                 }
-                else if (success <= failure && success != 0)
+                else if (failure != 0)
                 {
                     queueDetail.Status = (byte)BackupStatus.SomeFilesCouldNotBeCopied;
                     isBackup = true;
@@ -2881,6 +2890,7 @@ namespace Zalviria.BAR.Services
         private bool SQLBackupOnFTP(EBackupSet backupSet, EQueueDetail queueDetail, EBackupFileInfo backupFileInfo)
         {
             bool isBackup = false;
+            bool isConnected = false;
             int success = 0, failure = 0;
             try
             {
@@ -2901,7 +2911,7 @@ namespace Zalviria.BAR.Services
 
                 // Tests the server, credentials and folder together before anything is removed or
                 // sent.
-                bool isConnected = FTPHelper.TestFtpConnection(backupSet.Destination.FTPServer,
+                isConnected = FTPHelper.TestFtpConnection(backupSet.Destination.FTPServer,
                                                                backupSet.Destination.FTPUsername,
                                                                backupSet.Destination.FTPPassword,
                                                                backupSet.Destination.FTPFolder);
@@ -3020,6 +3030,12 @@ namespace Zalviria.BAR.Services
 
 
                 }
+                else
+                {
+                    queueDetail.Status = (byte)BackupStatus.Failure;
+                    isBackup = false;
+                    backupFileInfo.Error = string.Format("The remote name could not be resolved: \"{0}\".", backupSet.Destination.FTPUsername);
+                }
             }
             catch (Exception ex)
             {
@@ -3030,16 +3046,22 @@ namespace Zalviria.BAR.Services
             }
             finally
             {
-                foreach (EQueueDetailFiles details in queueDetail.Files)
+                if (!isConnected)
                 {
-                    foreach (KeyValuePair<string, string> tempDestBarFile in details.TempDestBarFiles)
+                    foreach (EQueueDetailFiles details in queueDetail.Files)
                     {
-                        KeyValuePair<string, string> varTempDestBarFile = tempDestBarFile;
-                        details.FileName = varTempDestBarFile.Key;
-                        details.Error = string.Format("The remote name could not be resolved: \"{0}\".", backupSet.Destination.FTPUsername);
-                        details.Deleted = false;
-                        File.Delete(varTempDestBarFile.Value);
-                        failure++;
+                        foreach (KeyValuePair<string, string> tempDestBarFile in details.TempDestBarFiles)
+                        {
+                            KeyValuePair<string, string> varTempDestBarFile = tempDestBarFile;
+                            details.FileName = varTempDestBarFile.Key;
+                            details.Error = string.Format("The remote name could not be resolved: \"{0}\".", backupSet.Destination.FTPUsername);
+                            details.Deleted = false;
+                            if (!string.IsNullOrWhiteSpace(varTempDestBarFile.Value))
+                            {
+                                File.Delete(varTempDestBarFile.Value);
+                            }
+                            failure++;
+                        }
                     }
                 }
             }
