@@ -140,6 +140,7 @@ namespace Zalviria.BAR.Services
             int countFailed = 0;
             string tempRestoreDirectoryExtracted = string.Empty;
             string restoreDirectoryPath = string.Empty;
+            string tempArchiveDirectory = string.Empty;
             try
             {
                 string tempRestoreDirectory = CommonBAL.GetTempDirectory();
@@ -185,6 +186,7 @@ namespace Zalviria.BAR.Services
                     // the copy already exists. The set name becomes part of a path, so it must
                     // hold only characters valid in a folder name.
                     tempRestoreDirectoryForFiles = Path.Combine(tempRestoreDirectoryForFiles, restoreSet.Name + "-" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss-fff"));
+                    tempArchiveDirectory = tempRestoreDirectoryForFiles;
 
                     if (!Directory.Exists(tempRestoreDirectoryForFiles))
                     {
@@ -258,6 +260,7 @@ namespace Zalviria.BAR.Services
                     // Each entry carries exactly one pair, so the inner loop runs once per entry.
                     foreach (var file in queueDetail.Files)
                     {
+                        queueDetailFile = file;
                         foreach (var fileNames in file.TempDestRestoreFiles)
                         {
                             // An empty key marks a placeholder entry, from a missing source or a
@@ -402,6 +405,10 @@ namespace Zalviria.BAR.Services
                     SharedNetworkHelper.ClearDirectory(tempRestoreDirectoryExtracted, true);
                     Directory.Delete(tempRestoreDirectoryExtracted,true);
                 }
+                if (Directory.Exists(tempArchiveDirectory))
+                {
+                    Directory.Delete(tempArchiveDirectory, true);
+                }
             }
             return isSucceeded;
         }
@@ -432,6 +439,7 @@ namespace Zalviria.BAR.Services
 
                 if (!File.Exists(restoreSet.Source.SourcePath))
                 {
+                    countFailed++;
                     queueDetailFile = new EQueueDetailFiles();
                     queueDetailFile.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                     queueDetailFile.RestoreFileName = string.Empty;
@@ -1508,6 +1516,7 @@ namespace Zalviria.BAR.Services
                     string tempRestoreDirectoryForFiles = tempRestoreDirectory;
                     if (!File.Exists(restoreSet.Source.SourcePath))
                     {
+                        countFailed++;
                         queueDetailFile = new EQueueDetailFiles();
                         queueDetailFile.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                         queueDetailFile.RestoreFileName = string.Empty;
