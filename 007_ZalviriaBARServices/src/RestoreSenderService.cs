@@ -249,9 +249,10 @@ namespace Zalviria.BAR.Services
 
                 // No matching archive records a single placeholder entry with a blank key. In this
                 // method the counters and status checks sit inside the else branch, so this path
-                // returns false and leaves queueDetail.Status as it was loaded.
+                // sets queueDetail.Status to Failed itself and returns false.
                 if (latestFile == null)
                 {
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     queueDetailFiles = new EQueueDetailFiles();
                     queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                     queueDetailFiles.RestoreFileName = string.Empty;
@@ -496,10 +497,6 @@ namespace Zalviria.BAR.Services
                 string Password = restoreSet.Destination.SharedDrivePassword;
 
                 destPath = restoreSet.Destination.DestinationPath;
-                if (!Directory.Exists(destPath))
-                {
-                    Directory.CreateDirectory(destPath);
-                }
 
 
                 sourcePath = restoreSet.Source.SourcePath;
@@ -599,6 +596,10 @@ namespace Zalviria.BAR.Services
                     // sign-on goes to the else branch, and nothing is copied.
                     if (NetworkHelper.Authenticate(IP, UserName, Password))
                     {
+                        if (!Directory.Exists(destPath))
+                        {
+                            Directory.CreateDirectory(destPath);
+                        }
 
 
 
@@ -702,9 +703,8 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                // When both counters are zero, the SUCCESS check runs last and wins over the
-                // FAILED check above.
-                if (notfileCount == 0)
+                // SUCCESS needs a restored file and notfileCount to be zero.
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -769,6 +769,7 @@ namespace Zalviria.BAR.Services
 
                 if (latestFile == null)
                 {
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     queueDetailFiles = new EQueueDetailFiles();
                     queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                     queueDetailFiles.RestoreFileName = string.Empty;
@@ -1017,6 +1018,7 @@ namespace Zalviria.BAR.Services
 
                 if (latestFile == null)
                 {
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     queueDetailFiles = new EQueueDetailFiles();
                     queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                     queueDetailFiles.RestoreFileName = string.Empty;
@@ -1230,6 +1232,7 @@ namespace Zalviria.BAR.Services
 
                 if (latestFile == null)
                 {
+                    queueDetail.Status = (byte)QueueStatus.Failed;
                     queueDetailFiles = new EQueueDetailFiles();
                     queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                     queueDetailFiles.RestoreFileName = string.Empty;
@@ -1489,6 +1492,7 @@ namespace Zalviria.BAR.Services
 
                     if (latestFile == null)
                     {
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         queueDetailFiles = new EQueueDetailFiles();
                         queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                         queueDetailFiles.RestoreFileName = string.Empty;
@@ -1793,6 +1797,10 @@ namespace Zalviria.BAR.Services
                         // catch.
                         if (NetworkHelper.Authenticate(IP1, UserName1, Password1))
                         {
+                            if (!Directory.Exists(destPath))
+                            {
+                                Directory.CreateDirectory(destPath);
+                            }
 
                             foreach (var item in queueDetail.Files)
                             {
@@ -1888,8 +1896,8 @@ namespace Zalviria.BAR.Services
                         restoreStatus = false;
                     }
 
-                    // When both counters are zero, SUCCESS is set last and wins.
-                    if (notfileCount == 0)
+                    // SUCCESS needs a restored file and notfileCount to be zero.
+                    else if (notfileCount == 0)
                     {
                         queueDetail.Status = (byte)QueueStatus.Passed;
                         restoreStatus = true;
@@ -1966,6 +1974,7 @@ namespace Zalviria.BAR.Services
 
                     if (latestFile == null)
                     {
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         queueDetailFiles = new EQueueDetailFiles();
                         queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                         queueDetailFiles.RestoreFileName = string.Empty;
@@ -2211,6 +2220,7 @@ namespace Zalviria.BAR.Services
 
                     if (latestFile == null)
                     {
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         queueDetailFiles = new EQueueDetailFiles();
                         queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                         queueDetailFiles.RestoreFileName = string.Empty;
@@ -2438,6 +2448,7 @@ namespace Zalviria.BAR.Services
 
                     if (latestFile == null)
                     {
+                        queueDetail.Status = (byte)QueueStatus.Failed;
                         queueDetailFiles = new EQueueDetailFiles();
                         queueDetailFiles.TempDestRestoreFiles = new List<KeyValuePair<string, string>>();
                         queueDetailFiles.RestoreFileName = string.Empty;
@@ -3080,7 +3091,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -3277,7 +3288,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -3496,7 +3507,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -3690,7 +3701,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -4139,7 +4150,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -4322,7 +4333,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -4529,7 +4540,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
@@ -4710,7 +4721,7 @@ namespace Zalviria.BAR.Services
                     restoreStatus = false;
                 }
 
-                if (notfileCount == 0)
+                else if (notfileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Passed;
                     restoreStatus = true;
