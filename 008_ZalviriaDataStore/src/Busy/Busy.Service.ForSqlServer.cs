@@ -175,7 +175,7 @@ namespace Zalviria.Data.Store.Busy {
                 }
                 // The price is stock-weighted across godowns: sum of stock times price over sum of
                 // stock. For example, 10 units at 5 and 30 units at 7 give (50 + 210) / 40 = 6.5.
-                result = stockValue / stockTotal;
+                result = stockTotal != 0 ? stockValue / stockTotal : 0;
                 return result;
             } finally {
                 base.DropCommand(cmd);
