@@ -15,9 +15,9 @@ namespace Zalviria.Data.Store.Busy
 	{
 		/// <summary>
 		/// Posts one synced receipt voucher into the financial-year database. Every write happens
-		/// under a single transaction that commits only when success is set at the end, so any
-		/// exception rolls all rows back. A voucher already synced with the same type, UID, MID and
-		/// username is not posted twice.
+		/// under a single transaction that commits after the last write, before the notification,
+		/// so any exception before it rolls all rows back. A voucher already synced with the same
+		/// type, UID, MID and username is not posted twice.
 		/// </summary>
 		public void SaveReceiptVoucher(EDSReceiptVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)
 		{
@@ -279,10 +279,10 @@ namespace Zalviria.Data.Store.Busy
 						this.ExecuteQuery(command);
 
 						//Update Folio
-						groups=this.GetParentGrouplist(costCentre.AccountCode,0,tran);
-						groups.Add(costCentre.AccountCode);
-						// Cost-centre amounts also roll into the folio of their account and its
-						// parent groups. They are added on top of the account-line folio update
+						groups=this.GetParentGrouplist(costCentre.CostCentreCode,0,tran);
+						groups.Add(costCentre.CostCentreCode);
+						// Cost-centre amounts roll into the folio of the cost centre and its
+						// parent groups. The account's folio is already updated by its account line
 						// above.
 						month=(costCentre.Amount>0?(short)FolioType.Receipt:(short)FolioType.Payment)+financialMonth;
 						command=this.CreateCommand(String.Format(QueryHelperForAccess.UpdateAmountIntoFolio(),month,String.Join(",",groups)),tran);
@@ -378,26 +378,30 @@ namespace Zalviria.Data.Store.Busy
 				this.AddInParameter(command,"@location",OleDbType.VarChar,(voucherToSync.Location??string.Empty));
 				this.ExecuteQuery(command);
 
-				// The voucher object is updated for the caller only after every insert has
-				// succeeded, but before the commit in finally.
+				// The voucher is committed before the notification, so a failed notification
+				// cannot roll it back.
+				this.DropCommand(command,false);
+				command=null;
+				this.EndTransaction(tran,true,true);
+				tran=null;
+
+				// The voucher object is updated for the caller only after the commit.
 				voucherToSync.Code=nextVoucherCode;
 				voucherToSync.Number=number;
 				voucherToSync.CurrencyName=companyConfiguration.C1;
 				voucherToSync.TypeName=BusyUtility.GetVoucherName(voucherToSync.Type,false);
 
-				// The notification is sent before the transaction is committed. If the commit
-				// fails, the party may still have been notified.
+				// The notification is sent after the transaction is committed.
 				if(notificationConfiguration!=null)
 				{
 					this.SendSmsOrEmail(notificationConfiguration,voucherToSync.PartyCode,voucherToSync.SeriesCode,voucherToSync.Username,voucherToSync,voucherToSync.Type);
 				}
-				success=true;
 			}
 			finally
 			{
-				// The command is dropped before the transaction ends. EndTransaction commits only
-				// when success is true and rolls back otherwise, including on the early-return
-				// path where tran is null.
+				// The command is dropped before the transaction ends. EndTransaction rolls back a
+				// transaction still open after an exception; after the commit above, and on the
+				// early-return path, tran is null.
 				this.DropCommand(command,false);
 				this.EndTransaction(tran,success,true);
 			}			
