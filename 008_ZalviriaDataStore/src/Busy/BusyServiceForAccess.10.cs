@@ -385,14 +385,13 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateTinDigit", OleDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(command, "@bdStateCode", OleDbType.Integer, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", OleDbType.Double, itemToSync.Amount);
-                        // This uses RegionType alone, not TaxationType. For versions 17 and 18,
-                        // every item must carry a non-null Tax even when tax is not item-wise.
-                        // Intra-state stores CGST and SGST, and any other region stores IGST with
-                        // zero in the second pair.
-                        AddInParameter(command, "@taxRate", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.CgstRate : itemToSync.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.CgstAmount : itemToSync.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.SgstAmount : 0);
+                        // This uses RegionType alone, not TaxationType. An item without Tax, as
+                        // when tax is not item-wise, writes zeros. Intra-state stores CGST and
+                        // SGST, and any other region stores IGST with zero in the second pair.
+                        AddInParameter(command, "@taxRate", OleDbType.Double, itemToSync.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.CgstRate : itemToSync.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", OleDbType.Double, itemToSync.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", OleDbType.Double, itemToSync.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.CgstAmount : itemToSync.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", OleDbType.Double, itemToSync.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? itemToSync.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", OleDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", OleDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", OleDbType.Double, voucherToSync.PurchaseAmount);
@@ -543,10 +542,10 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery(command);
                         if (CheckAccountingEnteryExistInDailySum(account.Code, datePart, transaction))
                         {
-                            // The query text is built from the signed value, while @amount is
-                            // bound to the raw account.Amount.
+                            // The query text is built from the signed value, and @amount is
+                            // bound to the absolute amount, as in the folio update.
                             command = CreateCommand(QueryHelperForAccess.UpdateAccountEnteryIntoDailySum(account.AmountType == 1 ? Math.Abs(account.Amount) : Math.Abs(account.Amount) * -1), transaction);
-                            AddInParameter(command, "@amount", OleDbType.Double, account.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(account.Amount));
                             AddInParameter(command, "@masterCode1", OleDbType.Integer, account.Code);
                             AddInParameter(command, "@date", OleDbType.Date, datePart);
                             ExecuteQuery(command);
@@ -558,7 +557,7 @@ namespace Zalviria.Data.Store.Busy
                             AddInParameter(command, "@masterCode2", OleDbType.Integer, 0);
                             AddInParameter(command, "@masterType", OleDbType.Integer, (byte)EntityType.Account);
                             AddInParameter(command, "@date", OleDbType.Date, datePart);
-                            AddInParameter(command, "@amount", OleDbType.Double, account.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(account.Amount));
                             ExecuteQuery(command);
                         }
                     }
@@ -609,8 +608,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@shortNarration", OleDbType.VarChar, costCentre.ShortNarration ?? string.Empty);
                         ExecuteQuery(command);
                         parentCodeList = null;
-                        parentCodeList = GetParentGrouplist(costCentre.AccountCode, (Int64)0, transaction);
-                        parentCodeList.Add(costCentre.AccountCode);
+                        // The amount goes to the folio of the cost centre and its groups; the
+                        // account's folio is already updated by its account line.
+                        parentCodeList = GetParentGrouplist(costCentre.CostCentreCode, (Int64)0, transaction);
+                        parentCodeList.Add(costCentre.CostCentreCode);
                         // Same column choice as for accounts, but taken from the sign of
                         // costCentre.Amount itself. An amount of 0 counts as non-positive and
                         // lands in column 10 plus the month.
@@ -710,24 +711,29 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(command, "@location", OleDbType.VarChar, voucherToSync.Location ?? string.Empty);
                 ExecuteQuery(command);
                 #endregion
-                // These are written back to the caller's object only after every row has been
-                // written.
+                // The voucher is committed before it is written back and before the
+                // notification, so a failed notification cannot roll it back.
+                DropCommand(command, false);
+                command = null;
+                EndTransaction(transaction, true, true);
+                transaction = null;
+                // These are written back to the caller's object only after the commit.
                 voucherToSync.Code = voucherCode;
                 voucherToSync.Number = voucherNumber;
                 voucherToSync.CurrencyName = configurationForObjectIssue.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
-                // The notification goes out before success is set and before EndTransaction. If
-                // sending throws, success stays false for the whole voucher.
+                // The notification goes out after the commit. If sending throws, the voucher
+                // stays saved.
                 if (notificationConfiguration != null)
                 {
                     SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
                 }
-                success = true;
             }
             finally
             {
                 // This runs on every exit: a throw, the early return for an already-synced
-                // voucher, or success. Only the last command created is passed to DropCommand.
+                // voucher, or after the commit, when nothing is left to end. Only the last
+                // command created is passed to DropCommand.
                 DropCommand(command, false);
                 EndTransaction(transaction, success, true);
             }
