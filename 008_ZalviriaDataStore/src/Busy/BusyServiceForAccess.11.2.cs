@@ -266,10 +266,11 @@ namespace Zalviria.Data.Store.Busy {
                         this.ExecuteQuery(command);
 
                         parents = null;
-                        parents = GetParentGrouplist(entity.AccountCode, 0, transaction);
-                        parents.Add(entity.AccountCode);
-                        // Cost-centre amounts also update the account balance columns using the
-                        // same sign and month rule as the ledger lines.
+                        parents = GetParentGrouplist(entity.CostCentreCode, 0, transaction);
+                        parents.Add(entity.CostCentreCode);
+                        // Cost-centre amounts update the balance columns of the cost centre and
+                        // its groups, using the same sign and month rule as the ledger lines. The
+                        // account's columns are already updated by its ledger line.
                         int fieldIndex = ((entity.Amount > 0) ? 22 : 10) + financialMonth;
                         command = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), fieldIndex, String.Join<Int64>(",", parents)), transaction);
                         this.AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(entity.Amount));
@@ -357,6 +358,13 @@ namespace Zalviria.Data.Store.Busy {
                 this.AddInParameter(command, "@location", OleDbType.VarChar, (voucherToSync.Location ?? String.Empty));
                 this.ExecuteQuery(command);
 
+                // commit before the notification, so a failed notification cannot roll back the
+                // voucher
+                this.DropCommand(command, false);
+                command = null;
+                this.EndTransaction(transaction, true, true);
+                transaction = null;
+
                 // assign generated code & number to entity
                 voucherToSync.Code = voucherCode;
                 voucherToSync.Number = voucherNumber;
@@ -373,16 +381,11 @@ namespace Zalviria.Data.Store.Busy {
                     SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
 
                 #endregion
-
-                // Reached only after every insert and the notification call succeeded, so an
-                // exception in SendSmsOrEmail also rolls back the whole voucher.
-                commited = true;
             }
             finally {
                 this.DropCommand(command, false);
-                // The transaction commits only if commited was set, meaning every step including
-                // notification finished without throwing; any exception rolls back all ledger,
-                // balance, reference and origin rows written above.
+                // After the commit above there is nothing left to end. Any exception before it
+                // rolls back all ledger, balance, reference and origin rows written above.
                 this.EndTransaction(transaction, commited, true);
             }
         }
