@@ -20,9 +20,9 @@ namespace Zalviria.Data.Store.Busy
         /// in. Nothing is written until these checks pass: the year's database file exists, the
         /// date lies inside that year, the series, party, item and unit masters exist, the purchase
         /// type and godown masters exist when their company flags are on, and there is at least one
-        /// item. Every write after BeginTransaction goes through dBTran. hasTransactionCompleted
-        /// turns true only after the last write and the notification, so any exception reaches the
-        /// finally block with it false. On success the caller's object carries the new Code,
+        /// item. Every write after BeginTransaction goes through dBTran, which is committed after
+        /// the last write and before the notification; an exception before the commit reaches the
+        /// finally block, which rolls it back. On success the caller's object carries the new Code,
         /// Number, CurrencyName and TypeName.
         /// </summary>
         public void SavePurchaseReturnVoucher(EDSPurchaseReturnVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)
@@ -481,10 +481,10 @@ namespace Zalviria.Data.Store.Busy
                         this.AddInParameter(oleDbCommand, "@bdStateTinDigit", System.Data.OleDb.OleDbType.VarChar, voucherToSync.PartyStateTinDigit ?? System.String.Empty);
                         this.AddInParameter(oleDbCommand, "@bdStateCode", System.Data.OleDb.OleDbType.Integer, voucherToSync.PartyStateCode);
                         this.AddInParameter(oleDbCommand, "@taxableAmt", System.Data.OleDb.OleDbType.Double, item.Amount);
-                        this.AddInParameter(oleDbCommand, "@taxRate", System.Data.OleDb.OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        this.AddInParameter(oleDbCommand, "@taxRate1", System.Data.OleDb.OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0);
-                        this.AddInParameter(oleDbCommand, "@taxAmt", System.Data.OleDb.OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        this.AddInParameter(oleDbCommand, "@taxAmt1", System.Data.OleDb.OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0);
+                        this.AddInParameter(oleDbCommand, "@taxRate", System.Data.OleDb.OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        this.AddInParameter(oleDbCommand, "@taxRate1", System.Data.OleDb.OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0));
+                        this.AddInParameter(oleDbCommand, "@taxAmt", System.Data.OleDb.OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        this.AddInParameter(oleDbCommand, "@taxAmt1", System.Data.OleDb.OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0));
                         this.AddInParameter(oleDbCommand, "@locType", System.Data.OleDb.OleDbType.SmallInt, 0);
                         this.AddInParameter(oleDbCommand, "@zeroTaxType", System.Data.OleDb.OleDbType.SmallInt, 3);
                         this.AddInParameter(oleDbCommand, "@actualSaleAmt", System.Data.OleDb.OleDbType.Double, voucherToSync.PurchaseAmount);
@@ -669,9 +669,9 @@ namespace Zalviria.Data.Store.Busy
                         if (this.CheckAccountingEnteryExistInDailySum(account.Code, creationDate, dBTran))
                         {
                             // The query text is built from the signed value, while @amount carries
-                            // account.Amount as received.
+                            // the absolute amount, as in the folio update.
                             oleDbCommand = this.CreateCommand(QueryHelperForAccess.UpdateAccountEnteryIntoDailySum((account.AmountType == (int)AmountTypes.Debit ? (System.Math.Abs(account.Amount) * -1) : System.Math.Abs(account.Amount))), dBTran);
-                            this.AddInParameter(oleDbCommand, "@amount", System.Data.OleDb.OleDbType.Double, account.Amount);
+                            this.AddInParameter(oleDbCommand, "@amount", System.Data.OleDb.OleDbType.Double, System.Math.Abs(account.Amount));
                             this.AddInParameter(oleDbCommand, "@masterCode1", System.Data.OleDb.OleDbType.Integer, account.Code);
                             this.AddInParameter(oleDbCommand, "@date", System.Data.OleDb.OleDbType.Date, creationDate);
                             this.ExecuteQuery(oleDbCommand);
@@ -683,7 +683,7 @@ namespace Zalviria.Data.Store.Busy
                             this.AddInParameter(oleDbCommand, "@masterCode2", System.Data.OleDb.OleDbType.Integer, 0);
                             this.AddInParameter(oleDbCommand, "@masterType", System.Data.OleDb.OleDbType.Integer, (byte)Zalviria.Data.Store.Enumerations.Master.Account);
                             this.AddInParameter(oleDbCommand, "@date", System.Data.OleDb.OleDbType.Date, creationDate);
-                            this.AddInParameter(oleDbCommand, "@amount", System.Data.OleDb.OleDbType.Double, account.Amount);
+                            this.AddInParameter(oleDbCommand, "@amount", System.Data.OleDb.OleDbType.Double, System.Math.Abs(account.Amount));
                             this.ExecuteQuery(oleDbCommand);
                         }
                     }
@@ -735,8 +735,10 @@ namespace Zalviria.Data.Store.Busy
 
                         // AccountingEnteryFolio1
                         parentGroupList = null;
-                        parentGroupList = this.GetParentGrouplist(costCentre.AccountCode, 0, dBTran);
-                        parentGroupList.Add(costCentre.AccountCode);
+                        // The cost centre and its groups take the amount; the account's folio is
+                        // already updated by its account line.
+                        parentGroupList = this.GetParentGrouplist(costCentre.CostCentreCode, 0, dBTran);
+                        parentGroupList.Add(costCentre.CostCentreCode);
                         // Cost-centre lines take their direction from the sign of Amount itself,
                         // with no AmountType. A positive amount goes to BalanceDebitAmountOpening
                         // + financialMonth, and zero or negative goes to BalanceCreditAmount +
@@ -836,6 +838,13 @@ namespace Zalviria.Data.Store.Busy
                 this.AddInParameter(oleDbCommand, "@location", System.Data.OleDb.OleDbType.VarChar, voucherToSync.Location ?? System.String.Empty);
                 this.ExecuteQuery(oleDbCommand);
 
+                // The voucher is committed before the results are written back and before the
+                // notification, so a failed notification cannot roll it back.
+                this.DropCommand(oleDbCommand, false);
+                oleDbCommand = null;
+                this.EndTransaction(dBTran, true, true);
+                dBTran = null;
+
                 // The results are written back before the notification, so SendSmsOrEmail receives
                 // the assigned code and number.
                 voucherToSync.Code = voucherAutoNo;
@@ -843,15 +852,13 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = companyConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // The notification is sent before hasTransactionCompleted is set. An exception
-                // from it reaches the finally block with the flag still false, the same as a
-                // failed write.
+                // The notification is sent after the commit. An exception from it leaves the
+                // voucher saved; hasTransactionCompleted is false only for the finally block,
+                // which then has nothing to end.
                 if (notificationConfiguration != null)
                 {
                     this.SendSmsOrEmail<EDSPurchaseReturnVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
                 }
-
-                hasTransactionCompleted = true;
             }
             finally
             {
