@@ -310,9 +310,9 @@ namespace Zalviria.Data.Store.Busy
 
                         ExecuteQuery(command);
 
-                        //Update Folio Summary for account code
-                        List<long> group2Hirarchy = GetParentGrouplist(costCentre.AccountCode, 0, tran);
-                        group2Hirarchy.Add(costCentre.AccountCode);
+                        //Update Folio Summary for cost centre code
+                        List<long> group2Hirarchy = GetParentGrouplist(costCentre.CostCentreCode, 0, tran);
+                        group2Hirarchy.Add(costCentre.CostCentreCode);
 
                         int field = ((costCentre.Amount > 0 ? (int)AccountFields.AccountCrEntryTotal : (int)AccountFields.AccountDrEntryTotal)) + month;
 
