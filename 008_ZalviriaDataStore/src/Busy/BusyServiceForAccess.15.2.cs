@@ -405,7 +405,7 @@ namespace Zalviria.Data.Store.Busy
                     {
                         EDSItem item = new EDSItem();
                         item.Code = GetValue<int>(reader, "ItemCode");
-                        item.ConversionFactor = GetValue<int>(reader, "ItemCode");
+                        item.ConversionFactor = GetValue<double>(reader, "ConversionFactor");
                         // Quantities and amounts are stored signed in the database. Math.Abs turns
                         // them into magnitudes, which means a line's direction cannot be recovered
                         // from these fields.
