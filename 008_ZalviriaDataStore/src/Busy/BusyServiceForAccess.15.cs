@@ -300,11 +300,11 @@ namespace Zalviria.Data.Store.Busy
 
                         // Update the cost centre balances to folio
                         parentGroupExtendList = null;
-                        // Cost centre amounts are added to the folio of the account they belong to
-                        // (AccountCode), with the same debit/credit and month rule as the account
+                        // Cost centre amounts are added to the folio of the cost centre itself
+                        // (CostCentreCode), with the same debit/credit and month rule as the account
                         // rows above.
-                        parentGroupExtendList = GetParentGrouplist(costCentre.AccountCode, 0, sqlTransaction);
-                        parentGroupExtendList.Add(costCentre.AccountCode);
+                        parentGroupExtendList = GetParentGrouplist(costCentre.CostCentreCode, 0, sqlTransaction);
+                        parentGroupExtendList.Add(costCentre.CostCentreCode);
                         int costCentreFolioType = (costCentre.Amount > 0 ? (short)BusyFieldExtend.AuxilaryFolioDebitValue1 : (short)BusyFieldExtend.AuxilaryFolioCreditValue1) + financialMonth;
                         dbCommand = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), costCentreFolioType, string.Join(",", parentGroupExtendList)), sqlTransaction);
                         AddInParameter(dbCommand, "@amount", OleDbType.Double, Math.Abs(costCentre.Amount));
