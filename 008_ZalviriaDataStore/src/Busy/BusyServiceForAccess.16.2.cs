@@ -417,7 +417,12 @@ namespace Zalviria.Data.Store.Busy
                         foreach (var item in lastServDate)
                         {
                             var date = item.Date;
-                            var tempDate = date.AddDays(int.Parse(itemCycle.Cycle));
+                            int cycleDays;
+                            if (!int.TryParse(itemCycle.Cycle, out cycleDays))
+                            {
+                                continue;
+                            }
+                            var tempDate = date.AddDays(cycleDays);
                             if (tempDate <= currentDate)
                             {
                                 if (!filterdCodes.Contains(item.AccountCode))
