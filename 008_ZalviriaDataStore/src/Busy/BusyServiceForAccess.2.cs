@@ -202,7 +202,7 @@ namespace Zalviria.Data.Store.Busy
                     var voucherMaterialIssue = t as EDSMaterialIssueVoucher;
                     // Inventory-type vouchers also fill the quantity total, and use the bare
                     // <TOTAL_AMOUNT> token rather than the one with a width.
-                    message = smsFormatValue.Replace("<TRAN_CUR_SYMBOL,#4,L><TRAN_CUR_SYMBOL>", voucherMaterialIssue.CurrencyName)
+                    message = smsFormatValue.Replace("<TRAN_CUR_SYMBOL,#4,L>", voucherMaterialIssue.CurrencyName)
                                             .Replace("<AMOUNT_GRAND_TOTAL,#11.2,R>", voucherMaterialIssue.Amount.ToString())
                                             .Replace("<VCH/BILL_NO,#25,L>", voucherMaterialIssue.Number.Trim())
                                             .Replace("<VCH/BILL_DATE,10,L>", (voucherMaterialIssue.Date.ToString() + "\r\n\r\n"))
@@ -337,8 +337,8 @@ namespace Zalviria.Data.Store.Busy
 
         /// <summary>
         /// Builds the gateway URL by swapping each configured placeholder for its value. The values
-        /// are inserted as they are, without URL encoding. Every Parameter* name must be non-empty,
-        /// because Replace throws on an empty or null search string.
+        /// are inserted as they are, except the message, which is URL-encoded. Every Parameter*
+        /// name must be non-empty, because Replace throws on an empty or null search string.
         /// </summary>
         private string SendSms(EDSSMSConfiguration configuration)
         {
@@ -347,7 +347,7 @@ namespace Zalviria.Data.Store.Busy
                      .Replace(configuration.ParameterUsername, configuration.UserName)
                      .Replace(configuration.ParameterPassword, configuration.Password)
                      .Replace(configuration.ParameterReceipient, configuration.Receipient)
-                     .Replace(configuration.ParameterMessage, configuration.Message);
+                     .Replace(configuration.ParameterMessage, Uri.EscapeDataString(configuration.Message));
 
             return GetSmsResponse(url);
         }
