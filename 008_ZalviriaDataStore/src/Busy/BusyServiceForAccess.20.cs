@@ -177,7 +177,7 @@ namespace Zalviria.Data.Store.Busy
                 #endregion
 
                 //vchno  RefAndFinyr
-                string orderReferenceNumber = "2016-17";
+                string orderReferenceNumber = string.Format("{0}-{1:00}", financialYearStartDate.Year, (financialYearStartDate.Year + 1) % 100);
 
                 #endregion
 
