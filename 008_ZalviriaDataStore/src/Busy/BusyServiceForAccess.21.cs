@@ -368,7 +368,7 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(command, "@type", OleDbType.SmallInt, voucherToSync.Type);
                 AddInParameter(command, "@latitude", OleDbType.Double, voucherToSync.Latitude);
                 AddInParameter(command, "@longitude", OleDbType.Double, voucherToSync.Longitude);
-                AddInParameter(command, "@location", OleDbType.Double, voucherToSync.Location??string.Empty);
+                AddInParameter(command, "@location", OleDbType.VarChar, voucherToSync.Location??string.Empty);
          
                 ExecuteQuery(command);    
                 #endregion
