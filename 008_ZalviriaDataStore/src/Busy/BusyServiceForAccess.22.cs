@@ -364,9 +364,10 @@ namespace Zalviria.Data.Store.Busy
                         // days equals today exactly. A day that is skipped is never caught up. The
                         // comparison also holds only when the stored sale date has no time part.
                         // Example: a sale on 1 March with Cycle "30" matches only on 31 March.
-                        // int.Parse throws on an empty or non-numeric Cycle value, and that aborts
-                        // the whole list.
-                        var net = date.AddDays(int.Parse(itemCycle1.Cycle));
+                        // An item whose Cycle value is empty or non-numeric produces no reminder.
+                        int cycleDays;
+                        if (!int.TryParse(itemCycle1.Cycle, out cycleDays)) continue;
+                        var net = date.AddDays(cycleDays);
                         if (net == today)
                         {
                             // An account due on more than one item is listed once.
