@@ -718,15 +718,17 @@ namespace Zalviria.Data.Store.Busy
         {
             double quantity = 0;
 
-            // The cmd argument is overwritten with a new command and the trans argument is not
-            // used; the new command is not dropped here.
-            cmd = base.CreateCommand(QueryHelperForAccess.GetItemClosingStockMain());
+            // The caller's command is reused inside the caller's transaction; its text and
+            // parameters are replaced, and the caller remains responsible for dropping it.
+            cmd.CommandText = QueryHelperForAccess.GetItemClosingStockMain();
+            cmd.Parameters.Clear();
+            cmd.Transaction = trans;
 
             base.AddInParameter(cmd, "@godownCode", OleDbType.Integer, godownCode);
             base.AddInParameter(cmd, "@code", OleDbType.Integer, code);
             base.AddInParameter(cmd, "@date", OleDbType.DBDate, date);
 
-            using (OleDbDataReader reader = base.ExecuteReader(cmd))
+            using (OleDbDataReader reader = cmd.ExecuteReader())
             {
                 while (reader.Read())
                 {
@@ -742,15 +744,17 @@ namespace Zalviria.Data.Store.Busy
         {
             double quantity = 0;
 
-            // The cmd argument is overwritten with a new command and the trans argument is not
-            // used; the new command is not dropped here.
-            cmd = base.CreateCommand(QueryHelperForAccess.GetItemClosingStockAlt());
+            // The caller's command is reused inside the caller's transaction; its text and
+            // parameters are replaced, and the caller remains responsible for dropping it.
+            cmd.CommandText = QueryHelperForAccess.GetItemClosingStockAlt();
+            cmd.Parameters.Clear();
+            cmd.Transaction = trans;
 
             base.AddInParameter(cmd, "@godownCode", OleDbType.Integer, godownCode);
             base.AddInParameter(cmd, "@code", OleDbType.Integer, code);
             base.AddInParameter(cmd, "@date", OleDbType.DBDate, date);
 
-            using (OleDbDataReader reader = base.ExecuteReader(cmd))
+            using (OleDbDataReader reader = cmd.ExecuteReader())
             {
                 while (reader.Read())
                 {
