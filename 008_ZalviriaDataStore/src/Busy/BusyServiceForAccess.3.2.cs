@@ -65,12 +65,11 @@ namespace Zalviria.Data.Store.Busy
                 //materialissueVou 
                 case 11:
                     EDSMaterialIssueVoucher materialIssueVoucher = t as EDSMaterialIssueVoucher;
-                    // In this case the currency token is matched only as the pair
-                    // "<TRAN_CUR_SYMBOL,#4,L><TRAN_CUR_SYMBOL>", and the total only as the bare
-                    // "<TOTAL_AMOUNT>". The quantity total sums Items, so an empty list gives "0",
-                    // and quantities 2.5 and 4 give "6.5".
+                    // In this case the total is matched only as the bare "<TOTAL_AMOUNT>". The
+                    // quantity total sums Items, so an empty list gives "0", and quantities 2.5
+                    // and 4 give "6.5".
                     message = smsFormatValue
-                       .Replace("<TRAN_CUR_SYMBOL,#4,L><TRAN_CUR_SYMBOL>", materialIssueVoucher.CurrencyName)
+                       .Replace("<TRAN_CUR_SYMBOL,#4,L>", materialIssueVoucher.CurrencyName)
                        .Replace("<AMOUNT_GRAND_TOTAL,#11.2,R>", materialIssueVoucher.Amount.ToString())
                        .Replace("<VCH/BILL_NO,#25,L>", materialIssueVoucher.Number.Trim())
                        .Replace("<VCH/BILL_DATE,10,L>", materialIssueVoucher.Date.ToString() + "\r\n\r\n")
@@ -223,7 +222,7 @@ namespace Zalviria.Data.Store.Busy
                      .Replace(configuration.ParameterUsername, configuration.UserName)
                      .Replace(configuration.ParameterPassword, configuration.Password)
                      .Replace(configuration.ParameterReceipient, configuration.Receipient)
-                     .Replace(configuration.ParameterMessage, configuration.Message);
+                     .Replace(configuration.ParameterMessage, Uri.EscapeDataString(configuration.Message));
 
             return GetSmsResponse(url);
         }
