@@ -82,7 +82,7 @@ namespace Zalviria.Data.Store.Busy
                         record.I22 = GetValue<short>(reader, "I22");
                         record.I23 = GetValue<short>(reader, "I23");
                         record.I24 = GetValue<short>(reader, "I24");
-                        record.I23 = GetValue<short>(reader, "I25");
+                        record.I25 = GetValue<short>(reader, "I25");
                         record.I34 = GetValue<short>(reader, "I34");
                         record.I35 = GetValue<short>(reader, "I35");
                         record.L2 = GetValue<int>(reader, "L2");
@@ -424,8 +424,9 @@ namespace Zalviria.Data.Store.Busy
                             {
                                 // M1 holds the fixed values for the whole row. When it contains
                                 // ';', each parameter slot takes the segment at its own position,
-                                // so with "10;20;30" and index 3 the value is "30". Without ';',
-                                // the whole M1 string is used for every fixed slot in the row.
+                                // so with "10;20;30" and index 3 the value is "30", and a slot past
+                                // the last segment gets an empty value. Without ';', the whole M1
+                                // string is used for every fixed slot in the row.
                                 record.Value = GetValue<string>(reader, "M1");
 
                                 // Contains with a char argument resolves to LINQ's
@@ -433,7 +434,8 @@ namespace Zalviria.Data.Store.Busy
                                 // reason System.Linq is imported.
                                 if (record.Value.Contains(';'))
                                 {
-                                    record.Value = record.Value.Split(';')[index - 1];
+                                    var values = record.Value.Split(';');
+                                    record.Value = index <= values.Length ? values[index - 1] : string.Empty;
                                 }
                             }
 
