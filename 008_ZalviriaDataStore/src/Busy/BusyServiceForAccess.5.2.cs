@@ -305,7 +305,8 @@ namespace Zalviria.Data.Store.Busy
                                 // gets the whole M1 text.
                                 if (prm.Value.Contains(';'))
                                 {
-                                    prm.Value = prm.Value.Split(';')[i - 1];
+                                    var values = prm.Value.Split(';');
+                                    prm.Value = i <= values.Length ? values[i - 1] : string.Empty;
                                 }
                             }
 
