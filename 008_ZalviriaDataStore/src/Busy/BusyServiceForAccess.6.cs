@@ -312,10 +312,10 @@ namespace Zalviria.Data.Store.Busy {
                         this.AddInParameter(command, "@taxableAmt", OleDbType.Double, i.Amount);
                         // For local sales the main tax columns take CGST and the secondary ones
                         // SGST. For inter-state sales they take IGST and 0.
-                        this.AddInParameter(command, "@taxRate", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? i.Tax.CgstRate : i.Tax.IgstRate);
-                        this.AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? i.Tax.SgstRate : 0);
-                        this.AddInParameter(command, "@taxAmt", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? i.Tax.CgstAmount : i.Tax.IgstAmount);
-                        this.AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? i.Tax.SgstAmount : 0);
+                        this.AddInParameter(command, "@taxRate", OleDbType.Double, i.Tax == null ? 0 : voucherToSync.RegionType == DSRegionType.Local ? i.Tax.CgstRate : i.Tax.IgstRate);
+                        this.AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local && i.Tax != null ? i.Tax.SgstRate : 0);
+                        this.AddInParameter(command, "@taxAmt", OleDbType.Double, i.Tax == null ? 0 : voucherToSync.RegionType == DSRegionType.Local ? i.Tax.CgstAmount : i.Tax.IgstAmount);
+                        this.AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local && i.Tax != null ? i.Tax.SgstAmount : 0);
                         this.AddInParameter(command, "@locType", OleDbType.SmallInt, 0);
                         this.AddInParameter(command, "@zeroTaxType", OleDbType.SmallInt, 3);
                         this.AddInParameter(command, "@actualSaleAmt", OleDbType.Double, voucherToSync.SaleAmount);
@@ -478,7 +478,13 @@ namespace Zalviria.Data.Store.Busy {
                 this.AddInParameter(command, "@location", OleDbType.VarChar, voucherToSync.Location ?? String.Empty);
                 this.ExecuteQuery(command);
                 #endregion
-                // The caller's object is filled in only after all rows are written. The early
+                // The rows are committed before the notification, so a failed notification
+                // cannot roll them back.
+                this.DropCommand(command);
+                command = null;
+                this.EndTransaction(transaction, true);
+                transaction = null;
+                // The caller's object is filled in only after all rows are committed. The early
                 // duplicate return sets Code alone.
                 voucherToSync.Code = voucherCode;
                 voucherToSync.Number = voucherNumber;
@@ -487,19 +493,15 @@ namespace Zalviria.Data.Store.Busy {
                 #region SendSmsOrEmail
                 // Notification is optional; a null configuration skips it.
                 if (notificationConfiguration != null) {
-                    // This runs before commit is set. If sending throws, commit stays false and
-                    // the finally block ends the transaction with commit false, along with every
-                    // row written above.
+                    // This runs after the commit. If sending throws, the rows stay saved.
                     this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
                 }
                 #endregion
-                // This is reached only when every insert has run. An exception or the early return
-                // above leaves commit false.
-                commit = true;
             }
             finally {
-                // This runs on success, on exception and on the early duplicate return. In the
-                // last case the transaction is still null.
+                // This runs on success, on exception and on the early duplicate return. An
+                // exception before the commit ends the transaction with commit false; after the
+                // commit and on the early return the transaction is null.
                 this.DropCommand(command);
                 this.EndTransaction(transaction, commit);
             }
