@@ -23,9 +23,8 @@ namespace Zalviria.Data.Store.Busy
         public void SaveSaleReturnVoucher(EDSSaleReturnVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)
         {
             OleDbTransaction transaction = null;
-            // Set to true only after every step, including the notification, has run.
-            // EndTransaction in the finally block receives it and decides whether to commit, so an
-            // exception anywhere leaves it false.
+            // Stays false: the transaction is committed in the try block after the last write,
+            // so EndTransaction in the finally block only rolls back what an exception left open.
             bool isCompleted = false;
             // Reused for every statement. Only the last command created is passed to DropCommand
             // in the finally block.
@@ -216,7 +215,7 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(command, "@stamp", OleDbType.SmallInt, 1);
                 AddInParameter(command, "@status", OleDbType.SmallInt, 0);
                 AddInParameter(command, "@createdBy", OleDbType.VarChar, voucherToSync.Username);
-                AddInParameter(command, "@creationTime", OleDbType.DBDate, timePart);
+                AddInParameter(command, "@creationTime", OleDbType.Date, timePart);
                 AddInParameter(command, "@creationDate", OleDbType.DBDate, datePart);
                 AddInParameter(command, "@stockUpdationDate", OleDbType.DBDate, datePart);
                 ExecuteQuery(command);
@@ -427,10 +426,11 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateTinDigit", OleDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(command, "@bdStateCode", OleDbType.Integer, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", OleDbType.Double, item.Amount);
-                        AddInParameter(command, "@taxRate", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0);
+                        // An item without Tax writes zeros.
+                        AddInParameter(command, "@taxRate", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", OleDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", OleDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", OleDbType.Double, voucherToSync.SaleAmount);
@@ -564,11 +564,11 @@ namespace Zalviria.Data.Store.Busy
 
                         // The daily ledger row for this account and date is updated if it exists,
                         // otherwise inserted. The signed value is used to build the statement, and
-                        // the raw Amount is passed as the parameter.
+                        // the absolute Amount is passed as the parameter, as in the folio update.
                         if (CheckAccountingEnteryExistInDailySum(account.Code, datePart, transaction))
                         {
                             command = CreateCommand(QueryHelperForAccess.UpdateAccountEnteryIntoDailySum(account.IsPartyAccount ? account.Amount : account.Amount * -1), transaction);
-                            AddInParameter(command, "@amount", OleDbType.Double, account.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(account.Amount));
                             AddInParameter(command, "@masterCode1", OleDbType.Integer, account.Code);
                             AddInParameter(command, "@date", OleDbType.Date, datePart);
                             ExecuteQuery(command);
@@ -580,7 +580,7 @@ namespace Zalviria.Data.Store.Busy
                             AddInParameter(command, "@masterCode2", OleDbType.Integer, 0);
                             AddInParameter(command, "@masterType", OleDbType.Integer, (Int32)BusyDomainTable.Account);
                             AddInParameter(command, "@date", OleDbType.Date, datePart);
-                            AddInParameter(command, "@amount", OleDbType.Double, account.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(account.Amount));
                             ExecuteQuery(command);
                         }
                     }
@@ -604,12 +604,13 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery(command);
 
                         List<long> parent = null;
-                        parent = GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        parent.Add(costCentre.AccountCode);
+                        parent = GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        parent.Add(costCentre.CostCentreCode);
 
-                        // A cost centre amount is added to its account's folio by the same rule as
-                        // for accounts. A positive amount uses offset 22, otherwise 10, and the
-                        // absolute value is stored.
+                        // A cost centre amount is added to the folio of the cost centre and its
+                        // groups by the same rule as for accounts; the account's folio is already
+                        // updated by its account line. A positive amount uses offset 22, otherwise
+                        // 10, and the absolute value is stored.
                         int folio = (costCentre.Amount > 0 ? 22 : 10) + financialMonth;
 
                         command = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), folio, string.Join(",", parent)), transaction);
@@ -711,27 +712,31 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(command, "@location", OleDbType.VarChar, voucherToSync.Location ?? string.Empty);
                 ExecuteQuery(command);
 
-                // The caller's object is updated before the commit. If a later step fails, it
-                // still holds the new code and number.
+                // The voucher is committed before the notification, so a failed notification
+                // cannot roll it back.
+                DropCommand(command, false);
+                command = null;
+                EndTransaction(transaction, true, true);
+                transaction = null;
+
+                // The caller's object is updated after the commit.
                 voucherToSync.Code = voucherNextCode;
                 voucherToSync.Number = voucherNumber;
                 voucherToSync.CurrencyName = configuration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // The notification is sent before isCompleted is set. If sending throws, the whole
-                // voucher posting does not complete.
+                // The notification is sent after the commit. If sending throws, the voucher
+                // stays posted.
                 if (notificationConfiguration != null)
                 {
                     SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode,
                         voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
                 }
-
-                isCompleted = true;
             }
             finally
             {
-                // Always runs, on success, on early return and on exception. EndTransaction
-                // receives isCompleted, so an incomplete run is not committed as complete.
+                // Always runs, on success, on early return and on exception. A transaction still
+                // open here is not committed as complete; after the commit it is null.
                 DropCommand(command, false);
                 EndTransaction(transaction, isCompleted, true);
             }
