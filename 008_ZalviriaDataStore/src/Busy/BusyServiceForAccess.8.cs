@@ -167,7 +167,7 @@ namespace Zalviria.Data.Store.Busy
                 // flag B10 are both set. Otherwise it is stored as approved.
                 AddInParameter(command, "@approvalStatus", OleDbType.SmallInt, (multipleConfiguration.B136 && seriesVocherConfiguration.B10) ? StockTransferVoucherApprovalStatus.NotApproved : StockTransferVoucherApprovalStatus.Approved);
                 AddInParameter(command, "@createdBy", OleDbType.VarChar, voucherToSync.Username);
-                AddInParameter(command, "@creationTime", OleDbType.DBDate, vchCreationTime);
+                AddInParameter(command, "@creationTime", OleDbType.Date, vchCreationTime);
                 AddInParameter(command, "@creationDate", OleDbType.DBDate, vchCreationDate);
                 AddInParameter(command, "@stockUpdationDate", OleDbType.DBDate, vchCreationDate);
                 // The basis is 0 when there are no billing details or they follow the party
@@ -394,10 +394,9 @@ namespace Zalviria.Data.Store.Busy
                     ExecuteQuery(command);
 
                     // For versions 17 and 18, every item also gets a GST summary row. Tax is read
-                    // here whatever TaxationType is, so Tax must be non-null on every item for
-                    // these versions. Intra_State puts CGST in taxRate/taxAmt and SGST in the
-                    // second pair; any other region puts IGST in the first pair and 0 in the
-                    // second.
+                    // here whatever TaxationType is; an item without Tax gets zeros. Intra_State
+                    // puts CGST in taxRate/taxAmt and SGST in the second pair; any other region
+                    // puts IGST in the first pair and 0 in the second.
                     if (Company.Version == "17" || Company.Version == "18")
                     {
                         command = CreateCommand(QueryHelperForAccess.InsertSaleReturnIntoVchGSTSumItemWise(), transaction);
@@ -421,10 +420,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateTinDigit", OleDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(command, "@bdStateCode", OleDbType.Integer, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", OleDbType.Double, voucherItem.Amount);
-                        AddInParameter(command, "@taxRate", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.CgstRate : voucherItem.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.CgstAmount : voucherItem.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", OleDbType.Double, voucherItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.CgstRate : voucherItem.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", OleDbType.Double, voucherItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", OleDbType.Double, voucherItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.CgstAmount : voucherItem.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? voucherItem.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", OleDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", OleDbType.SmallInt, 3);
                         // The voucher-level SaleAmount is repeated on each item's summary row; it
@@ -606,10 +605,10 @@ namespace Zalviria.Data.Store.Busy
                         if (CheckAccountingEnteryExistInDailySum(voucherAccount.Code, vchCreationDate, transaction))
                         {
                             // The signed value is passed into the query builder, while @amount
-                            // binds the raw Amount as the client sent it. Both go into the same
-                            // statement.
+                            // binds the absolute Amount, as in the folio update. Both go into the
+                            // same statement.
                             command = CreateCommand(QueryHelperForAccess.UpdateAccountEnteryIntoDailySum(voucherAccount.AmountType == (byte)AmountType.Credit ? Math.Abs(voucherAccount.Amount) * -1 : Math.Abs(voucherAccount.Amount)), transaction);
-                            AddInParameter(command, "@amount", OleDbType.Double, voucherAccount.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(voucherAccount.Amount));
                             AddInParameter(command, "@masterCode1", OleDbType.Integer, voucherAccount.Code);
                             AddInParameter(command, "@date", OleDbType.Date, vchCreationDate);
                             ExecuteQuery(command);
@@ -621,7 +620,7 @@ namespace Zalviria.Data.Store.Busy
                             AddInParameter(command, "@masterCode2", OleDbType.Integer, 0);
                             AddInParameter(command, "@masterType", OleDbType.Integer, (byte)MasterType.Account);
                             AddInParameter(command, "@date", OleDbType.Date, vchCreationDate);
-                            AddInParameter(command, "@amount", OleDbType.Double, voucherAccount.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(voucherAccount.Amount));
                             ExecuteQuery(command);
                         }
                     }
@@ -655,8 +654,8 @@ namespace Zalviria.Data.Store.Busy
                     ExecuteQuery(command);
                 }
 
-                // Each cost-centre row also updates the folio for its account and that account's
-                // parent groups.
+                // Each cost-centre row also updates the folio for its cost centre and that cost
+                // centre's parent groups; the account's folio is updated by its account line.
                 if (voucherToSync.CostCentre != null 
                     && voucherToSync.CostCentre.Count > 0)
                 {
@@ -678,8 +677,8 @@ namespace Zalviria.Data.Store.Busy
                         var accountParentGroupCodes = (List<long>)null;
                         var folioTypeCode = 0;
 
-                        accountParentGroupCodes = GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        accountParentGroupCodes.Add(costCentre.AccountCode);
+                        accountParentGroupCodes = GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        accountParentGroupCodes.Add(costCentre.CostCentreCode);
                         // Cost-centre folio direction comes from the sign of Amount itself, not
                         // from an AmountType. Amount 100 uses SaleReturnWRTSaleAccCredit and -100
                         // uses SaleReturnWRTSaleAccDebit, each plus monthIndex.
@@ -776,22 +775,26 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(command, "@location", OleDbType.VarChar, voucherToSync.Location ?? string.Empty);
                 ExecuteQuery(command);
 
-                // These values are written back to the caller's object only after every insert has
+                // The transaction is committed here, after the last command is dropped. Clearing
+                // both leaves the finally block with nothing to end, as on the early-return path.
+                DropCommand(command);
+                command = null;
+                EndTransaction(transaction, true);
+                transaction = null;
+
+                // These values are written back to the caller's object only after the commit has
                 // succeeded, so they are set before the notification uses the voucher.
                 voucherToSync.Code = vchCode;
                 voucherToSync.Number = vchNo;
                 voucherToSync.CurrencyName = multipleConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // The notification runs inside the try, before flag is set and before
-                // EndTransaction. The party can be notified before the voucher rows are finalised,
-                // and an exception thrown here reaches the finally with flag still false.
+                // The notification runs only after the voucher rows are committed, so an
+                // exception thrown here cannot roll them back.
                 if (notificationConfiguration != null)
                     this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                // flag is set only here, after every write and the notification. Any exception,
-                // and the early return for an already-synced voucher, reach EndTransaction with
-                // flag false.
-                flag = true;
+                // flag stays false; the commit is done above. Any exception before it, and the
+                // early return for an already-synced voucher, reach EndTransaction with flag false.
             }
             finally
             {
