@@ -269,10 +269,10 @@ namespace Zalviria.Data.Store.Busy {
 
 						//Update Folio Now
 						lst = null;
-						// Cost-centre amounts also post to the folio of the account they belong
-						// to, using the same slot rule.
-						lst = this.GetParentGrouplist(costCentre.AccountCode,0, tran);
-						lst.Add(costCentre.AccountCode);
+						// Cost-centre amounts post to the folio of the cost centre itself,
+						// using the same slot rule.
+						lst = this.GetParentGrouplist(costCentre.CostCentreCode,0, tran);
+						lst.Add(costCentre.CostCentreCode);
 						folioNumber = ((costCentre.Amount > 0) ? 22 : 10) + finMonth;//Add financial month
 
 						cmd = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), folioNumber, string.Join(",", lst)), tran);
