@@ -244,11 +244,11 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@shortNarration", SqlDbType.VarChar, costCentre.ShortNarration ?? String.Empty);
                         ExecuteQuery(command);
 
-                        // Cost-centre lines update balances for their account code and its parent
+                        // Cost-centre lines update balances for their cost-centre code and its parent
                         // groups, using the same sign rule as journal lines.
                         masterCodes = null;
-                        masterCodes = GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        masterCodes.Add(costCentre.AccountCode);
+                        masterCodes = GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        masterCodes.Add(costCentre.CostCentreCode);
                         seriesMonth = (costCentre.Amount > 0 ? (short)EMonthlyBalance.BDR : (short)EMonthlyBalance.BCR) + currentFinancialMonth;
                         command = CreateCommand(string.Format(QueryHelperForSqlServer.UpdateAmountIntoFolio(), seriesMonth, String.Join(",", masterCodes)), transaction);
                         AddInParameter(command, "@value", SqlDbType.Float, Math.Abs(costCentre.Amount));
