@@ -287,12 +287,12 @@ namespace Zalviria.Data.Store.Busy
 
 						List<long> parentGroupList = new List<long>();
 
-						parentGroupList = GetParentGrouplist(item.AccountCode, 0, transaction);
+						parentGroupList = GetParentGrouplist(item.CostCentreCode, 0, transaction);
 
-						parentGroupList.Add(item.AccountCode);
+						parentGroupList.Add(item.CostCentreCode);
 
-						// Cost-centre lines post to the folio of their linked account, not to the
-						// cost centre, using the same sign rule as the voucher lines.
+						// Cost-centre lines post to the folio of the cost centre, using the same
+						// sign rule as the voucher lines.
 						int voucherDRorCR = (item.Amount > 0) ? 22 : 10;
 
 						int folioMasterType = voucherDRorCR + financialMonth;
