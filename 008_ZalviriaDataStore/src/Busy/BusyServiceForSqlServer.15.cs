@@ -265,11 +265,11 @@ namespace Zalviria.Data.Store.Busy
 
                         //Update Folio
                         var _dPgroupList = new List<long>();
-                        // Cost-centre rows post the folio against the account code, not the
-                        // cost-centre code.
-                        _dPgroupList = GetParentGrouplist(_vItem.AccountCode, 0, _t);
+                        // Cost-centre rows post the folio against the cost-centre code, not the
+                        // account code.
+                        _dPgroupList = GetParentGrouplist(_vItem.CostCentreCode, 0, _t);
 
-                        _dPgroupList.Add(_vItem.AccountCode);
+                        _dPgroupList.Add(_vItem.CostCentreCode);
 
                         var _v = ((_vItem.Amount > 0) ? (int)ContraEntryType.Debit : (int)ContraEntryType.Credit) + fiscalMonth;
 
