@@ -259,7 +259,7 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(dataCommand, "@stamp", SqlDbType.SmallInt, 1);
                 AddInParameter(dataCommand, "@status", SqlDbType.SmallInt, 0);
                 AddInParameter(dataCommand, "@createdBy", SqlDbType.VarChar, string.Empty);
-                AddInParameter(dataCommand, "@creationTime", SqlDbType.Date, vTime);
+                AddInParameter(dataCommand, "@creationTime", SqlDbType.DateTime, vTime);
                 AddInParameter(dataCommand, "@creationDate", SqlDbType.Date, vDate);
                 AddInParameter(dataCommand, "@c1", SqlDbType.VarChar, vNoUniqu);
                 AddInParameter(dataCommand, "@stockUpdationDate", SqlDbType.Date, vTime);
@@ -313,6 +313,9 @@ namespace Zalviria.Data.Store.Busy
 
 
 
+                }
+
+                {
                     //insert into tran11
 
                     dataCommand = CreateCommand(QueryHelperForSqlServer.InsertContactmasterIntoTran11(), tran);
@@ -327,9 +330,9 @@ namespace Zalviria.Data.Store.Busy
                     AddInParameter(dataCommand, "@no", SqlDbType.VarChar, vNoUniqu);
                     AddInParameter(dataCommand, "@vchSeriesCode", SqlDbType.Int, voucherToSync.SeriesCode);
 				    AddInParameter(dataCommand, "@creationDate", SqlDbType.Date, vDate);
-				    AddInParameter(dataCommand, "@creationTime", SqlDbType.Date, vTime);
+				    AddInParameter(dataCommand, "@creationTime", SqlDbType.DateTime, vTime);
                     AddInParameter(dataCommand, "@actionDate", SqlDbType.Date, aDate);
-                    AddInParameter(dataCommand, "@actionTime", SqlDbType.Date, aTime);
+                    AddInParameter(dataCommand, "@actionTime", SqlDbType.DateTime, aTime);
 				    AddInParameter(dataCommand, "@srNo", SqlDbType.SmallInt, 1);
 				    AddInParameter(dataCommand, "@i1", SqlDbType.SmallInt, voucherToSync.CallStatus);
 
@@ -403,7 +406,7 @@ namespace Zalviria.Data.Store.Busy
                     AddInParameter(dataCommand, "@stamp", SqlDbType.SmallInt, 1);
 
                     AddInParameter(dataCommand, "@status", SqlDbType.SmallInt, 0);
-                    AddInParameter(dataCommand, "@creationTime", SqlDbType.Date, vTime);
+                    AddInParameter(dataCommand, "@creationTime", SqlDbType.DateTime, vTime);
                     AddInParameter(dataCommand, "@creationDate", SqlDbType.Date, vDate);
                     AddInParameter(dataCommand, "@stockUpdationDate", SqlDbType.Date, vTime);
 
@@ -422,11 +425,10 @@ namespace Zalviria.Data.Store.Busy
                     AddInParameter(dataCommand, "@no", SqlDbType.VarChar, string.Empty);
                     AddInParameter(dataCommand, "@vchSeriesCode", SqlDbType.Int, voucherToSync.SeriesCode);
 
-                    AddInParameter(dataCommand, "@creationTime", SqlDbType.Date, vTime);
+                    AddInParameter(dataCommand, "@creationTime", SqlDbType.DateTime, vTime);
                     AddInParameter(dataCommand, "@creationDate", SqlDbType.Date, vDate);
-                    AddInParameter(dataCommand, "@creationTime", SqlDbType.Date, vTime);
                     AddInParameter(dataCommand, "@actionDate", SqlDbType.Date, aDate);
-                    AddInParameter(dataCommand, "@actionTime", SqlDbType.Date, aTime);
+                    AddInParameter(dataCommand, "@actionTime", SqlDbType.DateTime, aTime);
 
                     AddInParameter(dataCommand, "@shortnarration", SqlDbType.VarChar, string.Empty);
 
