@@ -60,7 +60,7 @@ namespace Zalviria.Data.Store.Busy
                 //MaterialIssueVoucher
                 case 11:
                     EDSMaterialIssueVoucher materialIssueVoucher = t as EDSMaterialIssueVoucher;
-                    message = smsFormatValue.Replace("<TRAN_CUR_SYMBOL,#4,L><TRAN_CUR_SYMBOL>", materialIssueVoucher.CurrencyName)
+                    message = smsFormatValue.Replace("<TRAN_CUR_SYMBOL,#4,L>", materialIssueVoucher.CurrencyName)
                                       .Replace("<AMOUNT_GRAND_TOTAL,#11.2,R>", materialIssueVoucher.Amount.ToString())
                                       .Replace("<VCH/BILL_NO,#25,L>", materialIssueVoucher.Number.Trim())
                                       .Replace("<VCH/BILL_DATE,10,L>", materialIssueVoucher.Date.ToString() + "\r\n\r\n")
@@ -187,11 +187,11 @@ namespace Zalviria.Data.Store.Busy
                 // its value. With API "...?u={u}&to={to}" and ParameterUsername "{u}", the user
                 // name lands in the query string. The message is substituted last, so a parameter
                 // name appearing inside an earlier value is replaced too.
-                sms_request_url = sms_request_url.Replace(configuration.ParameterSID, configuration.SID)
-                                     .Replace(configuration.ParameterUsername, configuration.UserName)
-                                     .Replace(configuration.ParameterPassword, configuration.Password)
-                                     .Replace(configuration.ParameterReceipient, configuration.Receipient)
-                                     .Replace(configuration.ParameterMessage, configuration.Message);
+                sms_request_url = sms_request_url.Replace(configuration.ParameterSID, Uri.EscapeDataString(configuration.SID ?? string.Empty))
+                                     .Replace(configuration.ParameterUsername, Uri.EscapeDataString(configuration.UserName ?? string.Empty))
+                                     .Replace(configuration.ParameterPassword, Uri.EscapeDataString(configuration.Password ?? string.Empty))
+                                     .Replace(configuration.ParameterReceipient, Uri.EscapeDataString(configuration.Receipient ?? string.Empty))
+                                     .Replace(configuration.ParameterMessage, Uri.EscapeDataString(configuration.Message ?? string.Empty));
                 return GetSmsResponse(sms_request_url);
             }
             catch (WebException webEx)
