@@ -172,7 +172,7 @@ namespace Zalviria.Data.Store.Busy
                         break;
 
                 }
-                command = base.CreateCommand( QueryHelperForSqlServer.InsertApprovalInfoIntoCheckList( ) );
+                command = base.CreateCommand( QueryHelperForSqlServer.InsertApprovalInfoIntoCheckList( ), transaction );
 
                 // Log type 2 marks a voucher entry and action 3 marks an approval. The reject
                 // methods log action 11.
