@@ -409,7 +409,7 @@ namespace Zalviria.Data.Store.Busy
                             bill.ContactNumber = GetValue<string>(reader, "ContactNumber");
                         }
 
-                        if (dayAfter == 0)
+                        if (summaryOnly || dayAfter == 0)
                         {
                             if (bill.ExceededDays - dayAfter == 0 || bill.ExceededDays % (dayInterval + 1) == 0)
                             {
