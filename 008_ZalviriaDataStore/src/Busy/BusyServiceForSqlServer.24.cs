@@ -454,6 +454,7 @@ namespace Zalviria.Data.Store.Busy
 			using (MemoryStream memStream = new MemoryStream())
 			{
 				memStream.Write(rawImage, 0, rawImage.Length);
+				memStream.Position = 0;
 				using (Image image = Image.FromStream(memStream, true))
 				{
 					using (var bitmap = new Bitmap(width, height))
