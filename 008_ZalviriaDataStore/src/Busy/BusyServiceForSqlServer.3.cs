@@ -438,9 +438,8 @@ namespace Zalviria.Data.Store.Busy
                         master.CM1 = GetValue<int>(reader, "CM1");
                         master.CM2 = GetValue<int>(reader, "CM2");
                         master.CM3 = GetValue<int>(reader, "CM3");
-                        // CM4 is filled from the "CM3" column, so for account masters it always
-                        // carries the same value as CM3.
-                        master.CM4 = GetValue<int>(reader, "CM3");
+                        // CM4 is filled from the "CM4" column.
+                        master.CM4 = GetValue<int>(reader, "CM4");
                         master.D1 = GetValue<double>(reader, "D1");
                         master.D2 = GetValue<double>(reader, "D2");
                         master.D3 = GetValue<double>(reader, "D3");
