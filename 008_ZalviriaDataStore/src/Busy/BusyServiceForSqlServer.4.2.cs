@@ -214,7 +214,8 @@ namespace Zalviria.Data.Store.Busy
                     if (voucherToSync.RegionType == DSRegionType.Intra_State && voucherToSync.TaxationType == DSTaxationType.ItemWise) //Intra-State 
                     {
                         // item.Tax is dereferenced only in the two item-wise branches. The GST
-                        // summary row below reads it whenever the version is "17".
+                        // summary row below reads it whenever the version is "17", and writes
+                        // zeros when it is null.
                         AddInParameter(cmd, "@d11", SqlDbType.Float, item.Tax.TotalGstAmount);
                         AddInParameter(cmd, "@d12", SqlDbType.Float, item.Tax.CgstRate);
                         AddInParameter(cmd, "@d14", SqlDbType.Float, item.Tax.CgstAmount);
@@ -266,10 +267,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(cmd, "@bdStateTinDigit", SqlDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(cmd, "@bdStateCode", SqlDbType.Int, voucherToSync.PartyStateCode);
                         AddInParameter(cmd, "@taxableAmt", SqlDbType.Float, item.Amount);
-                        AddInParameter(cmd, "@taxRate", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(cmd, "@taxRate1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0.00);
-                        AddInParameter(cmd, "@taxAmt", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(cmd, "@taxAmt1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0.00);
+                        AddInParameter(cmd, "@taxRate", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(cmd, "@taxRate1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0.00));
+                        AddInParameter(cmd, "@taxAmt", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(cmd, "@taxAmt1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0.00));
                         AddInParameter(cmd, "@locType", SqlDbType.SmallInt, 0);
                         AddInParameter(cmd, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         AddInParameter(cmd, "@actualSaleAmt", SqlDbType.Float, item.Amount);
@@ -416,12 +417,7 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.Number = voucherNumber;
                 voucherToSync.CurrencyName = busyConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
-                // Notices are sent only when a configuration is passed in.
-                if (notificationConfiguration != null)
-                    SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                // The flag is set only after every insert and the notification call have returned.
-                // If SendSmsOrEmail throws, committed stays false and EndTransaction receives
-                // false for the whole voucher, even though all rows were written.
+                // The flag is set only after every insert has returned.
                 committed = true;
             }
             finally
@@ -429,6 +425,10 @@ namespace Zalviria.Data.Store.Busy
                 DropCommand(cmd);
                 EndTransaction(transaction, committed);
             }
+            // Notices are sent only when a configuration is passed in, and only after the
+            // voucher has been committed.
+            if (committed && notificationConfiguration != null)
+                SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
         }
         
     }
