@@ -412,7 +412,8 @@ namespace Zalviria.Data.Store.Busy
                                 entity.Value = GetValue<string>(dr, "M1");
                                 if (entity.Value.Contains(';'))
                                 {
-                                    entity.Value = entity.Value.Split(';')[fld - 1];
+                                    string[] values = entity.Value.Split(';');
+                                    entity.Value = fld <= values.Length ? values[fld - 1] : string.Empty;
                                 }
                             }
                             lst.Add(entity);
