@@ -323,10 +323,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@taxableAmt", SqlDbType.Float, tItem.Amount);
                         // The local region takes the CGST/SGST pair. Any other region takes IGST,
                         // with zero in the second rate and amount.
-                        AddInParameter(command, "@taxRate", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.CgstRate : tItem.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.CgstAmount : tItem.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", SqlDbType.Float, tItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.CgstRate : tItem.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", SqlDbType.Float, tItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", SqlDbType.Float, tItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.CgstAmount : tItem.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, tItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.HaryanaLocal ? tItem.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", SqlDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", SqlDbType.Float, tItem.Amount);
@@ -475,8 +475,8 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery(command);
 
                         var items = (List<long>)null;
-                        items = GetParentGrouplist(tCostCenter.AccountCode, 0, oTransaction);
-                        items.Add(tCostCenter.AccountCode);
+                        items = GetParentGrouplist(tCostCenter.CostCentreCode, 0, oTransaction);
+                        items.Add(tCostCenter.CostCentreCode);
                         // Same column rule as for accounts, but cost-centre amounts are never
                         // sign-flipped. With fm = 4, an amount of -30 goes to column 14 with value
                         // 30.
@@ -578,11 +578,6 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = cConfig.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // The notification is sent before commited is set. If it throws, EndTransaction
-                // receives false for this voucher.
-                if(notificationConfiguration != null)
-                        this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-
                 commited = true;
             }
             finally
@@ -592,6 +587,9 @@ namespace Zalviria.Data.Store.Busy
                 // throw reaches here with false.
                 EndTransaction(oTransaction, commited, true);
             }
+            // The notification is sent only after the voucher has been committed.
+            if(commited && notificationConfiguration != null)
+                this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
         }
         #endregion
     }
