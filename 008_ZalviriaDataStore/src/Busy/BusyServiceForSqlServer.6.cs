@@ -466,10 +466,10 @@ namespace Zalviria.Data.Store.Busy
                         // A RegionType whose byte value is 0 takes the CGST/SGST rate and amount.
                         // Any other value takes IGST, with the second rate and amount set to 0.
                         // Unlike tran2, this row does not look at TaxationType.
-                        AddInParameter(command, "@taxRate", SqlDbType.Float, (byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.CgstRate : voucherItem.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", SqlDbType.Float, (byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", SqlDbType.Float, (byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.CgstAmount : voucherItem.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, (byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", SqlDbType.Float, voucherItem.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.CgstRate : voucherItem.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", SqlDbType.Float, voucherItem.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", SqlDbType.Float, voucherItem.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.CgstAmount : voucherItem.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, voucherItem.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? voucherItem.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", SqlDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", SqlDbType.Float, voucherItem.Amount);
@@ -484,14 +484,14 @@ namespace Zalviria.Data.Store.Busy
                             /* converting it into sum of Utf-8 bytes*/
                             int product=0;
 
-                            // Adds up the UTF-8 bytes of VchType followed by NoteNo. For example,
+                            // Adds up the UTF-8 bytes of VchType followed by NoteNo, modulo 256. For example,
                             // "AB" and "1" give 65 + 66 + 49 = 180. When either value is blank, 0
                             // is sent instead.
                             byte[] valueInByte =Encoding.UTF8.GetBytes(string.Concat(voucherItem.VchType,voucherItem.NoteNo));
 
                             foreach (byte bt in valueInByte)
                             {
-                                product += bt;
+                                product = (byte)(product + bt);
                             }
 
                             AddInParameter(command, "@notUsed", SqlDbType.TinyInt,product );
@@ -693,13 +693,6 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = companyConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // SendSmsOrEmail runs before success is set and while the transaction is still
-                // open. If it throws, EndTransaction receives false, and the notice goes out
-                // before the voucher rows are finished.
-                if (notificationConfiguration != null)
-                {
-                    SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
                 success = true;
             }
             finally
@@ -708,6 +701,12 @@ namespace Zalviria.Data.Store.Busy
                 DropCommand(command);
                 // tran is null if the method fails or returns before BeginTransaction.
                 EndTransaction(tran, success);
+            }
+            // Notices are sent only when a configuration is passed in, and only after the
+            // voucher has been committed.
+            if (success && notificationConfiguration != null)
+            {
+                SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
             }
 
         }
