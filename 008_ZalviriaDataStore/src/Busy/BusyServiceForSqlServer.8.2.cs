@@ -310,10 +310,10 @@ namespace Zalviria.Data.Store.Busy
 
                         //Update Balances
                         accountParents = null;
-                        // Cost centre amounts roll up into the folios of the linked account and
+                        // Cost centre amounts roll up into the folios of the cost centre and
                         // its groups the same way as the voucher lines.
-                        accountParents = GetParentGrouplist(item.AccountCode, 0, transaction);
-                        accountParents.Add(item.AccountCode);
+                        accountParents = GetParentGrouplist(item.CostCentreCode, 0, transaction);
+                        accountParents.Add(item.CostCentreCode);
 
                         //Update Folios
                         folioColumn = (item.Amount > 0 ? BusyFolioColumn.DrAmount : BusyFolioColumn.CrAmount) + financialMonth;
@@ -429,13 +429,6 @@ namespace Zalviria.Data.Store.Busy
 
                 #endregion
 
-                if (notificationConfiguration != null)
-                {
-                    // The notification is sent before the commit flag is set. If sending throws,
-                    // the whole voucher is rolled back.
-                    SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
-
                 // The flag becomes true only after every step has run. Any exception leaves it
                 // false when the transaction is ended below.
                 isTransactionCommited = true;
@@ -446,6 +439,12 @@ namespace Zalviria.Data.Store.Busy
                 // This runs on success and on failure, and passes the flag that decides how the
                 // transaction ends.
                 EndTransaction(transaction, isTransactionCommited, true);
+            }
+
+            if (isTransactionCommited && notificationConfiguration != null)
+            {
+                // The notification is sent only after the voucher has been committed.
+                SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
             }
         }
     }
