@@ -354,10 +354,9 @@ namespace Zalviria.Data.Store.Busy
 
 						#region Update Amount
 
-						// Folio totals move for the cost centre's account and its groups, not for
-						// the cost centre code.
-						var listMaster = GetParentGrouplist(costCentre.AccountCode, 0, tran);
-						listMaster.Add(costCentre.AccountCode);
+						// Folio totals move for the cost centre master and its groups.
+						var listMaster = GetParentGrouplist(costCentre.CostCentreCode, 0, tran);
+						listMaster.Add(costCentre.CostCentreCode);
 
 						int monthPosition = (costCentre.Amount > 0 ? 22 : 10) + financialMonth;
 
@@ -487,13 +486,6 @@ namespace Zalviria.Data.Store.Busy
 				voucherToSync.CurrencyName = global.C1;
 				voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-				// An exception while notifying leaves success false, so the transaction ends
-				// without success.
-				if (notificationConfiguration != null)
-				{
-					SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-				}
-
 				success = true;
 			}
 			finally
@@ -501,6 +493,12 @@ namespace Zalviria.Data.Store.Busy
 				// Runs on every exit, including the early return and any exception.
 				DropCommand(command, false);
 				EndTransaction(tran, success, true);
+			}
+
+			// Notices go out only after the voucher has been committed.
+			if (success && notificationConfiguration != null)
+			{
+				SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
 			}
 		}
 	}
