@@ -166,7 +166,7 @@ namespace Zalviria.Data.Store.Busy
                     var materialIssue = t as EDSMaterialIssueVoucher;
                     // The quantity total is the sum over Items, so Items must not be null. An
                     // empty list gives 0.
-                    result = smsFormatValue.Replace("<TRAN_CUR_SYMBOL,#4,L><TRAN_CUR_SYMBOL>", materialIssue.CurrencyName)
+                    result = smsFormatValue.Replace("<TRAN_CUR_SYMBOL,#4,L>", materialIssue.CurrencyName)
                         .Replace("<AMOUNT_GRAND_TOTAL,#11.2,R>", materialIssue.Amount.ToString())
                         .Replace("<VCH/BILL_NO,#25,L>", materialIssue.Number.Trim())
                         .Replace("<VCH/BILL_DATE,10,L>", materialIssue.Date.ToString() + "\r\n\r\n")
@@ -286,9 +286,9 @@ namespace Zalviria.Data.Store.Busy
 
         /// <summary>
         /// Builds the gateway URL by replacing each configured placeholder name in the API template
-        /// with its value. Values go in exactly as given, so any escaping the gateway needs must
-        /// already be in them. A null placeholder name throws ArgumentNullException and an empty
-        /// one throws ArgumentException. A null value simply removes its placeholder.
+        /// with its value. Values are URL-escaped before they go in. A null placeholder name throws
+        /// ArgumentNullException and an empty one throws ArgumentException. A null value simply
+        /// removes its placeholder.
         /// </summary>
         private string SendSms(EDSSMSConfiguration configuration)
         {
@@ -296,11 +296,11 @@ namespace Zalviria.Data.Store.Busy
             {
                 string url = configuration.API;
 
-                url = url.Replace(configuration.ParameterSID, configuration.SID)
-                    .Replace(configuration.ParameterUsername, configuration.UserName)
-                    .Replace(configuration.ParameterPassword, configuration.Password)
-                    .Replace(configuration.ParameterReceipient, configuration.Receipient)
-                    .Replace(configuration.ParameterMessage, configuration.Message);
+                url = url.Replace(configuration.ParameterSID, Uri.EscapeDataString(configuration.SID ?? string.Empty))
+                    .Replace(configuration.ParameterUsername, Uri.EscapeDataString(configuration.UserName ?? string.Empty))
+                    .Replace(configuration.ParameterPassword, Uri.EscapeDataString(configuration.Password ?? string.Empty))
+                    .Replace(configuration.ParameterReceipient, Uri.EscapeDataString(configuration.Receipient ?? string.Empty))
+                    .Replace(configuration.ParameterMessage, Uri.EscapeDataString(configuration.Message ?? string.Empty));
 
                 // Returns the gateway's response body. SendSmsOrEmail does not inspect it.
                 return GetSmsResponse(url);
