@@ -875,7 +875,7 @@ namespace Zalviria.Data.Store.Busy
                         item.CM1 = this.GetValue<int>(reader, "CM1");
                         item.CM2 = this.GetValue<int>(reader, "CM2");
                         item.CM3 = this.GetValue<int>(reader, "CM3");
-                        item.CM4 = this.GetValue<int>(reader, "CM3");
+                        item.CM4 = this.GetValue<int>(reader, "CM4");
                         item.D1 = this.GetValue<double>(reader, "D1");
                         item.D2 = this.GetValue<double>(reader, "D2");
                         item.D3 = this.GetValue<double>(reader, "D3");

@@ -768,6 +768,7 @@ namespace Zalviria.Data.Store.Busy
             master.Append("       M1.[CM1], ");
             master.Append("       M1.[CM2], ");
             master.Append("       M1.[CM3], ");
+            master.Append("       M1.[CM4], ");
             master.Append("       M1.[D1], ");
             master.Append("       M1.[D2], ");
             master.Append("       M1.[D3], ");
