@@ -263,7 +263,7 @@ namespace Zalviria.Data.Store.Busy
                     }
 
                     amountReceivable.Amounts = amounts;
-                    amountReceivable.TotalAmount = amounts.Sum(t => t.Amount < 0 ? t.Amount : 0);
+                    amountReceivable.TotalAmount = amounts.Sum(t => t.Amount > 0 ? t.Amount : 0);
                 }
             }
             finally
