@@ -22,15 +22,15 @@ namespace Zalviria.Data.Store.Busy
             builder.Append("SELECT");
             builder.Append("       T11.[VCHNO] as VoucherNo, ");
             builder.Append("       T11.[TranType], ");
-            // The CASE reads the outer row's TranType. 1 looks the name up among Contact masters,
+            // The SWITCH reads the outer row's TranType. 1 looks the name up among Contact masters,
             // 2 among Ledger masters, and any other value yields null.
             builder.Append("(select");
-            builder.Append("       (CASE T11.[TranType]  ");
+            builder.Append("       SWITCH(T11.[TranType] = 1, ");
             // Enums are cast to byte so that AppendFormat writes their numeric value. Renumbering
             // MasterType, VoucherType or CallSubVoucherType changes the query.
-            builder.AppendFormat(" WHEN 1 THEN (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0})", (byte)MasterType.Contact);
-            builder.AppendFormat(" WHEN 2 THEN (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0})", (byte)MasterType.Ledger);
-            builder.Append("       else null END ) from Tran11 ");
+            builder.AppendFormat(" (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0}),", (byte)MasterType.Contact);
+            builder.AppendFormat(" T11.[TranType] = 2, (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0})", (byte)MasterType.Ledger);
+            builder.Append("       ) from Tran11 ");
             builder.Append("WHERE");
             // This subquery is correlated on C1 and must return at most one row per call number,
             // because Access rejects a scalar subquery that returns several.
@@ -247,10 +247,10 @@ namespace Zalviria.Data.Store.Busy
             builder.Append("       T11.[VCHNO] as VoucherNo, ");
             builder.Append("       T11.[TranType], ");
             builder.Append("(select");
-            builder.Append("       (CASE T11.[TranType]  ");
-            builder.AppendFormat(" WHEN 1 THEN (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0})", (byte)MasterType.Contact);
-            builder.AppendFormat(" WHEN 2 THEN (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0})", (byte)MasterType.Ledger);
-            builder.Append("       else null END ) from Tran11 ");
+            builder.Append("       SWITCH(T11.[TranType] = 1, ");
+            builder.AppendFormat(" (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0}),", (byte)MasterType.Contact);
+            builder.AppendFormat(" T11.[TranType] = 2, (Select Name From Master1 M1 WHERE M1.[Code]= MasterCode1 and M1.[MasterType] ={0})", (byte)MasterType.Ledger);
+            builder.Append("       ) from Tran11 ");
             builder.Append("WHERE");
             builder.AppendFormat(" [vchtype] = {0} AND [RecType] = {1} and ", (byte)VoucherType.Call, (byte)RecordType.CallTransaction);
             builder.Append("       c1=T11.C1 ) as [ContactOrPartyName], ");
