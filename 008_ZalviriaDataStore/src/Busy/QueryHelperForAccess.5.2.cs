@@ -83,7 +83,7 @@ namespace Zalviria.Data.Store.Busy
                 case DSBillStatus.Pending:
                     reports.Append("SELECT");
                     reports.Append("       TV.*, ");
-                    reports.Append("       DATEDIFF('d', T3.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
+                    reports.Append("       DATEDIFF('d', TV.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
                     reports.Append("       TB.[PendingAmount] ");
                     reports.Append("FROM");
                     reports.AppendFormat(" ({0}) TV ", builder);
@@ -102,7 +102,7 @@ namespace Zalviria.Data.Store.Busy
                 case DSBillStatus.Due:
                     reports.Append("SELECT");
                     reports.Append("       TV.*, ");
-                    reports.Append("       DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
+                    reports.Append("       DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
                     reports.Append("       TB.[PendingAmount] ");
                     reports.Append("FROM");
                     reports.AppendFormat(" ({0}) TV ", builder);
@@ -134,7 +134,7 @@ namespace Zalviria.Data.Store.Busy
                 case DSBillStatus.All:
                     reports.Append("SELECT");
                     reports.Append("       TV.*, ");
-                    reports.Append("       IIF (TB.[PendingAmount] = 0, 0, DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate))) as [ExceededDay], ");
+                    reports.Append("       IIF (TB.[PendingAmount] = 0, 0, DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate))) as [ExceededDay], ");
                     reports.Append("       TB.[PendingAmount] ");
                     reports.Append("FROM");
                     reports.AppendFormat(" ({0}) TV ", builder);
@@ -213,7 +213,7 @@ namespace Zalviria.Data.Store.Busy
                 case DSBillStatus.Pending:
                     reports.Append("SELECT");
                     reports.Append("       TV.*, ");
-                    reports.Append("       DATEDIFF('d', T3.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
+                    reports.Append("       DATEDIFF('d', TV.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
                     reports.Append("       TB.[PendingAmount] ");
                     reports.Append("FROM");
                     reports.AppendFormat(" ({0}) TV ", builder);
@@ -227,7 +227,7 @@ namespace Zalviria.Data.Store.Busy
                 case DSBillStatus.Due:
                     reports.Append("SELECT");
                     reports.Append("       TV.*, ");
-                    reports.Append("       DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
+                    reports.Append("       DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
                     reports.Append("       TB.[PendingAmount] ");
                     reports.Append("FROM");
                     reports.AppendFormat(" ({0}) TV ", builder);
@@ -255,7 +255,7 @@ namespace Zalviria.Data.Store.Busy
                 case DSBillStatus.All:
                     reports.Append("SELECT");
                     reports.Append("       TV.*, ");
-                    reports.Append("       IIF (TB.[PendingAmount] = 0, 0, DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate))) as [ExceededDay], ");
+                    reports.Append("       IIF (TB.[PendingAmount] = 0, 0, DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate))) as [ExceededDay], ");
                     reports.Append("       TB.[PendingAmount] ");
                     reports.Append("FROM");
                     reports.AppendFormat(" ({0}) TV ", builder);
@@ -644,7 +644,7 @@ namespace Zalviria.Data.Store.Busy
         {
             var builder = new StringBuilder();
             builder.Append("SELECT ");
-            builder.Append("       (OpBal+RunningBal) as ClosingBalance ");
+            builder.Append("       (IIF(ISNULL(OpBal), 0.0, OpBal)+IIF(ISNULL(RunningBal), 0.0, RunningBal)) as ClosingBalance ");
             builder.Append("FROM");
 
             builder.Append("(SELECT ");
@@ -683,7 +683,7 @@ namespace Zalviria.Data.Store.Busy
         {
             var builder = new StringBuilder();
             builder.Append("SELECT ");
-            builder.Append("       (OpBal+RunningBal) as ClosingBalance ");
+            builder.Append("       (IIF(ISNULL(OpBal), 0.0, OpBal)+IIF(ISNULL(RunningBal), 0.0, RunningBal)) as ClosingBalance ");
             builder.Append("FROM");
 
             builder.Append("(SELECT ");
