@@ -256,7 +256,8 @@ namespace Zalviria.Data.Store.Busy
 			sb.Append("       BL.[PendingQuantity], ");
 			sb.Append("       BL.[PendingAmount], ");
 			sb.Append("       M1.[Name] as [ItemName] , ");
-			sb.Append("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM1) AS UnitName ");
+			sb.AppendFormat("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM{0}) AS UnitName ",
+						unitType == DSUnitType.Alt ? 2 : 1);
 			sb.Append("FROM");
 			sb.Append(" (( ");
 			sb.Append("       [Tran3] T3 ");
@@ -429,7 +430,8 @@ namespace Zalviria.Data.Store.Busy
 			sb.Append("       BL.[PendingQuantity], ");
 			sb.Append("       BL.[PendingAmount], ");
 			sb.Append("       M1.[Name] as [ItemName] , ");
-			sb.Append("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM1) AS UnitName ");
+			sb.AppendFormat("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM{0}) AS UnitName ",
+						unitType == DSUnitType.Alt ? 2 : 1);
 			sb.Append("FROM");
 			sb.Append(" (( ");
 			sb.Append("       [Tran3] T3 ");
@@ -633,7 +635,7 @@ namespace Zalviria.Data.Store.Busy
 					sbSpecific.Append("       TV.*, ");
 					// Pending counts days from the bill date to the status date; a bill dated ten
 					// days before the status date gives 10.
-					sbSpecific.Append("       DATEDIFF('d', T3.[Date], " + 
+					sbSpecific.Append("       DATEDIFF('d', TV.[Date], " + 
 										"DATEVALUE(@statusDate)) as [ExceededDay], ");
 					sbSpecific.Append("       TB.[PendingAmount] ");
 					sbSpecific.Append("FROM");
@@ -650,7 +652,7 @@ namespace Zalviria.Data.Store.Busy
 					sbSpecific.Append("       TV.*, ");
 					// Due counts days from the due date, so a bill not yet due gives a negative
 					// number.
-					sbSpecific.Append("       DATEDIFF('d', T3.[DueDate], " +
+					sbSpecific.Append("       DATEDIFF('d', TV.[DueDate], " +
 										"DATEVALUE(@statusDate)) as [ExceededDay], ");
 					sbSpecific.Append("       TB.[PendingAmount] ");
 					sbSpecific.Append("FROM");
@@ -684,7 +686,7 @@ namespace Zalviria.Data.Store.Busy
 					// Settled bills show 0 days; open ones count from the due date, as in the Due
 					// case.
 					sbSpecific.Append("       IIF (TB.[PendingAmount] = 0, 0, " +
-										"DATEDIFF('d', T3.[DueDate], " +
+										"DATEDIFF('d', TV.[DueDate], " +
 										"DATEVALUE(@statusDate))) as [ExceededDay], ");
 					sbSpecific.Append("       TB.[PendingAmount] ");
 					sbSpecific.Append("FROM");
