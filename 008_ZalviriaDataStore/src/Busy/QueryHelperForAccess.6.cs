@@ -87,7 +87,7 @@ namespace Zalviria.Data.Store.Busy {
                 case Enumerations.DSBillStatus.Pending:
                     sbBillStatus.Append("SELECT");
                     sbBillStatus.Append("       TV.*, ");
-                    sbBillStatus.Append("       DATEDIFF('d', T3.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
+                    sbBillStatus.Append("       DATEDIFF('d', TV.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
                     sbBillStatus.Append("       TB.[PendingAmount] ");
                     sbBillStatus.Append("FROM");
                     sbBillStatus.AppendFormat(" ({0}) TV ", sbBillWiseAmount);
@@ -104,7 +104,7 @@ namespace Zalviria.Data.Store.Busy {
                     // Due counts overdue days from DueDate and filters on DueDate rather than
                     // Date. A bill dated earlier but falling due after @statusDate is therefore
                     // left out.
-                    sbBillStatus.Append("       DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
+                    sbBillStatus.Append("       DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
                     sbBillStatus.Append("       TB.[PendingAmount] ");
                     sbBillStatus.Append("FROM");
                     sbBillStatus.AppendFormat(" ({0}) TV ", sbBillWiseAmount);
@@ -136,7 +136,7 @@ namespace Zalviria.Data.Store.Busy {
                     // All returns pending and cleared bills together. IIF keeps ExceededDay at
                     // zero for bills whose PendingAmount has netted to zero, so they never show
                     // overdue days.
-                    sbBillStatus.Append("       IIF (TB.[PendingAmount] = 0, 0, DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate))) as [ExceededDay], ");
+                    sbBillStatus.Append("       IIF (TB.[PendingAmount] = 0, 0, DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate))) as [ExceededDay], ");
                     sbBillStatus.Append("       TB.[PendingAmount] ");
                     sbBillStatus.Append("FROM");
                     sbBillStatus.AppendFormat(" ({0}) TV ", sbBillWiseAmount);
