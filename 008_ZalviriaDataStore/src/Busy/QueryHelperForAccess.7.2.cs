@@ -66,7 +66,7 @@ namespace Zalviria.Data.Store.Busy
             sqlQueryCombined.Append("       TV.*, ");
             // Days past due as of the status date. A due date of 1 March and a status date of 11
             // March give 10.
-            sqlQueryCombined.Append("       DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
+            sqlQueryCombined.Append("       DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
             sqlQueryCombined.Append("       TB.[PendingAmount] ");
             sqlQueryCombined.Append("FROM");
             sqlQueryCombined.AppendFormat(" ({0}) TV ", sqlBillsReceivable);
@@ -145,7 +145,7 @@ namespace Zalviria.Data.Store.Busy
             sqlQueryCombined.Append("       TV.*, ");
             // Unlike the single-account overload, this one counts days from the bill date and
             // filters on the bill date.
-            sqlQueryCombined.Append("       DATEDIFF('d', T3.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
+            sqlQueryCombined.Append("       DATEDIFF('d', TV.[Date], DATEVALUE(@statusDate)) as [ExceededDay], ");
             sqlQueryCombined.Append("       TB.[PendingAmount] ");
             sqlQueryCombined.Append("FROM");
             sqlQueryCombined.AppendFormat(" ({0}) TV ", sqlBillsReceivable);
@@ -378,7 +378,7 @@ namespace Zalviria.Data.Store.Busy
                 sqlQueryItemWise.Append("WHERE");
                 sqlQueryItemWise.Append("      M1.[MasterType] = 6  AND ");
                 sqlQueryItemWise.Append("     (T2.[RecType]= 2 Or " +
-                                        "  T2.[RecType] = 3) AND ");
+                                        "  T2.[RecType] = 7) AND ");
                 sqlQueryItemWise.Append("      (T2.[VchType] = 9   OR T2.[VchType] =3 )  AND ");
                 sqlQueryItemWise.Append("  (T2.[DATE] >= DATEVALUE(@startDate) AND T2.[Date] <= DATEVALUE(@endDate)) ");
                 // A leading 0 means no item filter, so the rest of the list is ignored.
@@ -617,9 +617,8 @@ namespace Zalviria.Data.Store.Busy
             sqlQueryReciveableAmount1.Append("SELECT");
             sqlQueryReciveableAmount1.Append("      A.[Name], ");
             sqlQueryReciveableAmount1.Append("      A.[Code], ");
-            // A missing Balance counts as 0. MainOpBal is added as it is, so a NULL opening
-            // balance makes Amount NULL.
-            sqlQueryReciveableAmount1.Append("      (IIF(ISNULL(A.Balance),0, A.Balance) + A.MainOpBal) as Amount  ");
+            // A missing Balance or MainOpBal counts as 0.
+            sqlQueryReciveableAmount1.Append("      (IIF(ISNULL(A.Balance),0, A.Balance) + IIF(ISNULL(A.MainOpBal),0, A.MainOpBal)) as Amount  ");
             sqlQueryReciveableAmount1.Append("FROM");
             sqlQueryReciveableAmount1.AppendFormat(" ({0}) as A ", sqlQueryReciveableAmount);
             return sqlQueryReciveableAmount1.ToString();
