@@ -350,19 +350,19 @@ namespace Zalviria.Data.Store.Busy
             itemMonthStkQuery.Append("       [Master1] M1 ");
             itemMonthStkQuery.Append("LEFT JOIN");
             itemMonthStkQuery.AppendFormat(" ({0}) T4 ", opStkBuilder);
-            itemMonthStkQuery.Append("       ON T4.[MasterCode1] = M1.[Code] ");
+            itemMonthStkQuery.Append("       ON T4.[MasterCode2] = M1.[Code] ");
             itemMonthStkQuery.Append(" ) ");
             itemMonthStkQuery.Append("LEFT JOIN");
             itemMonthStkQuery.AppendFormat(" ({0}) T2 ", runningStkBuilder);
-            itemMonthStkQuery.Append("       ON T2.[MasterCode1] = M1.[Code] ");
+            itemMonthStkQuery.Append("       ON T2.[MasterCode2] = M1.[Code] ");
             itemMonthStkQuery.Append(" ) ");
             itemMonthStkQuery.Append("LEFT JOIN");
             itemMonthStkQuery.AppendFormat(" ({0}) T2I ", incomingStkBuilder);
-            itemMonthStkQuery.Append("       ON T2I.[MasterCode1] = M1.[Code] ");
+            itemMonthStkQuery.Append("       ON T2I.[MasterCode2] = M1.[Code] ");
             itemMonthStkQuery.Append(" ) ");
             itemMonthStkQuery.Append("LEFT JOIN");
             itemMonthStkQuery.AppendFormat(" ({0}) T2O ", outStkBuilder);
-            itemMonthStkQuery.Append("       ON T2O.[MasterCode1] = M1.[Code] ");
+            itemMonthStkQuery.Append("       ON T2O.[MasterCode2] = M1.[Code] ");
             itemMonthStkQuery.Append("WHERE");
             itemMonthStkQuery.AppendFormat(" M1.[MasterType] = {0} ", (byte)MasterType.MaterialCenter);
 
@@ -404,9 +404,9 @@ namespace Zalviria.Data.Store.Busy
             StringBuilder queryBuilder = new StringBuilder();
 
             queryBuilder.Append("SELECT ");
-            // Neither part is wrapped in IIF(ISNULL), so a null opening balance or a null sum (no
-            // matching rows) makes ClosingBalance null.
-            queryBuilder.Append("       (OpBal+RunningBal) as ClosingBalance ");
+            // Each part is wrapped in IIF(ISNULL), so a null opening balance or a null sum (no
+            // matching rows) counts as 0.
+            queryBuilder.Append("       (IIF(ISNULL(OpBal), 0.0, OpBal)+IIF(ISNULL(RunningBal), 0.0, RunningBal)) as ClosingBalance ");
             queryBuilder.Append("FROM");
             queryBuilder.Append("(SELECT ");
             queryBuilder.Append("(SELECT ");
@@ -454,7 +454,7 @@ namespace Zalviria.Data.Store.Busy
             StringBuilder queryBuilder = new StringBuilder();
 
             queryBuilder.Append("SELECT ");
-            queryBuilder.Append("       (OpBal+RunningBal) as ClosingBalance ");
+            queryBuilder.Append("       (IIF(ISNULL(OpBal), 0.0, OpBal)+IIF(ISNULL(RunningBal), 0.0, RunningBal)) as ClosingBalance ");
             queryBuilder.Append("FROM");
             queryBuilder.Append("(SELECT ");
             queryBuilder.Append("(SELECT ");
