@@ -639,7 +639,7 @@ namespace Zalviria.Data.Store.Busy
             StringBuilder innerQueryForData = new StringBuilder();
             innerQueryForData.Append("SELECT");
             innerQueryForData.Append("       TV.*, ");
-            innerQueryForData.Append("       DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
+            innerQueryForData.Append("       DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
             innerQueryForData.Append("       TB.[PendingAmount] ");
             innerQueryForData.Append("FROM");
             innerQueryForData.AppendFormat(" ({0}) TV ", innerQueryForT3);
@@ -712,7 +712,7 @@ namespace Zalviria.Data.Store.Busy
             StringBuilder innerQueryForData = new StringBuilder();
             innerQueryForData.Append("SELECT");
             innerQueryForData.Append("       TV.*, ");
-            innerQueryForData.Append("       DATEDIFF('d', T3.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
+            innerQueryForData.Append("       DATEDIFF('d', TV.[DueDate], DATEVALUE(@statusDate)) as [ExceededDay], ");
             innerQueryForData.Append("       TB.[PendingAmount] ");
             innerQueryForData.Append("FROM");
             innerQueryForData.AppendFormat(" ({0}) TV ", innerQueryForT3);
