@@ -233,7 +233,7 @@ namespace Zalviria.Data.Store.Busy
                 query.Append("       ON t2.MasterCode1 = m1.Code ");
                 query.Append("WHERE");
                 query.Append("      M1.[MasterType] = 6  AND ");//General
-                query.Append("     (T2.[RecType]= 2 Or   T2.[RecType] = 3) AND ");//INV_VoucherType.SBIL.RecordType.InventoryItems
+                query.Append("     (T2.[RecType]= 2 Or   T2.[RecType] = 7) AND ");//INV_VoucherType.SBIL.RecordType.InventoryItems
                 query.Append("      (T2.[VchType] = 9   OR T2.[VchType] =3 )  AND "); //INV_VoucherType.Sales.Code
                 query.Append("  (T2.[DATE] >= DATEVALUE(@startDate) AND T2.[Date] <= DATEVALUE(@endDate)) ");
                 // When the first code is 0, no IN filter is added and any further codes in the
@@ -270,7 +270,7 @@ namespace Zalviria.Data.Store.Busy
                 query.Append("       ON MU.[Code] = T2.[CM2] ");//[CMUnitRef]
                 query.Append("WHERE");
                 query.AppendFormat(" T2.[MasterCode1] IN ({0}) AND ", string.Join(",", code));
-                // This branch takes RecType 2 or 7, while the summary branch takes 2 or 3.
+                // This branch takes RecType 2 or 7, as the summary branch does.
                 query.Append("     (T2.[RecType] = 2 OR  T2.[RecType] = 7) AND ");
                 query.Append("     (T2.[VchType] = 9 OR T2.[VchType] =3 )  AND "); //INV_VoucherType.Sales
                 // Lines where both quantity and amount are zero are dropped.
@@ -502,7 +502,7 @@ namespace Zalviria.Data.Store.Busy
             queryMain.Append("      A.[Code], ");
             // Balance is NULL when the account has no RecType 1 lines and is treated as 0. For
             // example, no lines with MainOpBal 500 gives 500.
-            queryMain.Append("      (IIF(ISNULL(A.Balance),0, A.Balance) + A.MainOpBal) as Amount  ");
+            queryMain.Append("      (IIF(ISNULL(A.Balance),0, A.Balance) + IIF(ISNULL(A.MainOpBal),0, A.MainOpBal)) as Amount  ");
             queryMain.Append("FROM");
             queryMain.AppendFormat(" ({0}) as A ", query1);
             return queryMain.ToString();
