@@ -261,7 +261,7 @@ namespace Zalviria.Data.Store.Busy
             // Rectype 7. A series with no such row is left out.
             if (voucherSeriesGroupCode > 0)
             {
-                ___sqlFormat.AppendFormat(" AND M1.[Code] IN ((SELECT [Mastercode2] FROM [Tran10] WHERE [Rectype] = 7 AND [Mastercode1] = {0}))", voucherSeriesGroupCode);
+                ___sqlFormat.AppendFormat(" AND M1.[Code] IN (SELECT [Mastercode2] FROM [Tran10] WHERE [Rectype] = 7 AND [Mastercode1] = {0})", voucherSeriesGroupCode);
             }
 
             return ___sqlFormat.ToString();
