@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Zalviria.Data.Store.Busy
@@ -463,14 +464,14 @@ namespace Zalviria.Data.Store.Busy
             // bound, with no sign change.
             if (quantity > 0)
             {
-                strBuilder.AppendFormat("       [Cr1] = [Cr1] + {0}, ", quantity);
-                strBuilder.AppendFormat("       [Cr2] = [Cr2] + {0}, ", quantity);
+                strBuilder.AppendFormat(CultureInfo.InvariantCulture, "       [Cr1] = [Cr1] + {0}, ", quantity);
+                strBuilder.AppendFormat(CultureInfo.InvariantCulture, "       [Cr2] = [Cr2] + {0}, ", quantity);
                 strBuilder.Append("             [Cr3] = [Cr3] + @amount, ");
             }
             else
             {
-                strBuilder.AppendFormat("       [Dr1] = [Dr1] + {0}, ", Math.Abs(quantity));
-                strBuilder.AppendFormat("       [Dr2] = [Dr2] + {0}, ", Math.Abs(quantity));
+                strBuilder.AppendFormat(CultureInfo.InvariantCulture, "       [Dr1] = [Dr1] + {0}, ", Math.Abs(quantity));
+                strBuilder.AppendFormat(CultureInfo.InvariantCulture, "       [Dr2] = [Dr2] + {0}, ", Math.Abs(quantity));
                 strBuilder.Append("             [Dr3]= [Dr3] + @amount, ");
             }
             strBuilder.Append("       [D1]= [D1] + @d1, ");
