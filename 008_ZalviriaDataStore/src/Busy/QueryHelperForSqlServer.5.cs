@@ -51,7 +51,7 @@ namespace Zalviria.Data.Store.Busy
             // against the order.
             queryBuilder.Append("(SELECT");
             queryBuilder.Append("       [REFCODE], ");
-            queryBuilder.AppendFormat(" SUM(VALUE1) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
+            queryBuilder.AppendFormat(" SUM(VALUE{0}) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
             queryBuilder.AppendFormat(" SUM(Value{0} * Value3) as [PendingAmount] ", unitType == DSUnitType.Alt ? 2 : 1);
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Tran3] ");
@@ -249,7 +249,7 @@ namespace Zalviria.Data.Store.Busy
             queryBuilder.Append("INNER JOIN");
             queryBuilder.Append("(SELECT");
             queryBuilder.Append("       [REFCODE], ");
-            queryBuilder.AppendFormat(" SUM(VALUE1) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
+            queryBuilder.AppendFormat(" SUM(VALUE{0}) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
             queryBuilder.AppendFormat(" SUM(Value{0} * Value3) as [PendingAmount] ", unitType == DSUnitType.Alt ? 2 : 1);
             queryBuilder.Append("FROM");
             queryBuilder.Append("       [Tran3] ");
@@ -690,7 +690,7 @@ namespace Zalviria.Data.Store.Busy
             Result.Append("       MA.[Mobile], ");
             // For example, a Tran2 total of -800 with a D1 of 300 gives -500, and the account is
             // listed; with a D1 of 900 it gives 100, and the account is dropped.
-            Result.Append("       (D.[TotalAmount]+F1.[D1]) As Amount ");
+            Result.Append("       (ISNULL(D.[TotalAmount], 0.0)+F1.[D1]) As Amount ");
             Result.Append("FROM");
             Result.Append("      Master1 M1 ");
             Result.Append("      INNER JOIN ");
@@ -699,13 +699,13 @@ namespace Zalviria.Data.Store.Busy
             Result.Append("      INNER JOIN ");
             Result.Append("      FOLIO1 F1  ");
             Result.Append("      ON F1.[MasterCode]=M1.[Code] ");
-            Result.Append("      INNER JOIN ");
+            Result.Append("      LEFT JOIN ");
             Result.AppendFormat(" ({0}) as D ", SQLResult1);
             Result.Append("      ON D.[MCode]=M1.[Code] ");
             Result.Append(" WHERE M1.[MasterType] = 2 ");
-            // If D1 or the total is null, the sum is null and the comparison is not true, so the
-            // account is dropped.
-            Result.Append(" AND (D.[TotalAmount]+F1.[D1])<0 ");
+            // An account without Tran2 rows counts its total as 0. If D1 is null, the sum is null
+            // and the comparison is not true, so the account is dropped.
+            Result.Append(" AND (ISNULL(D.[TotalAmount], 0.0)+F1.[D1])<0 ");
             // An empty list adds no group filter, so every group is included; a null list throws a
             // NullReferenceException here. For example, codes 3 and 7 produce "IN (3,7)".
             if (groupCodes.Count > 0)
