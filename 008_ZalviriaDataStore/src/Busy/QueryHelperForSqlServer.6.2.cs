@@ -406,7 +406,7 @@ namespace Zalviria.Data.Store.Busy
             // RefCodes and keeps only references whose quantity total is not zero.
             strBuilderMain.Append("(SELECT");
             strBuilderMain.Append("       [REFCODE], ");
-            strBuilderMain.AppendFormat(" SUM(VALUE1) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
+            strBuilderMain.AppendFormat(" SUM(VALUE{0}) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
             strBuilderMain.AppendFormat(" SUM(Value{0} * Value3) as [PendingAmount] ", unitType == DSUnitType.Alt ? 2 : 1);
             strBuilderMain.Append("FROM");
             strBuilderMain.Append("       [Tran3] ");
@@ -597,7 +597,7 @@ namespace Zalviria.Data.Store.Busy
             strBuilderMain.Append("INNER JOIN");
             strBuilderMain.Append("(SELECT");
             strBuilderMain.Append("       [REFCODE], ");
-            strBuilderMain.AppendFormat(" SUM(VALUE1) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
+            strBuilderMain.AppendFormat(" SUM(VALUE{0}) [PendingQuantity],", unitType == DSUnitType.Alt ? 2 : 1);
             strBuilderMain.AppendFormat(" SUM(Value{0} * Value3) as [PendingAmount] ", unitType == DSUnitType.Alt ? 2 : 1);
             strBuilderMain.Append("FROM");
             strBuilderMain.Append("       [Tran3] ");
