@@ -32,7 +32,7 @@ namespace Zalviria.Data.Store.Busy
             sb1.Append("       M1.[Code], ");
             sb1.Append("       M1.[Name], ");
             sb1.Append("       MA.[Mobile], ");
-            sb1.Append("       (D.[TotalAmount]+F1.[D1]) As Amount ");
+            sb1.Append("       (ISNULL(D.[TotalAmount], 0.0)+F1.[D1]) As Amount ");
             sb1.Append("FROM");
             sb1.Append("      Master1 M1 ");
             sb1.Append("      INNER JOIN ");
@@ -41,14 +41,14 @@ namespace Zalviria.Data.Store.Busy
             sb1.Append("      INNER JOIN ");
             sb1.Append("      FOLIO1 F1  ");
             sb1.Append("      ON F1.[MasterCode]=M1.[Code] ");
-            sb1.Append("      INNER JOIN ");
+            sb1.Append("      LEFT JOIN ");
             // The derived table carries no ORDER BY. SQL Server rejects ORDER BY inside a derived
             // table unless TOP or similar is present.
             sb1.AppendFormat(" ({0}) as D ", sb);
             sb1.Append("      ON D.[MCode]=M1.[Code] ");
             sb1.Append(" WHERE M1.[MasterType]=2");
             // The sum is repeated here because the Amount alias cannot be referenced in WHERE.
-            sb1.Append(" AND (D.[TotalAmount]+F1.[D1])>0 ");
+            sb1.Append(" AND (ISNULL(D.[TotalAmount], 0.0)+F1.[D1])>0 ");
             // An empty list applies no group filter, which also avoids writing an invalid "IN ()".
             // The codes are joined as plain numbers, so {3, 7} becomes "IN (3,7)".
             if (groupCodes.Count > 0)
