@@ -128,15 +128,15 @@ namespace Zalviria.Data.Store.Busy
 
                 if (stockQuantity == 0)
                 {
-                    mainQuery.AppendFormat("       [ClosingStock] > {0} ", limit);
+                    mainQuery.AppendFormat(CultureInfo.InvariantCulture, "       [ClosingStock] > {0} ", limit);
                 }
                 else if (stockQuantity == 1)
                 {
-                    mainQuery.AppendFormat("       [ClosingStock] = {0} ", limit);
+                    mainQuery.AppendFormat(CultureInfo.InvariantCulture, "       [ClosingStock] = {0} ", limit);
                 }
                 else if (stockQuantity == 2)
                 {
-                    mainQuery.AppendFormat("       [ClosingStock] < {0} ", limit);
+                    mainQuery.AppendFormat(CultureInfo.InvariantCulture, "       [ClosingStock] < {0} ", limit);
                 }
                 else
                 {
@@ -390,7 +390,7 @@ namespace Zalviria.Data.Store.Busy
             pdcReportQuery.AppendFormat("  T2.[MasterCode1] = {0}  ", accCode);
             if (limit != null)
             {
-                pdcReportQuery.AppendFormat(" AND T2.[Value1] >= {0}", limit);
+                pdcReportQuery.AppendFormat(CultureInfo.InvariantCulture, " AND T2.[Value1] >= {0}", limit);
             }
             return pdcReportQuery.ToString();
         }
@@ -417,7 +417,7 @@ namespace Zalviria.Data.Store.Busy
                 mainQuery.Append("       ON T2.[MasterCode1] = M1.[Code] ");
                 mainQuery.Append("WHERE");
                 mainQuery.Append("      M1.[MasterType] = 6  AND ");
-                mainQuery.Append("      (T2.[RecType]= 2 Or   T2.[RecType] = 3) AND ");
+                mainQuery.Append("      (T2.[RecType]= 2 Or   T2.[RecType] = 7) AND ");
                 mainQuery.Append("     ( T2.[VchType] = 9  OR T2.[VchType] = 3) AND ");
                 // Rows where both quantity and amount are zero are skipped.
                 mainQuery.Append("     (T2.[Value1] != 0  OR T2.[Value3] != 0) AND  ");
@@ -688,9 +688,9 @@ namespace Zalviria.Data.Store.Busy
             query2.Append("SELECT");
             query2.Append("      A.[Name], ");
             query2.Append("      A.[Code], ");
-            // A missing Tran2 balance counts as 0, but a NULL MainOpBal still makes Amount NULL.
+            // A missing Tran2 balance or MainOpBal counts as 0.
             // For example, a balance of 500 with MainOpBal 200 gives 700.
-            query2.Append("      (ISNULL(A.Balance,0) + A.MainOpBal) as Amount  ");
+            query2.Append("      (ISNULL(A.Balance,0) + ISNULL(A.MainOpBal,0)) as Amount  ");
             query2.Append("FROM");
             query2.AppendFormat(" ({0}) as A ", query1);
 
