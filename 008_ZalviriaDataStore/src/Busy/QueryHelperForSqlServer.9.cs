@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace Zalviria.Data.Store.Busy {
@@ -171,13 +172,13 @@ namespace Zalviria.Data.Store.Busy {
                 query.Append("WHERE");
 
                 if (stockQuantity == 0) {
-                    query.AppendFormat("       [ClosingStock] > {0} ", limit);
+                    query.AppendFormat(CultureInfo.InvariantCulture, "       [ClosingStock] > {0} ", limit);
                 }
                 else if (stockQuantity == 1) {
-                    query.AppendFormat("       [ClosingStock] = {0} ", limit);
+                    query.AppendFormat(CultureInfo.InvariantCulture, "       [ClosingStock] = {0} ", limit);
                 }
                 else if (stockQuantity == 2) {
-                    query.AppendFormat("       [ClosingStock] < {0} ", limit);
+                    query.AppendFormat(CultureInfo.InvariantCulture, "       [ClosingStock] < {0} ", limit);
                 }
                 else
                 {
@@ -448,7 +449,7 @@ namespace Zalviria.Data.Store.Busy {
 
             if (limit.HasValue) {
                 // The limit is an inclusive lower bound on Value1.
-                query.AppendFormat(" AND T2.[Value1] >= {0}", limit);
+                query.AppendFormat(CultureInfo.InvariantCulture, " AND T2.[Value1] >= {0}", limit);
             }
 
             return query.ToString();
@@ -484,7 +485,7 @@ namespace Zalviria.Data.Store.Busy {
                 query.Append("       ON T2.[MasterCode1] = M1.[Code] ");
                 query.Append("WHERE");
                 query.Append("      M1.[MasterType] = 6  AND ");
-                query.Append("      (T2.[RecType]= 2 Or   T2.[RecType] = 3) AND ");
+                query.Append("      (T2.[RecType]= 2 Or   T2.[RecType] = 7) AND ");
                 query.Append("     ( T2.[VchType] = 9  OR T2.[VchType] = 3) AND ");
                 query.Append("     (T2.[Value1] != 0  OR T2.[Value3] != 0) AND  ");
                 query.Append("      (T2.[DATE] >= @startDate AND T2.[Date] <= @endDate) ");
@@ -718,7 +719,7 @@ namespace Zalviria.Data.Store.Busy {
             querynew.Append("      A.[Code], ");
             // A missing balance counts as 0. With no RecType 1 rows and a MainOpBal of 500, Amount
             // is 500.
-            querynew.Append("      (ISNULL(A.Balance,0) + A.MainOpBal) as Amount  ");
+            querynew.Append("      (ISNULL(A.Balance,0) + ISNULL(A.MainOpBal,0)) as Amount  ");
             querynew.Append("FROM");
             querynew.AppendFormat(" ({0}) as A ", query);
 
