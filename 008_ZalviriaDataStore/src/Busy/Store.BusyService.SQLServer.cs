@@ -288,8 +288,8 @@ namespace Zalviria.Data.Store.Busy
 
                 #region "Cost Centre"
 
-                // Cost-centre lines update the folio of the account they belong to, not the cost
-                // centre's own folio.
+                // Cost-centre lines update the cost centre's own folio, not the folio of the
+                // account they belong to.
                 if (voucherToSync.CostCentre != null && voucherToSync.CostCentre.Count > 0)
                 {
                     foreach (var costCentre in voucherToSync.CostCentre)
@@ -309,8 +309,8 @@ namespace Zalviria.Data.Store.Busy
 
                         var costCentreMasters = new List<long>();
 
-                        costCentreMasters = GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        costCentreMasters.Add(costCentre.AccountCode);
+                        costCentreMasters = GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        costCentreMasters.Add(costCentre.CostCentreCode);
 
                         var costCentreFolio = (costCentre.Amount > 0 ? (int)FolioColumnType.AdjustmentCredit : (int)FolioColumnType.AdjustmentDebit) + financialMonth;
 
