@@ -40,7 +40,11 @@ namespace Zalviria.Win.Core.Extensions
             {
                 list.Add(f);
 
-                var childFound = source.FindRecursive(predicate);
+                var children = f as IEnumerable<T>;
+                if (children == null)
+                    continue;
+
+                var childFound = children.FindRecursive(predicate);
 
                 list = list.Union(childFound).ToList();
             }
