@@ -37,7 +37,7 @@ namespace Zalviria.Win.Core.Utilities
         {
             foreach (XmlNode node in xmlNode)
             {
-                if (node.Attributes[key].Value == value) return true;
+                if (node.Attributes != null && node.Attributes[key] != null && node.Attributes[key].Value == value) return true;
             }
 
             return false;
@@ -60,6 +60,8 @@ namespace Zalviria.Win.Core.Utilities
         {
             foreach (XmlNode node in xmlNode)
             {
+                if (node.Attributes == null) continue;
+
                 foreach (XmlAttribute attr in node.Attributes)
                 {
                     if (attr.Name == key) return true;
@@ -81,9 +83,9 @@ namespace Zalviria.Win.Core.Utilities
             if (!xpath.StartsWith("configuration"))
             {
                 if (!xpath.StartsWith("/"))
-                    xpath = "configuration" + xpath;
-                else
                     xpath = "configuration/" + xpath;
+                else
+                    xpath = "configuration" + xpath;
             }
 
             XmlNode node = xmlDoc.SelectSingleNode(@xpath);
@@ -91,6 +93,8 @@ namespace Zalviria.Win.Core.Utilities
 
             foreach (XmlNode childNode in node)
             {
+                if (childNode.NodeType == System.Xml.XmlNodeType.Comment) continue;
+
                 childNode.Attributes[key].Value = value;
             }
 
