@@ -465,10 +465,10 @@ namespace Zalviria.Win.Core.Utilities
         public static void EnsureDirectory(string file)
         {
             // The argument is a file path, and only its parent folder is created. A bare file name
-            // has no directory part, so it must include one.
+            // has no directory part, so nothing is created for it.
             string dir = Path.GetDirectoryName(file);
 
-            if (!Directory.Exists(dir))
+            if (!String.IsNullOrEmpty(dir) && !Directory.Exists(dir))
                 Directory.CreateDirectory(dir);
         }
 
