@@ -232,28 +232,30 @@ namespace Zalviria.BAR.Common.Utilities
 
                 emailBody = "Please find attached BAR backup of data.";
 
-                MailMessage message = new MailMessage();
-                // MailAddressCollection.Add(string) accepts several addresses separated by commas,
-                // so To may hold a list.
-                message.To.Add(notification.To);
-                message.From = new MailAddress(smtpConfig.Email, smtpConfig.Name);
-                message.Subject = "BAR Backup";
-                message.Body = emailBody;
-                message.IsBodyHtml = isHtml;
-                // The Attachment constructor opens the file. A missing or locked file throws here,
-                // before anything is sent, and the method returns false.
-                message.Attachments.Add(new Attachment(filePath));
-
-                // Cc address
-                if (!string.IsNullOrWhiteSpace(notification.Cc))
+                using (MailMessage message = new MailMessage())
                 {
-                    // The MailAddress constructor takes one address. A comma-separated Cc list
-                    // throws FormatException, and the method returns false.
-                    MailAddress ccAddress = new MailAddress(notification.Cc);
-                    message.CC.Add(ccAddress);
-                }
+                    // MailAddressCollection.Add(string) accepts several addresses separated by commas,
+                    // so To may hold a list.
+                    message.To.Add(notification.To);
+                    message.From = new MailAddress(smtpConfig.Email, smtpConfig.Name);
+                    message.Subject = "BAR Backup";
+                    message.Body = emailBody;
+                    message.IsBodyHtml = isHtml;
+                    // The Attachment constructor opens the file. A missing or locked file throws here,
+                    // before anything is sent, and the method returns false.
+                    message.Attachments.Add(new Attachment(filePath));
 
-                smtp.Send(message);
+                    // Cc address
+                    if (!string.IsNullOrWhiteSpace(notification.Cc))
+                    {
+                        // The MailAddress constructor takes one address. A comma-separated Cc list
+                        // throws FormatException, and the method returns false.
+                        MailAddress ccAddress = new MailAddress(notification.Cc);
+                        message.CC.Add(ccAddress);
+                    }
+
+                    smtp.Send(message);
+                }
 
                 status = true;
             }
