@@ -76,9 +76,8 @@ namespace Zalviria.BAR.Common.Utilities
                 // a setting of zero gives an empty buffer.
                 byte[] bytes = new byte[1024 * setting.FtpFileChunkSize];
                 int bytesRead;
-                // The cast to int limits the loop count to files under 2 GB; a larger length
-                // wraps, and a negative count skips the loop entirely.
-                int remainingBytes = (int) fileInfo.Length;
+                // The count is kept as a long so files of 2 GB or more are sent in full.
+                long remainingBytes = fileInfo.Length;
                 stream = fileInfo.OpenRead();
                 ftpRequestStream = request.GetRequestStream();
 
@@ -90,9 +89,11 @@ namespace Zalviria.BAR.Common.Utilities
                     ftpRequestStream.Write(bytes, 0, bytesRead);
                     remainingBytes -= bytesRead;
                 }
+                ftpRequestStream.Close();
+                ftpRequestStream = null;
                 Thread.Sleep(1000);
-                // The response is read before the request stream is closed in the finally block;
-                // the status checked here is whatever the server has reported by then.
+                // The response is read after the request stream is closed, so the status checked
+                // here reflects the completed transfer.
                 using (FtpWebResponse ftpResponse = (FtpWebResponse) request.GetResponse())
                 {
                     // Only these two codes count as success; any other status falls through to
