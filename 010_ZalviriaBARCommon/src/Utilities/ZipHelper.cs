@@ -12,8 +12,7 @@ namespace Zalviria.BAR.Common.Utilities
     public class ZipHelper
     {
         /// <summary>
-        /// Errors are logged and swallowed, so a failed save looks the same to the caller as a
-        /// successful one.
+        /// Errors are logged and then rethrown, so a failed save reaches the caller.
         /// </summary>
         private static void CompressFile(string sourcePath, string zipFileName, string password, bool multiPartZip, bool useZip64, int partSize)
         {
@@ -45,6 +44,7 @@ namespace Zalviria.BAR.Common.Utilities
             catch (Exception ex)
             {
                 Zalviria.Logging.LogHelper.WriteLog(ex);
+                throw;
             }
         }
 
