@@ -348,6 +348,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 Logging.LogHelper.WriteLog(ex);
                 ShowError(ex);
+                return false;
             }
 
             return true;
@@ -537,6 +538,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 Logging.LogHelper.WriteLog(ex);
                 ShowError(ex);
+                return false;
             }
 
             return true;
