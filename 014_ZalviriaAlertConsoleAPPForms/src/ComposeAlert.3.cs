@@ -129,9 +129,9 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
             if (masterCode != null) {
                 // "0" stands for every row being ticked, and LoadAccountOrItem reads a leading "0"
-                // back as select-all. The count is compared against the visible grid rows, which
-                // may be a search-filtered subset of the cached list.
-                if (masterCode.Count == dgvData.Rows.Count) return "0";
+                // back as select-all. The count is compared against the full cached list, not the
+                // visible grid rows, which may be a search-filtered subset.
+                if (masterCode.Count == ((System.Collections.IList)(rbtnAllAccount.Checked ? rbtnAllAccount.Tag : rbtnGrpAccount.Tag)).Count) return "0";
                 return string.Join(",", masterCode.ToArray());
             }
             else return string.Empty;
@@ -227,10 +227,10 @@ namespace Zalviria.Alert.Console.APP.Forms
             if (schedules == null)
                 return;
             Monthly = new List<computurn.ESchedule>();
-            // The number of dates comes from the current month, so saved dates beyond it are
-            // dropped. For example, date 31 is lost when the form is opened in April, which has 30
-            // days.
-            int days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+            // The list always holds dates 1 to 31, so saved dates beyond the current month's
+            // length are kept. For example, date 31 is kept when the form is opened in April,
+            // which has 30 days.
+            int days = 31;
             computurn.ESchedule schedule;
             for (int date = 1; date <= days; date++) {
                 // Convert.ToInt32 throws on a MonthDate that is not numeric. A null MonthDate
