@@ -254,10 +254,11 @@ namespace Zalviria.Alert.Console.APP.Forms
                     if (bitmap.Size.Width > 2000 || bitmap.Size.Height > 2150)
                     {
                         Image img = Image.FromFile(fileDialog.FileName);
-                        Size maxSize = new Size(2000, 2150);
-                        // The Bitmap(Image, Size) constructor stretches to exactly 2000 x 2150 and
-                        // does not keep the aspect ratio. For example, a 4000 x 1000 image becomes
-                        // 2000 x 2150.
+                        double ratio = Math.Min(2000.0 / bitmap.Size.Width, 2150.0 / bitmap.Size.Height);
+                        Size maxSize = new Size(Math.Max(1, (int)(bitmap.Size.Width * ratio)), Math.Max(1, (int)(bitmap.Size.Height * ratio)));
+                        // Both sides are scaled by one factor so the image fits within 2000 x 2150
+                        // and keeps its aspect ratio. For example, a 4000 x 1000 image becomes
+                        // 2000 x 500.
                         bitmap = new Bitmap(img, maxSize);
                     }
 
