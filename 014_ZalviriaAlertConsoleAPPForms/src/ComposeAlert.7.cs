@@ -326,10 +326,9 @@ namespace Zalviria.Alert.Console.APP.Forms
                 else
                 {
                     Monthly = new List<ESchedule>();
-                    // The row count follows the current month at the time of building: 28 in a
-                    // non-leap February, 31 in January. A list built once is reused, so later
-                    // months keep that count.
-                    var days = DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month);
+                    // One row is built for every possible day of a month, 1 to 31. A list built
+                    // once is reused, so later months keep that count.
+                    var days = 31;
                     for (int i = 1; i <= days; i++)
                     {
                         Monthly.Add(new ESchedule()
@@ -462,8 +461,8 @@ namespace Zalviria.Alert.Console.APP.Forms
                         Yearly.Add(new ESchedule()
                         {
                             WeekDay = string.Empty,
-                            Month = item.Cells[comboBoxclmnMonth.Name].Value.ToString(),
-                            MonthDate = item.Cells[comboBoxclmnDay.Name].Value.ToString(),
+                            Month = item.Cells[comboBoxclmnMonth.Name].Value == null ? string.Empty : item.Cells[comboBoxclmnMonth.Name].Value.ToString(),
+                            MonthDate = item.Cells[comboBoxclmnDay.Name].Value == null ? string.Empty : item.Cells[comboBoxclmnDay.Name].Value.ToString(),
                             Time1 = item.Cells[clmnTime1.Name].Value == null ? string.Empty : item.Cells[clmnTime1.Name].Value.ToString(),
                             Time2 = item.Cells[clmnTime2.Name].Value == null ? string.Empty : item.Cells[clmnTime2.Name].Value.ToString()
                         });
