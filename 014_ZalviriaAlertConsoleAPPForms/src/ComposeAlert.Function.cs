@@ -104,8 +104,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                         try
                         {
                             // The catch keeps the raw entry if the lookup throws; when the lookup
-                            // simply finds nothing, the entry is dropped.
+                            // simply finds nothing, the entry is also kept as stored.
                             SelectedContactGroup = lstContactGroup.Where(t => t.ID.ToString() == item).FirstOrDefault();
+                            if (SelectedContactGroup == null)
+                                result.Add(item);
                         }
                         catch (Exception) {  result.Add(item);  }
                         if (SelectedContactGroup != null)
@@ -151,8 +153,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                     }
                     else
                     {
-                        // Assumes any entry that is not a valid e-mail holds a "<Name>" token; an
-                        // entry with no '<' makes index [1] out of range and throws.
+                        // Any entry that is not a valid e-mail should hold a "<Name>" token; an
+                        // entry with no '<' is skipped.
+                        if (!item.Contains("<"))
+                            continue;
                         item = item.Split(new char[] { '<' })[1].Split(new char[] { '>' })[0];
                         if (item == Resources.AllContact)
                         {
@@ -272,8 +276,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                     }
                     else
                     {
-                        // Same assumption as the mail path: a non-numeric entry without '<' throws
-                        // here instead of being skipped.
+                        // Same rule as the mail path: a non-numeric entry without '<' is
+                        // skipped.
+                        if (!item.Contains("<"))
+                            continue;
                         item = item.Split(new char[] { '<' })[1].Split(new char[] { '>' })[0];
                         if (item == Resources.AllContact)
                         {
@@ -407,7 +413,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             return string.Join(",", result);
         }
         /// <summary>
-        /// Draft display conversion for mobiles; keeps an entry only if the lookup throws.
+        /// Draft display conversion for mobiles; keeps an entry if the lookup throws or finds nothing.
         /// </summary>
         private string MobileToeditDraft(string recipients)
         {
@@ -441,8 +447,10 @@ namespace Zalviria.Alert.Console.APP.Forms
                         try
                         {
                             // On a thrown lookup the raw entry is kept; an id with no matching
-                            // group is silently dropped, as in MobileToedit.
+                            // group is also kept as stored.
                             SelectedContactGroup = lstContactGroup.Where(t => t.ID.ToString() == item).FirstOrDefault();
+                            if (SelectedContactGroup == null)
+                                result.Add(item);
                         }
                         catch (Exception) { result.Add(item); }
                         if (SelectedContactGroup != null)
