@@ -384,7 +384,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                                     // Both brackets are stripped to get the code, so "<Sales>" is
                                     // looked up as "Sales".
                                     string groupName = temp.Replace("<", "").Replace(">", "");
-                                    if (temp != Zalviria.Alert.Console.APP.Properties.Resources.AllContact)
+                                    if (groupName != Zalviria.Alert.Console.APP.Properties.Resources.AllContact)
                                     {
 
                                         // Group codes are matched with ==, so the match is exact
@@ -549,7 +549,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 LogHelper.WriteLog(ex);
                 this.ShowError(ex);
             }
-            return true;
+            return false;
         }
 
         #endregion
