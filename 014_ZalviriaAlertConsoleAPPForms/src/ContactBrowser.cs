@@ -196,6 +196,8 @@ namespace Zalviria.Alert.Console.APP.Forms
         private void ContactToEdit(string recipients)
         {
             string[] recepients;
+            MobNumbers.Clear();
+            Emails.Clear();
 
             if (Alerttype == AlertType.SMS)
             {
@@ -285,7 +287,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
             // If the incoming string names the all-contacts token, every contact of every group is
             // pre-ticked and every node is shown in blue.
-            if (Recipients.Contains(Resources.AllContact))
+            if (Recipients != null && Recipients.Contains(Resources.AllContact))
             {
                 trvGroup.Nodes[0].ForeColor = Color.Blue;
                 ContactToEdit(Recipients);
@@ -306,7 +308,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
             else
             {
-                if (Recipients != string.Empty)
+                if (!string.IsNullOrEmpty(Recipients))
                 {
                     ContactToEdit(Recipients);
                 }
