@@ -365,7 +365,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     Edit();
 
                 if (e.KeyCode == Keys.F5)
-                    this.Refresh();
+                    LoadGroups();
             }
             catch (BusinessException oBusinessException)
             {
@@ -445,7 +445,7 @@ namespace Zalviria.Alert.Console.APP.Forms
         {
             try
             {
-                this.Refresh();
+                LoadGroups();
             }
             catch (BusinessException oBusinessException)
             {
