@@ -464,7 +464,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             try
             {
                 // Clearing the search box restores the full Tally working list.
-                if (string.IsNullOrWhiteSpace(txtSearch.Text))
+                if (string.IsNullOrWhiteSpace(((Control)sender).Text))
                 {
                     if (AccountsTally != null && AccountsTally.Count > 0)
                     {
@@ -494,7 +494,7 @@ namespace Zalviria.Alert.Console.APP.Forms
 
                         // The match is case-insensitive on name or contact number, like the Busy
                         // search.
-                        string searchString = txtSearch.Text.ToLower().Trim();
+                        string searchString = ((Control)sender).Text.ToLower().Trim();
                         List<EAccount> accountsSearch = AccountsTally.Where(x => x.Name.ToLower().Contains(searchString) || x.Mobile.ToLower().Contains(searchString)).ToList();
                         LoadAccountsTally(accountsSearch);
                     }
@@ -517,7 +517,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 ContactManager contactManager = new ContactManager();
                 contactManager.Show(this);
-                contactManager.Dispose();
+                contactManager.FormClosed += (s, args) => contactManager.Dispose();
             }
             catch (BusinessException bex)
             {
