@@ -323,7 +323,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             foreach (DataGridViewRow row in this.dgvField.Rows)
             {
                 CurRow = row;
-                if (CurRow.Index == this.dgvField.Rows.Count - 1)
+                if (CurRow.Index == this.dgvField.Rows.Count - 1 && CurRow.Index > 0)
                 {
                     if (!string.IsNullOrWhiteSpace(this.dgvField.Rows[CurRow.Index - 1].Cells[this.clmnFieldOperator.Name].Value as string))
                     {
@@ -674,7 +674,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     // TABLE_NAME ends in "$" for worksheets, so "Contacts$" becomes "Contacts".
                     // This keeps the names in the grid in the form ValidateExcelSheetFormat and
                     // the import expect.
-                    lstSheets.Add(row["TABLE_NAME"].ToString().Split(new char[] { '$' })[0]);
+                    lstSheets.Add(row["TABLE_NAME"].ToString().Trim('\'').Split(new char[] { '$' })[0]);
                 }
             }
             finally
