@@ -447,6 +447,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         // The new record's id is kept, so further saves in this dialog update the
                         // same record and the title can show it.
                         this.SMTPConfigID = manager.Save(entity);
+                        this.Email = entity.Email;
                     }
                 }
                 this.DataUpdated = true;
