@@ -324,7 +324,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 if (e.KeyCode == Keys.Return)
                     this.Edit();
                 if (e.KeyCode == Keys.F5)
-                    this.Refresh();
+                    this.LoadConfigurations();
             }
             catch (BusinessException ex) { LogHelper.WriteLog(ex); ShowError(ex); }
             catch (Exception ex) { LogHelper.WriteLog(ex); ShowError(ex); }
@@ -383,8 +383,8 @@ namespace Zalviria.Alert.Console.APP.Forms
             
             try
             {
-                // As with F5, this repaints and does not reload the list.
-                this.Refresh();
+                // As with F5, this reloads the list.
+                this.LoadConfigurations();
             }
             catch (BusinessException ex) { LogHelper.WriteLog(ex); ShowError(ex); }
             catch (Exception ex) { LogHelper.WriteLog(ex); ShowError(ex); }
