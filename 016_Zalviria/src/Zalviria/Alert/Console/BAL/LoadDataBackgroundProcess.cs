@@ -89,8 +89,8 @@ namespace Zalviria.Alert.Console.BAL
 
                 using (BAL.History history = new BAL.History())
                 {
-                    // Covers now through the same time tomorrow, so entries from earlier today are
-                    // outside the range.
+                    // The service compares only the dates of both bounds, so this covers the
+                    // whole of today and tomorrow, entries from earlier today included.
                     histories = history.List(DateTime.Now, DateTime.Now.AddDays(1)); ;
                 }
 
