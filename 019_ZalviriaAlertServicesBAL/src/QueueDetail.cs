@@ -26,7 +26,7 @@ namespace Zalviria.Alert.Services.BAL
 				// catch below logs the exception.
 				using(Zalviria.Alert.Services.DAL.QueueDetail objData = new Zalviria.Alert.Services.DAL.QueueDetail()) 
 				{
-					objData.Save(queue);
+					newID = objData.Save(queue);
 				}
 			}
 			catch (DatabaseException ex)

@@ -242,7 +242,7 @@ namespace Zalviria.Alert.Services.DAL
         /// Each child list commits in its own transaction, so a failure part way through can leave
         /// the header with only some of its children saved.
         /// </summary>
-        public void Save(EQueueDetail queueDetail)
+        public Int64 Save(EQueueDetail queueDetail)
         {
             try
             {
@@ -252,6 +252,7 @@ namespace Zalviria.Alert.Services.DAL
                 this.SaveQueue(queueDetailID, queueDetail.EmailsTo);
                 this.SaveQueue(queueDetailID, queueDetail.EmailsCc);
                 this.SaveQueue(queueDetailID, queueDetail.QueueSMS);
+                return queueDetailID;
             }
             catch (Exception ex)
             {
