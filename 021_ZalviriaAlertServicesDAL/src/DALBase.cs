@@ -166,8 +166,8 @@ namespace Zalviria.Alert.Services.DAL
                 return;
             }
 
-            // Only listed versions have a script; a version with no case runs nothing before the
-            // version is read again.
+            // Only listed versions have a script; a version with no case stops the upgrade with an
+            // exception.
             switch (oldVersion.GetValueOrDefault())
             {
                 case 10:
@@ -209,6 +209,8 @@ namespace Zalviria.Alert.Services.DAL
                 case 21:
                     this.RunDatabaseScript(this.GetDatabaseScript(oldVersion.Value));
                     break;
+                default:
+                    throw new Exception(string.Format("Database version {0} cannot be upgraded to version {1}.", oldVersion.Value, newVersion));
             }
 
             this.PrepareDatabase(null, newVersion);
