@@ -254,7 +254,10 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.GetDataConfiguration());
-                if (isDataConfigurationExists(cmd, configuration.ID))
+                var exists = isDataConfigurationExists(cmd, configuration.ID);
+                DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
                     cmd = CreateCommand(QueryHelper.EditCompanyConfiguration());
                     EditDataConfiguration(configuration, cmd);
