@@ -243,7 +243,10 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.GetSmtpGroup());
-                if (IsGroupExists(cmd, group.ID))
+                bool exists = IsGroupExists(cmd, group.ID);
+                DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
                     cmd = CreateCommand(QueryHelper.EditSmtpGroup());
                     Edit(group, cmd);
