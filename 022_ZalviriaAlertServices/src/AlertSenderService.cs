@@ -1437,7 +1437,8 @@ namespace Zalviria.Alert.Services
         /// the first account in the group still under quota is used instead. Hourly rule: the
         /// chosen account must have sent fewer than DailyOutgoingQuota / 24 messages this hour,
         /// using integer division. For example, a quota of 500 allows 20 per hour and a quota of
-        /// 100 allows 4. Returns null when no account passes both checks.
+        /// 100 allows 4. A quota below 24 allows one per hour. Returns null when no account passes
+        /// both checks.
         /// </summary>
         private ESmtpConfiguration GetSmtpConfiguration(EQueueDetail queueDetail)
         {
@@ -1469,7 +1470,8 @@ namespace Zalviria.Alert.Services
                     long hourlyCount = smtpUsageOperation.GetHourlySentMailCount(smtpConfiguration.ID);
                     // The hourly check is applied to whichever account survived the daily check,
                     // including the fallback one.
-                    if (hourlyCount < (smtpConfiguration.DailyOutgoingQuota / 24))
+                    if (hourlyCount < (smtpConfiguration.DailyOutgoingQuota / 24) ||
+                        (hourlyCount == 0 && smtpConfiguration.DailyOutgoingQuota < 24))
                     {
                         return smtpConfiguration;
                     }
@@ -1495,6 +1497,7 @@ namespace Zalviria.Alert.Services
             string strToContact = string.Empty;
             string strCcContact = string.Empty;
             ESmtpConfiguration smtpConfiguration = null;
+            MailMessage Msg = null;
             try
             {
                 if (queueTo != null)
@@ -1540,7 +1543,7 @@ namespace Zalviria.Alert.Services
                 History = new History();
 
                 MailAddress FromMail = new MailAddress(smtpConfiguration.Email, queueDetail.SmtpGroup.DisplayName);
-                MailMessage Msg = new MailMessage();
+                Msg = new MailMessage();
                 Msg.From = FromMail;
 
                 // MailAddressCollection.Add accepts a comma-separated list, which is why the
@@ -1666,6 +1669,7 @@ namespace Zalviria.Alert.Services
             {
                 // The pause runs on every path, including early returns and failures, so
                 // consecutive attempts are always spaced.
+                if (Msg != null) Msg.Dispose();
                 this.Sleep(queueDetail);
             }
             return status;
