@@ -325,9 +325,9 @@ namespace Zalviria.BAR.Console.APP.Forms
                     {
                         var _tagValue = (string)dgvBusyCompanies.Tag;
                         // The tag is read as "type,value". It must hold at least one comma, and
-                        // anything after a second comma is dropped, so the directory or connection
-                        // string itself must contain no commas.
-                        var _tagSplitup = _tagValue.Split(',');
+                        // only the first comma splits it, so the directory or connection string
+                        // keeps any commas of its own.
+                        var _tagSplitup = _tagValue.Split(new[] { ',' }, 2);
 
                         var _dataSourceType = DataSourceType.Access;
                         // If the first part of the tag is not an enum name, TryParse sets the
