@@ -646,7 +646,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                     // companyBrowser_DataChanged. The first part names the DataSourceType, and the
                     // second part goes into sqlCE for LocalDB or into localdb for any other type.
                     string tag = (string)txtBusyRestoreLocation.Tag;
-                    string[] profile = tag.Split(',');
+                    string[] profile = tag.Split(new char[] { ',' }, 2);
                     importDataTarget = profile[0].ParseEnum<DataSourceType>();
                     if (importDataTarget == DataSourceType.LocalDB)
                     {
