@@ -187,11 +187,13 @@ namespace Zalviria.BAR.Console.APP.Forms
             {
                 LogHelper.WriteLog(ex);
                 this.ShowError(ex);
+                return false;
             }
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
                 this.ShowError(ex);
+                return false;
             }
 
             return true;
@@ -298,7 +300,7 @@ namespace Zalviria.BAR.Console.APP.Forms
 
                     if (txtBusyRestoreLocation.Tag != null)
                     {
-                        string[] tokens = ((string)txtBusyRestoreLocation.Tag).Split(new char[] { ',' });
+                        string[] tokens = ((string)txtBusyRestoreLocation.Tag).Split(new char[] { ',' }, 2);
                         DataSourceType dataSourceType;
                         Enum.TryParse<DataSourceType>(tokens[0], out dataSourceType);
                         restoreSet.Destination.DataSourceType = dataSourceType;
