@@ -128,6 +128,28 @@ namespace Zalviria.BAR.Console.APP.Tests
             }
         }
 
+        /// <summary>
+        /// A company-data destination on SQL Server keeps its whole connection string, commas and
+        /// all, when the edited set is saved again.
+        /// </summary>
+        [Fact]
+        public void ACompanyDataConnectionStringKeepsItsCommas()
+        {
+            ERestoreSet set = this.LocalSet(this.folder);
+            set.Destination = new ERestoreDestination { DestinationType = RestoreDestination.Busy, DataSourceType = DataSourceType.SqlServer, ConnectionString = "Data Source=db,1433;Integrated Security=True" };
+
+            using (Ui ui = new Ui())
+            {
+                RestoreSet form = ui.Open(new RestoreSet(4));
+                Ui.Call(form, "SetData", set);
+                ERestoreSet saved = (ERestoreSet)Ui.Call(form, "GetData");
+                Ui.Close(form);
+
+                Assert.Equal(DataSourceType.SqlServer, saved.Destination.DataSourceType);
+                Assert.Equal("Data Source=db,1433;Integrated Security=True", saved.Destination.ConnectionString);
+            }
+        }
+
         private ERestoreSet LocalSet(string sourceFolder)
         {
             ERestoreSet set = new ERestoreSet { ID = 4, Name = "Docs back", Enabled = true, Extension = FileExtension.Zip, TriggerType = TriggerType.Manual, Schedules = new List<ESchedule>() };
