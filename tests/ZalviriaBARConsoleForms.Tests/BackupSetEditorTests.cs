@@ -105,6 +105,30 @@ namespace Zalviria.BAR.Console.APP.Tests
         }
 
         /// <summary>
+        /// A company-data source on SQL Server keeps its whole connection string, commas and all,
+        /// when the edited set is saved again.
+        /// </summary>
+        [Fact]
+        public void ACompanyDataConnectionStringKeepsItsCommas()
+        {
+            EBackupSet set = new EBackupSet { ID = 3, Name = "Books", Extension = FileExtension.Zip, TriggerType = TriggerType.Manual, Schedules = new List<ESchedule>() };
+            set.Source = new EBackupSource { SourceType = BackupSource.Busy, CompanyCodes = "A01;", CompanyNames = "Alpha;", DataSourceType = DataSourceType.SqlServer, ConnectionString = "Data Source=db,1433;Integrated Security=True" };
+            set.Destination = new EBackupDestination { DestinationType = BackupDestination.Local, DestinationPath = this.folder };
+            set.Notification = new ENotification();
+
+            using (Ui ui = new Ui())
+            {
+                BackupSet form = ui.Open(new BackupSet(3));
+                Ui.Call(form, "SetData", set);
+                EBackupSet saved = (EBackupSet)Ui.Call(form, "GetData");
+                Ui.Close(form);
+
+                Assert.Equal(DataSourceType.SqlServer, saved.Source.DataSourceType);
+                Assert.Equal("Data Source=db,1433;Integrated Security=True", saved.Source.ConnectionString);
+            }
+        }
+
+        /// <summary>
         /// Back and Next (Finish on the last page) lie inside the editor, the anchored schedule
         /// and company list inside their pages.
         /// </summary>
