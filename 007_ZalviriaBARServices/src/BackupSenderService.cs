@@ -2651,17 +2651,17 @@ namespace Zalviria.BAR.Services
                             }
                         }
                     }
+                }
 
-                    if (failureCount > 0)
-                    {
-                        queueDetail.Status = (byte)QueueStatus.Failed;
-                        success = false;
-                    }
-                    else
-                    {
-                        queueDetail.Status = (byte)QueueStatus.Passed;
-                        success = true;
-                    }
+                if (failureCount > 0)
+                {
+                    queueDetail.Status = (byte)QueueStatus.Failed;
+                    success = false;
+                }
+                else
+                {
+                    queueDetail.Status = (byte)QueueStatus.Passed;
+                    success = true;
                 }
             }
 
