@@ -3409,9 +3409,9 @@ namespace Zalviria.BAR.Services
                     success = false;
                 }
 
-                else if (successCount <= failureCount && successCount != 0)
+                else if (failureCount != 0)
                 {
-                    // Warning means some parts were delivered but at least as many were missing or
+                    // Warning means some parts were delivered and some were missing or
                     // empty. The call still reports true.
                     queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
@@ -3618,7 +3618,7 @@ namespace Zalviria.BAR.Services
                     throw new Exception(string.Format("User \"{0}\" not logged in. Make sure that the user exits on server machine.", userName));
                 }
 
-                // Failure with nothing copied. Warning when some copied but at least as many
+                // Failure with nothing copied. Warning when some copied and some
                 // failed. Success when none failed.
                 if (successCount == 0)
                 {
@@ -3626,7 +3626,7 @@ namespace Zalviria.BAR.Services
                     success = false;
                 }
 
-                else if (successCount <= failureCount && successCount != 0)
+                else if (failureCount != 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
@@ -3781,7 +3781,7 @@ namespace Zalviria.BAR.Services
                     }
                 }
 
-                // Failure with nothing uploaded. Warning when some uploaded but at least as many
+                // Failure with nothing uploaded. Warning when some uploaded and some
                 // failed. Success when none failed.
                 if (successCount == 0)
                 {
@@ -3789,7 +3789,7 @@ namespace Zalviria.BAR.Services
                     success = false;
                 }
 
-                else if (successCount <= failureCount && successCount != 0)
+                else if (failureCount != 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
@@ -3946,7 +3946,7 @@ namespace Zalviria.BAR.Services
                     }
                 }
 
-                // Failure with nothing uploaded. Warning when some uploaded but at least as many
+                // Failure with nothing uploaded. Warning when some uploaded and some
                 // failed. Success when none failed.
                 if (successCount == 0)
                 {
@@ -3954,7 +3954,7 @@ namespace Zalviria.BAR.Services
                     success = false;
                 }
 
-                else if (successCount <= failureCount && successCount != 0)
+                else if (failureCount != 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
@@ -4087,7 +4087,7 @@ namespace Zalviria.BAR.Services
                     }
                 }
 
-                // Failure with nothing sent. Warning when some sent but at least as many failed.
+                // Failure with nothing sent. Warning when some sent and some failed.
                 // Success when none failed.
                 if (successCount == 0)
                 {
@@ -4095,7 +4095,7 @@ namespace Zalviria.BAR.Services
                     success = false;
                 }
 
-                else if (successCount <= failureCount && successCount != 0)
+                else if (failureCount != 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Partial;
                     success = true;
