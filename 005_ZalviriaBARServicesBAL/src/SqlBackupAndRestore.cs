@@ -376,6 +376,11 @@ namespace Zalviria.BAR.Services.BAL
                 foreach (var dataBaseName in dataBaseNames)
                 {
                     #region taking backup and authenticating shared drive
+                    if (con != null)
+                    {
+                        con.Close();
+                        con.Dispose();
+                    }
                     con = new SqlConnection(backupSet.Source.ConnectionString);
                     con.Open();
                     // CurrentDateTime is taken once per call, so every folder made in this run has
@@ -721,7 +726,7 @@ namespace Zalviria.BAR.Services.BAL
                     con = new SqlConnection(restoreSet.Destination.ConnectionString);
                     con.Open();
                     string sqlCmd_1 = "DROP DATABASE {0};";
-                    sqlCmd_1 = string.Format(sqlCmd_1, QuoteName(Path.GetFileNameWithoutExtension(databaseName)));
+                    sqlCmd_1 = string.Format(sqlCmd_1, QuoteName(databaseName));
                     cmd = new SqlCommand();
                     cmd.CommandText = sqlCmd_1;
                     ExecuteCommand(con, cmd);
