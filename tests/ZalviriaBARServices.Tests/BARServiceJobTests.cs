@@ -279,6 +279,14 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void ALocalRestoreThatFindsNoArchiveIsRecordedAsFailed()
+        {
+            EHistory history = fixture.RunRestore(RestoreSet("No archive back", new ERestoreSource { SourceType = RestoreSource.Local, SourcePath = fixture.NewFolder("no-archives"), SourceFilePattern = "Ledger" }, fixture.NewFolder("not-restored")));
+
+            Assert.Equal((byte)QueueStatus.Failed, history.Status);
+        }
+
+        [Fact]
         public void RunNowIsRefusedWithoutALicence()
         {
             EBackupSet backup = BackupSet("Unlicensed", new EBackupSource { SourceType = BackupSource.File, SourcePath = "/x" },
