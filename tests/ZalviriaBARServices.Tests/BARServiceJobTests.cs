@@ -215,6 +215,15 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void AFolderBackupToGoogleDriveWhoseFolderIsMissingIsRecordedAsFailed()
+        {
+            EBackupSet backup = BackupSet("Gone folder", new EBackupSource { SourceType = BackupSource.Folder, SourcePath = Path.Combine(fixture.Root, "no-such-folder") },
+                new EBackupDestination { DestinationType = BackupDestination.Google, GoogleDriveSecurityKey = BARServiceFixture.RefreshToken, GoogleDriveFolder = string.Empty });
+
+            Assert.Equal((byte)QueueStatus.Failed, fixture.RunBackup(backup).Status);
+        }
+
+        [Fact]
         public void CompanyDataFromAnAccessFolderGoesToFtpAndIsRestoredFromIt()
         {
             string dataDirectory = fixture.NewFolder("busy");
