@@ -246,6 +246,17 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void ACompanyRestoreFromFtpThatFindsNoArchiveIsRecordedAsFailed()
+        {
+            string ftpFolder = "/" + Path.GetFileName(fixture.NewFolder("no-company"));
+            Directory.CreateDirectory(fixture.FtpRoot + ftpFolder);
+            ERestoreSet restore = RestoreSet("No company back", new ERestoreSource { SourceType = RestoreSource.FTP, FTPServer = fixture.FtpServer, FTPUsername = BARServiceFixture.FtpUser, FTPPassword = BARServiceFixture.FtpPassword, FTPFolder = ftpFolder, SourceFilePattern = "COMP0001" }, null);
+            restore.Destination = new ERestoreDestination { DestinationType = RestoreDestination.Busy, DataSourceType = DataSourceType.Access, AccessDataDirectory = fixture.NewFolder("busy-back") };
+
+            Assert.Equal((byte)QueueStatus.Failed, fixture.RunRestore(restore).Status);
+        }
+
+        [Fact]
         public void AutoDeleteRemovesTheOlderBackupAndTheLocalRestoreTakesTheNewest()
         {
             string source = SourceFile("notes.txt", new byte[] { 1 });
