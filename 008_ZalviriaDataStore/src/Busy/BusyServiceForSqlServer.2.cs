@@ -828,6 +828,7 @@ namespace Zalviria.Data.Store.Busy
             using (MemoryStream memoryStream = new MemoryStream())
             {
                 memoryStream.Write(bin, 0, bin.Length);
+                memoryStream.Position = 0;
                 using (Image image = Image.FromStream(memoryStream, true))
                 {
                     using (Bitmap bitmap = new Bitmap(width, height))
