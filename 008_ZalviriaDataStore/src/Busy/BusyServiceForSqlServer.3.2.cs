@@ -271,10 +271,10 @@ namespace Zalviria.Data.Store.Busy
                             {
                                 item.Value = GetValue<string>(reader, "M1");
                                 // When M1 holds a ';'-separated list, parameter i takes segment
-                                // i-1, so for "A;B;C" the second parameter gets "B". The list must
-                                // then hold at least as many segments as the parameter count.
+                                // i-1, so for "A;B;C" the second parameter gets "B". A parameter
+                                // past the last segment gets an empty value.
                                 // Without a ';', every fixed parameter gets the whole of M1.
-                                if (item.Value.Contains(';')) { item.Value = item.Value.Split(';')[i - 1]; }
+                                if (item.Value.Contains(';')) { string[] values = item.Value.Split(';'); item.Value = i <= values.Length ? values[i - 1] : string.Empty; }
                             }
 
                             items.Add(item);
