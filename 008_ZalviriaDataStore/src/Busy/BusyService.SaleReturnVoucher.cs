@@ -426,12 +426,12 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateCode", SqlDbType.Int, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", SqlDbType.Float, item.Amount);
                         // Any region other than Local is treated as IGST here. Unlike the Tran2
-                        // tax columns, item.Tax is read for every item on versions 17 and 18,
-                        // whatever the taxation type.
-                        AddInParameter(command, "@taxRate", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstAmount : 0);
+                        // tax columns, this row is written for every item on versions 17 and 18,
+                        // whatever the taxation type, with zeros for an item without a Tax.
+                        AddInParameter(command, "@taxRate", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", SqlDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", SqlDbType.Float, item.Amount);
@@ -676,8 +676,8 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery(command);
 
                         var folioCodes = default(List<long>);
-                        folioCodes = GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        folioCodes.Add(costCentre.AccountCode);
+                        folioCodes = GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        folioCodes.Add(costCentre.CostCentreCode);
                         // Cost-centre folio postings follow the same rule as accounts: positive
                         // goes to 22 + month, zero or negative to 10 + month, and the value is
                         // always the absolute amount.
@@ -789,16 +789,8 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = configuration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // Notification runs inside the try, before EndTransaction commits in the finally
-                // block. An exception thrown while sending leaves isCommitted false, so the whole
-                // voucher ends uncommitted.
-                if (notificationConfiguration != null)
-                {
-                    this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
-
-                // This flag is set only after every write and the notification have succeeded. Any
-                // earlier throw reaches the finally block with isCommitted still false.
+                // This flag is set only after every write has succeeded. Any earlier throw
+                // reaches the finally block with isCommitted still false.
                 isCommitted = true;
             }
             finally
@@ -806,6 +798,12 @@ namespace Zalviria.Data.Store.Busy
                 // The last command is dropped before the transaction is ended.
                 DropCommand(command, false);
                 EndTransaction(transaction, isCommitted, true);
+            }
+
+            // Notification runs only after EndTransaction has committed the voucher.
+            if (isCommitted && notificationConfiguration != null)
+            {
+                this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
             }
         }
 
