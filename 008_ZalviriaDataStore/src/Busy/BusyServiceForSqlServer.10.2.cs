@@ -280,8 +280,8 @@ namespace Zalviria.Data.Store.Busy
 
                         //fetch parent group list till the root of the tree
                         List<Int64> accountGroup = new List<Int64>();
-                        accountGroup = GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        accountGroup.Add(costCentre.AccountCode);
+                        accountGroup = GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        accountGroup.Add(costCentre.CostCentreCode);
 
                         //perform this action for itself and its all parent accounts
                         Int32 typeOfFolio = ((costCentre.Amount > 0) ? (Int32)(TypeOfFolio.ReceiptsL + (Int32)fm) : (Int32)(TypeOfFolio.PaymentsL + (Int32)fm));
