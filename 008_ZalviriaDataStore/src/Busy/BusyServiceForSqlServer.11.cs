@@ -409,11 +409,11 @@ namespace Zalviria.Data.Store.Busy
 
                         List<long> parentGroups = null;
 
-                        parentGroups = this.GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        parentGroups.Add(costCentre.AccountCode);
+                        parentGroups = this.GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        parentGroups.Add(costCentre.CostCentreCode);
 
-                        // Cost centre amounts are posted again to the folio of their account, on
-                        // top of the posting made in the account entry loop.
+                        // Cost centre amounts are posted to the folio of the cost centre and its
+                        // groups.
                         int index = (costCentre.Amount > 0 ? (int)FolioColumn.DebitAmount : (int)FolioColumn.CreditAmount) + financialMonth;
 
                         command = base.CreateCommand(string.Format(QueryHelperForSqlServer.UpdateAmountIntoFolio(), index, string.Join(",", parentGroups)), transaction);
@@ -560,16 +560,8 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = busyConfigurationForGeneratePDCAccountingEffect.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // Notification is optional. When it is sent, it happens inside the try block,
-                // before the save is marked as successful.
-                if (notificationConfiguration != null)
-                {
-                    this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
-
-                // The flag passed to EndTransaction becomes true only here, after every insert,
-                // update and the notification have run. Any exception thrown earlier, including
-                // one raised while sending the SMS or email, leaves it false.
+                // The flag passed to EndTransaction becomes true only here, after every insert
+                // and update has run. Any exception thrown earlier leaves it false.
                 recordsAffected = true;
             }
             finally
@@ -578,6 +570,13 @@ namespace Zalviria.Data.Store.Busy
                 // EndTransaction gets the success flag, which is false for every early exit or
                 // exception.
                 base.EndTransaction(transaction, recordsAffected, true);
+            }
+
+            // Notification is optional. When it is sent, it happens only after the save has
+            // been committed.
+            if (recordsAffected && notificationConfiguration != null)
+            {
+                this.SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
             }
         }
 
