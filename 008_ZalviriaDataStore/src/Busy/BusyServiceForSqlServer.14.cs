@@ -269,9 +269,9 @@ namespace Zalviria.Data.Store.Busy
 
                         parentGroup = null;
                         // Same parent-group rollup as for the voucher accounts, keyed on the cost
-                        // centre's account code.
-                        parentGroup = GetParentGrouplist(costCentre.AccountCode, 0, tran);
-                        parentGroup.Add(costCentre.AccountCode);
+                        // centre code.
+                        parentGroup = GetParentGrouplist(costCentre.CostCentreCode, 0, tran);
+                        parentGroup.Add(costCentre.CostCentreCode);
                         int folioNo = ((costCentre.Amount > 0) ? (int)VoucherFolioAmountType.DebitAmount : (int)VoucherFolioAmountType.CreditAmount) + fiscalMonth;
                         cmd = CreateCommand(string.Format(QueryHelperForSqlServer.UpdateAmountIntoFolio(), folioNo, string.Join(",", parentGroup)), tran);
                         AddInParameter(cmd, "@value", System.Data.SqlDbType.Float, Math.Abs(costCentre.Amount));
