@@ -495,8 +495,8 @@ namespace Zalviria.Data.Store.Busy
 						AddInParameter(cmd, "@shortNarration", SqlDbType.VarChar, ccToSync.ShortNarration ?? string.Empty);
 						ExecuteQuery(cmd);
 						arrItemParentGroup = null;
-						arrItemParentGroup = GetParentGrouplist(ccToSync.AccountCode, 0, tran);
-						arrItemParentGroup.Add(ccToSync.AccountCode);
+						arrItemParentGroup = GetParentGrouplist(ccToSync.CostCentreCode, 0, tran);
+						arrItemParentGroup.Add(ccToSync.CostCentreCode);
 						// Cost-centre amounts use the same 22/10 column choice and are not
 						// negated.
 						int iMonthNo = (ccToSync.Amount > (0) ? 22 : 10) + financialMonth;
