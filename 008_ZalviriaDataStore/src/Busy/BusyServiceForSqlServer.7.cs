@@ -431,8 +431,8 @@ namespace Zalviria.Data.Store.Busy {
                     ExecuteQuery(command);
                     #endregion
                     #region Tax
-                    // Written for versions 17 and 18 whatever the taxation type. item.Tax is read
-                    // without a null check, so every item must carry a Tax for those versions.
+                    // Written for versions 17 and 18 whatever the taxation type. An item without
+                    // a Tax gets zero tax rates and amounts.
                     if (Company.Version == "17" || Company.Version == "18") {
                         command = CreateCommand(QueryHelperForSqlServer.InsertSaleIntoVchGSTSumItemWise(), transaction);
                         AddInParameter(command, "@vchCode", SqlDbType.Int, voucherCode);
@@ -455,10 +455,10 @@ namespace Zalviria.Data.Store.Busy {
                         AddInParameter(command, "@taxableAmt", SqlDbType.Float, item.Amount);
                         // Intra-state rows hold CGST in taxRate and taxAmt, and SGST in taxRate1
                         // and taxAmt1. Inter-state rows hold IGST and leave the second pair zero.
-                        AddInParameter(command, "@taxRate", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", SqlDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", SqlDbType.Float, item.Amount);
@@ -687,8 +687,8 @@ namespace Zalviria.Data.Store.Busy {
                         ExecuteQuery(command);
 
                         parentCodes = null;
-                        parentCodes = GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        parentCodes.Add(costCentre.AccountCode);
+                        parentCodes = GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        parentCodes.Add(costCentre.CostCentreCode);
 
                         // Same column rule as accounts, but taken from the sign of Amount alone.
                         // -300 goes to column 10+month and adds 300; zero also lands in 10+month
@@ -805,14 +805,8 @@ namespace Zalviria.Data.Store.Busy {
                 voucherToSync.CurrencyName = company_CFG.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // Sending happens before the flag is set, so an exception thrown while notifying
-                // the party also ends the voucher uncommitted. A null configuration skips
-                // notification.
-                if (notificationConfiguration != null)
-                    SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                // Last statement of the try, so it is reached only when every insert and the
-                // notification succeeded. Any exception before it leaves the flag false for
-                // EndTransaction below.
+                // Last statement of the try, so it is reached only when every insert succeeded.
+                // Any exception before it leaves the flag false for EndTransaction below.
                 isCommitted = true;
             }
             finally {
@@ -823,6 +817,10 @@ namespace Zalviria.Data.Store.Busy {
                 // exception and on the early return.
                 EndTransaction(transaction, isCommitted, true);
             }
+            // Notices are sent only after the voucher has been committed. A null
+            // configuration skips notification.
+            if (isCommitted && notificationConfiguration != null)
+                SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
         }
         #endregion
 
