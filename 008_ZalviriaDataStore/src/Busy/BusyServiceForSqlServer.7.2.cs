@@ -443,17 +443,6 @@ namespace Zalviria.Data.Store.Busy
 
                 #endregion
 
-                #region Sending Notification
-
-                // A null configuration skips notification. Any exception thrown here still rolls
-                // back the whole voucher, because result is not yet set.
-                if (notificationConfiguration != null)
-                {
-                    SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
-
-                #endregion
-
                 result = true;
             }
             finally
@@ -463,6 +452,17 @@ namespace Zalviria.Data.Store.Busy
                 DropCommand(sqlCommand);
                 EndTransaction(sqlTransactionBusy1, result);
             }
+
+            #region Sending Notification
+
+            // A null configuration skips notification. Notices go out only after the voucher
+            // has been committed.
+            if (result && notificationConfiguration != null)
+            {
+                SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
+            }
+
+            #endregion
         }
 
         #endregion
