@@ -381,8 +381,8 @@ namespace Zalviria.Data.Store.Busy {
 
                     this.ExecuteQuery(dbCommand);
 
-                    // For versions 17 and 18 this block reads item.Tax for every item, whatever
-                    // the taxation type, so Tax must not be null for those versions.
+                    // For versions 17 and 18 this block runs for every item, whatever the
+                    // taxation type. An item without a Tax gets zero tax rates and amounts.
                     if (Company.Version == "17" || Company.Version == "18") {
                         dbCommand = this.CreateCommand(QueryHelperForSqlServer.InsertPurchaseIntoVchGSTSumItemWise(), transaction);
                         this.AddInParameter(dbCommand, "@vchCode", SqlDbType.Int, voucherCode2);
@@ -405,10 +405,10 @@ namespace Zalviria.Data.Store.Busy {
                         this.AddInParameter(dbCommand, "@taxableAmt", SqlDbType.Float, item.Amount);
                         // Intra-state rows put CGST in the first rate and amount and SGST in the
                         // second. Otherwise IGST goes in the first and the second is 0.
-                        this.AddInParameter(dbCommand, "@taxRate", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        this.AddInParameter(dbCommand, "@taxRate1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0);
-                        this.AddInParameter(dbCommand, "@taxAmt", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        this.AddInParameter(dbCommand, "@taxAmt1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0);
+                        this.AddInParameter(dbCommand, "@taxRate", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        this.AddInParameter(dbCommand, "@taxRate1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0));
+                        this.AddInParameter(dbCommand, "@taxAmt", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        this.AddInParameter(dbCommand, "@taxAmt1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0));
                         this.AddInParameter(dbCommand, "@locType", SqlDbType.SmallInt, 0);
                         this.AddInParameter(dbCommand, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         this.AddInParameter(dbCommand, "@actualSaleAmt", SqlDbType.Float, item.Amount);
@@ -618,8 +618,8 @@ namespace Zalviria.Data.Store.Busy {
                         this.ExecuteQuery(dbCommand);
 
                         parentGroupCodeListOfMasterItem = null;
-                        parentGroupCodeListOfMasterItem = this.GetParentGrouplist(costCentre.AccountCode, 0, transaction);
-                        parentGroupCodeListOfMasterItem.Add(costCentre.AccountCode);
+                        parentGroupCodeListOfMasterItem = this.GetParentGrouplist(costCentre.CostCentreCode, 0, transaction);
+                        parentGroupCodeListOfMasterItem.Add(costCentre.CostCentreCode);
 
                         // Cost centres take the column from the sign of Amount itself, not from an
                         // AmountType. They update folio totals only, with no daily summary row.
