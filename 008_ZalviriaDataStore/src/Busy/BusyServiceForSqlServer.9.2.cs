@@ -293,8 +293,8 @@ namespace Zalviria.Data.Store.Busy
 
                         base.ExecuteQuery(sqlCommand);
 
-                        List<long> accountCodes = GetParentGrouplist(costCentre.AccountCode, 0, sqlTransaction);
-                        accountCodes.Add(costCentre.AccountCode);
+                        List<long> accountCodes = GetParentGrouplist(costCentre.CostCentreCode, 0, sqlTransaction);
+                        accountCodes.Add(costCentre.CostCentreCode);
                         int folioTransactionType = ((costCentre.Amount > 0 ? (int)FolioTransactionType.DebitBalance : (int)FolioTransactionType.CreditBalance)) + shortCutYear;
 
                         sqlCommand = base.CreateCommand(String.Format(QueryHelperForSqlServer.UpdateAmountIntoFolio(), folioTransactionType, String.Join(",", accountCodes)), sqlTransaction);
