@@ -520,14 +520,14 @@ namespace Zalviria.Data.Store.Busy
                         base.AddInParameter(m_objSqlCommand, "@bdStateTinDigit", SqlDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         base.AddInParameter(m_objSqlCommand, "@bdStateCode", SqlDbType.Int, voucherToSync.PartyStateCode);
                         base.AddInParameter(m_objSqlCommand, "@taxableAmt", SqlDbType.Float, objItem.Amount);
-                        // For versions 17 and 18, objItem.Tax is read here whatever the taxation
-                        // type, so Tax must be set on every item for those versions. An Unknown
+                        // For versions 17 and 18 this row is written whatever the taxation type,
+                        // with zeros for an item without a Tax. An Unknown
                         // region stores CGST and SGST. Any other region stores IGST with a second
                         // rate and amount of 0. CgstRate 9 and SgstRate 9 store 9 and 9.
-                        base.AddInParameter(m_objSqlCommand, "@taxRate", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.CgstRate : objItem.Tax.IgstRate);
-                        base.AddInParameter(m_objSqlCommand, "@taxRate1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.SgstRate : 0);
-                        base.AddInParameter(m_objSqlCommand, "@taxAmt", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.CgstAmount : objItem.Tax.IgstAmount);
-                        base.AddInParameter(m_objSqlCommand, "@taxAmt1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.SgstAmount : 0);
+                        base.AddInParameter(m_objSqlCommand, "@taxRate", SqlDbType.Float, objItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.CgstRate : objItem.Tax.IgstRate));
+                        base.AddInParameter(m_objSqlCommand, "@taxRate1", SqlDbType.Float, objItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.SgstRate : 0));
+                        base.AddInParameter(m_objSqlCommand, "@taxAmt", SqlDbType.Float, objItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.CgstAmount : objItem.Tax.IgstAmount));
+                        base.AddInParameter(m_objSqlCommand, "@taxAmt1", SqlDbType.Float, objItem.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Unknown ? objItem.Tax.SgstAmount : 0));
                         base.AddInParameter(m_objSqlCommand, "@locType", SqlDbType.SmallInt, 0);
                         base.AddInParameter(m_objSqlCommand, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         base.AddInParameter(m_objSqlCommand, "@actualSaleAmt", SqlDbType.Float, objItem.Amount);
@@ -804,8 +804,8 @@ namespace Zalviria.Data.Store.Busy
                         base.ExecuteQuery(m_objSqlCommand);
 
                         liItemGroups = null;
-                        liItemGroups = this.GetParentGrouplist(costCentre.AccountCode, 0, sqlTransaction);
-                        liItemGroups.Add(costCentre.AccountCode);
+                        liItemGroups = this.GetParentGrouplist(costCentre.CostCentreCode, 0, sqlTransaction);
+                        liItemGroups.Add(costCentre.CostCentreCode);
 
                         // Cost centres choose the folio column by the sign of Amount itself, not
                         // by an amount type. Zero goes to 10 plus the month.
