@@ -445,8 +445,8 @@ namespace Zalviria.Data.Store.Busy
                     #region Step 10
 
                     // Only versions "17" and "18", compared as strings, get the GST summary row.
-                    // This step reads item.Tax whatever the taxation type, so on those versions
-                    // every item needs a Tax object. Intra-state fills the first pair with CGST
+                    // This step runs whatever the taxation type, and an item without a Tax gets
+                    // zeros. Intra-state fills the first pair with CGST
                     // and the second with SGST. Anything else puts IGST in the first pair and 0 in
                     // the second.
                     if (Company.Version == "17" || Company.Version == "18")
@@ -471,10 +471,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateTinDigit", SqlDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(command, "@bdStateCode", SqlDbType.Int, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", SqlDbType.Float, item.Amount);
-                        AddInParameter(command, "@taxRate", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", SqlDbType.Float, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", SqlDbType.SmallInt, 0); //0 Local 1 OutState
                         AddInParameter(command, "@zeroTaxType", SqlDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", SqlDbType.Float, item.Amount);
@@ -690,20 +690,7 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = purchaseOrderConfiguration.C1;
                 voucherToSync.TypeName = voucherToSync.Type.GetVoucherName(false);
 
-                #region Send Sms & Email
-
-                // Notices go out while the transaction is still open and before isTransactionDone
-                // is set. An exception from SendSmsOrEmail therefore reaches the finally block
-                // with the flag still false.
-                if (notificationConfiguration != null)
-                {
-                    SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode,
-                        voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
-
-                #endregion
-
-                // This is set only after every write and the notice have succeeded, and
+                // This is set only after every write has succeeded, and
                 // EndTransaction receives it. On the early return above the flag stays false and
                 // the transaction is still null.
                 isTransactionDone = true;
@@ -713,6 +700,17 @@ namespace Zalviria.Data.Store.Busy
                 DropCommand(command, false);
                 EndTransaction(transaction, isTransactionDone, true);
             }
+
+            #region Send Sms & Email
+
+            // Notices go out only after the voucher has been committed.
+            if (isTransactionDone && notificationConfiguration != null)
+            {
+                SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode,
+                    voucherToSync.Username, voucherToSync, voucherToSync.Type);
+            }
+
+            #endregion
         }
 
         #endregion
