@@ -73,6 +73,24 @@ namespace Zalviria.BAR.Common.Tests
         }
 
         [Fact]
+        public void ArchiveOfAFolderWithAFileInUseIsReportedAsFailed()
+        {
+            string source = Path.Combine(work, "Set3");
+            Directory.CreateDirectory(source);
+            string file = Path.Combine(source, "ledger.mdb");
+            File.WriteAllText(file, "ledger");
+            EBackupFileInfo info = new EBackupFileInfo();
+
+            string archive;
+            using (File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            {
+                Assert.False(ZipHelper.AddToArchive(source, string.Empty, false, 0, FileExtension.Bar, out archive, info));
+            }
+
+            Assert.False(string.IsNullOrEmpty(info.Error));
+        }
+
+        [Fact]
         public void ArchiveWithAnEntryOutsideTheFolderWritesNothing()
         {
             string restoreDir = Path.Combine(work, "restore");
