@@ -745,7 +745,7 @@ namespace Zalviria.BAR.Common.Utilities
                     byte[] buffer = new byte[1024 * setting.FtpFileChunkSize];
 
                     int fileLength = 0;
-                    int bytes = (int)fs.Length;
+                    long bytes = fs.Length;
                     using (var inputStream = ftpRequest.GetRequestStream())
                     {
                         while (bytes > 0)
@@ -827,7 +827,7 @@ namespace Zalviria.BAR.Common.Utilities
                     byte[] buffer = new byte[1024 * setting.FtpFileChunkSize];
 
                     int fileLength = 0;
-                    int bytes = (int)fs.Length;
+                    long bytes = fs.Length;
                     using (var inputStream = ftpRequest.GetRequestStream())
                     {
                         while (bytes > 0)
