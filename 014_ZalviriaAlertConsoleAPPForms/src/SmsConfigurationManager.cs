@@ -259,7 +259,7 @@ namespace Zalviria.Alert.Console.APP.Forms {
                 if(e.KeyCode == Keys.Return)
                     Edit();
                 if (e.KeyCode == Keys.F5)
-                    Refresh();
+                    LoadConfigurations();
             } catch (BusinessException exp) {
                 LogHelper.WriteLog(exp);
                 ShowError(exp);
@@ -311,7 +311,7 @@ namespace Zalviria.Alert.Console.APP.Forms {
 
         private void cmnuRefresh_Click(object sender, EventArgs e) {
             try {
-                Refresh();
+                LoadConfigurations();
             } catch (BusinessException exp) {
                 LogHelper.WriteLog(exp);
                 ShowError(exp);
