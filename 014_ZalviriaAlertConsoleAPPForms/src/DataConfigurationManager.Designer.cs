@@ -338,7 +338,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                     this.Edit();
 
                 if (e.KeyCode == Keys.F5)
-                    this.Refresh();
+                    this.LoadConfigurations();
             }
             catch (Win.Core.Exceptions.BusinessException bex)
             {
