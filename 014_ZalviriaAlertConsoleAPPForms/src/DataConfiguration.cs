@@ -446,6 +446,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         // EditMode becomes true and a second Save updates the record instead of
                         // inserting it again.
                         this.DataConfigID = business.Save(eDataConfig);
+                        this.Description = eDataConfig.Desc;
                     }
                 }
                 this.DataUpdated = true;
