@@ -56,6 +56,26 @@ namespace ZalviriaAlertConsole.Tests
         }
 
         /// <summary>
+        /// An SMS takes numbers and the all-contacts group in angle brackets, as e-mail does.
+        /// </summary>
+        [Fact]
+        public void SmsMayGoToAllContacts()
+        {
+            using (Ui ui = new Ui())
+            {
+                Form compose = ui.Open(Ui.New("ComposeAlert", 0L, false));
+                ComboBox types = Ui.Get<ComboBox>(compose, "cmbAlertType");
+                types.SelectedIndex = types.Items.Cast<KeyValuePair<AlertType, string>>().ToList().FindIndex(t => t.Key == AlertType.SMS);
+                Ui.Get<TextBox>(compose, "txtTo").Text = "9000000001, <All Contacts>";
+                Ui.Get<RichTextBox>(compose, "rtxtBody").Text = "We open at ten today.";
+                Assert.True((bool)Ui.Call(compose, "ValidateMail"));
+
+                ui.Answer = "No";
+                compose.Close();
+            }
+        }
+
+        /// <summary>
         /// The compose window offers the back end's subtypes, and the field browser has the
         /// placeholders of each of them.
         /// </summary>
