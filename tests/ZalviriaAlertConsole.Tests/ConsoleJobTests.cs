@@ -234,6 +234,39 @@ namespace ZalviriaAlertConsole.Tests
             }
         }
 
+        /// <summary>
+        /// A new account saved in the window and then given an address already in use is refused.
+        /// </summary>
+        [Fact]
+        public void SavedSmtpAccountMayNotTakeAnAddressInUse()
+        {
+            using (BAL.SmtpGroup groups = new BAL.SmtpGroup())
+            using (BAL.SmtpConfiguration accounts = new BAL.SmtpConfiguration())
+            {
+                long groupID = groups.Save(new ESmtpGroup { Name = "Billing", DisplayName = "Billing", Status = true });
+                accounts.Save(new ESmtpConfiguration { Email = "billing@example.com", Password = "x", Server = "127.0.0.1", Port = 25, DailyOutgoingQuota = 100, GroupID = groupID });
+            }
+            using (Ui ui = new Ui())
+            {
+                Form form = ui.Open(Ui.New("SmtpConfiguration", 0L));
+                Ui.Get<TextBox>(form, "txtMail").Text = "desk@example.com";
+                Ui.Get<TextBox>(form, "txtPassword").Text = "x";
+                Ui.Get<TextBox>(form, "txtServer").Text = "127.0.0.1";
+                Ui.Get<TextBox>(form, "txtPort").Text = "25";
+                Ui.Get<TextBox>(form, "txtOutgoinglimit").Text = "100";
+                Ui.Get<TextBox>(form, "txtOutgoingActuallimit").Text = "100";
+                ComboBox group = Ui.Get<ComboBox>(form, "cmbGroup");
+                group.SelectedIndex = group.FindStringExact("Billing");
+                Ui.Click(form, "btnSave_Click");
+                Assert.Equal("SMTP configuration \"desk@example.com\" has been saved successfully.", ui.Messages.Last());
+
+                Ui.Get<TextBox>(form, "txtMail").Text = "billing@example.com";
+                Ui.Click(form, "btnSave_Click");
+                Assert.Equal("\"billing@example.com\" already exists.", ui.Messages.Last());
+                form.Close();
+            }
+        }
+
         [Fact]
         public void SmsConfigurationSendsATestSms()
         {
