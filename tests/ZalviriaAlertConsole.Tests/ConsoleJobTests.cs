@@ -267,6 +267,37 @@ namespace ZalviriaAlertConsole.Tests
             }
         }
 
+        /// <summary>
+        /// A draft opened again shows its recipients as they were typed, an unfinished one too.
+        /// </summary>
+        [Fact]
+        public void DraftKeepsItsRecipientsWhenOpenedAgain()
+        {
+            using (Ui ui = new Ui())
+            {
+                Form compose = ui.Open(Ui.New("ComposeAlert", 0L, false));
+                Ui.Get<TextBox>(compose, "txtTo").Text = "buyer@example.com, sales@";
+                Ui.Get<TextBox>(compose, "txtDescription").Text = "Unfinished offer";
+                EEmailAlert draft = (EEmailAlert)Ui.Call(compose, "GetData", true);
+                ui.Answer = "No";
+                compose.Close();
+
+                long id;
+                using (DAL.AlertManager dal = new DAL.AlertManager())
+                {
+                    draft.IsDraft = true;
+                    id = dal.Save(draft);
+                }
+                Form reopened = ui.Open(Ui.New("ComposeAlert", id, true));
+                Assert.Equal("buyer@example.com,sales@", Ui.Get<TextBox>(reopened, "txtTo").Text);
+                reopened.Close();
+                using (DAL.AlertManager dal = new DAL.AlertManager())
+                {
+                    dal.Delete(id, true);
+                }
+            }
+        }
+
         [Fact]
         public void SmsConfigurationSendsATestSms()
         {
