@@ -344,12 +344,15 @@ namespace Zalviria.Alert.Services.DAL
                 // rows.
                 cmd = CreateCommand(QueryHelper.IsAlertExist(alert.IsDraft));
 
-                if (IsAlertExist(cmd, alert.ID))
+                bool exists = IsAlertExist(cmd, alert.ID);
+                DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
 
                     // A new command is created for each step because parameters added to the
-                    // previous command would otherwise carry over. The earlier command is replaced
-                    // without being dropped; only the last one reaches DropCommand in finally.
+                    // previous command would otherwise carry over. The existence-check command is
+                    // dropped first; the last one reaches DropCommand in finally.
                     cmd = CreateCommand(QueryHelper.EditAlert(alert.IsDraft));
                     EditAlert(alert, cmd);
                 }
