@@ -154,7 +154,10 @@ namespace Zalviria.Alert.Services.DAL
 
                 // If the customer already exists then
                 // call edit method
-                if (IsContactExists(cmd, contact.ID))
+                bool exists = IsContactExists(cmd, contact.ID);
+                DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
                     cmd = CreateCommand(QueryHelper.EditContact());
                     EditContact(contact, cmd);
