@@ -170,7 +170,10 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.GetContactGroup());
-                if (isGroupExists(cmd, group.ID))
+                bool exists = isGroupExists(cmd, group.ID);
+                DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
                     cmd = CreateCommand(QueryHelper.EditContactGroup());
                     EditGroup(group, cmd);
