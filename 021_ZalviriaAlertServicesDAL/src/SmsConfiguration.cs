@@ -196,7 +196,10 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.GetSMSConfiguration());
-                if (IsSMSConfigurationExists(cmd, configuration.ID))
+                bool exists = IsSMSConfigurationExists(cmd, configuration.ID);
+                DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
                     cmd = CreateCommand(QueryHelper.EditSMSConfiguration());
                     EditSMSConfiguration(configuration, cmd);
