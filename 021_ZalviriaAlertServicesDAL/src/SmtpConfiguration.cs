@@ -159,7 +159,10 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = base.CreateCommand(QueryHelper.GetSMTPConfiguration());
-                if (IsSMTPConfigurationExists(cmd, configuration.ID)) 
+                bool exists = IsSMTPConfigurationExists(cmd, configuration.ID);
+                base.DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
                     cmd = base.CreateCommand(QueryHelper.EditSMTPConfiguration());
                     EditSMTPConfiguration(configuration, cmd);
