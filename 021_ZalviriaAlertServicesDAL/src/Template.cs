@@ -110,7 +110,10 @@ namespace Zalviria.Alert.Services.DAL
             try
             {
                 cmd = CreateCommand(QueryHelper.GetTemplate());
-                if (IsTemplateExist(cmd, template.ID))
+                bool exists = IsTemplateExist(cmd, template.ID);
+                DropCommand(cmd, true);
+                cmd = null;
+                if (exists)
                 {
                     cmd = CreateCommand(QueryHelper.EditTemplate());
                     Edit(template, cmd);
