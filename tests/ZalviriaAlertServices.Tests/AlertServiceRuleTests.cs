@@ -116,6 +116,31 @@ namespace ZalviriaAlertServices.Tests
         }
 
         /// <summary>
+        /// An account whose daily quota is below 24 still sends one message an hour.
+        /// </summary>
+        [Fact]
+        public void SmallDailyQuotaStillSends()
+        {
+            fixture.Call(s => s.SaveContact(new EContact { Name = "Fay", Email = "few@example.com", Status = true }));
+            using (SmtpListener smtp = new SmtpListener())
+            {
+                long smtpGroupID = fixture.Call(s => s.SaveSMTPGroup(new ESmtpGroup { Name = "Small quota", DisplayName = "Shop", Status = true }));
+                fixture.Call(s => s.SaveSMTPConfiguration(new ESmtpConfiguration { UseSSL = false, Email = "small@example.com", Server = "127.0.0.1", Port = smtp.Port, DailyOutgoingQuota = 10, GroupID = smtpGroupID }));
+                long id = fixture.Call(s => s.Save(new EEmailAlert { Description = "Few", To = "few@example.com", Cc = string.Empty, Attachment = string.Empty, DocumentFile = fixture.WriteDocument("few"), SmtpGroupID = smtpGroupID, CreationDate = DateTime.Now }));
+                new AlertMakerService().AddToQueueInstantly(id);
+
+                EQueueDetail detail;
+                using (QueueDetail queue = new QueueDetail())
+                {
+                    detail = queue.List().Single(t => t.Description == "Few");
+                }
+                new AlertSenderService().SendEmail(detail);
+
+                Assert.Equal(new[] { "few@example.com" }, smtp.Mails.Single().To);
+            }
+        }
+
+        /// <summary>
         /// The service's settings stay cached through a memory-pressure trim, such as Mono's
         /// monitor runs every few seconds when free memory is high.
         /// </summary>
