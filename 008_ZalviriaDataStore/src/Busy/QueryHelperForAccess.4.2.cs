@@ -297,8 +297,8 @@ namespace Zalviria.Data.Store.Busy
             sbfPndSales.Append("       BL.[PendingQuantity], ");
             sbfPndSales.Append("       BL.[PendingAmount], ");
             sbfPndSales.Append("       M1.[Name] as [ItemName] , ");
-            // The unit name is always taken from main unit CM1, whatever unitType is.
-            sbfPndSales.Append("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM1) AS UnitName ");
+            // The unit name follows unitType, as the quantity does: CM1 for main, CM2 for alt.
+            sbfPndSales.AppendFormat("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM{0}) AS UnitName ", unitType == DSUnitType.Alt ? 2 : 1);
             sbfPndSales.Append("FROM");
             sbfPndSales.Append(" (( ");
             sbfPndSales.Append("       [Tran3] T3 ");
@@ -460,7 +460,7 @@ namespace Zalviria.Data.Store.Busy
             sbfPndPurchase.Append("       BL.[PendingQuantity], ");
             sbfPndPurchase.Append("       BL.[PendingAmount], ");
             sbfPndPurchase.Append("       M1.[Name] as [ItemName] , ");
-            sbfPndPurchase.Append("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM1) AS UnitName ");
+            sbfPndPurchase.AppendFormat("(SELECT NAME FROM MASTER1 WHERE CODE=M1.CM{0}) AS UnitName ", unitType == DSUnitType.Alt ? 2 : 1);
             sbfPndPurchase.Append("FROM");
             sbfPndPurchase.Append(" (( ");
             sbfPndPurchase.Append("       [Tran3] T3 ");
