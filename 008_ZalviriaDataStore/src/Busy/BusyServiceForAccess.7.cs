@@ -382,10 +382,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateTinDigit", OleDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(command, "@bdStateCode", OleDbType.Integer, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", OleDbType.Double, item.Amount);
-                        AddInParameter(command, "@taxRate", OleDbType.Double, (byte)voucherToSync.RegionType == 0 ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", OleDbType.Double, (byte)voucherToSync.RegionType == 0 ? item.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", OleDbType.Double, (byte)voucherToSync.RegionType == 0 ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", OleDbType.Double, (byte)voucherToSync.RegionType == 0 ? item.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", OleDbType.Double, item.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", OleDbType.Double, item.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? item.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", OleDbType.Double, item.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", OleDbType.Double, item.Tax == null ? 0 : ((byte)voucherToSync.RegionType == 0 ? item.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", OleDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", OleDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", OleDbType.Double, voucherToSync.SaleAmount);
@@ -541,7 +541,7 @@ namespace Zalviria.Data.Store.Busy
                         if (CheckAccountingEnteryExistInDailySum(account.Code, creationDate, tran))
                         {
                             command = CreateCommand(QueryHelperForAccess.UpdateAccountEnteryIntoDailySum(account.AmountType == 2 ? Math.Abs(account.Amount) * -1 : Math.Abs(account.Amount)), tran);
-                            AddInParameter(command, "@amount", OleDbType.Double, account.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(account.Amount));
                             AddInParameter(command, "@masterCode1", OleDbType.Integer, account.Code);
                             AddInParameter(command, "@date", OleDbType.Date, creationDate);
                             ExecuteQuery(command);
@@ -553,7 +553,7 @@ namespace Zalviria.Data.Store.Busy
                             AddInParameter(command, "@masterCode2", OleDbType.Integer, 0);
                             AddInParameter(command, "@masterType", OleDbType.Integer, (byte)DSMasterType.Account);
                             AddInParameter(command, "@date", OleDbType.Date, creationDate);
-                            AddInParameter(command, "@amount", OleDbType.Double, account.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(account.Amount));
                             ExecuteQuery(command);
                         }
                     }
@@ -612,8 +612,8 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery(command);
 
                         var parentGroups = new List<long>();
-                        parentGroups = GetParentGrouplist(costCentre.AccountCode, 0, tran);
-                        parentGroups.Add(costCentre.AccountCode);
+                        parentGroups = GetParentGrouplist(costCentre.CostCentreCode, 0, tran);
+                        parentGroups.Add(costCentre.CostCentreCode);
 
                         var folioColumns = (costCentre.Amount > 0 ? 22 : 10) + financialMonth;
                         command = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), folioColumns, string.Join(",", parentGroups)), tran);
@@ -707,6 +707,12 @@ namespace Zalviria.Data.Store.Busy
 
                 #endregion
 
+                // Committed before the notification, so a failed notification cannot roll it back.
+                DropCommand(command);
+                command = null;
+                EndTransaction(tran, true);
+                tran = null;
+
                 voucherToSync.Code = voucherCode;
                 voucherToSync.Number = serialNumber;
                 voucherToSync.CurrencyName = companyConfiguration.C1;
@@ -714,8 +720,6 @@ namespace Zalviria.Data.Store.Busy
 
                 if (notificationConfiguration != null)
                     SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-
-                result = true;
             }
             finally
             {
