@@ -13,8 +13,8 @@ namespace Zalviria.Data.Store.Busy
         /// <summary>
         /// Imports one field-staff sale invoice in a single transaction. On success the passed
         /// voucher is updated in place with the assigned code, number, currency name and type name.
-        /// Any exception leaves isCommit false, so the finally block ends the transaction without
-        /// committing.
+        /// The transaction is committed after the last write, before the notification; an
+        /// exception before that reaches the finally block, which ends it without committing.
         /// </summary>
         public void SaveSaleVoucher(EDSSaleVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)
         {
@@ -22,8 +22,8 @@ namespace Zalviria.Data.Store.Busy
             // can always release them, even when a failure happens before BeginTransaction and
             // trans is still null.
             OleDbTransaction trans = null;
-            // Set to true only as the last step of the try block. Every earlier return or
-            // exception therefore reaches EndTransaction with false.
+            // Stays false: the commit is made in the try block, so every return or exception
+            // reaches EndTransaction with false.
             bool isCommit = false;
             OleDbCommand command = null;
 
@@ -190,7 +190,7 @@ namespace Zalviria.Data.Store.Busy
                 AddInParameter(command, "@createdBy", OleDbType.VarChar, voucherToSync.Username);
                 // The creation time and date are separate parts of the same voucher date, split by
                 // GetTimePart and GetDatePart above.
-                AddInParameter(command, "@creationTime", OleDbType.DBDate, time);
+                AddInParameter(command, "@creationTime", OleDbType.Date, time);
                 AddInParameter(command, "@creationDate", OleDbType.DBDate, date);
                 AddInParameter(command, "@stockUpdationDate", OleDbType.DBDate, date);
 
@@ -410,7 +410,7 @@ namespace Zalviria.Data.Store.Busy
                     // The item-wise GST summary row is written only for version 17. For
                     // intra-state sales the rate and amount carry CGST with SGST in the second
                     // columns, and for inter-state sales they carry IGST with zeros in the second
-                    // columns.
+                    // columns. An item without Tax gets zeros.
                     if (Company.Version == "17")
                     {
                         command =
@@ -433,10 +433,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateTinDigit", OleDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(command, "@bdStateCode", OleDbType.Integer, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", OleDbType.Double, item.Amount);
-                        AddInParameter(command, "@taxRate", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", OleDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", OleDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", OleDbType.Double, voucherToSync.SaleAmount);
@@ -562,11 +562,11 @@ namespace Zalviria.Data.Store.Busy
 
                         // The daily ledger summary keeps one row per account and date. It is
                         // updated if the row exists and inserted otherwise, with the signed amount
-                        // built into the query text.
+                        // built into the query text and the absolute amount bound.
                         if (CheckAccountingEnteryExistInDailySum(dataRow2.Code, date, trans))
                         {
                             command = CreateCommand(QueryHelperForAccess.UpdateAccountEnteryIntoDailySum(dataRow2.IsPartyAccount ? dataRow2.Amount * -1 : dataRow2.Amount), trans);
-                            AddInParameter(command, "@amount", OleDbType.Double, dataRow2.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(dataRow2.Amount));
                             AddInParameter(command, "@masterCode1", OleDbType.Integer, dataRow2.Code);
                             AddInParameter(command, "@date", OleDbType.Date, date);
                             ExecuteQuery(command);
@@ -578,14 +578,15 @@ namespace Zalviria.Data.Store.Busy
                             AddInParameter(command, "@masterCode2", OleDbType.Integer, 0);
                             AddInParameter(command, "@masterType", OleDbType.Integer, 2);
                             AddInParameter(command, "@date", OleDbType.Date, date);
-                            AddInParameter(command, "@amount", OleDbType.Double, dataRow2.Amount);
+                            AddInParameter(command, "@amount", OleDbType.Double, Math.Abs(dataRow2.Amount));
                             ExecuteQuery(command);
                         }
                     }
                 }
 
-                // Cost centre rows post to the account's folio using the raw sign of the amount,
-                // with no flip for the party account.
+                // Cost centre rows post to the folio of the cost centre and its groups using the
+                // raw sign of the amount, with no flip for the party account. The account's folio
+                // is updated by its account line.
                 if (voucherToSync.CostCentre != null && voucherToSync.CostCentre.Count > 0)
                 {
                     foreach (var dataRow2 in voucherToSync.CostCentre)
@@ -607,8 +608,8 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery(command);
 
                         var parentGrouplist3 = new List<long>();
-                        parentGrouplist3 = GetParentGrouplist(dataRow2.AccountCode, 0, trans);
-                        parentGrouplist3.Add(dataRow2.AccountCode);
+                        parentGrouplist3 = GetParentGrouplist(dataRow2.CostCentreCode, 0, trans);
+                        parentGrouplist3.Add(dataRow2.CostCentreCode);
                         var busyMonth3 = dataRow2.Amount > 0 ? busyMonth + 22 : busyMonth + 10;
 
                         command = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), busyMonth3, string.Join(",", parentGrouplist3)), trans);
@@ -712,6 +713,13 @@ namespace Zalviria.Data.Store.Busy
 
                 ExecuteQuery(command);
 
+                // Committed before the notification, so a failed notification cannot roll the
+                // voucher back.
+                DropCommand(command, false);
+                command = null;
+                EndTransaction(trans, true, true);
+                trans = null;
+
                 // The voucher is updated with its assigned code and number before notification, so
                 // the message carries the final values.
                 voucherToSync.Code = voucherCode;
@@ -719,17 +727,15 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = companyConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // Notification runs before isCommit is set, so an exception thrown while sending
-                // causes the whole voucher to be rolled back.
+                // Notification runs after the commit, so an exception thrown while sending leaves
+                // the voucher saved.
                 if(notificationConfiguration != null)
                     SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-
-                isCommit = true;
             }
             finally
             {
-                // The last command and the transaction are released on every path. EndTransaction
-                // commits only if isCommit was reached.
+                // The last command and a transaction left open by an exception are released on
+                // every path; EndTransaction rolls it back.
                 DropCommand(command, false);
                 EndTransaction(trans, isCommit, true);
             }
