@@ -15,7 +15,8 @@ namespace Zalviria.Data.Store.Busy
         public void SaveReceiptVoucher(EDSReceiptVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)
         {
             // These are declared outside the try so that the finally block can release them.
-            // tranSuccess stays false on any exception or early return, so nothing is committed.
+            // tranSuccess stays false; the commit is made in the try block, so an exception before
+            // it, or an early return, commits nothing.
             OleDbTransaction trans = null; OleDbCommand cmd = null; var tranSuccess = false;
             try
             {
@@ -247,7 +248,8 @@ namespace Zalviria.Data.Store.Busy
                 #endregion
 
                 #region Insert cost center entries into Tran5 table
-                // Cost centres update Tran5 and the monthly totals, but not the daily totals.
+                // Cost centres update Tran5 and the monthly totals of the cost centre and its
+                // groups, but not the daily totals. The account's totals come from its own line.
                 if (voucherToSync.CostCentre != null && voucherToSync.CostCentre.Count > 0)
                 {
                     foreach (var centre in voucherToSync.CostCentre)
@@ -265,8 +267,8 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(cmd, "@shortNarration", OleDbType.VarChar, centre.ShortNarration ?? string.Empty);
                         ExecuteQuery(cmd);
 
-                        var accountCodes = GetParentGrouplist(centre.AccountCode, BusyUtility.ZERO, trans);
-                        accountCodes.Add(centre.AccountCode);
+                        var accountCodes = GetParentGrouplist(centre.CostCentreCode, BusyUtility.ZERO, trans);
+                        accountCodes.Add(centre.CostCentreCode);
 
                         var columnIndex = (centre.Amount > 0 ? (byte)BusyReportColumnType.MonthlyInflow : (byte)BusyReportColumnType.MonthlyOutflow) + month;
                         cmd = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), columnIndex, string.Join(",", accountCodes)), trans);
@@ -362,6 +364,13 @@ namespace Zalviria.Data.Store.Busy
                 ExecuteQuery(cmd);
                 #endregion
 
+                // The voucher is committed before notifying, so a failed notification cannot roll
+                // it back.
+                DropCommand(cmd, false);
+                cmd = null;
+                EndTransaction(trans, true, true);
+                trans = null;
+
                 // The assigned code and number are written back before notifying, so the message
                 // carries them.
                 voucherToSync.Code = vchCode;
@@ -369,17 +378,14 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = config2.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // The notification is sent before tranSuccess is set. If it throws, the whole
-                // voucher is rolled back.
+                // The notification is sent after the commit. If it throws, the voucher stays saved.
                 if (notificationConfiguration != null)
                     SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-
-                tranSuccess = true;
             }
             finally
             {
                 DropCommand(cmd, false);
-                // On the early duplicate return, trans is still null here.
+                // After the commit and on the early duplicate return, trans is null here.
                 EndTransaction(trans, tranSuccess, true);
             }
         }
