@@ -160,8 +160,8 @@ namespace Zalviria.Data.Store.Busy
 				
 				// Every master, cheque and numbering check runs before this point, so a rejected
 				// voucher opens no transaction. Every write below shares this transaction.
-				// hasExecuted turns true only after the last step, so any exception, including one
-				// from the notification, reaches EndTransaction with false.
+				// The transaction is committed after the last write, before the notification, so
+				// any exception before that reaches EndTransaction with hasExecuted false.
 				oleDbTransaction = BeginTransaction();
 				
 				command = CreateCommand(QueryHelperForAccess.InsertPaymentIntoTran1(), oleDbTransaction);
@@ -327,11 +327,12 @@ namespace Zalviria.Data.Store.Busy
 						
 						var folios = new List<long>();
 						
-						folios = GetParentGrouplist(costCentre.AccountCode, 0, oleDbTransaction);
-						folios.Add(costCentre.AccountCode);
+						folios = GetParentGrouplist(costCentre.CostCentreCode, 0, oleDbTransaction);
+						folios.Add(costCentre.CostCentreCode);
 						
-						// Cost centre amounts are posted to the folio of their own AccountCode and
-						// its groups. No daily sum row is written for them.
+						// Cost centre amounts are posted to the folio of their own CostCentreCode
+						// and its groups; the account's folio comes from its own line. No daily sum
+						// row is written for them.
 						var folioCode = (costCentre.Amount > 0 ? 22 : 10) + financialMonth;
 						
 						command = CreateCommand(String.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), folioCode, String.Join(",", folios)), oleDbTransaction);
@@ -437,6 +438,12 @@ namespace Zalviria.Data.Store.Busy
 				
 				ExecuteQuery(command);
 				
+				// Committed before the notification, so a failed notification cannot roll it back.
+				DropCommand(command, false);
+				command = null;
+				EndTransaction(oleDbTransaction, true, true);
+				oleDbTransaction = null;
+				
 				// Output values are filled only after every write succeeded.
 				voucherToSync.Code = voucherCode1;
 				voucherToSync.Number = number;
@@ -447,8 +454,6 @@ namespace Zalviria.Data.Store.Busy
 				{
 					SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
 				}
-				
-				hasExecuted = true;
 			}
 			finally
 			{
