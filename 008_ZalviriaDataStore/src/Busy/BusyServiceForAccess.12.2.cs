@@ -269,8 +269,8 @@ namespace Zalviria.Data.Store.Busy
 
                 #region tran5
 
-                // Cost-centre lines update the folio of their account and its parent groups, but
-                // not the daily sums.
+                // Cost-centre lines update the folio of their cost centre and its parent groups,
+                // but not the daily sums. The account's folio comes from its own line.
                 if (voucherToSync.CostCentre != null && voucherToSync.CostCentre.Count > 0)
                 {
                     foreach (EDSCostCentre item in voucherToSync.CostCentre)
@@ -291,8 +291,8 @@ namespace Zalviria.Data.Store.Busy
                         #region Update Folio and Daily Amount
 
                         List<long> parents = null;
-                        parents = this.GetParentGrouplist(item.AccountCode, 0, transaction);
-                        parents.Add(item.AccountCode);
+                        parents = this.GetParentGrouplist(item.CostCentreCode, 0, transaction);
+                        parents.Add(item.CostCentreCode);
                         // Same column rule as for journal lines: base 22 for positive amounts,
                         // base 10 otherwise, plus the financial month.
                         int col = (item.Amount > 0 ? 22 : 10) + month;
