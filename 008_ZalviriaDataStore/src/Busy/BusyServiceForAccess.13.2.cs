@@ -229,11 +229,11 @@ namespace Zalviria.Data.Store.Busy
                         this.ExecuteQuery(oAccessCommand);
 
                         List<long> glist = new List<long>();
-                        glist = this.GetParentGrouplist(centre.AccountCode, 0, oAccessTransaction);
-                        glist.Add(centre.AccountCode);
+                        glist = this.GetParentGrouplist(centre.CostCentreCode, 0, oAccessTransaction);
+                        glist.Add(centre.CostCentreCode);
 
                         // Cost centre lines follow the same monthly balance rule as the account
-                        // lines, applied to the centre's account and its parent groups.
+                        // lines, applied to the cost centre and its parent groups.
                         var cFolioFieldIndex = centre.Amount > 0 ? (22 + monthIndex) : (10 + monthIndex);
                         oAccessCommand = this.CreateCommand(String.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), cFolioFieldIndex, String.Join(",", glist)), oAccessTransaction);
                         this.AddInParameter(oAccessCommand, "@amount", OleDbType.Double, Math.Abs(centre.Amount));
