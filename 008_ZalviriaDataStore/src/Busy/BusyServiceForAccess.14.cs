@@ -231,8 +231,8 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery(accessCommand);
                     }
                 }
-                // Cost-centre amounts update the folio of their account and its parent groups, but
-                // not the daily sums.
+                // Cost-centre amounts update the folio of their cost centre and its parent groups,
+                // but not the daily sums. The account's folio comes from its own line.
                 if (voucherToSync.CostCentre != null && voucherToSync.CostCentre.Count > 0)
                 {
                     foreach (var costCentre in voucherToSync.CostCentre)
@@ -250,8 +250,8 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(accessCommand, "@shortNarration", OleDbType.VarChar, costCentre.ShortNarration ?? string.Empty);
                         ExecuteQuery(accessCommand);
 
-                        var parentGroupCodeList = GetParentGrouplist(costCentre.AccountCode, 0, accessTransaction);
-                        parentGroupCodeList.Add(costCentre.AccountCode);
+                        var parentGroupCodeList = GetParentGrouplist(costCentre.CostCentreCode, 0, accessTransaction);
+                        parentGroupCodeList.Add(costCentre.CostCentreCode);
                         var folioColumn = (costCentre.Amount > 0 ? 22 : 10) + financialMonthNumber;
                         accessCommand = CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(),
                             folioColumn, string.Join(",", parentGroupCodeList)), accessTransaction);
