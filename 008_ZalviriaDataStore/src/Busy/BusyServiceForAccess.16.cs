@@ -257,8 +257,9 @@ namespace Zalviria.Data.Store.Busy
                     }
                 }
 
-                // Cost centre lines post to the folio of their AccountCode, not of the cost centre
-                // code. The daily summary is not touched for them.
+                // Cost centre lines post to the folio of their cost centre code, not of the
+                // AccountCode, whose folio comes from its own line. The daily summary is not
+                // touched for them.
                 if (voucherToSync.CostCentre != null && voucherToSync.CostCentre.Count > 0)
                 {
                     foreach (EDSCostCentre item1 in voucherToSync.CostCentre)
@@ -277,8 +278,8 @@ namespace Zalviria.Data.Store.Busy
                         this.ExecuteQuery(command);
 
                         parentGroupList = null;
-                        parentGroupList = this.GetParentGrouplist(item1.AccountCode, 0, transaction);
-                        parentGroupList.Add(item1.AccountCode);
+                        parentGroupList = this.GetParentGrouplist(item1.CostCentreCode, 0, transaction);
+                        parentGroupList.Add(item1.CostCentreCode);
 
                         columnIndex = ((item1.Amount > 0) ? 22 : 10) + financialMonth;
                         command = this.CreateCommand(string.Format(QueryHelperForAccess.UpdateAmountIntoFolio(), columnIndex, string.Join(",", parentGroupList)), transaction);
