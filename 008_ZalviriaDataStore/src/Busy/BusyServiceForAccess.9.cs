@@ -168,7 +168,7 @@ namespace Zalviria.Data.Store.Busy
 
                 #region Transaction
 
-                // From here until isTransactionSuccess is set, every insert shares this
+                // From here until the commit after the peddle row, every insert shares this
                 // transaction and is committed or undone together.
                 transaction = BeginTransaction();
 
@@ -359,8 +359,8 @@ namespace Zalviria.Data.Store.Busy
                     AddInParameter(command, "@creationDate", OleDbType.DBDate, date);
                     ExecuteQuery(command);
                     // The GST summary row exists only for versions 17 and 18. It reads item.Tax
-                    // whatever the taxation type, so item.Tax must be non-null on those versions.
-                    // Any region other than Local is handled as inter-state here.
+                    // whatever the taxation type; an item without Tax gets zeros. Any region
+                    // other than Local is handled as inter-state here.
                     if (Company.Version == "17" || Company.Version == "18")
                     {
                         command = CreateCommand(QueryHelperForAccess.InsertSaleIntoVchGSTSumItemWise(), transaction);
@@ -380,10 +380,10 @@ namespace Zalviria.Data.Store.Busy
                         AddInParameter(command, "@bdStateTinDigit", OleDbType.VarChar, voucherToSync.PartyStateTinDigit ?? string.Empty);
                         AddInParameter(command, "@bdStateCode", OleDbType.Integer, voucherToSync.PartyStateCode);
                         AddInParameter(command, "@taxableAmt", OleDbType.Double, item.Amount);
-                        AddInParameter(command, "@taxRate", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstRate : item.Tax.IgstRate);
-                        AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstRate : 0);
-                        AddInParameter(command, "@taxAmt", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-                        AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstAmount : 0);
+                        AddInParameter(command, "@taxRate", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstRate : item.Tax.IgstRate));
+                        AddInParameter(command, "@taxRate1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstRate : 0));
+                        AddInParameter(command, "@taxAmt", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+                        AddInParameter(command, "@taxAmt1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Local ? item.Tax.SgstAmount : 0));
                         AddInParameter(command, "@locType", OleDbType.SmallInt, 0);
                         AddInParameter(command, "@zeroTaxType", OleDbType.SmallInt, 3);
                         AddInParameter(command, "@actualSaleAmt", OleDbType.Double, voucherToSync.PurchaseAmount);
@@ -554,28 +554,32 @@ namespace Zalviria.Data.Store.Busy
                 ExecuteQuery(command);
                 #endregion
 
+                // The order is committed before the notification, so a failed notification
+                // cannot roll it back.
+                DropCommand(command, false);
+                command = null;
+                EndTransaction(transaction, true, true);
+                transaction = null;
+
                 // These are written back before the notification is sent, so the message can use
                 // the assigned code and number.
                 voucherToSync.Code = voucherCode;
                 voucherToSync.Number = voucherNo;
                 voucherToSync.CurrencyName = companyConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
-                // The notification runs inside the try and before the success flag is set. If
-                // sending throws, EndTransaction receives false for the whole voucher.
+                // The notification runs after the commit. If sending throws, the order stays saved.
                 if (notificationConfiguration != null)
                 {
                     SendSmsOrEmail<EDSPurchaseOrderVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username,
                                                             voucherToSync, voucherToSync.Type);
                 }
-                // Setting this must remain the last step in the try. Any exception before it
-                // leaves the flag false.
-                isTransactionSuccess = true;
             }
             finally
             {
                 // The finally block runs on every exit, including the early duplicate return and
-                // thrown validation errors. At those points command and transaction may still be
-                // null.
+                // thrown validation errors. At those points, and after the commit, command and
+                // transaction may be null; isTransactionSuccess stays false, so an open
+                // transaction is rolled back.
                 DropCommand(command, false);
                 EndTransaction(transaction, isTransactionSuccess, true);
             }
