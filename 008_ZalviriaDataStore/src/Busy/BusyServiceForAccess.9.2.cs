@@ -20,7 +20,7 @@ namespace Zalviria.Data.Store.Busy
         /// Saves one field-captured purchase order and fills Code, Number, CurrencyName and
         /// TypeName on the passed voucher. A repeat of an already saved voucher returns early with
         /// only Code set. Throws on any failed check. Every row is written in one transaction that
-        /// commits only if all steps, including the optional notification, finish.
+        /// commits after the last insert, before the optional notification.
         /// </summary>
         public void SavePurchaseOrderVoucher(EDSPurchaseOrderVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)
         {
@@ -139,8 +139,8 @@ namespace Zalviria.Data.Store.Busy
 
                 DateTime minDate = GetMinDate();
 
-                // Every insert from here on is enlisted in this transaction. The finally block
-                // commits or rolls it back.
+                // Every insert from here on is enlisted in this transaction. It is committed after
+                // the last insert; the finally block rolls back one left open by an exception.
                 transaction = BeginTransaction();
 
                 command = CreateCommand(QueryHelperForAccess.InsertPurchaseOrderIntoTran1(), transaction);
@@ -375,6 +375,13 @@ namespace Zalviria.Data.Store.Busy
                 }
                 ExecuteQuery(command);
 
+                // The rows are committed before the notification, so a failed notification cannot
+                // roll them back.
+                DropCommand(command, false);
+                command = null;
+                EndTransaction(transaction, true, true);
+                transaction = null;
+
                 // The results are copied back only after every insert has run. Sending the
                 // notification depends on these values.
                 voucherToSync.Code = code;
@@ -385,19 +392,17 @@ namespace Zalviria.Data.Store.Busy
 
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // The notification is sent before commit is set. If it throws, all rows are rolled
-                // back even though an SMS or e-mail might already have gone out.
+                // The notification is sent after the commit. If it throws, the rows stay saved.
                 if (notificationConfiguration != null)
                 {
                     SendSmsOrEmail(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
                 }
-
-                commit = true;
             }
             finally
             {
                 // The finally block runs on every path, including the early return for a
-                // duplicate. In that case the transaction is still null and commit is false.
+                // duplicate. commit stays false; after the commit above, and on that early
+                // return, the transaction is null.
                 DropCommand(command, false);
 
                 EndTransaction(transaction, commit, true);
