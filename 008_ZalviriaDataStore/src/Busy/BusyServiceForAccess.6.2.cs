@@ -15,14 +15,14 @@ namespace Zalviria.Data.Store.Busy
 		/// <summary>
 		/// Saves one sales order voucher from a mobile user into the accounting database for the
 		/// voucher's financial year. On success voucherToSync.Code, Number, CurrencyName and
-		/// TypeName are filled in. All inserts share one transaction, which is committed only when
-		/// every step, including the notification, has finished.
+		/// TypeName are filled in. All inserts share one transaction, which is committed after the
+		/// last insert, before the notification.
 		/// </summary>
 		public void SaveSaleOrderVoucher(EDSSaleOrderVoucher voucherToSync, EDSNotificationConfiguration notificationConfiguration)
 		{
 			OleDbTransaction tran = null;
-			// Stays false on any exception, so the finally block ends the transaction without
-			// committing and none of the partial inserts are kept.
+			// Stays false: the commit is made in the try block, so on any exception before it the
+			// finally block ends the transaction without committing and no partial insert is kept.
 			bool isDone = false;
 			OleDbCommand command = null;
 
@@ -312,11 +312,11 @@ namespace Zalviria.Data.Store.Busy
 
 						AddInParameter(command, "@taxableAmt", OleDbType.Double, item.Amount);
 						// For inter-state orders, the second rate and amount are written as 0
-						// because only IGST applies.
-						AddInParameter(command, "@taxRate", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate);
-						AddInParameter(command, "@taxRate1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0);
-						AddInParameter(command, "@taxAmt", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount);
-						AddInParameter(command, "@taxAmt1", OleDbType.Double, voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0);
+						// because only IGST applies. An item without Tax writes zeros.
+						AddInParameter(command, "@taxRate", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstRate : item.Tax.IgstRate));
+						AddInParameter(command, "@taxRate1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstRate : 0));
+						AddInParameter(command, "@taxAmt", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.CgstAmount : item.Tax.IgstAmount));
+						AddInParameter(command, "@taxAmt1", OleDbType.Double, item.Tax == null ? 0 : (voucherToSync.RegionType == DSRegionType.Intra_State ? item.Tax.SgstAmount : 0));
 
 						// Always written as 0, whatever the region type.
 						AddInParameter(command, "@locType", OleDbType.SmallInt, 0);     //  0 : Interstate Sale, 1 : IntraState Sale
@@ -468,6 +468,12 @@ namespace Zalviria.Data.Store.Busy
 
 				#endregion
 
+				// Commit before the notification, so a failed notification cannot roll it back.
+				DropCommand(command, false);
+				command = null;
+				EndTransaction(tran, true, true);
+				tran = null;
+
 				// Set code and number
 				voucherToSync.Code = vchCode;
 				voucherToSync.Number = VchNo;
@@ -475,14 +481,12 @@ namespace Zalviria.Data.Store.Busy
 				voucherToSync.CurrencyName = companyConfiguration.C1;
 				voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-				// The notification is sent before isDone is set. If sending throws, the whole
-				// voucher is rolled back even though the inserts succeeded.
+				// The notification is sent after the commit. If sending throws, the voucher stays
+				// saved.
 				if (notificationConfiguration != null)
 				{
 					SendSmsOrEmail<EDSSaleOrderVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
 				}
-
-				isDone = true;
 			}
 			finally
 			{
