@@ -215,6 +215,15 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void AFolderBackupToGoogleDriveWhoseFolderIsMissingIsRecordedAsFailed()
+        {
+            EBackupSet backup = BackupSet("Gone folder", new EBackupSource { SourceType = BackupSource.Folder, SourcePath = Path.Combine(fixture.Root, "no-such-folder") },
+                new EBackupDestination { DestinationType = BackupDestination.Google, GoogleDriveSecurityKey = BARServiceFixture.RefreshToken, GoogleDriveFolder = string.Empty });
+
+            Assert.Equal((byte)QueueStatus.Failed, fixture.RunBackup(backup).Status);
+        }
+
+        [Fact]
         public void CompanyDataFromAnAccessFolderGoesToFtpAndIsRestoredFromIt()
         {
             string dataDirectory = fixture.NewFolder("busy");
@@ -234,6 +243,17 @@ namespace ZalviriaBARServices.Tests
 
             Assert.Equal((byte)QueueStatus.Passed, history.Status);
             Assert.Equal(database, File.ReadAllBytes(Directory.GetFiles(target, "db.mdb", SearchOption.AllDirectories).Single()));
+        }
+
+        [Fact]
+        public void ACompanyRestoreFromFtpThatFindsNoArchiveIsRecordedAsFailed()
+        {
+            string ftpFolder = "/" + Path.GetFileName(fixture.NewFolder("no-company"));
+            Directory.CreateDirectory(fixture.FtpRoot + ftpFolder);
+            ERestoreSet restore = RestoreSet("No company back", new ERestoreSource { SourceType = RestoreSource.FTP, FTPServer = fixture.FtpServer, FTPUsername = BARServiceFixture.FtpUser, FTPPassword = BARServiceFixture.FtpPassword, FTPFolder = ftpFolder, SourceFilePattern = "COMP0001" }, null);
+            restore.Destination = new ERestoreDestination { DestinationType = RestoreDestination.Busy, DataSourceType = DataSourceType.Access, AccessDataDirectory = fixture.NewFolder("busy-back") };
+
+            Assert.Equal((byte)QueueStatus.Failed, fixture.RunRestore(restore).Status);
         }
 
         [Fact]
@@ -276,6 +296,14 @@ namespace ZalviriaBARServices.Tests
             Assert.Single(fixture.Call(s => s.ListHistoryByQueueStatus(backup.ID, ActionType.Backup, QueueStatus.Failed, DateTime.Today, DateTime.Today)));
             BARServiceFixture.WaitFor(() => fixture.Mails().Any(m => m.Contains("alarm@example.com")), 10);
             Assert.Contains(fixture.Mails(), m => m.Contains("alarm@example.com"));
+        }
+
+        [Fact]
+        public void ALocalRestoreThatFindsNoArchiveIsRecordedAsFailed()
+        {
+            EHistory history = fixture.RunRestore(RestoreSet("No archive back", new ERestoreSource { SourceType = RestoreSource.Local, SourcePath = fixture.NewFolder("no-archives"), SourceFilePattern = "Ledger" }, fixture.NewFolder("not-restored")));
+
+            Assert.Equal((byte)QueueStatus.Failed, history.Status);
         }
 
         [Fact]
