@@ -70,7 +70,7 @@ namespace Zalviria.BAR.Cloud
         /// <returns></returns>
         private static DateTime GetDateTimePart(string foldername)
         {
-            string modifgoche = string.Empty;
+            string datePart = string.Empty;
             int index = foldername.IndexOf('-');
 
             // A dash at position 0 to 4 means the name itself starts with the date, so the whole
@@ -80,7 +80,7 @@ namespace Zalviria.BAR.Cloud
                 // Everything after the first dash is kept, so with a prefix of five or more
                 // characters before it, only the date part is parsed; "Backup-2014-03-05-10-20-30"
                 // becomes "2014-03-05-10-20-30".
-                modifgoche = foldername.Substring((index + 1), foldername.Length - (index + 1));
+                datePart = foldername.Substring((index + 1), foldername.Length - (index + 1));
             }
             else
             {
@@ -90,21 +90,21 @@ namespace Zalviria.BAR.Cloud
                     // candidate in the "greater than" comparisons below.
                     return DateTime.MinValue;
                 }
-                modifgoche = foldername;
+                datePart = foldername;
             }
 
             // Expects at least six dash-separated numeric parts (year, month, day, hour, minute,
             // second); fewer parts, or parts that are not numbers, throw here.
-            string[] esult = modifgoche.Split('-');
+            string[] values = datePart.Split('-');
 
             // Only the last four characters of the first part are taken as the year, so "x2014"
             // reads as 2014.
-            int year = Convert.ToInt32(esult[0].Remove(0, (esult[0].Length - 4)));
-            int month = Convert.ToInt32(esult[1]);
-            int date = Convert.ToInt32(esult[2]);
-            int hour = Convert.ToInt32(esult[3]);
-            int minute = Convert.ToInt32(esult[4]);
-            int second = Convert.ToInt32(esult[5]);
+            int year = Convert.ToInt32(values[0].Remove(0, (values[0].Length - 4)));
+            int month = Convert.ToInt32(values[1]);
+            int date = Convert.ToInt32(values[2]);
+            int hour = Convert.ToInt32(values[3]);
+            int minute = Convert.ToInt32(values[4]);
+            int second = Convert.ToInt32(values[5]);
 
             // Out-of-range parts such as month 13 throw here instead of being clamped.
             DateTime tmp = new DateTime(year, month, date, hour, minute, second);
