@@ -107,9 +107,7 @@ namespace Zalviria.BAR.Cloud
             int second = Convert.ToInt32(values[5]);
 
             // Out-of-range parts such as month 13 throw here instead of being clamped.
-            DateTime tmp = new DateTime(year, month, date, hour, minute, second);
-
-            return tmp;
+            return new DateTime(year, month, date, hour, minute, second);
         }
 
         /// <summary>
