@@ -69,8 +69,7 @@ namespace Zalviria.BAR.Services
             int ihour = Convert.ToInt32(values[3]);
             int imin = Convert.ToInt32(values[4]);
             int iSec = Convert.ToInt32(values[5]);
-            DateTime resultTemp = new DateTime(iyear, imonth, iDay, ihour, imin, iSec);
-            return resultTemp;
+            return new DateTime(iyear, imonth, iDay, ihour, imin, iSec);
         }
         /// <summary>
         /// Returns the folder whose name parses to the latest timestamp. An empty list returns
