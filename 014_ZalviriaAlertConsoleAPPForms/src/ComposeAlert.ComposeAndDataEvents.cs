@@ -371,10 +371,10 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 AlertType alertType = ((KeyValuePair<AlertType, string>)cmbAlertType.SelectedItem).Key;
 
-                // The 1 and 2 passed to ContactBrowser tell the To and Cc pickers apart. Both
+                // The TO and CC passed to ContactBrowser tell the To and Cc pickers apart. Both
                 // report back through the same ContactBrowser_DataChanged handler. The current
                 // field text is passed in so existing recipients are included.
-                using (ContactBrowser contactBrowser = new ContactBrowser(alertType, 1, txtTo.Text))
+                using (ContactBrowser contactBrowser = new ContactBrowser(alertType, TO, txtTo.Text))
                 {
                     contactBrowser.DataChanged += new DataChangedEventHandler(ContactBrowser_DataChanged);
 
@@ -399,7 +399,7 @@ namespace Zalviria.Alert.Console.APP.Forms
             {
                 AlertType alertType = ((KeyValuePair<AlertType, string>)cmbAlertType.SelectedItem).Key;
 
-                using (ContactBrowser contactBrowser = new ContactBrowser(alertType, 2, txtCc.Text))
+                using (ContactBrowser contactBrowser = new ContactBrowser(alertType, CC, txtCc.Text))
                 {
                     contactBrowser.DataChanged += new DataChangedEventHandler(ContactBrowser_DataChanged);
 

@@ -181,7 +181,7 @@ namespace Zalviria.Alert.Console.APP.Forms
         }
 
         /// <summary>
-        /// Fills a recipient box from the contact browser. Key 1 targets txtTo and any other key
+        /// Fills a recipient box from the contact browser. Key TO targets txtTo and any other key
         /// targets txtCc. The box is overwritten, not appended to. A contact without an address for
         /// the current alert type leaves it empty.
         /// </summary>
@@ -203,7 +203,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         {
                             sb.Append(dataObject.LocalContact.Email);
                         }
-                        if (keyValue.Key == 1)
+                        if (keyValue.Key == TO)
                         {
                             txtTo.Text = sb.ToString();
                         }
@@ -217,7 +217,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         {
                             sb.Append(dataObject.LocalContact.Mobile);
                         }
-                        if (keyValue.Key == 1)
+                        if (keyValue.Key == TO)
                         {
                             txtTo.Text = sb.ToString();
                         }
