@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using computurn = Zalviria.Alert.Common.Entites;
+using Entites = Zalviria.Alert.Common.Entites;
 using Zalviria.Win.Core.Controls.Forms;
 
 namespace Zalviria.Alert.Console.APP.Forms
@@ -18,26 +18,26 @@ namespace Zalviria.Alert.Console.APP.Forms
         private void LoadAccountOrItem() {
             using (DataStoreExplorer dSR = new DataStoreExplorer()) {
                 string code = string.Empty;
-                long currentConfig = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ID;
-                ApplicationType applicationType = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
+                long currentConfig = ((Entites.EDataConfiguration)cmbDataConfiguration.SelectedItem).ID;
+                ApplicationType applicationType = ((Entites.EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
                 AlertSubType alertType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
                 // The company key follows the application type, Code for Busy and Name for
                 // the rest. The same rule decides which field is stored as the selected master
                 // code.
-                if (applicationType == ApplicationType.Busy) code = ((computurn.ECompany)cmbCompany.SelectedItem).Code;
-                else code = ((computurn.ECompany)cmbCompany.SelectedItem).Name;
+                if (applicationType == ApplicationType.Busy) code = ((Entites.ECompany)cmbCompany.SelectedItem).Code;
+                else code = ((Entites.ECompany)cmbCompany.SelectedItem).Name;
                 // Stock status and the first analysis option of sales analysis work on stock
                 // items, and every other alert kind works on ledger accounts. The same
                 // test appears in GetSeltectedMasterCode and SelectAccount, so they must stay in
                 // step.
                 if (alertType == AlertSubType.Stock_Status ||
                     (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
-                    List<computurn.EItem> items = null;
+                    List<Entites.EItem> items = null;
                     // The data store is queried only while the Tag is empty. Otherwise the cached
                     // list, with its current ticks, is reused, so the Tag has to be cleared to
                     // reload for another company or data configuration.
                     if (rbtnAllAccount.Tag == null) items = dSR.ListItems(code, currentConfig).ToList();
-                    else items = (List<computurn.EItem>)rbtnAllAccount.Tag;
+                    else items = (List<Entites.EItem>)rbtnAllAccount.Tag;
                     // MasterCode holds codes that were saved earlier. A first entry of "0" ticks
                     // every record, and any other value ticks only the records whose key is in the
                     // list.
@@ -62,12 +62,12 @@ namespace Zalviria.Alert.Console.APP.Forms
                     // The source is reset to null before the new list is bound, so the grid
                     // rebuilds instead of keeping the old binding.
                     dgvData.DataSource = null;
-                    dgvData.DataSource = new GridViewSortableBindingList<computurn.EItem>(items);
+                    dgvData.DataSource = new GridViewSortableBindingList<Entites.EItem>(items);
                 }
                 else {
-                    List<computurn.EAccount> accounts = null;
+                    List<Entites.EAccount> accounts = null;
                     if (rbtnAllAccount.Tag == null) accounts = dSR.ListAccounts(code, currentConfig).ToList();
-                    else accounts = (List<computurn.EAccount>)rbtnAllAccount.Tag;
+                    else accounts = (List<Entites.EAccount>)rbtnAllAccount.Tag;
                     if (MasterCode != null) {
                         if (MasterCode[0] == "0") accounts.ForEach(t => t.IsSelected = true);
                         else {
@@ -80,7 +80,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                         accounts = accounts.Where(t => t.Name.ToLower().Contains(txtSearch.Text.ToLower().Trim())).ToList();
 
                     dgvData.DataSource = null;
-                    dgvData.DataSource = new GridViewSortableBindingList<computurn.EAccount>(accounts);
+                    dgvData.DataSource = new GridViewSortableBindingList<Entites.EAccount>(accounts);
                 }
             }
         }
@@ -92,7 +92,7 @@ namespace Zalviria.Alert.Console.APP.Forms
         /// </summary>
         private string GetSeltectedMasterCode() {
             AlertSubType alertType = ((KeyValuePair<AlertSubType, string>)cmbAlertSubType.SelectedItem).Key;
-            ApplicationType applicationType = ((computurn.EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
+            ApplicationType applicationType = ((Entites.EDataConfiguration)cmbDataConfiguration.SelectedItem).ApplicationType;
             List<string> masterCode = null;
             // The cached list comes from whichever radio button is checked, either single records
             // or groups.
@@ -100,14 +100,14 @@ namespace Zalviria.Alert.Console.APP.Forms
                 if (rbtnAllAccount.Tag != null) {
                     if (alertType == AlertSubType.Stock_Status ||
                         (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
-                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EItem>)rbtnAllAccount.Tag)
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<Entites.EItem>)rbtnAllAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
-                        else masterCode = ((List<computurn.EItem>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+                        else masterCode = ((List<Entites.EItem>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
                     }
                     else {
-                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EAccount>)rbtnAllAccount.Tag)
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<Entites.EAccount>)rbtnAllAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
-                        else masterCode = ((List<computurn.EAccount>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+                        else masterCode = ((List<Entites.EAccount>)rbtnAllAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
                     }
                 }
             }
@@ -115,15 +115,15 @@ namespace Zalviria.Alert.Console.APP.Forms
                 if (rbtnGrpAccount.Tag != null) {
                     if (alertType == AlertSubType.Stock_Status ||
                         (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
-                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EItemGroup>)rbtnGrpAccount.Tag)
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<Entites.EItemGroup>)rbtnGrpAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
-                        else masterCode = ((List<computurn.EItemGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+                        else masterCode = ((List<Entites.EItemGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
 
                     }
                     else {
-                        if (applicationType == ApplicationType.Busy) masterCode = ((List<computurn.EAccountGroup>)rbtnGrpAccount.Tag)
+                        if (applicationType == ApplicationType.Busy) masterCode = ((List<Entites.EAccountGroup>)rbtnGrpAccount.Tag)
                             .Where(t => t.IsSelected).Select(s => s.Code.ToString()).ToList();
-                        else masterCode = ((List<computurn.EAccountGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
+                        else masterCode = ((List<Entites.EAccountGroup>)rbtnGrpAccount.Tag).Where(t => t.IsSelected).Select(s => s.Name).ToList();
                     }
                 }
             }
@@ -147,13 +147,13 @@ namespace Zalviria.Alert.Console.APP.Forms
                 if (rbtnAllAccount.Tag != null) {
                     if (alertType == AlertSubType.Stock_Status ||
                         (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
-                        List<computurn.EItem> items = (List<computurn.EItem>)rbtnAllAccount.Tag;
+                        List<Entites.EItem> items = (List<Entites.EItem>)rbtnAllAccount.Tag;
                         if (isSelected) items.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
                         else items.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
                         rbtnAllAccount.Tag = items;
                     }
                     else {
-                        List<computurn.EAccount> accounts = (List<computurn.EAccount>)rbtnAllAccount.Tag;
+                        List<Entites.EAccount> accounts = (List<Entites.EAccount>)rbtnAllAccount.Tag;
                         if (isSelected) accounts.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
                         else accounts.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
                         rbtnAllAccount.Tag = accounts;
@@ -164,13 +164,13 @@ namespace Zalviria.Alert.Console.APP.Forms
                 if (rbtnGrpAccount.Tag != null) {
                     if (alertType == AlertSubType.Stock_Status ||
                         (alertType == AlertSubType.Sales_Analysis && cmbAnalysis.SelectedIndex == 0)) {
-                        List<computurn.EItemGroup> grpItems = (List<computurn.EItemGroup>)rbtnGrpAccount.Tag;
+                        List<Entites.EItemGroup> grpItems = (List<Entites.EItemGroup>)rbtnGrpAccount.Tag;
                         if (isSelected) grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
                         else grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
                         rbtnGrpAccount.Tag = grpItems;
                     }
                     else {
-                        List<computurn.EAccountGroup> grpItems = (List<computurn.EAccountGroup>)rbtnGrpAccount.Tag;
+                        List<Entites.EAccountGroup> grpItems = (List<Entites.EAccountGroup>)rbtnGrpAccount.Tag;
                         if (isSelected) grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = true);
                         else grpItems.Where(t => t.Code == code).ToList().ForEach(s => s.IsSelected = false);
                         rbtnGrpAccount.Tag = grpItems;
@@ -206,14 +206,14 @@ namespace Zalviria.Alert.Console.APP.Forms
         /// entries are matched by day name, and days with no saved entry stay unticked with no
         /// times. A null input leaves Weekly unchanged.
         /// </summary>
-        private void SetWeekDays(List<computurn.ESchedule> schedules) {
+        private void SetWeekDays(List<Entites.ESchedule> schedules) {
             if (schedules == null)
                 return;
-            Weekly = new List<computurn.ESchedule>();
-            computurn.ESchedule schedule;
+            Weekly = new List<Entites.ESchedule>();
+            Entites.ESchedule schedule;
             foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek))) {
                 schedule = schedules.Where(t => t.WeekDay == day.ToString()).FirstOrDefault();
-                Weekly.Add(new computurn.ESchedule() {
+                Weekly.Add(new Entites.ESchedule() {
                     IsSelected = schedule != null && schedule.IsSelected,
                     Time1 = schedule == null ? null : schedule.Time1,
                     Time2 = schedule == null ? null : schedule.Time2,
@@ -223,20 +223,20 @@ namespace Zalviria.Alert.Console.APP.Forms
             }
         }
 
-        private void SetMonthDates(List<computurn.ESchedule> schedules) {
+        private void SetMonthDates(List<Entites.ESchedule> schedules) {
             if (schedules == null)
                 return;
-            Monthly = new List<computurn.ESchedule>();
+            Monthly = new List<Entites.ESchedule>();
             // The list always holds dates 1 to 31, so saved dates beyond the current month's
             // length are kept. For example, date 31 is kept when the form is opened in April,
             // which has 30 days.
             int days = 31;
-            computurn.ESchedule schedule;
+            Entites.ESchedule schedule;
             for (int date = 1; date <= days; date++) {
                 // Convert.ToInt32 throws on a MonthDate that is not numeric. A null MonthDate
                 // converts to 0, so it never matches.
                 schedule = schedules.Where(t => Convert.ToInt32(t.MonthDate) == date).FirstOrDefault();
-                Monthly.Add(new computurn.ESchedule() {
+                Monthly.Add(new Entites.ESchedule() {
                     IsSelected = schedule != null && schedule.IsSelected,
                     Time1 = schedule == null ? null : schedule.Time1,
                     Time2 = schedule == null ? null : schedule.Time2,
@@ -250,10 +250,10 @@ namespace Zalviria.Alert.Console.APP.Forms
         /// Yearly takes the given list as it is, with no filling or reordering. A null input leaves
         /// Yearly unchanged.
         /// </summary>
-        private void SetMonthAndDates(List<computurn.ESchedule> schedules) {
+        private void SetMonthAndDates(List<Entites.ESchedule> schedules) {
             if (schedules == null)
                 return;
-            Yearly = new List<computurn.ESchedule>();
+            Yearly = new List<Entites.ESchedule>();
             Yearly = schedules;
         }
         #endregion
