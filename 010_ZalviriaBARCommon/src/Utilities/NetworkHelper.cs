@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
 using System.Security.Principal;
-using Linn = Zalviria.Logging;
+using Logging = Zalviria.Logging;
 
 namespace Zalviria.BAR.Common.Utilities
 {
@@ -53,7 +53,7 @@ namespace Zalviria.BAR.Common.Utilities
             }
             catch (Exception ex)
             {
-                Linn.LogHelper.WriteLog(ex);
+                Logging.LogHelper.WriteLog(ex);
             }
 
             return result;
