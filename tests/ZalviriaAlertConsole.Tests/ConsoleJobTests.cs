@@ -17,7 +17,7 @@ using DAL = Zalviria.Alert.Console.DAL;
 namespace ZalviriaAlertConsole.Tests
 {
     /// <summary>
-    /// The jobs of the alert console (issue 10), each through the console's own windows, BAL and
+    /// The jobs of the alert console, each through the console's own windows, BAL and
     /// DAL against the alert back end's data service on loopback.
     /// </summary>
     [Collection("console")]
