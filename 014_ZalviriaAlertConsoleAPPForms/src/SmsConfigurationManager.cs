@@ -64,7 +64,7 @@ namespace Zalviria.Alert.Console.APP.Forms {
                 dgvSmsConfiguration.Rows[i].Cells["clmnSID"].Tag = item.Status; 
                 i++;
             }
-            lblCount.Text = string.Format(Properties.Resources.CountText, configurations.Count).ToString();
+            lblCount.Text = string.Format(Properties.Resources.CountText, configurations.Count);
         }
         private void Edit() {
             if(dgvSmsConfiguration.SelectedRows.Count>0) {
@@ -273,7 +273,7 @@ namespace Zalviria.Alert.Console.APP.Forms {
             try {
                 // The count is recomputed on every cell format, so it follows local row removals
                 // without a reload.
-                lblCount.Text = string.Format(Properties.Resources.CountText, dgvSmsConfiguration.Rows.Count).ToString();
+                lblCount.Text = string.Format(Properties.Resources.CountText, dgvSmsConfiguration.Rows.Count);
             } catch (BusinessException exp) {
                 LogHelper.WriteLog(exp);
                 ShowError(exp);
