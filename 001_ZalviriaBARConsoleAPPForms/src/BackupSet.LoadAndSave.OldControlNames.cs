@@ -9,7 +9,7 @@ using Zalviria.BAR.Common.Enumerations;
 using Zalviria.BAR.Console.APP.Properties;
 using Zalviria.Logging;
 using Zalviria.Win.Core.Controls.Forms;
-using DAL = Zalviria.BAR.Console.BAL;
+using BAL = Zalviria.BAR.Console.BAL;
 
 namespace Zalviria.BAR.Console.APP.Forms
 {
@@ -149,7 +149,7 @@ namespace Zalviria.BAR.Console.APP.Forms
 
         private void LoadData()
         {
-            DAL.BackupSet bll = new DAL.BackupSet();
+            BAL.BackupSet bll = new BAL.BackupSet();
 
             cmbExtensionType.DataSource = bll.BackupExtensionType;
             cmbExtensionType.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
@@ -160,7 +160,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             // least one entry.
             cmbExtensionType.SelectedIndex = 0;
 
-            DAL.SmtpConfiguration objSmtpConfig = new DAL.SmtpConfiguration();
+            BAL.SmtpConfiguration objSmtpConfig = new BAL.SmtpConfiguration();
 
             List<ESmtpConfiguration> smtpList = objSmtpConfig.List();
             cmbEmailSender.DataSource = smtpList;
@@ -218,7 +218,7 @@ namespace Zalviria.BAR.Console.APP.Forms
                 SetBackupScheduling(backupSet);
             }
 
-            DAL.BackupSet bll = new DAL.BackupSet();
+            BAL.BackupSet bll = new BAL.BackupSet();
             // The subject combo must be bound before SetBackupNotification assigns SelectedValue,
             // or the value has nothing to match against.
             cmbSubjectPart3.DataSource = bll.EmailSubjectType;
@@ -507,7 +507,7 @@ namespace Zalviria.BAR.Console.APP.Forms
             if (!ValidateData()) return;
             this.Cursor = Cursors.WaitCursor;
             EBackupSet backupSet = GetData();
-            using (DAL.BackupSet bll = new DAL.BackupSet())
+            using (BAL.BackupSet bll = new BAL.BackupSet())
             {
                 bll.Save(backupSet);
             }
