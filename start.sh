@@ -31,12 +31,12 @@ service() { # project exe product database-file start|stop
 }
 
 case "$1" in
-  bar-service) service 007_ZalviriaBARServices/ZalviriaBARServices.csproj Zalviria.BAR.Services.exe bar BAR.s3db "$2" ;;
-  alert-service) service 023_ZalviriaAlertServicesDataService/ZalviriaAlertServicesDataService.csproj Zalviria.Alert.Services.DataServiceHost.exe alert Alert.s3db "$2" ;;
-  bar-console) dotnet build -v q 001_ZalviriaBARConsoleAPPForms/ZalviriaBARConsoleAPPForms.csproj >/dev/null
-    settings bar BAR.s3db; exec mono 001_ZalviriaBARConsoleAPPForms/bin/Debug/Zalviria.BAR.Console.APP.exe ;;
-  alert-console) dotnet build -v q 014_ZalviriaAlertConsoleAPPForms/ZalviriaAlertConsoleAPPForms.csproj >/dev/null
-    settings alert Alert.s3db; exec mono 014_ZalviriaAlertConsoleAPPForms/bin/Debug/Zalviria.Alert.Console.APP.exe ;;
+  bar-service) service ZalviriaBARServices/ZalviriaBARServices.csproj Zalviria.BAR.Services.exe bar BAR.s3db "$2" ;;
+  alert-service) service ZalviriaAlertServicesDataService/ZalviriaAlertServicesDataService.csproj Zalviria.Alert.Services.DataServiceHost.exe alert Alert.s3db "$2" ;;
+  bar-console) dotnet build -v q ZalviriaBARConsoleAPPForms/ZalviriaBARConsoleAPPForms.csproj >/dev/null
+    settings bar BAR.s3db; exec mono ZalviriaBARConsoleAPPForms/bin/Debug/Zalviria.BAR.Console.APP.exe ;;
+  alert-console) dotnet build -v q ZalviriaAlertConsoleAPPForms/ZalviriaAlertConsoleAPPForms.csproj >/dev/null
+    settings alert Alert.s3db; exec mono ZalviriaAlertConsoleAPPForms/bin/Debug/Zalviria.Alert.Console.APP.exe ;;
   tally) dotnet build -v q stubs/TallyServer/TallyServer.csproj >/dev/null; exec mono stubs/TallyServer/bin/Debug/TallyServer.exe ;;
   *) sed -n 2,6p "$0"; exit 2 ;;
 esac

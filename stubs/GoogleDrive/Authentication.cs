@@ -1,4 +1,4 @@
-// Stand-in: the Google OAuth2 authenticator and native-application client that 013_ZalviriaBARCloud calls. Google
+// Stand-in: the Google OAuth2 authenticator and native-application client that ZalviriaBARCloud calls. Google
 // sign-in is not rebuilt: this plain stand-in issues tokens locally (refresh token from GOOGLEDRIVE_STUB_REFRESH_TOKEN,
 // see LocalDriveSettings.cs) and the local drive accepts only access tokens it issued. Not Google code.
 using System;

@@ -1,4 +1,4 @@
-// Stand-in: the Drive v2 data classes that 013_ZalviriaBARCloud reads and writes, as plain property bags
+// Stand-in: the Drive v2 data classes that ZalviriaBARCloud reads and writes, as plain property bags
 // filled by the local drive (LocalDrive.cs). Written from 013's calls, not Google code.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in: the DotNetOpenAuth OAuth2 types that 013_ZalviriaBARCloud names (authorization state, client base,
+// Stand-in: the DotNetOpenAuth OAuth2 types that ZalviriaBARCloud names (authorization state, client base,
 // server description, protocol error). Plain data holders for the sign-in stand-in; not DotNetOpenAuth code.
 using System;
 using System.Collections.Generic;

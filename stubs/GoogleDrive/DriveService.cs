@@ -1,4 +1,4 @@
-// Stand-in: the Drive v2 service and its Files resource as 013_ZalviriaBARCloud calls them, working on the local
+// Stand-in: the Drive v2 service and its Files resource as ZalviriaBARCloud calls them, working on the local
 // folder that stands for the drive (LocalDrive.cs; settings in LocalDriveSettings.cs). Every request first checks
 // the authenticator's bearer token against the tokens the sign-in stand-in issued. Not Google code.
 using System;

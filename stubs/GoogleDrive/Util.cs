@@ -1,4 +1,4 @@
-// Stand-in: the Google.Apis.Util helpers that 013_ZalviriaBARCloud calls (enum string values). Not Google code.
+// Stand-in: the Google.Apis.Util helpers that ZalviriaBARCloud calls (enum string values). Not Google code.
 using System;
 using System.Reflection;
 
