@@ -244,7 +244,7 @@ namespace Zalviria.Data.Store.Busy
                 // list, before any command is created.
                 if (companyConfiguration.B121 == false) return items;
 
-                command = CreateCommand(QueryHelperForAccess.ListItemParameters());
+                command = CreateCommand(QueryHelperForSqlServer.ListItemParameters());
 
                 using (var reader = ExecuteReader(command))
                 {
