@@ -381,7 +381,7 @@ namespace Zalviria.Data.Store.Busy
                     {
                         EDSItem result = new EDSItem();
                         result.Code = GetValue<int>(reader, "ItemCode");
-                        result.ConversionFactor = GetValue<int>(reader, "ItemCode");
+                        result.ConversionFactor = GetValue<double>(reader, "ConversionFactor");
                         // Quantity, amount and amount-with-tax are made absolute, so the sign of
                         // the stored value is lost. Price and MRP keep their sign.
                         result.Quantity = Math.Abs(GetValue<double>(reader, "Quantity"));
