@@ -215,7 +215,7 @@ namespace Zalviria.Data.Store.Busy
                                                             companyCode, vNoAsText));
                     }
                 }
-                string fYear = "2016-17";
+                string fYear = string.Format("{0}-{1:00}", financialYearStartDate.Year, (financialYearStartDate.Year + 1) % 100);
                 string vNoUniqu = vNoAsText + "/" + fYear;
                 // Keeps only the last 25 characters of the number and suffix. For example, a
                 // 31-character vNoUniqu loses its first 6 characters. The same 25-character value
