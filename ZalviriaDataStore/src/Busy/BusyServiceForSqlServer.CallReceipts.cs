@@ -217,11 +217,12 @@ namespace Zalviria.Data.Store.Busy
                 }
                 string fYear = string.Format("{0}-{1:00}", financialYearStartDate.Year, (financialYearStartDate.Year + 1) % 100);
                 string vNoUniqu = vNoAsText + "/" + fYear;
-                // Keeps only the last 25 characters of the number and suffix. For example, a
-                // 31-character vNoUniqu loses its first 6 characters. The same 25-character value
+                // Over 25 characters, keeps only the last 25 characters of the number and suffix.
+                // For example, a 31-character vNoUniqu loses its first 6 characters. The same value
                 // is written as the voucher number and copied into c1 on every row of this
                 // voucher.
-                vNoUniqu = vNoUniqu.Remove(0, (vNoUniqu.Length - 25));
+                if (vNoUniqu.Length > 25)
+                    vNoUniqu = vNoUniqu.Remove(0, (vNoUniqu.Length - 25));
 
 
                 // Date and time are stored in separate columns, so each source value is split into
