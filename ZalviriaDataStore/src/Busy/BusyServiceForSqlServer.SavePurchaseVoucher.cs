@@ -18,9 +18,9 @@ namespace Zalviria.Data.Store.Busy {
             // Stays null if validation throws, or if the voucher was already synced, before the
             // transaction begins.
             SqlTransaction transaction = null;
-            // Becomes true only after every write and the notification have succeeded. An
-            // exception anywhere, or the early return for an already-synced voucher, leaves it
-            // false when the finally block ends the transaction.
+            // Becomes true only after every write has succeeded. An exception anywhere, or the
+            // early return for an already-synced voucher, leaves it false when the finally block
+            // ends the transaction.
             Boolean status = false;
             SqlCommand dbCommand = null;
             try {
@@ -713,11 +713,6 @@ namespace Zalviria.Data.Store.Busy {
                 voucherToSync.Number = voucherNumberAsString;
                 voucherToSync.CurrencyName = busyConfigurationForCompany.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
-                // The notification runs inside the try, before status is set, so a failure while
-                // sending ends the transaction with status false even though every row has already
-                // been written.
-                if (notificationConfiguration != null)
-                    this.SendSmsOrEmail<EDSPurchaseVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
 
                 status = true;
             } finally {
@@ -726,6 +721,9 @@ namespace Zalviria.Data.Store.Busy {
                 this.DropCommand(dbCommand, false);
                 this.EndTransaction(transaction, status, true);
             }
+            // The notification is sent only after the voucher has been committed.
+            if (status && notificationConfiguration != null)
+                this.SendSmsOrEmail<EDSPurchaseVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
         }
     }
 }
