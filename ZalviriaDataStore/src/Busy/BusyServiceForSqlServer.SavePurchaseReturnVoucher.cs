@@ -929,14 +929,6 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = objBSSCompanyConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                // Notification runs inside the try before the success flag is set. An exception
-                // thrown here therefore ends the transaction as unsuccessful, even though every
-                // row was already written.
-                if (notificationConfiguration != null)
-                {
-                    this.SendSmsOrEmail<EDSPurchaseReturnVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
-
                 #endregion
 
                 // This must stay the last statement of the try. Any throw before it leaves the
@@ -949,6 +941,12 @@ namespace Zalviria.Data.Store.Busy
                 // before 145, when no transaction has begun and sqlTransaction is still null.
                 base.DropCommand(m_objSqlCommand, false);
                 base.EndTransaction(sqlTransaction, blnIsTransactionSuccessful, true);
+            }
+
+            // Notification runs only after the voucher has been committed.
+            if (blnIsTransactionSuccessful && notificationConfiguration != null)
+            {
+                this.SendSmsOrEmail<EDSPurchaseReturnVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
             }
         }
     }

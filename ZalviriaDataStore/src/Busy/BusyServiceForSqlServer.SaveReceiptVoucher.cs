@@ -429,13 +429,6 @@ namespace Zalviria.Data.Store.Busy
                 voucherToSync.CurrencyName = companyConfiguration.C1;
                 voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
 
-                if (notificationConfiguration != null)
-                {
-                    // The notification runs before the commit, so an exception here rolls back the
-                    // whole voucher.
-                    SendSmsOrEmail<EDSReceiptVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-                }
-
                 // Commit is only flagged after every step has succeeded. Any exception leaves the
                 // flag false, so the transaction is rolled back.
                 commitTransaction = true;
@@ -446,6 +439,13 @@ namespace Zalviria.Data.Store.Busy
                 // including the early return for a voucher that already exists.
                 DropCommand(cmd);
                 EndTransaction(transaction, commitTransaction);
+            }
+
+            if (commitTransaction && notificationConfiguration != null)
+            {
+                // The notification runs only after the commit, so a failure here leaves the
+                // voucher saved.
+                SendSmsOrEmail<EDSReceiptVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
             }
         }
     }

@@ -586,17 +586,16 @@ namespace Zalviria.Data.Store.Busy
 				voucherToSync.Number = vchNo;
 				voucherToSync.CurrencyName = config1.C1;
 				voucherToSync.TypeName = BusyUtility.GetVoucherName(voucherToSync.Type, false);
-				// The notification is sent before commit. A failure here rolls back the whole
-				// voucher, and a notification that was already sent is not undone.
-				if (notificationConfiguration != null) {
-					this.SendSmsOrEmail<EDSSaleReturnVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
-				}
-				// Set last so that every insert, the peddle record and the notification call have
-				// to finish before the transaction is committed.
+				// Set last so that every insert and the peddle record have to finish before the
+				// transaction is committed.
 				commit = true;
 			} finally {
 				DropCommand(cmd, false);
 				EndTransaction(tran, commit, true);
+			}
+			// The notification is sent only after the voucher has been committed.
+			if (commit && notificationConfiguration != null) {
+				this.SendSmsOrEmail<EDSSaleReturnVoucher>(notificationConfiguration, voucherToSync.PartyCode, voucherToSync.SeriesCode, voucherToSync.Username, voucherToSync, voucherToSync.Type);
 			}
 		}
 
