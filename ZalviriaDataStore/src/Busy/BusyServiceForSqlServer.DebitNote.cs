@@ -290,13 +290,13 @@ namespace Zalviria.Data.Store.Busy
                         ExecuteQuery (command);
 
                         // Update folio balance
-                        List<long> groups = GetParentGrouplist (costCentre.AccountCode, 0, transaction);
+                        List<long> groups = GetParentGrouplist (costCentre.CostCentreCode, 0, transaction);
 
                         // Add master in last
-                        groups.Add (costCentre.AccountCode);
+                        groups.Add (costCentre.CostCentreCode);
 
-                        // Same column rule as for account lines, applied to the cost centre's
-                        // account. Cost centres update folio balances but not the daily sum.
+                        // Same column rule as for account lines, applied to the cost centre
+                        // itself. Cost centres update folio balances but not the daily sum.
                         int folioBalanceFieldNo = (costCentre.Amount > 0d ? 22 : 10) + financialMonth;
                         command = CreateCommand (string.Format (QueryHelperForSqlServer.UpdateAmountIntoFolio (), folioBalanceFieldNo, string.Join (",", groups)), transaction);
                         AddInParameter (command, "@value", SqlDbType.Float, Math.Abs (costCentre.Amount));
