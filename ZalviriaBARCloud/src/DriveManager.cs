@@ -170,9 +170,8 @@ namespace Zalviria.BAR.Cloud
         /// <returns>Last uploaded Google Folder</returns>
         private static global::Google.Apis.Drive.v2.Data.File GetLastUploadedFolderDatewise(List<global::Google.Apis.Drive.v2.Data.File> updatedFolders)
         {
-            // With an empty list this empty File is returned, so the callers' null checks always
-            // pass and a missing folder shows up only as a null Id.
-            global::Google.Apis.Drive.v2.Data.File _lastUpdatedFOld = new global::Google.Apis.Drive.v2.Data.File();
+            // With an empty list null is returned, which the callers' null checks catch.
+            global::Google.Apis.Drive.v2.Data.File _lastUpdatedFOld = null;
 
             DateTime oldfol = DateTime.MinValue;
 
@@ -548,7 +547,10 @@ namespace Zalviria.BAR.Cloud
                                         }
                                     }
 
-                                    status = DownloadAndWriteFile(items, _googleLastUpdatedFolder.Title, tempPath, out tempBarFilePath);
+                                    if (_googleLastUpdatedFolder.Id != null)
+                                    {
+                                        status = DownloadAndWriteFile(items, _googleLastUpdatedFolder.Title, tempPath, out tempBarFilePath);
+                                    }
                                 }
                                 else
                                 {
@@ -605,7 +607,10 @@ namespace Zalviria.BAR.Cloud
                                     }
                                 }
 
-                                status = DownloadAndWriteFile(items, _googleLastUpdatedFolder.Title, tempPath, out tempBarFilePath);
+                                if (_googleLastUpdatedFolder.Id != null)
+                                {
+                                    status = DownloadAndWriteFile(items, _googleLastUpdatedFolder.Title, tempPath, out tempBarFilePath);
+                                }
                             }
                             else
                             {
@@ -687,7 +692,10 @@ namespace Zalviria.BAR.Cloud
                                     }
                                 }
 
-                                status = DownloadAndWriteFile(items, foldServ.Title, tempPath, out tempBarFilePath);
+                                if (foldServ.Id != null)
+                                {
+                                    status = DownloadAndWriteFile(items, foldServ.Title, tempPath, out tempBarFilePath);
+                                }
                             }
                             else
                             {

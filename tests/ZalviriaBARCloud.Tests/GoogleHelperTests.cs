@@ -107,6 +107,28 @@ namespace ZalviriaBARCloud.Tests
         }
 
         [Fact]
+        public void ADateWiseRestoreFromAFolderWithNoDateFoldersFindsNothing()
+        {
+            // A flat upload makes the folder "Backups" and puts only "Backups.zip" in it.
+            byte[] bytes;
+            new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), MakeZip("Backups-1.zip", 100, out bytes), Settings(), DateTime.Now);
+            ERestoreSet restoreSet = new ERestoreSet
+            {
+                Source = new ERestoreSource
+                {
+                    GoogleDriveFolder = "Backups",
+                    SourceFilePattern = "Backup*",
+                    FileStructure = FileStructure.Date_Wise_Folder
+                }
+            };
+            string restorePath = Path.Combine(work, "restore");
+            Directory.CreateDirectory(restorePath);
+            string downloaded;
+
+            Assert.False(new GoogleHelper().GetLastUpdatedFile(RefreshToken, restoreSet, restorePath, out downloaded));
+        }
+
+        [Fact]
         public void DateWiseUploadIsDeletedWithItsDateFolder()
         {
             byte[] bytes;
