@@ -717,6 +717,7 @@ namespace Zalviria.BAR.Services
                     foreach (EQueueDetailFiles details in queueDetail.Files)
                     {
                         EQueueDetailFiles varqueueDetailFiles = details;
+                        queueDetailFiles = varqueueDetailFiles;
                         foreach (KeyValuePair<string, string> tempDestBarFile in queueDetailFiles.TempDestBarFiles)
                         {
                             if (!string.IsNullOrWhiteSpace(tempDestBarFile.Value))
@@ -931,6 +932,7 @@ namespace Zalviria.BAR.Services
                             foreach (EQueueDetailFiles details in queueDetail.Files)
                             {
                                 EQueueDetailFiles varqueueDetailFiles = details;
+                                queueDetailFiles = varqueueDetailFiles;
                                 foreach (KeyValuePair<string, string> tempDestBarFile in queueDetailFiles.TempDestBarFiles)
                                 {
                                     if (!string.IsNullOrWhiteSpace(tempDestBarFile.Value))
