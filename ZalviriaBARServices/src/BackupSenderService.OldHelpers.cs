@@ -860,7 +860,7 @@ namespace Zalviria.BAR.Services
                     Zalviria.BAR.Services.BAL.Settings settingsBAL = new Settings();
                     ESettings settings = settingsBAL.Load();
 
-                    IsZip = ZipHelper.AddToArchive(zipTempDir, string.Empty, true, settings.GoogleFileSize, backupSet.Extension, out temponlyZipBarFile, backupFileInfo);
+                    IsZip = ZipHelper.AddToArchive(zipTempDir, string.Empty, true, settings.FTPFileSize, backupSet.Extension, out temponlyZipBarFile, backupFileInfo);
                     if (IsZip)
                     {
                         string[] barTempOutputFiles = Directory.GetFiles(tempDir, Path.GetFileNameWithoutExtension(temponlyZipBarFile) + "*");
@@ -1102,7 +1102,7 @@ namespace Zalviria.BAR.Services
                     Zalviria.BAR.Services.BAL.Settings settingsBAL = new Settings();
                     ESettings settings = settingsBAL.Load();
 
-                    IsZip = ZipHelper.AddToArchive(zipTempDir, string.Empty, true, settings.GoogleFileSize, backupSet.Extension, out temponlyZipBarFile, backupFileInfo);
+                    IsZip = ZipHelper.AddToArchive(zipTempDir, string.Empty, true, settings.EmailFileSize, backupSet.Extension, out temponlyZipBarFile, backupFileInfo);
                     if (IsZip)
                     {
                         string[] barTempOutputFiles = Directory.GetFiles(tempDir, Path.GetFileNameWithoutExtension(temponlyZipBarFile) + "*");
