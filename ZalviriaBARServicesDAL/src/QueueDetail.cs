@@ -65,10 +65,9 @@ namespace Zalviria.BAR.Services.DAL
             try
             {
                 // When a matching entry already exists (same action, set and start time), no row
-                // is written and the set ID is returned instead of a queue detail ID, so callers
-                // cannot tell a duplicate from a new insert by the value alone.
-                if (IsQueueDetailExists(queueDetail))
-                    return queueDetail.SetID;
+                // is written and that entry's ID is returned.
+                if (IsQueueDetailExists(queueDetail, out insertedId))
+                    return insertedId;
 
                 // The existence check above runs outside this transaction, so it and the insert
                 // are not atomic.
@@ -265,9 +264,10 @@ namespace Zalviria.BAR.Services.DAL
         /// </summary>
         /// <param name="queueDetail"> queueDetail</param>
         /// <returns>True or False</returns>
-        private Boolean IsQueueDetailExists(EQueueDetail queueDetail)
+        private Boolean IsQueueDetailExists(EQueueDetail queueDetail, out Int64 queueDetailID)
         {
             Boolean isQueueDetail = false;
+            queueDetailID = 0;
             SQLiteCommand command = null;
             try
             {
@@ -279,10 +279,11 @@ namespace Zalviria.BAR.Services.DAL
                 base.AddInParameter(command, "@exTime", DbType.DateTime, queueDetail.StartedOn);
                 using (SQLiteDataReader dataReader = command.ExecuteReader())
                 {
-                    // Only the presence of a row matters; no column is read.
-                    if (dataReader.HasRows)
+                    // The ID of the matching row is kept for the caller.
+                    if (dataReader.Read())
                     {
                         isQueueDetail = true;
+                        queueDetailID = GetValue<Int64>(dataReader, "ID");
                     }
                 }
             }

@@ -110,6 +110,25 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void QueueingTheSameRunAgainReturnsTheEntryAlreadyQueued()
+        {
+            long setID = SaveScheduled("Queued twice", ScheduleType.Daily, new ESchedule(), trigger: TriggerType.Manual);
+            // Two runs of one set, so at most one of their IDs can equal the set's.
+            EQueueDetail first = new EQueueDetail { SetID = setID, ActionType = (byte)ActionType.Backup, Status = (byte)QueueStatus.Pending, StartedOn = DateTime.Now.AddMinutes(-10) };
+            EQueueDetail second = new EQueueDetail { SetID = setID, ActionType = (byte)ActionType.Backup, Status = (byte)QueueStatus.Pending, StartedOn = DateTime.Now.AddMinutes(-5) };
+            using (QueueDetail queue = new QueueDetail())
+            {
+                long firstID = queue.Save(first);
+                long secondID = queue.Save(second);
+
+                Assert.Equal(firstID, queue.Save(first));
+                Assert.Equal(secondID, queue.Save(second));
+                fixture.Call(s => s.CancelQueue(ActionType.Backup, firstID));
+                fixture.Call(s => s.CancelQueue(ActionType.Backup, secondID));
+            }
+        }
+
+        [Fact]
         public void FlatBackupsKeepTheSetNameAndTheStampOfTheRun()
         {
             string source = Path.Combine(fixture.NewFolder("flat-source"), "report.txt");
