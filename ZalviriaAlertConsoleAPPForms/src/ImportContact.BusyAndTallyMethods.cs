@@ -96,7 +96,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 relavtAccounts = chidNode.Value;
                 if (isSelected)
                 {
-                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = true);
+                    relavtAccounts.Where(s => s.ParentGroup == code).ToList().ForEach(s => s.IsSelected = true);
                     rootNode.Tag = chidNode;
 
                     //select parent if child selected
@@ -106,7 +106,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 }
                 else
                 {
-                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = false);
+                    relavtAccounts.Where(s => s.ParentGroup == code).ToList().ForEach(s => s.IsSelected = false);
                     rootNode.Tag = chidNode;
 
                     //select parent if child selected
@@ -124,7 +124,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 relavtAccounts = chidNode.Value;
                 if (isSelected)
                 {
-                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = true);
+                    relavtAccounts.Where(s => s.ParentGroup == code).ToList().ForEach(s => s.IsSelected = true);
                     node.Tag = chidNode;
 
                     //select parent if child selected
@@ -134,7 +134,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 }
                 else
                 {
-                    relavtAccounts.Where(s => s.ParentGroup == code).Select(s => s.IsSelected = false);
+                    relavtAccounts.Where(s => s.ParentGroup == code).ToList().ForEach(s => s.IsSelected = false);
                     node.Tag = chidNode;
 
                     //select parent if child selected

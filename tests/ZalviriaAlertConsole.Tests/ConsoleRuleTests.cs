@@ -102,6 +102,34 @@ namespace ZalviriaAlertConsole.Tests
             Assert.Contains("<$MaterialCenter>", new BAL.DataField().StockStatusFields.Values);
         }
 
+        /// <summary>
+        /// Checking a loaded group of the Busy tree ticks its accounts, and their codes are the
+        /// ones to import.
+        /// </summary>
+        [Fact]
+        public void CheckedBusyGroupSelectsItsAccounts()
+        {
+            using (Ui ui = new Ui())
+            {
+                Form import = ui.Open(Ui.New("ImportContact"));
+                List<EAccount> accounts = new List<EAccount>
+                {
+                    new EAccount { Code = 11, Name = "Alpha Stores", ParentGroup = 5 },
+                    new EAccount { Code = 12, Name = "Beta Mart", ParentGroup = 5 }
+                };
+                TreeNode debtors = Ui.Get<TreeView>(import, "trvGroupBusy").Nodes.Add("Sundry Debtors");
+                debtors.Tag = new KeyValuePair<long, List<EAccount>>(5, accounts);
+
+                Ui.Call(import, "SelectAccount", debtors, null, 5L, true);
+
+                Assert.True(accounts.All(t => t.IsSelected));
+                Assert.Equal(new long[] { 11, 12 }, Ui.Get<List<long>>(import, "SelectedAccountCodes"));
+
+                ui.Answer = "Yes";
+                import.Close();
+            }
+        }
+
         [Fact]
         public void ExcelImportNeedsAnExistingFile()
         {
