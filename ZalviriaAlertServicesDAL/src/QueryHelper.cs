@@ -724,6 +724,11 @@ namespace Zalviria.Alert.Services.DAL
             return string.Format("UPDATE [SmtpUsage] SET [Count] = @Count, {0} = @HourlyCount WHERE [SmtpID] = @SmtpID AND date([Date]) = date(@Date)", HourColumn(hour));
         }
 
+        public static string DeleteSmtpUsage()
+        {
+            return "DELETE FROM [SmtpUsage] WHERE [ID] = @ID";
+        }
+
         /// <summary>
         /// Gets the query of the daily usage of one account, or of all accounts when @SmtpID is 0,
         /// between @fromDate and @toDate.

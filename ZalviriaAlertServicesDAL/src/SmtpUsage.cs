@@ -161,7 +161,7 @@ namespace Zalviria.Alert.Services.DAL
             SQLiteCommand cmd = null;
             try
             {
-                cmd = CreateCommand(QueryHelper.DeleteContactGroup());
+                cmd = CreateCommand(QueryHelper.DeleteSmtpUsage());
                 AddInParameter(cmd, "@ID", DbType.String, ID);
                 ExecuteQuery(cmd);
             }

@@ -14,6 +14,7 @@ using Zalviria.Alert.Services.Common.Caching;
 using Zalviria.Alert.Services.Common.Utilities;
 using Zalviria.Data.Store.Entities;
 using Zalviria.Win.Core.Caching;
+using DAL = Zalviria.Alert.Services.DAL;
 
 namespace ZalviriaAlertServices.Tests
 {
@@ -113,6 +114,23 @@ namespace ZalviriaAlertServices.Tests
             }
             Assert.Contains(fixture.Call(s => s.ListQueue()), t => t.Description == "Held");
             fixture.Call(s => s.CancelQueue(AlertType.Email, detail.ID));
+        }
+
+        /// <summary>
+        /// An SMTP usage row deleted by its ID is gone.
+        /// </summary>
+        [Fact]
+        public void DeletedSmtpUsageRowIsGone()
+        {
+            long smtpGroupID = fixture.Call(s => s.SaveSMTPGroup(new ESmtpGroup { Name = "Counted", DisplayName = "Shop", Status = true }));
+            long accountID = fixture.Call(s => s.SaveSMTPConfiguration(new ESmtpConfiguration { UseSSL = false, Email = "counted@example.com", Server = "127.0.0.1", Port = 1, DailyOutgoingQuota = 100, GroupID = smtpGroupID }));
+            using (DAL.SmtpUsage usage = new DAL.SmtpUsage())
+            {
+                usage.Add(accountID);
+                usage.Delete(usage.List(accountID, DateTime.Today, DateTime.Today).Single().ID);
+
+                Assert.Empty(usage.List(accountID, DateTime.Today, DateTime.Today));
+            }
         }
 
         /// <summary>
