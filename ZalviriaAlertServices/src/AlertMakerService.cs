@@ -553,8 +553,7 @@ namespace Zalviria.Alert.Services
             {
                 bool isBirthDay = alert.ID == 1L ? true : false;
 
-                // If To is blank here, lstTo stays null and the loops below that do not test for
-                // null throw.
+                // If To is blank here, lstTo stays null and is taken as an empty list below.
                 if (!string.IsNullOrWhiteSpace(alert.To))
                 {
                     if (alert.Type == AlertType.SMS)
@@ -578,6 +577,8 @@ namespace Zalviria.Alert.Services
                     lstTo = ListContactToEmail(TQ);
                 }
             }
+
+            if (lstTo == null) lstTo = new List<KeyValuePair<string, string>>();
 
             // INDIVIDUAL RECEIPIENTS
             switch (alert.Subtype)

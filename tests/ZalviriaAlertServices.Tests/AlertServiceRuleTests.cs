@@ -117,6 +117,24 @@ namespace ZalviriaAlertServices.Tests
         }
 
         /// <summary>
+        /// An alert whose To is blank and that does not pick addresses from the data is still
+        /// queued.
+        /// </summary>
+        [Fact]
+        public void AlertWithBlankToIsStillQueued()
+        {
+            long id = fixture.Call(s => s.Save(new EEmailAlert { Description = "Stock to Cc", Subtype = AlertSubType.Stock_Status, To = string.Empty, Cc = "store@example.com", Attachment = string.Empty, DocumentFile = fixture.WriteDocument("stock"), CreationDate = DateTime.Now }));
+            new AlertMakerService().AddToQueueInstantly(id);
+
+            EQueueDetail detail;
+            using (QueueDetail queue = new QueueDetail())
+            {
+                detail = queue.List().Single(t => t.Description == "Stock to Cc");
+            }
+            fixture.Call(s => s.CancelQueue(AlertType.Email, detail.ID));
+        }
+
+        /// <summary>
         /// An SMTP usage row deleted by its ID is gone.
         /// </summary>
         [Fact]
