@@ -2331,7 +2331,7 @@ namespace Zalviria.Alert.Services
         /// <summary>
         /// Fills the provider URL template by replacing the placeholders &lt;Username&gt;,
         /// &lt;Password&gt;, &lt;Sender&gt;, &lt;Recipient&gt; and &lt;Message&gt;. The values are
-        /// inserted without URL encoding. Any completed request counts as sent, whatever the
+        /// URL-encoded before they go in. Any completed request counts as sent, whatever the
         /// response says. Every attempt is followed by a 1 second pause.
         /// </summary>
         private void SendSMS(EQueueDetail queueDetail, EQueueSms queue, string message)
@@ -2339,11 +2339,11 @@ namespace Zalviria.Alert.Services
             try
             {
                 String sURL = queueDetail.SmsConfiguration.Provider;
-                sURL = sURL.Replace("<Username>", queueDetail.SmsConfiguration.Username)
-                    .Replace("<Password>", queueDetail.SmsConfiguration.Password)
-                    .Replace("<Sender>", queueDetail.SmsConfiguration.SID)
-                    .Replace("<Recipient>", queue.Mobile)
-                    .Replace("<Message>", message);
+                sURL = sURL.Replace("<Username>", Uri.EscapeDataString(queueDetail.SmsConfiguration.Username ?? string.Empty))
+                    .Replace("<Password>", Uri.EscapeDataString(queueDetail.SmsConfiguration.Password ?? string.Empty))
+                    .Replace("<Sender>", Uri.EscapeDataString(queueDetail.SmsConfiguration.SID ?? string.Empty))
+                    .Replace("<Recipient>", Uri.EscapeDataString(queue.Mobile ?? string.Empty))
+                    .Replace("<Message>", Uri.EscapeDataString(message ?? string.Empty));
                 String response = GetResponse(sURL);
                 MoveSmsQueueToHistory(queueDetail, queue, queueDetail.SmsConfiguration.SID);
                 using (SmsUsage smsUsageOperation = new SmsUsage())
@@ -2685,11 +2685,11 @@ namespace Zalviria.Alert.Services
             try
             {
                 String sURL = configuration.Provider;
-                sURL = sURL.Replace("<Username>", configuration.Username)
-                    .Replace("<Password>", configuration.Password)
-                    .Replace("<Sender>", configuration.SID)
-                    .Replace("<Recipient>", mobile)
-                    .Replace("<Message>", TEST_MESSAGE);
+                sURL = sURL.Replace("<Username>", Uri.EscapeDataString(configuration.Username ?? string.Empty))
+                    .Replace("<Password>", Uri.EscapeDataString(configuration.Password ?? string.Empty))
+                    .Replace("<Sender>", Uri.EscapeDataString(configuration.SID ?? string.Empty))
+                    .Replace("<Recipient>", Uri.EscapeDataString(mobile ?? string.Empty))
+                    .Replace("<Message>", Uri.EscapeDataString(TEST_MESSAGE));
                 return GetResponse(sURL);
             }
             catch (WebException we)
