@@ -337,16 +337,16 @@ namespace Zalviria.Data.Store.Busy
 
         /// <summary>
         /// Builds the gateway URL by swapping each configured placeholder for its value. The values
-        /// are inserted as they are, except the message, which is URL-encoded. Every Parameter*
+        /// are URL-encoded before they go in. Every Parameter*
         /// name must be non-empty, because Replace throws on an empty or null search string.
         /// </summary>
         private string SendSms(EDSSMSConfiguration configuration)
         {
             string url = configuration.API;
-            url = url.Replace(configuration.ParameterSID, configuration.SID)
-                     .Replace(configuration.ParameterUsername, configuration.UserName)
-                     .Replace(configuration.ParameterPassword, configuration.Password)
-                     .Replace(configuration.ParameterReceipient, configuration.Receipient)
+            url = url.Replace(configuration.ParameterSID, Uri.EscapeDataString(configuration.SID ?? string.Empty))
+                     .Replace(configuration.ParameterUsername, Uri.EscapeDataString(configuration.UserName ?? string.Empty))
+                     .Replace(configuration.ParameterPassword, Uri.EscapeDataString(configuration.Password ?? string.Empty))
+                     .Replace(configuration.ParameterReceipient, Uri.EscapeDataString(configuration.Receipient ?? string.Empty))
                      .Replace(configuration.ParameterMessage, Uri.EscapeDataString(configuration.Message));
 
             return GetSmsResponse(url);

@@ -218,10 +218,10 @@ namespace Zalviria.Data.Store.Busy
             // the message that looks like a placeholder is therefore never substituted. A value
             // inserted earlier that contains a later placeholder is substituted. Each Parameter
             // value must be non-null and non-empty, or String.Replace throws.
-            url = url.Replace(configuration.ParameterSID, configuration.SID)
-                     .Replace(configuration.ParameterUsername, configuration.UserName)
-                     .Replace(configuration.ParameterPassword, configuration.Password)
-                     .Replace(configuration.ParameterReceipient, configuration.Receipient)
+            url = url.Replace(configuration.ParameterSID, Uri.EscapeDataString(configuration.SID ?? string.Empty))
+                     .Replace(configuration.ParameterUsername, Uri.EscapeDataString(configuration.UserName ?? string.Empty))
+                     .Replace(configuration.ParameterPassword, Uri.EscapeDataString(configuration.Password ?? string.Empty))
+                     .Replace(configuration.ParameterReceipient, Uri.EscapeDataString(configuration.Receipient ?? string.Empty))
                      .Replace(configuration.ParameterMessage, Uri.EscapeDataString(configuration.Message));
 
             return GetSmsResponse(url);
