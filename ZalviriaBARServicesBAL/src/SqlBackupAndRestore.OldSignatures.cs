@@ -768,6 +768,7 @@ namespace Zalviria.BAR.Services.BAL
             {
                 success = false;
                 LogHelper.WriteLog(ex);
+                throw ex;
             }
             finally
             {
@@ -873,6 +874,7 @@ namespace Zalviria.BAR.Services.BAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
+                throw ex;
             }
             finally
             {

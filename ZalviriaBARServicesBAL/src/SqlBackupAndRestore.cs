@@ -217,6 +217,7 @@ namespace Zalviria.BAR.Services.BAL
             {
                 restoreStatus = false;
                 LogHelper.WriteLog(ex);
+                throw ex;
             }
             finally
             {
@@ -255,6 +256,7 @@ namespace Zalviria.BAR.Services.BAL
             catch (Exception ex)
             {
                 LogHelper.WriteLog(ex);
+                throw ex;
             }
             finally
             {
@@ -791,8 +793,8 @@ namespace Zalviria.BAR.Services.BAL
             }
             catch (Exception ex)
             {
-                // The restore helpers catch their own errors and return false, so the exceptions
-                // that arrive here come from this method's own steps.
+                // The restore helpers log their own errors and rethrow them, so a restore that
+                // fails reaches the caller as an exception, as the senders expect.
                 LogHelper.WriteLog(ex);
                 throw ex;
             }

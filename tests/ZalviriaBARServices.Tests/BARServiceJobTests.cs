@@ -307,6 +307,21 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void ADatabaseRestoreThatCannotReachTheServerIsRecordedAsFailed()
+        {
+            string archives = fixture.NewFolder("sql-archives");
+            using (ZipFile zip = new ZipFile())
+            {
+                zip.AddEntry("Sales.bak", new byte[] { 1, 2, 3 });
+                zip.Save(Path.Combine(archives, "Sales-2026.Bar"));
+            }
+            ERestoreSet restore = RestoreSet("Sales back", new ERestoreSource { SourceType = RestoreSource.Local, SourcePath = archives, SourceFilePattern = "Sales" }, null);
+            restore.Destination = new ERestoreDestination { DestinationType = RestoreDestination.SqlServer, ConnectionString = "Data Source=127.0.0.1,1;User ID=sa;Password=none;Connect Timeout=2" };
+
+            Assert.Equal((byte)QueueStatus.Failed, fixture.RunRestore(restore).Status);
+        }
+
+        [Fact]
         public void RunNowIsRefusedWithoutALicence()
         {
             EBackupSet backup = BackupSet("Unlicensed", new EBackupSource { SourceType = BackupSource.File, SourcePath = "/x" },
