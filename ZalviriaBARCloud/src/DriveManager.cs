@@ -94,20 +94,28 @@ namespace Zalviria.BAR.Cloud
             }
 
             // Expects at least six dash-separated numeric parts (year, month, day, hour, minute,
-            // second); fewer parts, or parts that are not numbers, throw here.
+            // second); fewer parts, or parts that are not numbers, give the minimum date below.
             string[] values = datePart.Split('-');
 
-            // Only the last four characters of the first part are taken as the year, so "x2014"
-            // reads as 2014.
-            int year = Convert.ToInt32(values[0].Remove(0, (values[0].Length - 4)));
-            int month = Convert.ToInt32(values[1]);
-            int date = Convert.ToInt32(values[2]);
-            int hour = Convert.ToInt32(values[3]);
-            int minute = Convert.ToInt32(values[4]);
-            int second = Convert.ToInt32(values[5]);
+            try
+            {
+                // Only the last four characters of the first part are taken as the year, so "x2014"
+                // reads as 2014.
+                int year = Convert.ToInt32(values[0].Remove(0, (values[0].Length - 4)));
+                int month = Convert.ToInt32(values[1]);
+                int date = Convert.ToInt32(values[2]);
+                int hour = Convert.ToInt32(values[3]);
+                int minute = Convert.ToInt32(values[4]);
+                int second = Convert.ToInt32(values[5]);
 
-            // Out-of-range parts such as month 13 throw here instead of being clamped.
-            return new DateTime(year, month, date, hour, minute, second);
+                // Out-of-range parts such as month 13 are not clamped; they give the minimum date below.
+                return new DateTime(year, month, date, hour, minute, second);
+            }
+            catch (Exception ex) when (ex is IndexOutOfRangeException || ex is ArgumentOutOfRangeException || ex is FormatException || ex is OverflowException)
+            {
+                // A name not in the date form is skipped like a name with no dash.
+                return DateTime.MinValue;
+            }
         }
 
         /// <summary>

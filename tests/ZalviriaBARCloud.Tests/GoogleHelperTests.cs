@@ -107,6 +107,29 @@ namespace ZalviriaBARCloud.Tests
         }
 
         [Fact]
+        public void AMatchingFolderWithoutADateIsSkippedAndTheNewestDatedOneIsDownloaded()
+        {
+            byte[] dated, other;
+            new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), MakeZip("Backup-2015-03-04-05-06-07-1.zip", 100, out dated), Settings(), DateTime.Now);
+            new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), MakeZip("Backup-old-1.zip", 100, out other), Settings(), DateTime.Now);
+            ERestoreSet restoreSet = new ERestoreSet
+            {
+                Source = new ERestoreSource
+                {
+                    GoogleDriveFolder = string.Empty,
+                    SourceFilePattern = "Backup*",
+                    FileStructure = FileStructure.Date_Wise_File
+                }
+            };
+            string restorePath = Path.Combine(work, "restore");
+            Directory.CreateDirectory(restorePath);
+            string downloaded;
+
+            Assert.True(new GoogleHelper().GetLastUpdatedFile(RefreshToken, restoreSet, restorePath, out downloaded));
+            Assert.Equal(dated, File.ReadAllBytes(downloaded));
+        }
+
+        [Fact]
         public void ADateWiseRestoreFromAFolderWithNoDateFoldersFindsNothing()
         {
             // A flat upload makes the folder "Backups" and puts only "Backups.zip" in it.
