@@ -340,24 +340,11 @@ namespace Zalviria.BAR.Cloud
             {
                 using (Stream s = webResponse.GetResponseStream())
                 {
-                    using (MemoryStream ms = new MemoryStream())
+                    // The response is copied to the file as it is read, so the file's size does
+                    // not have to fit in memory.
+                    using (FileStream file = new FileStream(tempBarFilePath, FileMode.Create, FileAccess.Write))
                     {
-                        // The buffer size comes from the reported file size; it only sets the
-                        // chunk length, and the loop below reads until the stream ends.
-                        byte[] data = new byte[Convert.ToInt32(filesToDownload.FileSize)];
-                        int len;
-
-                        while ((len = s.Read(data, 0, data.Length)) > 0)
-                        {
-                            ms.Write(data, 0, len);
-                        }
-
-                        // The whole file is held in memory first and written only after the full
-                        // response has been read.
-                        FileStream file = new FileStream(tempBarFilePath, FileMode.Create, FileAccess.Write);
-
-                        ms.WriteTo(file);
-                        file.Close();
+                        s.CopyTo(file);
                     }
                 }
 
@@ -405,20 +392,9 @@ namespace Zalviria.BAR.Cloud
                 {
                     using (Stream s = webResponse.GetResponseStream())
                     {
-                        using (MemoryStream ms = new MemoryStream())
+                        using (FileStream file = new FileStream(tempBarFilePath, FileMode.Create, FileAccess.Write))
                         {
-                            byte[] data = new byte[Convert.ToInt32(item.FileSize)];
-                            int len;
-
-                            while ((len = s.Read(data, 0, data.Length)) > 0)
-                            {
-                                ms.Write(data, 0, len);
-                            }
-
-                            FileStream file = new FileStream(tempBarFilePath, FileMode.Create, FileAccess.Write);
-
-                            ms.WriteTo(file);
-                            file.Close();
+                            s.CopyTo(file);
                         }
                     }
 
