@@ -299,6 +299,21 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void AFailureMailGoesToEveryAddressOfACommaSeparatedCc()
+        {
+            fixture.EnsureSmtpAccount();
+            EBackupSet backup = BackupSet("Missing again", new EBackupSource { SourceType = BackupSource.File, SourcePath = Path.Combine(fixture.Root, "nothing-here.dat") },
+                new EBackupDestination { DestinationType = BackupDestination.Local, DestinationPath = fixture.NewFolder("none") });
+            backup.Notification = new ENotification { SenderAddress = BARServiceFixture.Sender, To = "lead@example.com", Cc = "deputy@example.com, auditor@example.com", SendOnFailure = true };
+
+            fixture.RunBackup(backup);
+
+            // The local SMTP server records the envelope recipients in X-RcptTo.
+            BARServiceFixture.WaitFor(() => fixture.Mails().Any(m => m.Contains("lead@example.com")), 10);
+            Assert.Contains(fixture.Mails(), m => m.Contains("X-RcptTo: lead@example.com, deputy@example.com, auditor@example.com"));
+        }
+
+        [Fact]
         public void ALocalRestoreThatFindsNoArchiveIsRecordedAsFailed()
         {
             EHistory history = fixture.RunRestore(RestoreSet("No archive back", new ERestoreSource { SourceType = RestoreSource.Local, SourcePath = fixture.NewFolder("no-archives"), SourceFilePattern = "Ledger" }, fixture.NewFolder("not-restored")));

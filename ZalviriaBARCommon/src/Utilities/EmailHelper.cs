@@ -248,10 +248,8 @@ namespace Zalviria.BAR.Common.Utilities
                     // Cc address
                     if (!string.IsNullOrWhiteSpace(notification.Cc))
                     {
-                        // The MailAddress constructor takes one address. A comma-separated Cc list
-                        // throws FormatException, and the method returns false.
-                        MailAddress ccAddress = new MailAddress(notification.Cc);
-                        message.CC.Add(ccAddress);
+                        // Like To, Cc may hold several addresses separated by commas.
+                        message.CC.Add(notification.Cc);
                     }
 
                     smtp.Send(message);
@@ -315,8 +313,7 @@ namespace Zalviria.BAR.Common.Utilities
                 // Cc address
                 if (!string.IsNullOrWhiteSpace(notification.Cc))
                 {
-                    MailAddress ccAddress = new MailAddress(notification.Cc);
-                    message.CC.Add(ccAddress);
+                    message.CC.Add(notification.Cc);
                 }
 
                 smtp.Send(message);
@@ -375,8 +372,7 @@ namespace Zalviria.BAR.Common.Utilities
                 // Cc address
                 if (!string.IsNullOrWhiteSpace(notification.Cc))
                 {
-                    MailAddress ccAddress = new MailAddress(notification.Cc);
-                    message.CC.Add(ccAddress);
+                    message.CC.Add(notification.Cc);
                 }
 
                 smtp.Send(message);
@@ -576,8 +572,7 @@ namespace Zalviria.BAR.Common.Utilities
                 // Cc address
                 if (!string.IsNullOrWhiteSpace(notification.Cc))
                 {
-                    MailAddress ccAddress = new MailAddress(notification.Cc);
-                    message.CC.Add(ccAddress);
+                    message.CC.Add(notification.Cc);
                 }
 
                 smtp.Send(message);
@@ -634,8 +629,7 @@ namespace Zalviria.BAR.Common.Utilities
                 // Cc address
                 if (!string.IsNullOrWhiteSpace(notification.Cc))
                 {
-                    MailAddress ccAddress = new MailAddress(notification.Cc);
-                    message.CC.Add(ccAddress);
+                    message.CC.Add(notification.Cc);
                 }
 
                 smtp.Send(message);
