@@ -58,6 +58,9 @@ namespace Zalviria.BAR.Common.Utilities
             {
                 using (ZipFile zip = ZipFile.Read(zipFileName))
                 {
+                    // The same password that CompressFile set decrypts the entries.
+                    if (!string.IsNullOrWhiteSpace(password))
+                        zip.Password = password;
                     foreach (ZipEntry entry in zip)
                     {
                         if (!IsInsideFolder(destFolderPath, entry.FileName))
