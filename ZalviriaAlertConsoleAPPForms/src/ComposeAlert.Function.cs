@@ -248,8 +248,8 @@ namespace Zalviria.Alert.Console.APP.Forms
         }
 
         /// <summary>
-        /// Reverse conversion for mobile numbers; any entry that parses as a long, of any length,
-        /// counts as a number.
+        /// Reverse conversion for mobile numbers; as in MobileToedit, only numeric entries of 10 or
+        /// more characters count as numbers, since shorter ones are read back as group ids.
         /// </summary>
         private string ListMobile(string recipients)
         {
@@ -270,14 +270,14 @@ namespace Zalviria.Alert.Console.APP.Forms
                 foreach (var mobNo in lstValues)
                 {
                     item = mobNo.Trim();
-                    if (long.TryParse(item, out test))
+                    if (long.TryParse(item, out test) && item.Length >= 10)
                     {
                         result.Add(item);
                     }
                     else
                     {
-                        // Same rule as the mail path: a non-numeric entry without '<' is
-                        // skipped.
+                        // Same rule as the mail path: a non-numeric or short entry without '<'
+                        // is skipped.
                         if (!item.Contains("<"))
                             continue;
                         item = item.Split(new char[] { '<' })[1].Split(new char[] { '>' })[0];

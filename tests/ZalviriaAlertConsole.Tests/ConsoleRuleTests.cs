@@ -76,6 +76,30 @@ namespace ZalviriaAlertConsole.Tests
         }
 
         /// <summary>
+        /// An SMS stores ten-digit numbers and group ids; a shorter number is not stored, as it
+        /// would be read back as a group id.
+        /// </summary>
+        [Fact]
+        public void SmsStoresNoShortNumberAsAGroupId()
+        {
+            long staff;
+            using (BAL.ContactGroup bal = new BAL.ContactGroup())
+            {
+                staff = bal.Save(new EContactGroup { Name = "Branch Staff", Status = true });
+            }
+            using (Ui ui = new Ui())
+            {
+                Form compose = ui.Open(Ui.New("ComposeAlert", 0L, false));
+                string stored = (string)Ui.Call(compose, "ListMobile", "9000000001, 98765, <Branch Staff>");
+                Assert.Equal("9000000001," + staff, stored);
+                Assert.Equal("9000000001,<Branch Staff>", Ui.Call(compose, "MobileToedit", stored));
+
+                ui.Answer = "No";
+                compose.Close();
+            }
+        }
+
+        /// <summary>
         /// The compose window offers the back end's subtypes, and the field browser has the
         /// placeholders of each of them.
         /// </summary>
