@@ -184,7 +184,7 @@ namespace Zalviria.Alert.Console.APP.Forms
                 var name = row.Cells[clmnOpFieldName.Name].Value as string;
                 var value = row.Cells[clmnOpFieldValue.Name].Value as string;
 
-                if (value == null)
+                if (value == null || string.IsNullOrWhiteSpace(name))
                     continue;
 
                 if (!string.IsNullOrWhiteSpace(row.Cells[clmnOpFieldName.Name].Value as string) && string.IsNullOrWhiteSpace(row.Cells[clmnOpFieldOperator.Name].Value as string))

@@ -154,6 +154,29 @@ namespace ZalviriaAlertConsole.Tests
             }
         }
 
+        /// <summary>
+        /// An optional-field row with a value but no field name is left out of the filter.
+        /// </summary>
+        [Fact]
+        public void OptionalFilterSkipsAValueWithoutAField()
+        {
+            using (Ui ui = new Ui())
+            {
+                Form import = ui.Open(Ui.New("ImportContact"));
+                DataGridView optional = Ui.Get<DataGridView>(import, "dgvOptionalField");
+                optional.Rows[0].Cells[0].Value = "Area";
+                optional.Rows[0].Cells[1].Value = "North";
+                optional.Rows[1].Cells[1].Value = "South";
+
+                Ui.Call(import, "SetFilterQuery");
+
+                Assert.Equal("Area LIKE '%North%' ", Ui.Get<string>(import, "FilterQueryOptionalField"));
+
+                ui.Answer = "Yes";
+                import.Close();
+            }
+        }
+
         [Fact]
         public void ExcelImportNeedsAnExistingFile()
         {
