@@ -399,14 +399,14 @@ namespace Zalviria.Alert.Console.APP.Forms
 
             if (configurations != null && configurations.Count > 0)
             {
-                cmbDataConfigurationTally.SelectedIndexChanged -= new EventHandler(cmbDataConfigurationBusy_SelectedIndexChanged);
+                cmbDataConfigurationTally.SelectedIndexChanged -= new EventHandler(cmbDataConfigurationTally_SelectedIndexChanged);
                 configurations.Insert(0, new EDataConfiguration { ID = 0, Desc = "" });
                 cmbDataConfigurationTally.DataSource = configurations;
                 cmbDataConfigurationTally.AutoCompleteMode = AutoCompleteMode.SuggestAppend;
                 cmbDataConfigurationTally.AutoCompleteSource = AutoCompleteSource.ListItems;
                 cmbDataConfigurationTally.DisplayMember = "Desc";
                 cmbDataConfigurationTally.SelectedIndex = configurations.Count == 1 ? 0 : -1;
-                cmbDataConfigurationBusy.SelectedIndexChanged += new EventHandler(cmbDataConfigurationBusy_SelectedIndexChanged);
+                cmbDataConfigurationTally.SelectedIndexChanged += new EventHandler(cmbDataConfigurationTally_SelectedIndexChanged);
             }
         }
 

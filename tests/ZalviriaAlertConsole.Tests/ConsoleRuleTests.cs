@@ -155,6 +155,40 @@ namespace ZalviriaAlertConsole.Tests
         }
 
         /// <summary>
+        /// Choosing a Busy configuration looks up its companies once, also when Tally
+        /// configurations are listed too: a store that cannot be read is reported once.
+        /// </summary>
+        [Fact]
+        public void BusyConfigurationIsLookedUpOncePerChoice()
+        {
+            EDataConfiguration busy = new EDataConfiguration { Desc = "Busy books", ApplicationType = ApplicationType.Busy, DatabaseType = DatabaseType.Access, DatabaseStore = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".bds") };
+            EDataConfiguration tally = new EDataConfiguration { Desc = "Tally books", ApplicationType = ApplicationType.Tally, DatabaseType = DatabaseType.FileSystem, DatabaseStore = "http://127.0.0.1:9/" };
+            using (BAL.DataConfiguration bal = new BAL.DataConfiguration())
+            {
+                busy.ID = bal.Save(busy);
+                tally.ID = bal.Save(tally);
+            }
+            using (Ui ui = new Ui())
+            {
+                Form import = ui.Open(Ui.New("ImportContact"));
+                ComboBox configurations = Ui.Get<ComboBox>(import, "cmbDataConfigurationBusy");
+
+                configurations.SelectedIndex = configurations.Items.Cast<EDataConfiguration>().ToList().FindIndex(t => t.ID == busy.ID);
+                Ui.Pump();
+
+                Assert.Single(ui.Messages);
+
+                ui.Answer = "Yes";
+                import.Close();
+            }
+            using (BAL.DataConfiguration bal = new BAL.DataConfiguration())
+            {
+                bal.Delete(busy.ID);
+                bal.Delete(tally.ID);
+            }
+        }
+
+        /// <summary>
         /// An optional-field row with a value but no field name is left out of the filter.
         /// </summary>
         [Fact]
