@@ -50,10 +50,9 @@ namespace Zalviria.BAR.Services
         /// <summary>
         /// Parses a backup folder name into its timestamp. The name must split on '-' into at least
         /// six fields: the first ends in a four-digit year, then month, day, hour, minute and
-        /// second. Example: "2023-05-17-14-30-05" gives 17 May 2023 14:30:05. With fewer than six
-        /// fields the array index throws IndexOutOfRangeException. A non-numeric field throws
-        /// FormatException from Convert.ToInt32. An impossible value such as month 13 or hour 25
-        /// throws ArgumentOutOfRangeException from the DateTime constructor. Extra fields after the
+        /// second. Example: "2023-05-17-14-30-05" gives 17 May 2023 14:30:05. Fewer than six
+        /// fields, a non-numeric field or an impossible value such as month 13 or hour 25 give
+        /// DateTime.MinValue, so such a folder is skipped. Extra fields after the
         /// sixth are ignored, so "2023-05-17-14-30-05-full" parses the same as the example.
         /// </summary>
         private static DateTime GetDateTimePart(string foldername)
@@ -61,22 +60,28 @@ namespace Zalviria.BAR.Services
             string[] values = foldername.Split('-');
             // Only the last four characters of the first field are kept, so any text before the
             // year is dropped: "Set2023" and "2023" both give 2023. A first field shorter than
-            // four characters makes the Remove count negative, which throws
-            // ArgumentOutOfRangeException.
-            int iyear = Convert.ToInt32(values[0].Remove(0, (values[0].Length - 4)));
-            int imonth = Convert.ToInt32(values[1]);
-            int iDay = Convert.ToInt32(values[2]);
-            int ihour = Convert.ToInt32(values[3]);
-            int imin = Convert.ToInt32(values[4]);
-            int iSec = Convert.ToInt32(values[5]);
-            return new DateTime(iyear, imonth, iDay, ihour, imin, iSec);
+            // four characters makes the Remove count negative, which gives the minimum date.
+            try
+            {
+                int iyear = Convert.ToInt32(values[0].Remove(0, (values[0].Length - 4)));
+                int imonth = Convert.ToInt32(values[1]);
+                int iDay = Convert.ToInt32(values[2]);
+                int ihour = Convert.ToInt32(values[3]);
+                int imin = Convert.ToInt32(values[4]);
+                int iSec = Convert.ToInt32(values[5]);
+                return new DateTime(iyear, imonth, iDay, ihour, imin, iSec);
+            }
+            catch (Exception ex) when (ex is IndexOutOfRangeException || ex is ArgumentOutOfRangeException || ex is FormatException || ex is OverflowException)
+            {
+                // A name not in the date form gets the minimum date, so it is never the newest.
+                return DateTime.MinValue;
+            }
         }
         /// <summary>
         /// Returns the folder whose name parses to the latest timestamp. An empty list returns
         /// null, and callers then fail on their next GetFiles call. The comparison is strictly
         /// greater, so among folders with equal timestamps the first one in the list is kept. A
-        /// single folder whose name does not parse throws and ends the whole search, even if the
-        /// newest folder is well formed.
+        /// folder whose name does not parse is skipped.
         /// </summary>
         private static DirectoryInfo GetLastUpdatedFolder(List<DirectoryInfo> updatedFolders)
         {
@@ -223,8 +228,7 @@ namespace Zalviria.BAR.Services
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
                     // Every folder whose name starts with "20", at any depth below the source, is
-                    // a candidate, and each one must follow the GetDateTimePart format or the
-                    // whole job fails.
+                    // a candidate; one that does not follow the GetDateTimePart format is skipped.
                     List<DirectoryInfo> updatedFolders = directory.GetDirectories("20*", SearchOption.AllDirectories).ToList();
                     DirectoryInfo lastUpdatedFolder = GetLastUpdatedFolder(updatedFolders);
 
@@ -752,8 +756,8 @@ namespace Zalviria.BAR.Services
                 {
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
-                    // Dated folders below SourcePath must all follow the GetDateTimePart format,
-                    // as in LocalRestoreOnLocal.
+                    // Dated folders below SourcePath that do not follow the GetDateTimePart format
+                    // are skipped, as in LocalRestoreOnLocal.
                     List<DirectoryInfo> updatedFolders = directory.GetDirectories("20*", SearchOption.AllDirectories).ToList();
                     DirectoryInfo lastUpdatedFolder = GetLastUpdatedFolder(updatedFolders);
 
@@ -1216,7 +1220,7 @@ namespace Zalviria.BAR.Services
                 {
                     DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
-                    // Dated-folder candidates must all parse, as in LocalRestoreOnLocal.
+                    // Dated-folder candidates that do not parse are skipped, as in LocalRestoreOnLocal.
                     List<DirectoryInfo> updatedFolders = directory.GetDirectories("20*", SearchOption.AllDirectories).ToList();
                     DirectoryInfo lastUpdatedFolder = GetLastUpdatedFolder(updatedFolders);
 
@@ -1712,7 +1716,7 @@ namespace Zalviria.BAR.Services
                     {
                         DirectoryInfo directory = new DirectoryInfo(sourcePath);
 
-                        // Dated folders on the source share must all parse as in GetDateTimePart.
+                        // Dated folders on the source share that do not parse as in GetDateTimePart are skipped.
                         List<DirectoryInfo> updatedFolders = directory.GetDirectories("20*", SearchOption.AllDirectories).ToList();
                         DirectoryInfo lastUpdatedFolder = GetLastUpdatedFolder(updatedFolders);
 

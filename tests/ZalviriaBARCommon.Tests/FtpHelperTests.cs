@@ -79,6 +79,8 @@ namespace Zalviria.BAR.Common.Tests
             string older = Path.Combine(root, "backups", "2023-12-31-23-00-00", "COMP0001");
             Directory.CreateDirectory(older);
             File.WriteAllText(Path.Combine(older, "COMP0001.Bar"), "older");
+            // A folder whose name is no date, which the restore must skip.
+            Directory.CreateDirectory(Path.Combine(root, "backups", "2024-old"));
 
             string zip = Path.Combine(work, "COMP0001-2024-01-02-10-20-30-123.Bar");
             File.WriteAllText(zip, "newest archive");

@@ -145,6 +145,23 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void ADatedLocalRestoreSkipsAFolderWhoseNameIsNoDate()
+        {
+            string source = Path.Combine(fixture.NewFolder("dated-source"), "stock.txt");
+            File.WriteAllText(source, "stock");
+            string destination = fixture.NewFolder("dated");
+            fixture.RunBackup(BARServiceJobTests.BackupSet("Stock", new EBackupSource { SourceType = BackupSource.File, SourcePath = source },
+                new EBackupDestination { DestinationType = BackupDestination.Local, DestinationPath = destination, FileStructure = FileStructure.Date_Wise_Folder }));
+            Directory.CreateDirectory(Path.Combine(destination, "2020-old"));
+
+            string target = fixture.NewFolder("dated-back");
+            EHistory history = fixture.RunRestore(BARServiceJobTests.RestoreSet("Stock back", new ERestoreSource { SourceType = RestoreSource.Local, SourcePath = destination, SourceFilePattern = "Stock", FileStructure = FileStructure.Date_Wise_Folder }, target));
+
+            Assert.Equal((byte)QueueStatus.Passed, history.Status);
+            Assert.Equal("stock", File.ReadAllText(Path.Combine(target, "stock.txt")));
+        }
+
+        [Fact]
         public void AutoDeleteSelectsOnlyTheSetsOlderFilesStillPresent()
         {
             DateTime now = DateTime.Now;

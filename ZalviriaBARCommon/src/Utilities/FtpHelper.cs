@@ -45,16 +45,24 @@ namespace Zalviria.BAR.Common.Utilities
             }
 
             string[] dateTimeParts = parsedString.Split('-');
-            int year = Convert.ToInt32(dateTimeParts[0].Remove(0, dateTimeParts[0].Length - 4));
-            int month = Convert.ToInt32(dateTimeParts[1]);
-            int day = Convert.ToInt32(dateTimeParts[2]);
-            int hour = Convert.ToInt32(dateTimeParts[3]);
-            int minute = Convert.ToInt32(dateTimeParts[4]);
-            int second = Convert.ToInt32(dateTimeParts[5]);
+            try
+            {
+                int year = Convert.ToInt32(dateTimeParts[0].Remove(0, dateTimeParts[0].Length - 4));
+                int month = Convert.ToInt32(dateTimeParts[1]);
+                int day = Convert.ToInt32(dateTimeParts[2]);
+                int hour = Convert.ToInt32(dateTimeParts[3]);
+                int minute = Convert.ToInt32(dateTimeParts[4]);
+                int second = Convert.ToInt32(dateTimeParts[5]);
 
-            DateTime parsedDateTime = new DateTime(year, month, day, hour, minute, second);
+                DateTime parsedDateTime = new DateTime(year, month, day, hour, minute, second);
 
-            return parsedDateTime;
+                return parsedDateTime;
+            }
+            catch (Exception ex) when (ex is IndexOutOfRangeException || ex is ArgumentOutOfRangeException || ex is FormatException || ex is OverflowException)
+            {
+                // A name not in the date form is skipped like a name with no dash.
+                return DateTime.MinValue;
+            }
         }
 
         /// <summary>
