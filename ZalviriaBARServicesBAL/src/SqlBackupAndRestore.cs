@@ -664,13 +664,13 @@ namespace Zalviria.BAR.Services.BAL
                 }
                 backupFileInfo.CompressedDataSize = compressedDataSize;
                 backupFileInfo.ActualDataSize = actualDataSize;
-                // Zero successes means Failed, and successes no more than failures means Partial.
+                // Zero successes means Failed, and any failure beside a success means Partial.
                 // Passed needs at least one success and no failures.
                 if (successFileCount == 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Failed;
                 }
-                else if (successFileCount <= failFileCount && successFileCount != 0)
+                else if (failFileCount != 0)
                 {
                     queueDetail.Status = (byte)QueueStatus.Partial;
                 }
