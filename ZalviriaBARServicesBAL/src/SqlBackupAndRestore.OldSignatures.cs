@@ -252,15 +252,13 @@ namespace Zalviria.BAR.Services.BAL
                 {
                     // Fail
                     queueDetail.Status = (byte)EBackupStatus.Fail;
-                    // The status follows from the two counts. With no success, it is Fail. When
-                    // successes are at most failures, for example 1 success and 2 failures, it is
-                    // Retry. With only successes, it is Partial. With more successes than failures
-                    // but at least one failure, for example 3 and 1, no branch matches, so Status
-                    // stays as it came in.
+                    // The status follows from the two counts. With no success, it is Fail. With
+                    // any failure beside a success, for example 3 successes and 1 failure, it is
+                    // Retry (5), the value the console lists as partial. With only successes, it
+                    // is Partial (3), the value the console lists as succeeded.
                     BackupWorkPath = string.Empty;
                 }
-                else if(successDatabaseCount <= failureDatabaseCount &&
-                    successDatabaseCount != 0)
+                else if(failureDatabaseCount != 0)
                 {
                     // 5 - Re-try
                     queueDetail.Status = (byte)EBackupStatus.Retry;
