@@ -455,8 +455,7 @@ namespace Zalviria.BAR.Services.BAL
                     queueDetail.Status = (byte)EBackupStatus.Fail;
                     BackupWorkPath = string.Empty;
                 }
-                else if (successBackupCount <= failureBackupCount &&
-                    successBackupCount != 0)
+                else if (failureBackupCount != 0)
                 {
                     // 5 - Re-try
                     queueDetail.Status = (byte)EBackupStatus.Retry;
