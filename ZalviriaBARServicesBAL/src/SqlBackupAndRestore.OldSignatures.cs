@@ -330,7 +330,7 @@ namespace Zalviria.BAR.Services.BAL
                 string[] aryCompanyCodes = backupSet.Source.CompanyCodes.Split(
                     new String[] { ",", ".", "!", "?", ";", ":" }, StringSplitOptions.RemoveEmptyEntries);
                 string[] aryComapnyNames = backupSet.Source.CompanyNames.Split(
-                    new String[] { ",", ".", "!", "?", ";", ":" }, StringSplitOptions.RemoveEmptyEntries);
+                    new String[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
                 // The source connection string is read by position, not by key. The first three
                 // ';'-separated parts are placed into Data Source, User Id and Password. Fewer
                 // than three parts throws IndexOutOfRangeException, which the general catch

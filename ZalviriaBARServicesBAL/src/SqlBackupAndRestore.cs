@@ -563,7 +563,7 @@ namespace Zalviria.BAR.Services.BAL
                 var splitChars = new char[] { ',', '.', '!', '?', ';', ':' };
             
                 var compCodes = backupSet.Source.CompanyCodes.Split(splitChars, StringSplitOptions.RemoveEmptyEntries);
-                var compNames = backupSet.Source.CompanyNames.Split(splitChars, StringSplitOptions.RemoveEmptyEntries);
+                var compNames = backupSet.Source.CompanyNames.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 #region take backup of data
                 var strArr = backupSet.Source.ConnectionString.Split(';');
                 var strMasterConnection = " Data Source = {0} ; " +
