@@ -335,15 +335,15 @@ namespace Zalviria.BAR.Services.DAL
         }
 
         /// <summary>
-        /// An empty or null schedule list writes nothing, which leaves existing schedule rows as
-        /// they are. Schedules are stored with ActionType.Backup so they are kept apart from
-        /// other owners of the same id.
+        /// A null schedule list writes nothing, which leaves existing schedule rows as they are;
+        /// an empty list removes them. Schedules are stored with ActionType.Backup so they are
+        /// kept apart from other owners of the same id.
         /// </summary>
         private void SaveSchedules(List<ESchedule> schedules, long SetID, SQLiteTransaction trans)
         {
             try
             {
-                if (schedules == null || schedules.Count <= 0) return;
+                if (schedules == null) return;
                 using (Schedule db = new Schedule())
                 {
                     db.SaveSchedule(schedules, SetID, (short)ActionType.Backup, trans);

@@ -86,6 +86,23 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void RemovingEverySlotOfAScheduledSetStopsItsScheduledRuns()
+        {
+            DateTime now = DateTime.Now;
+            long id = SaveScheduled("No longer scheduled", ScheduleType.Daily, new ESchedule { Time1 = now.ToString("HH:mm"), Time2 = now.AddMinutes(1).ToString("HH:mm") });
+            EBackupSet set = fixture.Call(s => s.LoadBackupSet(id));
+            set.Schedules.Clear();
+            fixture.Call(s => s.SaveBackupSet(set));
+
+            using (BackupSet backupSet = new BackupSet())
+            {
+                Assert.DoesNotContain(backupSet.ListScheduledBackupSet(), b => b.ID == id);
+            }
+            Assert.Empty(fixture.Call(s => s.LoadBackupSet(id)).Schedules);
+            fixture.Call(s => s.DeleteBackupSet(id));
+        }
+
+        [Fact]
         public void ListedQueueEntriesRunUntilTheStatusIsResetAndCancelRemovesThem()
         {
             long setID = SaveScheduled("Queued", ScheduleType.Daily, new ESchedule(), trigger: TriggerType.Manual);
