@@ -341,14 +341,14 @@ namespace Zalviria.BAR.Services.DAL
         }
 
         /// <summary>
-        /// A null or empty list returns at once, so nothing is written to the schedule data. On an
-        /// edit, this leaves the stored schedules as they were.
+        /// A null list returns at once, so nothing is written to the schedule data; on an edit,
+        /// this leaves the stored schedules as they were. An empty list removes them.
         /// </summary>
         private void SaveSchedules(List<ESchedule> schedules, long SetID, SQLiteTransaction trans)
         {
             try
             {
-                if (null == schedules || schedules.Count <= 0)
+                if (null == schedules)
                     return;
                 using (Schedule schedule = new Schedule())
                 {
@@ -456,8 +456,8 @@ namespace Zalviria.BAR.Services.DAL
                 AddInParameter(command, "@TriggerType", DbType.Int32, (int)restoreSet.TriggerType);
                 AddInParameter(command, "@ScheduleType", DbType.Int32, (int)restoreSet.ScheduleType);
                 ExecuteQuery(command);
-                // The same SaveSchedules call as on insert, so an empty Schedules list leaves the
-                // existing schedules untouched here.
+                // The same SaveSchedules call as on insert, so an empty Schedules list removes the
+                // existing schedules here.
                 SaveSchedules(restoreSet.Schedules, restoreSet.ID, trans);
                 ret = UpdateRestoreSource(restoreSet.ID, restoreSet.Source, trans);
                 ret = UpdateRestoreDestination(restoreSet.ID, restoreSet.Destination, trans);
