@@ -1848,8 +1848,9 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [BackupSet] Bs ");
             sb.Append(" ON  Hi.[SetID]=Bs.[ID] ");
             sb.Append("WHERE ");
-            // These date-only lists do not filter by ActionType, so only the join to the set table
-            // limits which history rows appear.
+            // Backup and restore sets can share an ID, so the date-only lists also keep to their
+            // own action type.
+            sb.AppendFormat(" Hi.[ActionType] = {0} AND ", (byte)ActionType.Backup);
             sb.Append(" (date([Date])>= date(@startDate)  AND date([Date])<= date(@endDate)) ");
             return sb.ToString();
         }

@@ -1864,8 +1864,8 @@ namespace Zalviria.BAR.Services.DAL
       sb.Append("    [BackupSet] Bs ");
       sb.Append("    ON  Hi.[SetID]=Bs.[ID] ");
       sb.Append("WHERE");
-      // There is no ActionType filter. Any History row whose SetID equals a BackupSet ID is
-      // returned, whatever its action.
+      // Backup and restore sets can share an ID, so only backup rows are returned.
+      sb.AppendFormat("    Hi.[ActionType] = {0} AND ", (byte)ActionType.Backup);
       sb.Append("    (date([Date])>= date(@startDate)  AND date([Date])<= date(@endDate)) ");
       return sb.ToString();
     }
