@@ -1881,6 +1881,7 @@ namespace Zalviria.BAR.Services.DAL
             sb.Append("  [RestoreSet] Rs ");
             sb.Append(" ON  Hi.[SetID]=Rs.[ID] ");
             sb.Append("WHERE ");
+            sb.AppendFormat(" Hi.[ActionType] = {0} AND ", (byte)ActionType.Restore);
             sb.Append(" (date([Date])>= date(@startDate)  AND date([Date])<= date(@endDate)) ");
             return sb.ToString();
         }

@@ -1896,8 +1896,8 @@ namespace Zalviria.BAR.Services.DAL
       sb.Append("    [RestoreSet] Rs ");
       sb.Append("    ON  Hi.[SetID]=Rs.[ID] ");
       sb.Append("WHERE");
-      // There is no ActionType filter. Any History row whose SetID equals a RestoreSet ID is
-      // returned, whatever its action.
+      // Backup and restore sets can share an ID, so only restore rows are returned.
+      sb.AppendFormat("    Hi.[ActionType] = {0} AND ", (byte)ActionType.Restore);
       sb.Append("    (date([Date])>= date(@startDate)  AND date([Date])<= date(@endDate)) ");
       return sb.ToString();
     }
