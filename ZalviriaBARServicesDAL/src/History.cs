@@ -127,9 +127,10 @@ namespace Zalviria.BAR.Services.DAL
             {
                 transaction = BeginTransaction();
 
-                // Both tables are emptied in one transaction, so either both are cleared or
-                // neither is.
+                // The action's runs, then the file rows left without a run, are deleted in one
+                // transaction, so either both go or neither does.
                 command = CreateCommand(QueryHelper.TruncateHistory(), transaction);
+                AddInParameter(command, "@actionType", DbType.Int32, (int)action);
                 ExecuteQuery(command);
 
                 command = CreateCommand(QueryHelper.TruncateHistoryFiles(), transaction);

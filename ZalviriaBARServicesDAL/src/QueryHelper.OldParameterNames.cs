@@ -1699,10 +1699,10 @@ namespace Zalviria.BAR.Services.DAL
         public static string TruncateHistory()
         {
             StringBuilder sb = new StringBuilder();
-            // SQLite has no TRUNCATE, so this is a DELETE without WHERE. AppendFormat with no
-            // arguments still parses the text, so a '{' or '}' added here would throw
+            // SQLite has no TRUNCATE, so this is a DELETE of one action type's runs. AppendFormat
+            // with no arguments still parses the text, so a '{' or '}' added here would throw
             // FormatException.
-            sb.AppendFormat(" DELETE FROM  History ");
+            sb.AppendFormat(" DELETE FROM  History WHERE ActionType=@actionType ");
             return sb.ToString();
         }
 
@@ -1713,9 +1713,9 @@ namespace Zalviria.BAR.Services.DAL
         public static string TruncateHistoryFiles()
         {
             StringBuilder sb = new StringBuilder();
-            // File rows reach their set only through History. If History is cleared without this,
-            // the leftover file rows no longer show up in ListHistoryFilesBySetID.
-            sb.AppendFormat(" DELETE FROM  HistoryFiles ");
+            // File rows reach their set only through History, so after TruncateHistory this
+            // removes the file rows whose run is gone.
+            sb.AppendFormat(" DELETE FROM  HistoryFiles WHERE HistoryID NOT IN (SELECT ID FROM History) ");
             return sb.ToString();
         }
 

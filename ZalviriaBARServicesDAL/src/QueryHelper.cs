@@ -1711,6 +1711,8 @@ namespace Zalviria.BAR.Services.DAL
       sb.Append("   ");
       sb.Append("FROM");
       sb.Append("    [History] ");
+      sb.Append("WHERE");
+      sb.Append("    [ActionType]=@actionType ");
       return sb.ToString();
     }
 
@@ -1725,6 +1727,8 @@ namespace Zalviria.BAR.Services.DAL
       sb.Append("   ");
       sb.Append("FROM");
       sb.Append("    [HistoryFiles] ");
+      sb.Append("WHERE");
+      sb.Append("    [HistoryID] NOT IN (SELECT [ID] FROM [History]) ");
       return sb.ToString();
     }
 

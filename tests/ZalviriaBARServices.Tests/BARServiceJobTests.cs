@@ -109,6 +109,7 @@ namespace ZalviriaBARServices.Tests
             Assert.True(fixture.Call(s => s.DeleteRestoreSet(restoreID)));
 
             fixture.Call(s => s.ClearHistory(ActionType.Backup));
+            fixture.Call(s => s.ClearHistory(ActionType.Restore));
             Assert.Empty(fixture.Call(s => s.ListHistory(DateTime.Today.AddYears(-1), DateTime.Today)));
         }
 

@@ -208,6 +208,25 @@ namespace ZalviriaBARServices.Tests
         }
 
         [Fact]
+        public void ClearingRestoreHistoryKeepsTheBackupHistory()
+        {
+            using (History history = new History())
+            {
+                foreach (ActionType action in new[] { ActionType.Backup, ActionType.Restore })
+                {
+                    EHistory run = new EHistory { SetID = 9003, ActionType = (byte)action, Date = DateTime.Now.AddDays(-10), Status = (byte)QueueStatus.Passed };
+                    run.Files.Add(new EHistoryFiles { BARFileName = action + ".Bar", FileName = action + ".Bar" });
+                    history.Save(run);
+                }
+
+                history.ClearHistory(ActionType.Restore);
+
+                Assert.Equal(new[] { "Backup.Bar" }, history.ListHistoryFiles(9003, ActionType.Backup, 5).Select(f => f.BARFileName).ToArray());
+                Assert.Empty(history.ListHistoryFiles(9003, ActionType.Restore, 5));
+            }
+        }
+
+        [Fact]
         public void WithoutALicenceFileTheProductIsRefused()
         {
             Assert.Equal(Edition.Community, LicenseManager.Instance.Edition);
