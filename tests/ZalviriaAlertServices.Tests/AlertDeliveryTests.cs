@@ -94,37 +94,6 @@ namespace ZalviriaAlertServices.Tests
         }
 
         [Fact]
-        public void SmsTextReachesTheGatewayWhole()
-        {
-            int httpPort = AlertServiceFixture.FreePort();
-            long smsID = fixture.Call(s => s.SaveSMSConfiguration(new ESmsConfiguration { Provider = string.Format("http://127.0.0.1:{0}/send?to=<Recipient>&text=<Message>", httpPort), SID = "SHOP" }));
-            fixture.Call(s => s.SaveContact(new EContact { Name = "Di", Mobile = "9222222222", Status = true }));
-            long id = fixture.Call(s => s.Save(new EEmailAlert
-            {
-                Description = "Sms offer text", Type = AlertType.SMS, To = "9222222222", Cc = string.Empty, Attachment = string.Empty, SMS = "Tea & cakes, 20% off at #4",
-                DocumentFile = fixture.WriteDocument("sms"), SmsConfigurationID = smsID, CreationDate = DateTime.Now
-            }));
-            new AlertMakerService().AddToQueueInstantly(id);
-
-            using (HttpListener gateway = new HttpListener())
-            {
-                gateway.Prefixes.Add(string.Format("http://127.0.0.1:{0}/", httpPort));
-                gateway.Start();
-                string text = null;
-                gateway.BeginGetContext(result =>
-                {
-                    HttpListenerContext context = gateway.EndGetContext(result);
-                    text = context.Request.QueryString["text"];
-                    context.Response.Close();
-                }, null);
-
-                new AlertSenderService().SendAlertFromQueueProcess();
-                AlertServiceFixture.WaitFor(() => text != null, 30);
-                Assert.Equal("Tea & cakes, 20% off at #4", text);
-            }
-        }
-
-        [Fact]
         public void MailWithAnAttachmentKeepsItsViews()
         {
             string file = Path.Combine(fixture.DataPath, "prices.txt");

@@ -231,7 +231,7 @@ namespace ZalviriaAlertServices.Tests
             fixture.Call(s => s.SaveContact(new EContact { Name = "Cy", Mobile = "9111111111", Status = true }));
             long id = fixture.Call(s => s.Save(new EEmailAlert
             {
-                Description = "Sms offer", Type = AlertType.SMS, To = "9111111111", Cc = string.Empty, Attachment = string.Empty, SMS = "Hi <$ContactName>",
+                Description = "Sms offer", Type = AlertType.SMS, To = "9111111111", Cc = string.Empty, Attachment = string.Empty, SMS = "Hi <$ContactName> & co, 20% off at #4",
                 DocumentFile = fixture.WriteDocument("sms"), SmsConfigurationID = smsID, CreationDate = DateTime.Now
             }));
             new AlertMakerService().AddToQueueInstantly(id);
@@ -250,7 +250,7 @@ namespace ZalviriaAlertServices.Tests
 
                 new AlertSenderService().SendAlertFromQueueProcess();
                 AlertServiceFixture.WaitFor(() => fixture.Call(s => s.ListQueue()).All(t => t.Description != "Sms offer") && query != null, 30);
-                Assert.Equal("?user=shop&to=9111111111&text=Hi Cy", query);
+                Assert.Equal("?user=shop&to=9111111111&text=Hi Cy & co, 20% off at #4", query);
             }
 
             EHistory sent = fixture.Call(s => s.ListHistory(DateTime.Today, DateTime.Today)).Single(t => t.Description == "Sms offer");

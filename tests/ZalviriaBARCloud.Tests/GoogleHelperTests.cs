@@ -87,6 +87,9 @@ namespace ZalviriaBARCloud.Tests
             string newerZip = MakeZip("Backup-2015-03-04-05-06-07-1.zip", 5121, out newer);
             new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), newerZip, Settings(), DateTime.Now);
             new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), olderZip, Settings(), DateTime.Now);
+            // A matching folder whose name is no date, which the restore must skip.
+            byte[] other;
+            new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), MakeZip("Backup-old-1.zip", 100, out other), Settings(), DateTime.Now);
 
             ERestoreSet restoreSet = new ERestoreSet
             {
@@ -104,29 +107,6 @@ namespace ZalviriaBARCloud.Tests
             Assert.True(new GoogleHelper().GetLastUpdatedFile(RefreshToken, restoreSet, restorePath, out downloaded));
             Assert.Equal(Path.Combine(restorePath, "Backup-2015-03-04-05-06-07", "Backup.zip"), downloaded);
             Assert.Equal(newer, File.ReadAllBytes(downloaded));
-        }
-
-        [Fact]
-        public void AMatchingFolderWithoutADateIsSkippedAndTheNewestDatedOneIsDownloaded()
-        {
-            byte[] dated, other;
-            new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), MakeZip("Backup-2015-03-04-05-06-07-1.zip", 100, out dated), Settings(), DateTime.Now);
-            new GoogleHelper().Upload(BackupSet(FileStructure.Date_Wise_File), MakeZip("Backup-old-1.zip", 100, out other), Settings(), DateTime.Now);
-            ERestoreSet restoreSet = new ERestoreSet
-            {
-                Source = new ERestoreSource
-                {
-                    GoogleDriveFolder = string.Empty,
-                    SourceFilePattern = "Backup*",
-                    FileStructure = FileStructure.Date_Wise_File
-                }
-            };
-            string restorePath = Path.Combine(work, "restore");
-            Directory.CreateDirectory(restorePath);
-            string downloaded;
-
-            Assert.True(new GoogleHelper().GetLastUpdatedFile(RefreshToken, restoreSet, restorePath, out downloaded));
-            Assert.Equal(dated, File.ReadAllBytes(downloaded));
         }
 
         [Fact]
